@@ -1,0 +1,1506 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using UnityEngine;
+
+public class HLMapGenerator : HLSingleton<HLMapGenerator>
+{
+    public enum HLMapElementType
+    {
+        None = 0,
+        Ground = 1,
+        Wall = 2,
+        Water = 3,
+        StartPoint = 4,
+        FinishPoint = 5,
+        SpawnPoint = 6,
+        Chest = 7,
+        Deco = 8,
+        Enemy = 9,
+        Empty = 10,
+        GameStartPoint = 11,
+        InnerBorder = 12,
+        Border = 13,
+        BorderDecorator = 14,
+        InnerGround = 15,
+        Obstacle = 16
+    }
+
+    /// <summary>
+    /// Value type: reading it from the array or a list gives a copy, so every change has to be
+    /// written back into mapElementArray by index.
+    /// </summary>
+    public struct HLMapElement
+    {
+        public int index;
+
+        public int X;
+
+        public int Y;
+
+        public HLMapElementType Type;
+
+        public bool FloodFillChecked;
+
+        public bool isInnerGround;
+
+        public HLMapElement(HLMapElement element)
+        {
+            this.index = element.index;
+            this.X = element.X;
+            this.Y = element.Y;
+            this.Type = element.Type;
+            this.FloodFillChecked = element.FloodFillChecked;
+            this.isInnerGround = element.isInnerGround;
+        }
+    }
+
+    public struct HLMapRange
+    {
+        public int MinX;
+
+        public int MaxX;
+
+        public int MinY;
+
+        public int MaxY;
+    }
+
+    private HLMapElement[,] mapElementArray;
+
+    private List<HLMapElement> mapInnerBorders = new List<HLMapElement>();
+
+    private List<HLMapElement> mapBorders = new List<HLMapElement>();
+
+    public int MapWidth = 30;
+
+    public int MapHeight = 30;
+
+    private int FillProbability = 40;
+
+    public int Iteration = 5;
+
+    private int ExpandRange = 1;
+
+    private int ExpandCount = 5;
+
+    public int BornRange = 2;
+
+    public int BornCount = 2;
+
+    public int AreaXCount = 5;
+
+    public int AreaYCount = 5;
+
+    public int StartGroundX = 4;
+
+    public int StartGroundY = 4;
+
+    public int FinishGroundX = 4;
+
+    public int FinishGroundY = 4;
+
+    public int MinPlacePerArea = 1;
+
+    public int MaxPlacePerArea = 2;
+
+    public int TinyAreaCutSizeMin = 1;
+
+    public int TinyAreaCutSizeMax = 2;
+
+    public int hillCount = 2;
+
+    public int hillMinSize = 1;
+
+    public int hillMaxSize = 14;
+
+    public int waterCount = 2;
+
+    public int waterMinSize = 1;
+
+    public int WaterMaxSize = 14;
+
+    public int chestMinCount = 5;
+
+    public int chestMaxCount = 10;
+
+    public int CurIteration = 0;
+
+    private float MinDistanceFromStartToFinish;
+
+    private bool IsSkipIteration;
+
+    private int curJudgeX;
+
+    private int curJudgeY;
+
+    private bool DebugMode;
+
+    private HLMapElement ElementStart;
+
+    private HLMapElement ElementFinish;
+
+    private HLMapElement elementGameStart;
+
+    public int obstacleCount;
+
+    private void Awake()
+    {
+        Dungeon.DungeonData curDungeonData = CutSceneManager.Instance.GetCurDungeonData;
+        DungeonMapElementData.MapElementData curDungeonMapElementData = CutSceneManager.Instance.GetCurDungeonMapElementData;
+        this.MapWidth = curDungeonMapElementData.mapWidth;
+        this.MapHeight = curDungeonMapElementData.mapHeight;
+        this.hillCount = curDungeonMapElementData.hillCount;
+        this.hillMinSize = curDungeonMapElementData.hillMinSize;
+        this.hillMaxSize = curDungeonMapElementData.hillMaxSize;
+        // An inverted min/max pair is fixed by raising the maximum, so the random size range never
+        // becomes empty.
+        bool flag = this.hillMinSize > this.hillMaxSize;
+        if (flag)
+        {
+            this.hillMaxSize = this.hillMinSize;
+            Debug.LogError("error,hillMinSize>hillMaxSize!");
+        }
+        this.waterCount = curDungeonMapElementData.waterCount;
+        this.waterMinSize = curDungeonMapElementData.waterMinSize;
+        this.WaterMaxSize = curDungeonMapElementData.waterMaxSize;
+        flag = (this.waterMinSize > this.WaterMaxSize);
+        if (flag)
+        {
+            this.WaterMaxSize = this.waterMinSize;
+            Debug.LogError("error,waterMinSize>WaterMaxSize!");
+        }
+        this.obstacleCount = curDungeonMapElementData.ObstacleCount;
+        this.chestMinCount = (int)curDungeonData.chestMinCount;
+        this.chestMaxCount = (int)curDungeonData.chestMaxCount;
+        flag = (this.chestMinCount > this.chestMaxCount);
+        if (flag)
+        {
+            this.chestMaxCount = this.chestMinCount;
+            Debug.LogError("error,chestMinCount>chestMaxCount");
+        }
+        int num = this.MapWidth;
+        flag = (this.MapHeight > num);
+        if (flag)
+        {
+            num = this.MapHeight;
+        }
+        // The larger side is used, so a 30x20 map gives a minimum start-to-finish distance of 15.
+        this.MinDistanceFromStartToFinish = (float)num * 0.5f;
+        // Smaller maps start with fewer walls; this value is also the open-percentage threshold
+        // that IsMapValid has to exceed.
+        bool flag2 = this.MapWidth <= 25 && this.MapHeight <= 25;
+        if (flag2)
+        {
+            this.FillProbability = 35;
+        }
+        else
+        {
+            this.FillProbability = 40;
+        }
+    }
+
+    /// <summary>
+    /// Order matters: the start and finish steps turn Empty cells touching the floor into
+    /// InnerBorder, and the border passes need those InnerBorder cells. Hills, water and obstacles
+    /// only use cells whose surrounding block is all Ground. Enemies are placed last, on whatever
+    /// Ground remains.
+    /// </summary>
+    public void GenerateMap()
+    {
+        DateTime now = DateTime.Now;
+        this.DebugMode = false;
+        this.IsSkipIteration = false;
+        int num = 0;
+        // Retries until more than FillProbability percent of cells are open, at most 50 times; if
+        // all 50 fail, the last map is used anyway.
+        do
+        {
+            this.InitMap();
+            this.JudgeIteration();
+            this.FloodFillTest();
+            num++;
+        } while (!this.IsMapValid() && num < 50);
+        this.SpawnStartAndFinishPoint();
+        this.GenerateHills();
+        this.GenerateWaters();
+        this.GenerateObstacle();
+        this.GenerateMapBorderElements();
+        this.GenerateBorderDecorator();
+        this.SpawnEnemy();
+        DateTime now2 = DateTime.Now;
+        TimeSpan timeSpan = now2 - now;
+        Debug.Log("生成地图数据花费 " + timeSpan.Milliseconds + " 毫秒");
+        now = DateTime.Now;
+        HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
+        now2 = DateTime.Now;
+        timeSpan = now2 - now;
+        Debug.Log("显示地图花费 " + timeSpan.Milliseconds + " 毫秒");
+        HLSingleton<HLSpawnItemController>.Instance.SpawnItem();
+    }
+
+    private void InitMap()
+    {
+        this.CurIteration = 0;
+        // Building a new array on each retry clears every FloodFillChecked and isInnerGround flag
+        // from the previous attempt.
+        this.mapElementArray = new HLMapElement[this.MapWidth, this.MapHeight];
+        int num = 0;
+        for (int i = 0; i < this.MapWidth; i++)
+        {
+            for (int j = 0; j < this.MapHeight; j++)
+            {
+                HLMapElement value = default(HLMapElement);
+                value.index = num;
+                value.X = i;
+                value.Y = j;
+                // About FillProbability percent of cells start as Wall.
+                int num2 = HLUtil.Random(0, 100);
+                bool flag = num2 < this.FillProbability;
+                if (flag)
+                {
+                    value.Type = HLMapElementType.Wall;
+                }
+                else
+                {
+                    value.Type = HLMapElementType.Ground;
+                }
+                this.mapElementArray[i, j] = value;
+                num++;
+            }
+        }
+        // The outer three rings on every side are forced to Wall, so Shuffle, which reads from
+        // index 2, never offers a cell whose range reaches past the array; IsAroundGround still
+        // checks bounds anyway.
+        for (int k = 0; k < this.MapWidth; k++)
+        {
+            this.mapElementArray[k, 0].Type = HLMapElementType.Wall;
+            this.mapElementArray[k, 1].Type = HLMapElementType.Wall;
+            this.mapElementArray[k, 2].Type = HLMapElementType.Wall;
+            this.mapElementArray[k, this.MapHeight - 1].Type = HLMapElementType.Wall;
+            this.mapElementArray[k, this.MapHeight - 2].Type = HLMapElementType.Wall;
+            this.mapElementArray[k, this.MapHeight - 3].Type = HLMapElementType.Wall;
+        }
+        for (int l = 0; l < this.MapHeight; l++)
+        {
+            this.mapElementArray[0, l].Type = HLMapElementType.Wall;
+            this.mapElementArray[1, l].Type = HLMapElementType.Wall;
+            this.mapElementArray[2, l].Type = HLMapElementType.Wall;
+            this.mapElementArray[this.MapWidth - 1, l].Type = HLMapElementType.Wall;
+            this.mapElementArray[this.MapWidth - 2, l].Type = HLMapElementType.Wall;
+            this.mapElementArray[this.MapWidth - 3, l].Type = HLMapElementType.Wall;
+        }
+    }
+
+    /// <summary>
+    /// Copies the cells from index 2 up to Width-3 and Height-3 and swaps each one with a random
+    /// index. The copies are snapshots, so callers must read types again from mapElementArray.
+    /// </summary>
+    private List<HLMapElement> Shuffle()
+    {
+        List<HLMapElement> list = new List<HLMapElement>(this.MapWidth * this.MapHeight);
+        for (int i = 2; i < this.MapWidth - 2; i++)
+        {
+            for (int j = 2; j < this.MapHeight - 2; j++)
+            {
+                list.Add(this.mapElementArray[i, j]);
+            }
+        }
+        for (int k = 0; k < list.Count; k++)
+        {
+            HLMapElement value = list[k];
+            // Swapping with any index, not only later ones, gives a slightly uneven permutation;
+            // only the visit order depends on it.
+            int index = UnityEngine.Random.Range(0, list.Count);
+            list[k] = list[index];
+            list[index] = value;
+        }
+        return list;
+    }
+
+    /// <summary>
+    /// Each hill is a block num2 wide, filled column by column until hillSize cells are walls.
+    /// Example: size 10 with width 3 gives a height of ceil(10/3)=4, and the last column holds only
+    /// 1 cell.
+    /// </summary>
+    private void GenerateHills()
+    {
+        List<HLMapElement> list = this.Shuffle();
+        for (int i = 0; i < this.hillCount; i++)
+        {
+            int num = HLUtil.Random(this.hillMinSize, this.hillMaxSize + 1);
+            MonoBehaviour.print("hillSize is " + num);
+            // A hill no bigger than half the maximum size uses a width of 2 or 3, a larger one a
+            // width of 3 or 4, assuming HLUtil.Random leaves out its upper bound as its +1 calls
+            // suggest.
+            int num2 = (num <= this.hillMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
+            int num3 = Mathf.CeilToInt((float)num / (float)num2);
+            HLMapRange range = new HLMapRange();
+            bool flag = false;
+            // All hills use the same shuffled order, which is taken before any hill is placed; a
+            // later hill re-reads the live types through IsAroundGround, so it cannot overlap an
+            // earlier one.
+            foreach (var hlmapElement in list)
+            {
+                int x = hlmapElement.X;
+                int y = hlmapElement.Y;
+                // The tested range is one cell larger than the hill on each side, so the hill is
+                // always surrounded by Ground.
+                range.MinX = x - 1;
+                range.MinY = y - 1;
+                range.MaxX = x + num2;
+                range.MaxY = y + num3;
+                flag = this.IsAroundGround(range);
+                bool flag2 = flag;
+                if (flag2)
+                {
+                    break;
+                }
+            }
+            Debug.LogWarning("GenerateHills,isValid is " + flag);
+            // When no candidate fits, this hill is skipped silently, so fewer than hillCount hills
+            // can appear.
+            if (flag)
+            {
+                int num4 = 0;
+                for (int j = range.MinX + 1; j < range.MaxX; j++)
+                {
+                    for (int k = range.MinY + 1; k < range.MaxY; k++)
+                    {
+                        bool flag3 = num4 >= num;
+                        if (flag3)
+                        {
+                            break;
+                        }
+                        this.mapElementArray[j, k].Type = HLMapElementType.Wall;
+                        num4++;
+                    }
+                    bool flag4 = num4 >= num;
+                    if (flag4)
+                    {
+                        break;
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Same placement as GenerateHills, but it writes Water. It runs after hills, so the water
+    /// ranges have to avoid the new hill walls as well.
+    /// </summary>
+    private void GenerateWaters()
+    {
+        List<HLMapElement> list = this.Shuffle();
+        for (int i = 0; i < this.waterCount; i++)
+        {
+            int num = HLUtil.Random(this.waterMinSize, this.WaterMaxSize + 1);
+            MonoBehaviour.print("waterSize is " + num);
+            int num2 = (num <= this.WaterMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
+            int num3 = Mathf.CeilToInt((float)num / (float)num2);
+            HLMapRange range = new HLMapRange();
+            bool flag = false;
+            foreach (var hlmapElement in list)
+            {
+                int x = hlmapElement.X;
+                int y = hlmapElement.Y;
+                range.MinX = x - 1;
+                range.MinY = y - 1;
+                range.MaxX = x + num2;
+                range.MaxY = y + num3;
+                flag = this.IsAroundGround(range);
+                bool flag2 = flag;
+                if (flag2)
+                {
+                    break;
+                }
+            }
+            Debug.LogWarning("GenerateWaters,isValid is " + flag);
+            if (flag)
+            {
+                int num4 = 0;
+                for (int j = range.MinX + 1; j < range.MaxX; j++)
+                {
+                    for (int k = range.MinY + 1; k < range.MaxY; k++)
+                    {
+                        bool flag3 = num4 >= num;
+                        if (flag3)
+                        {
+                            break;
+                        }
+                        this.mapElementArray[j, k].Type = HLMapElementType.Water;
+                        num4++;
+                    }
+                    bool flag4 = num4 >= num;
+                    if (flag4)
+                    {
+                        break;
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// An obstacle is placed only where its whole 3x3 neighbourhood is Ground, so obstacles never
+    /// touch each other or other features, and none block a path.
+    /// </summary>
+    private void GenerateObstacle()
+    {
+        bool flag = this.obstacleCount <= 0;
+        if (!flag)
+        {
+            List<HLMapElement> list = this.Shuffle();
+            HLMapRange range = new HLMapRange();
+            int num = 0;
+            for (int i = 0; i < list.Count; i++)
+            {
+                int x = list[i].X;
+                int y = list[i].Y;
+                range.MinX = x - 1;
+                range.MinY = y - 1;
+                range.MaxX = x + 1;
+                range.MaxY = y + 1;
+                bool flag2 = this.IsAroundGround(range);
+                if (flag2)
+                {
+                    this.mapElementArray[x, y].Type = HLMapElementType.Obstacle;
+                    num++;
+                    bool flag3 = num >= this.obstacleCount;
+                    if (flag3)
+                    {
+                        break;
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The range is inclusive on both ends. Any cell outside the map or not Ground rejects it.
+    /// </summary>
+    private bool IsAroundGround(HLMapRange range)
+    {
+        for (int i = range.MinX; i < range.MaxX + 1; i++)
+        {
+            bool flag = i < 0 || i >= this.MapWidth;
+            if (flag)
+            {
+                return false;
+            }
+            for (int j = range.MinY; j < range.MaxY + 1; j++)
+            {
+                bool flag2 = j < 0 || j >= this.MapHeight;
+                if (flag2)
+                {
+                    return false;
+                }
+                HLMapElementType type = this.mapElementArray[i, j].Type;
+                bool flag3 = type != HLMapElementType.Ground;
+                if (flag3)
+                {
+                    return false;
+                }
+            }
+        }
+        return true;
+    }
+
+    private void SpawnChest()
+    {
+        int num = 0;
+        int num2 = HLUtil.Random(this.chestMinCount, this.chestMaxCount + 1);
+        List<HLMapElement> list = this.Shuffle();
+        for (int i = 0; i < list.Count; i++)
+        {
+            bool flag = list[i].Type != HLMapElementType.Ground;
+            if (!flag)
+            {
+                bool flag2 = num >= num2;
+                if (flag2)
+                {
+                    break;
+                }
+                this.mapElementArray[list[i].X, list[i].Y].Type = HLMapElementType.Chest;
+                num++;
+            }
+        }
+        Debug.Log("SpawnChest,nums is " + num);
+    }
+
+    /// <summary>
+    /// Each area gets MinPlacePerArea to MaxPlacePerArea tries. One cell can be picked twice, so
+    /// the count logged can be higher than the number of enemies actually placed.
+    /// </summary>
+    private void SpawnEnemy()
+    {
+        int num = 0;
+        int num2 = this.AreaXCount * this.AreaYCount;
+        for (int i = 0; i < num2; i++)
+        {
+            int num3 = HLUtil.Random(this.MinPlacePerArea, this.MaxPlacePerArea + 1);
+            for (int j = 0; j < num3; j++)
+            {
+                HLMapElement randomElementInArea = this.GetRandomElementInArea(i, HLMapElementType.Ground);
+                bool flag = randomElementInArea.Type == HLMapElementType.None;
+                if (!flag)
+                {
+                    randomElementInArea.Type = HLMapElementType.Enemy;
+                    this.mapElementArray[randomElementInArea.X, randomElementInArea.Y] = randomElementInArea;
+                    num++;
+                }
+            }
+        }
+        Debug.Log("SpawnEnemy,count is " + num);
+    }
+
+    private void DebugGenerateMap()
+    {
+        this.DebugMode = true;
+        this.InitMap();
+        this.IsSkipIteration = true;
+        this.curJudgeX = 0;
+        this.curJudgeY = 1;
+        HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
+    }
+
+    private void JudgeIteration()
+    {
+        bool flag = this.CurIteration < this.Iteration;
+        if (flag)
+        {
+            bool flag2 = !this.IsSkipIteration;
+            if (flag2)
+            {
+                while (this.CurIteration < this.Iteration)
+                {
+                    this.DoIteration(this.ExpandRange, this.ExpandCount, this.BornRange, this.BornCount);
+                }
+            }
+            else
+            {
+                this.DoIteration(this.ExpandRange, this.ExpandCount, this.BornRange, this.BornCount);
+                HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
+            }
+        }
+    }
+
+    private void DoIteration(int expandRange, int expandCount, int bornRange, int bornCount)
+    {
+        bool flag = this.CurIteration >= this.Iteration;
+        if (!flag)
+        {
+            // Double buffer: every decision reads the previous generation in mapElementArray, so
+            // the order cells are visited does not bias the result.
+            HLMapElement[,] array = new HLMapElement[this.MapWidth, this.MapHeight];
+            for (int i = 0; i < this.MapWidth; i++)
+            {
+                for (int j = 0; j < this.MapHeight; j++)
+                {
+                    array[i, j] = this.mapElementArray[i, j];
+                }
+            }
+            // The outermost ring is never rewritten and keeps the Wall set by InitMap.
+            this.curJudgeX = 1;
+            while (this.curJudgeX < this.MapWidth - 1)
+            {
+                this.curJudgeY = 1;
+                while (this.curJudgeY < this.MapHeight - 1)
+                {
+                    HLMapElementType type = this.JudgeBlock(this.curJudgeX, this.curJudgeY, expandRange, expandCount, bornRange, bornCount);
+                    HLMapElement value = new HLMapElement(this.mapElementArray[this.curJudgeX, this.curJudgeY]);
+                    value.Type = type;
+                    array[this.curJudgeX, this.curJudgeY] = value;
+                    this.curJudgeY++;
+                }
+                this.curJudgeX++;
+            }
+            this.mapElementArray = array;
+            this.CurIteration++;
+        }
+    }
+
+    /// <summary>
+    /// Cellular automaton rule. A wall with fewer than expandCount-1 wall neighbours within
+    /// expandRange becomes Ground. A ground cell becomes Wall when it has at least expandCount wall
+    /// neighbours within expandRange, or no more than bornCount within bornRange.
+    /// </summary>
+    private HLMapElementType JudgeBlock(int x, int y, int expandRange, int expandCount, int bornRange, int bornCount)
+    {
+        HLMapElement hlmapElement = this.mapElementArray[x, y];
+        int fillCountAroundBlock = this.GetFillCountAroundBlock(x, y, expandRange, HLMapElementType.Wall, false);
+        int fillCountAroundBlock2 = this.GetFillCountAroundBlock(x, y, bornRange, HLMapElementType.Wall, false);
+        HLMapElementType type = hlmapElement.Type;
+        bool flag = hlmapElement.Type == HLMapElementType.Wall;
+        if (flag)
+        {
+            // With the default expandCount of 5, a wall survives when at least 4 of its 8
+            // neighbours are walls.
+            bool flag2 = fillCountAroundBlock < expandCount - 1;
+            if (flag2)
+            {
+                type = HLMapElementType.Ground;
+            }
+        }
+        else
+        {
+            bool flag3 = hlmapElement.Type == HLMapElementType.Ground;
+            if (flag3)
+            {
+                // With defaults, BornRange 2 gives a 5x5 window of 24 neighbours; ground with 2 or
+                // fewer walls there is filled, which breaks up wide open areas.
+                bool flag4 = fillCountAroundBlock >= expandCount || fillCountAroundBlock2 <= bornCount;
+                if (flag4)
+                {
+                    type = HLMapElementType.Wall;
+                }
+            }
+        }
+        return type;
+    }
+
+    /// <summary>
+    /// Counts cells of type t within a (2*steps+1) square around (x,y); cells outside the map do
+    /// not count, so edge cells see fewer neighbours.
+    /// </summary>
+    public int GetFillCountAroundBlock(int x, int y, int steps, [Optional, DefaultParameterValue(HLMapElementType.Wall)] HLMapElementType t, bool isIncludeSelf = false)
+    {
+        int num = 0;
+        for (int i = x - steps; i < x + steps + 1; i++)
+        {
+            bool flag = i < 0 || i >= this.MapWidth;
+            if (!flag)
+            {
+                for (int j = y - steps; j < y + steps + 1; j++)
+                {
+                    bool flag2 = j < 0 || j >= this.MapHeight;
+                    if (!flag2)
+                    {
+                        bool flag3 = i == x && y == j && !isIncludeSelf;
+                        if (!flag3)
+                        {
+                            bool flag4 = this.mapElementArray[i, j].Type == t;
+                            if (flag4)
+                            {
+                                num++;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        return num;
+    }
+
+    private void FloodFillTest()
+    {
+        // Passing None as replaceType only sets FloodFillChecked, so this pass marks the Ground
+        // region grown from the first Ground cell found without changing any type.
+        this.DoFloodFill(HLMapElementType.Ground, HLMapElementType.None);
+        // Must run after the Ground fill: every non-wall cell left unchecked belongs to a floor
+        // region not joined to the first one, and is turned to Wall so only one connected floor
+        // remains.
+        this.FillSeperateBlock();
+        // Walls still unchecked after the first flood fill are enclosed pockets; the second fill
+        // only reaches walls connected to the first wall cell in column-major order, which after
+        // InitMap is always (0,0) on the outer ring, and marks them Empty.
+        this.DoFloodFill(HLMapElementType.Wall, HLMapElementType.Empty);
+        // Interior walls the second fill could not reach are pockets sealed inside the floor, so
+        // they become Ground; after this pass the inner area holds only Ground, with Empty outside
+        // it.
+        for (int i = 2; i < this.MapWidth - 2; i++)
+        {
+            for (int j = 2; j < this.MapHeight - 2; j++)
+            {
+                bool flag = this.mapElementArray[i, j].Type == HLMapElementType.Wall;
+                if (flag)
+                {
+                    this.mapElementArray[i, j].Type = HLMapElementType.Ground;
+                }
+            }
+        }
+        bool debugMode = this.DebugMode;
+        if (debugMode)
+        {
+            HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
+        }
+    }
+
+    private void DoFloodFill(HLMapElementType targetType, HLMapElementType replaceType)
+    {
+        // If no cell of targetType exists, the seed stays at (0,0) and that cell is still
+        // dequeued, marked checked and, when replaceType is not None, overwritten.
+        int num = 0;
+        int num2 = 0;
+        // Iterating a 2D array with foreach walks the last index fastest, so the seed is the
+        // lowest X, then the lowest Y, holding targetType.
+        foreach (HLMapElement hlmapElement in this.mapElementArray)
+        {
+            bool flag = hlmapElement.Type != targetType;
+            if (!flag)
+            {
+                num = hlmapElement.X;
+                num2 = hlmapElement.Y;
+                break;
+            }
+        }
+        Queue<HLMapElement> queue = new Queue<HLMapElement>();
+        queue.Enqueue(this.mapElementArray[num, num2]);
+        while (queue.Count > 0)
+        {
+            HLMapElement hlmapElement2 = queue.Dequeue();
+            // None doubles as "mark only" here, so None can never be used as an actual replacement
+            // type.
+            bool flag2 = replaceType != HLMapElementType.None;
+            if (flag2)
+            {
+                this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].Type = replaceType;
+            }
+            // CanFill already sets the flag on every enqueued cell; this line matters only for the
+            // seed, which is enqueued without going through CanFill.
+            this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].FloodFillChecked = true;
+            bool flag3 = this.CanFill(hlmapElement2.X, hlmapElement2.Y + 1, ref this.mapElementArray, targetType);
+            if (flag3)
+            {
+                queue.Enqueue(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y + 1]);
+            }
+            bool flag4 = this.CanFill(hlmapElement2.X, hlmapElement2.Y - 1, ref this.mapElementArray, targetType);
+            if (flag4)
+            {
+                queue.Enqueue(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y - 1]);
+            }
+            int i = hlmapElement2.X - 1;
+            int y = hlmapElement2.Y;
+            // Each dequeued cell scans its whole row run left and right and queues the cells above
+            // and below along the run; cells enter the queue at most once because CanFill marks
+            // them when they are accepted.
+            while (this.CanFill(i, y, ref this.mapElementArray, targetType))
+            {
+                queue.Enqueue(this.mapElementArray[i, y]);
+                bool flag5 = this.CanFill(i, y + 1, ref this.mapElementArray, targetType);
+                if (flag5)
+                {
+                    queue.Enqueue(this.mapElementArray[i, y + 1]);
+                }
+                bool flag6 = this.CanFill(i, y - 1, ref this.mapElementArray, targetType);
+                if (flag6)
+                {
+                    queue.Enqueue(this.mapElementArray[i, y - 1]);
+                }
+                i--;
+            }
+            i = hlmapElement2.X + 1;
+            while (this.CanFill(i, y, ref this.mapElementArray, targetType))
+            {
+                queue.Enqueue(this.mapElementArray[i, y]);
+                bool flag7 = this.CanFill(i, y + 1, ref this.mapElementArray, targetType);
+                if (flag7)
+                {
+                    queue.Enqueue(this.mapElementArray[i, y + 1]);
+                }
+                bool flag8 = this.CanFill(i, y - 1, ref this.mapElementArray, targetType);
+                if (flag8)
+                {
+                    queue.Enqueue(this.mapElementArray[i, y - 1]);
+                }
+                i++;
+            }
+        }
+    }
+
+    /// <summary>
+    /// chkArray is passed by ref so DoReplaceTinyArea can flood its own copy while DoFloodFill
+    /// floods the live map.
+    /// </summary>
+    private bool CanFill(int x, int y, ref HLMapElement[,] chkArray, HLMapElementType targetType)
+    {
+        bool flag = x < 0 || x > this.MapWidth - 1 || y < 0 || y > this.MapHeight - 1;
+        bool result;
+        if (flag)
+        {
+            result = false;
+        }
+        else
+        {
+            // Setting the flag here, at acceptance rather than at dequeue, is what stops a cell
+            // from being queued twice by two neighbours.
+            bool flag2 = chkArray[x, y].FloodFillChecked || chkArray[x, y].Type != targetType;
+            if (flag2)
+            {
+                result = false;
+            }
+            else
+            {
+                chkArray[x, y].FloodFillChecked = true;
+                result = true;
+            }
+        }
+        return result;
+    }
+
+    private void FillSeperateBlock()
+    {
+        List<HLMapElement> list = new List<HLMapElement>();
+        foreach (HLMapElement hlmapElement in this.mapElementArray)
+        {
+            bool flag = hlmapElement.Type == HLMapElementType.Wall;
+            if (!flag)
+            {
+                bool floodFillChecked = hlmapElement.FloodFillChecked;
+                if (!floodFillChecked)
+                {
+                    HLMapElement item = new HLMapElement(hlmapElement);
+                    item.Type = HLMapElementType.Wall;
+                    list.Add(item);
+                }
+            }
+        }
+        using (List<HLMapElement>.Enumerator enumerator = list.GetEnumerator())
+        {
+            while (enumerator.MoveNext())
+            {
+                HLMapElement item2 = enumerator.Current;
+                this.mapElementArray[item2.X, item2.Y] = item2;
+            }
+        }
+    }
+
+    private void ReplaceTinyArea()
+    {
+        this.DoReplaceTinyArea(this.waterMinSize, this.WaterMaxSize, HLMapElementType.Wall, HLMapElementType.Water);
+    }
+
+    /// <summary>
+    /// Floods a copy of the map, turning each targetAreaType region whose size is in [min,max] into
+    /// replaceAreaType. When replacing with water it stops after waterCount regions.
+    /// </summary>
+    private void DoReplaceTinyArea(int tinyAreaSizeMin, int tinyAreaSizeMax, HLMapElementType targetAreaType, HLMapElementType replaceAreaType)
+    {
+        int num = 0;
+        int num2 = 0;
+        int num3 = 0;
+        HLMapElement[,] array = new HLMapElement[this.MapWidth, this.MapHeight];
+        foreach (HLMapElement hlmapElement in this.mapElementArray)
+        {
+            HLMapElement value = new HLMapElement(hlmapElement);
+            value.FloodFillChecked = false;
+            array[hlmapElement.X, hlmapElement.Y] = value;
+        }
+        foreach (HLMapElement hlmapElement2 in array)
+        {
+            bool floodFillChecked = hlmapElement2.FloodFillChecked;
+            if (!floodFillChecked)
+            {
+                bool flag = hlmapElement2.Type == targetAreaType;
+                if (flag)
+                {
+                    num = hlmapElement2.X;
+                    num2 = hlmapElement2.Y;
+                    List<HLMapElement> list = new List<HLMapElement>();
+                    Queue<HLMapElement> queue = new Queue<HLMapElement>();
+                    queue.Enqueue(array[num, num2]);
+                    while (queue.Count > 0)
+                    {
+                        HLMapElement hlmapElement3 = queue.Dequeue();
+                        list.Add(hlmapElement3);
+                        array[hlmapElement3.X, hlmapElement3.Y].FloodFillChecked = true;
+                        bool flag2 = this.CanFill(hlmapElement3.X, hlmapElement3.Y + 1, ref array, targetAreaType);
+                        if (flag2)
+                        {
+                            // The queued items are taken from mapElementArray while the checks use
+                            // array; only X and Y are used afterwards, so the source does not
+                            // affect the result.
+                            queue.Enqueue(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y + 1]);
+                        }
+                        bool flag3 = this.CanFill(hlmapElement3.X, hlmapElement3.Y - 1, ref array, targetAreaType);
+                        if (flag3)
+                        {
+                            queue.Enqueue(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y - 1]);
+                        }
+                        int i = hlmapElement3.X - 1;
+                        int y = hlmapElement3.Y;
+                        while (this.CanFill(i, y, ref array, targetAreaType))
+                        {
+                            queue.Enqueue(this.mapElementArray[i, y]);
+                            bool flag4 = this.CanFill(i, y + 1, ref array, targetAreaType);
+                            if (flag4)
+                            {
+                                queue.Enqueue(this.mapElementArray[i, y + 1]);
+                            }
+                            bool flag5 = this.CanFill(i, y - 1, ref array, targetAreaType);
+                            if (flag5)
+                            {
+                                queue.Enqueue(this.mapElementArray[i, y - 1]);
+                            }
+                            i--;
+                        }
+                        i = hlmapElement3.X + 1;
+                        while (this.CanFill(i, y, ref array, targetAreaType))
+                        {
+                            queue.Enqueue(this.mapElementArray[i, y]);
+                            bool flag6 = this.CanFill(i, y + 1, ref array, targetAreaType);
+                            if (flag6)
+                            {
+                                queue.Enqueue(this.mapElementArray[i, y + 1]);
+                            }
+                            bool flag7 = this.CanFill(i, y - 1, ref array, targetAreaType);
+                            if (flag7)
+                            {
+                                queue.Enqueue(this.mapElementArray[i, y - 1]);
+                            }
+                            i++;
+                        }
+                    }
+                    // The region size counts the seed plus every cell accepted by CanFill.
+                    bool flag8 = list.Count <= tinyAreaSizeMax && list.Count >= tinyAreaSizeMin;
+                    if (flag8)
+                    {
+                        num3++;
+                        using (List<HLMapElement>.Enumerator enumerator2 = list.GetEnumerator())
+                        {
+                            while (enumerator2.MoveNext())
+                            {
+                                HLMapElement hlmapElement4 = enumerator2.Current;
+                                array[hlmapElement4.X, hlmapElement4.Y].Type = replaceAreaType;
+                            }
+                        }
+                        bool flag9 = replaceAreaType == HLMapElementType.Water && num3 >= this.waterCount;
+                        if (flag9)
+                        {
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+        this.mapElementArray = array;
+        bool debugMode = this.DebugMode;
+        if (debugMode)
+        {
+            HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
+        }
+    }
+
+    private bool IsMapValid()
+    {
+        int num = 0;
+        foreach (HLMapElement hlmapElement in this.mapElementArray)
+        {
+            // Counts every cell that is neither Wall nor Empty, so after FloodFillTest this is the
+            // size of the single connected floor region.
+            bool flag = hlmapElement.Type != HLMapElementType.Wall && hlmapElement.Type != HLMapElementType.Empty;
+            if (flag)
+            {
+                num++;
+            }
+        }
+        // For a 30x30 map with FillProbability 40 more than 360 open cells are needed, since
+        // 361/900*100 is about 40.1.
+        float num2 = (float)num / (float)(this.MapWidth * this.MapHeight) * 100f;
+        return num2 > (float)this.FillProbability;
+    }
+
+    /// <summary>
+    /// Integer division means the rightmost and bottom leftover cells belong to no area. Example:
+    /// 32/5=6, so columns 30 and 31 are never used.
+    /// </summary>
+    private HLMapRange GetMapRangeByArea(int areaID)
+    {
+        int num = this.MapWidth / this.AreaXCount;
+        int num2 = this.MapHeight / this.AreaYCount;
+        bool flag = areaID > this.AreaXCount * this.AreaYCount - 1;
+        if (flag)
+        {
+            areaID = this.AreaXCount * this.AreaYCount - 1;
+        }
+        else
+        {
+            bool flag2 = areaID < 0;
+            if (flag2)
+            {
+                areaID = 0;
+            }
+        }
+        HLMapRange result = new HLMapRange();
+        result.MinX = areaID % this.AreaXCount * num;
+        // MaxX and MaxY are inclusive, but GetRandomElementInArea loops with <, so the last row
+        // and column of every area are skipped.
+        result.MaxX = result.MinX + num - 1;
+        // The row is worked out with AreaYCount; this matches row-major order only while
+        // AreaXCount equals AreaYCount.
+        result.MinY = areaID / this.AreaYCount * num2;
+        result.MaxY = result.MinY + num2 - 1;
+        return result;
+    }
+
+    private HLMapElement GetRandomElementInArea(int areaID, HLMapElementType type)
+    {
+        HLMapRange mapRangeByArea = this.GetMapRangeByArea(areaID);
+        List<HLMapElement> list = new List<HLMapElement>();
+        for (int i = mapRangeByArea.MinX; i < mapRangeByArea.MaxX; i++)
+        {
+            for (int j = mapRangeByArea.MinY; j < mapRangeByArea.MaxY; j++)
+            {
+                bool flag = this.mapElementArray[i, j].Type == type;
+                if (flag)
+                {
+                    list.Add(this.mapElementArray[i, j]);
+                }
+            }
+        }
+        // Type None is the "nothing found" marker that every caller tests for.
+        bool flag2 = list.Count < 1;
+        if (flag2)
+        {
+            HLMapElement result = default(HLMapElement);
+            result.Type = HLMapElementType.None;
+            Debug.LogWarning(string.Concat(new object[]
+            {
+                "GetRandomElementInArea() can't find any specific type of: ",
+                type,
+                " in area: ",
+                areaID
+            }));
+            return result;
+        }
+        // When HLUtil.Random leaves out its upper bound, the last candidate is never picked, and
+        // an area with a single match always returns index 0.
+        int index = HLUtil.Random(0, list.Count - 1);
+        return new HLMapElement(list[index]);
+    }
+
+    private HLMapElement GetRandomElementInMapBorder(int borderWidth, HLMapElementType type)
+    {
+        List<int> list = new List<int>();
+        // Area IDs in the outer borderWidth ring of the area grid. The loop stops one before the
+        // last area, so the last corner is never offered.
+        for (int i = 0; i < this.AreaXCount * this.AreaYCount - 1; i++)
+        {
+            bool flag = i % this.AreaXCount < borderWidth || i % this.AreaXCount > this.AreaXCount - 1 - borderWidth || i / this.AreaYCount < borderWidth || i / this.AreaYCount > this.AreaYCount - 1 - borderWidth;
+            if (flag)
+            {
+                list.Add(i);
+            }
+        }
+        HLMapElement hlmapElement;
+        int num = 50;
+        do
+        {
+            int areaID = list[HLUtil.Random(0, list.Count)];
+            hlmapElement = this.GetRandomElementInArea(areaID, type);
+            num--;
+        } while (num > 0 && hlmapElement.Type == HLMapElementType.None);
+        // It is 0 both when all 50 tries failed and when the 50th try succeeded, so the warning
+        // can also appear on success.
+        bool flag2 = num == 0;
+        if (flag2)
+        {
+            Debug.LogWarning("Warning: max random retry exceed.");
+        }
+        return hlmapElement;
+    }
+
+    private HLMapElement GetRandomElementInMapCenter(HLMapElementType type)
+    {
+        // With 5x5 areas this is column 3, row 3, ID 18, one area right of and below the true
+        // centre (ID 12).
+        int num = this.AreaXCount / 2 + 1;
+        int num2 = this.AreaYCount / 2 + 1;
+        int areaID = num2 * this.AreaXCount + num;
+        return this.GetRandomElementInArea(areaID, type);
+    }
+
+    private bool IsElementTooClose(HLMapElement elementA, HLMapElement elementB, float miniumRange)
+    {
+        float num = Mathf.Sqrt(Mathf.Pow((float)(elementA.X - elementB.X), 2f) + Mathf.Pow((float)(elementA.Y - elementB.Y), 2f));
+        return num <= miniumRange;
+    }
+
+    private void SpawnStartAndFinishPoint()
+    {
+        // The list is in column-major scan order, so taking the start from the first third and the
+        // finish from the second half tends to put them far apart horizontally.
+        // MinDistanceFromStartToFinish is not consulted.
+        List<HLMapElement> mapInnerBorderElements = this.GetMapInnerBorderElements();
+        // An empty list makes Random.Range(0,0) return 0, and indexing then throws.
+        this.ElementStart = mapInnerBorderElements[UnityEngine.Random.Range(0, mapInnerBorderElements.Count / 3)];
+        this.ElementStart.Type = HLMapElementType.StartPoint;
+        this.mapElementArray[this.ElementStart.X, this.ElementStart.Y] = this.ElementStart;
+        // Looks at the left, up, right and down neighbours in that order. When none is Ground, the
+        // default element written back here is at (0,0).
+        this.elementGameStart = this.GetSurroundGroundBlock(this.ElementStart.X, this.ElementStart.Y);
+        this.elementGameStart.Type = HLMapElementType.GameStartPoint;
+        this.mapElementArray[this.elementGameStart.X, this.elementGameStart.Y] = this.elementGameStart;
+        // Used as the finish only when no cell in the second half lies between two InnerBorder
+        // cells on one axis.
+        HLMapElement hlmapElement = mapInnerBorderElements[UnityEngine.Random.Range(mapInnerBorderElements.Count / 2, mapInnerBorderElements.Count)];
+        for (int i = mapInnerBorderElements.Count / 2; i < mapInnerBorderElements.Count; i++)
+        {
+            // The neighbours are read after this method has already changed types, so the
+            // InnerBorder test sees the start point as StartPoint.
+            HLMapElement hlmapElement2 = this.mapElementArray[mapInnerBorderElements[i].X - 1, mapInnerBorderElements[i].Y];
+            HLMapElement hlmapElement3 = this.mapElementArray[mapInnerBorderElements[i].X, mapInnerBorderElements[i].Y + 1];
+            HLMapElement hlmapElement4 = this.mapElementArray[mapInnerBorderElements[i].X + 1, mapInnerBorderElements[i].Y];
+            HLMapElement hlmapElement5 = this.mapElementArray[mapInnerBorderElements[i].X, mapInnerBorderElements[i].Y - 1];
+            // A cell lying inside a straight stretch of border, either horizontal or vertical, is
+            // preferred.
+            bool flag = hlmapElement2.Type == HLMapElementType.InnerBorder && hlmapElement4.Type == HLMapElementType.InnerBorder;
+            if (flag)
+            {
+                hlmapElement = mapInnerBorderElements[i];
+                break;
+            }
+            bool flag2 = hlmapElement3.Type == HLMapElementType.InnerBorder && hlmapElement5.Type == HLMapElementType.InnerBorder;
+            if (flag2)
+            {
+                hlmapElement = mapInnerBorderElements[i];
+                break;
+            }
+        }
+        this.ElementFinish = hlmapElement;
+        this.ElementFinish.Type = HLMapElementType.FinishPoint;
+        this.mapElementArray[this.ElementFinish.X, this.ElementFinish.Y] = this.ElementFinish;
+    }
+
+    /// <summary>
+    /// Returns the first Ground neighbour, checking left, +Y, right and then -Y; if there is none,
+    /// the result is a default element with X=0, Y=0 and Type None.
+    /// </summary>
+    private HLMapElement GetSurroundGroundBlock(int x, int y)
+    {
+        HLMapElement result = new HLMapElement();
+        HLMapElement mapElementByCoordinates = this.GetMapElementByCoordinates(x - 1, y);
+        bool flag = mapElementByCoordinates.Type == HLMapElementType.Ground;
+        HLMapElement result2;
+        if (flag)
+        {
+            result2 = mapElementByCoordinates;
+        }
+        else
+        {
+            HLMapElement mapElementByCoordinates2 = this.GetMapElementByCoordinates(x, y + 1);
+            bool flag2 = mapElementByCoordinates2.Type == HLMapElementType.Ground;
+            if (flag2)
+            {
+                result2 = mapElementByCoordinates2;
+            }
+            else
+            {
+                HLMapElement mapElementByCoordinates3 = this.GetMapElementByCoordinates(x + 1, y);
+                bool flag3 = mapElementByCoordinates3.Type == HLMapElementType.Ground;
+                if (flag3)
+                {
+                    result2 = mapElementByCoordinates3;
+                }
+                else
+                {
+                    HLMapElement mapElementByCoordinates4 = this.GetMapElementByCoordinates(x, y - 1);
+                    bool flag4 = mapElementByCoordinates4.Type == HLMapElementType.Ground;
+                    if (flag4)
+                    {
+                        result2 = mapElementByCoordinates4;
+                    }
+                    else
+                    {
+                        result2 = result;
+                    }
+                }
+            }
+        }
+        return result2;
+    }
+
+    /// <summary>
+    /// Picks Empty cells that touch Ground or Wall on one of their four sides, turns them into
+    /// InnerBorder, and records them in mapInnerBorders. The returned list keeps the earlier Empty
+    /// type; the stored list keeps InnerBorder.
+    /// </summary>
+    private List<HLMapElement> GetMapInnerBorderElements()
+    {
+        List<HLMapElement> list = new List<HLMapElement>();
+        for (int i = 1; i < this.MapWidth - 1; i++)
+        {
+            for (int j = 1; j < this.MapHeight - 1; j++)
+            {
+                // The loops start at 1 and stop before the last index, so the four neighbour reads
+                // always stay inside the array.
+                HLMapElement hlmapElement = this.mapElementArray[i - 1, j];
+                HLMapElement hlmapElement2 = this.mapElementArray[i, j + 1];
+                HLMapElement hlmapElement3 = this.mapElementArray[i + 1, j];
+                HLMapElement hlmapElement4 = this.mapElementArray[i, j - 1];
+                bool flag = hlmapElement.Type == HLMapElementType.Ground || hlmapElement2.Type == HLMapElementType.Ground || hlmapElement3.Type == HLMapElementType.Ground || hlmapElement4.Type == HLMapElementType.Ground || hlmapElement.Type == HLMapElementType.Wall || hlmapElement2.Type == HLMapElementType.Wall || hlmapElement3.Type == HLMapElementType.Wall || hlmapElement4.Type == HLMapElementType.Wall;
+                if (flag)
+                {
+                    bool flag2 = this.mapElementArray[i, j].Type == HLMapElementType.Empty;
+                    if (flag2)
+                    {
+                        list.Add(this.mapElementArray[i, j]);
+                        this.mapElementArray[i, j].Type = HLMapElementType.InnerBorder;
+                        // mapInnerBorders is a field and is never cleared here, so a second
+                        // GenerateMap call on this instance would add to the cells already stored.
+                        this.mapInnerBorders.Add(this.mapElementArray[i, j]);
+                    }
+                }
+            }
+        }
+        return list;
+    }
+
+    /// <summary>
+    /// Empty four-way neighbours of each InnerBorder cell become Border. Ground neighbours are
+    /// flagged isInnerGround, so the border line is two cells thick towards the outside.
+    /// </summary>
+    private void GenerateMapBorderElements()
+    {
+        int i = 0;
+        while (i < this.mapInnerBorders.Count)
+        {
+            HLMapElement hlmapElement = this.mapInnerBorders[i];
+            HLMapElement hlmapElement2 = this.mapElementArray[hlmapElement.X - 1, hlmapElement.Y];
+            bool flag = hlmapElement2.Type == HLMapElementType.Empty;
+            if (flag)
+            {
+                // A cell that two inner-border cells both touch is changed and added once only,
+                // because the second look sees Border and not Empty.
+                this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y]);
+            }
+            else
+            {
+                bool flag2 = hlmapElement2.Type == HLMapElementType.Ground;
+                if (flag2)
+                {
+                    this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].isInnerGround = true;
+                }
+            }
+            HLMapElement hlmapElement3 = this.mapElementArray[hlmapElement.X, hlmapElement.Y + 1];
+            bool flag3 = hlmapElement3.Type == HLMapElementType.Empty;
+            if (flag3)
+            {
+                this.mapElementArray[hlmapElement3.X, hlmapElement3.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y]);
+            }
+            else
+            {
+                bool flag4 = hlmapElement3.Type == HLMapElementType.Ground;
+                if (flag4)
+                {
+                    this.mapElementArray[hlmapElement3.X, hlmapElement3.Y].isInnerGround = true;
+                }
+            }
+            HLMapElement hlmapElement4 = this.mapElementArray[hlmapElement.X + 1, hlmapElement.Y];
+            bool flag5 = hlmapElement4.Type == HLMapElementType.Empty;
+            if (flag5)
+            {
+                this.mapElementArray[hlmapElement4.X, hlmapElement4.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[hlmapElement4.X, hlmapElement4.Y]);
+            }
+            else
+            {
+                bool flag6 = hlmapElement4.Type == HLMapElementType.Ground;
+                if (flag6)
+                {
+                    this.mapElementArray[hlmapElement4.X, hlmapElement4.Y].isInnerGround = true;
+                }
+            }
+            HLMapElement hlmapElement5 = this.mapElementArray[hlmapElement.X, hlmapElement.Y - 1];
+            bool flag7 = hlmapElement5.Type == HLMapElementType.Empty;
+            if (flag7)
+            {
+                this.mapElementArray[hlmapElement5.X, hlmapElement5.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[hlmapElement5.X, hlmapElement5.Y]);
+            }
+            else
+            {
+                bool flag8 = hlmapElement5.Type == HLMapElementType.Ground;
+                if (flag8)
+                {
+                    this.mapElementArray[hlmapElement5.X, hlmapElement5.Y].isInnerGround = true;
+                }
+            }
+            i++;
+        }
+    }
+
+    /// <summary>
+    /// Empty four-way neighbours of Border cells become BorderDecorator, adding a third outer
+    /// layer. The second part of each test is always true once the first holds.
+    /// </summary>
+    private void GenerateBorderDecorator()
+    {
+        foreach (HLMapElement hlmapElement in this.mapBorders)
+        {
+            HLMapElement mapElementByCoordinates = this.GetMapElementByCoordinates(hlmapElement.X - 1, hlmapElement.Y);
+            bool flag = mapElementByCoordinates.Type == HLMapElementType.Empty && mapElementByCoordinates.Type != HLMapElementType.BorderDecorator;
+            if (flag)
+            {
+                this.mapElementArray[hlmapElement.X - 1, hlmapElement.Y].Type = HLMapElementType.BorderDecorator;
+            }
+            HLMapElement mapElementByCoordinates2 = this.GetMapElementByCoordinates(hlmapElement.X, hlmapElement.Y + 1);
+            bool flag2 = mapElementByCoordinates2.Type == HLMapElementType.Empty && mapElementByCoordinates2.Type != HLMapElementType.BorderDecorator;
+            if (flag2)
+            {
+                this.mapElementArray[hlmapElement.X, hlmapElement.Y + 1].Type = HLMapElementType.BorderDecorator;
+            }
+            HLMapElement mapElementByCoordinates3 = this.GetMapElementByCoordinates(hlmapElement.X + 1, hlmapElement.Y);
+            bool flag3 = mapElementByCoordinates3.Type == HLMapElementType.Empty && mapElementByCoordinates3.Type != HLMapElementType.BorderDecorator;
+            if (flag3)
+            {
+                this.mapElementArray[hlmapElement.X + 1, hlmapElement.Y].Type = HLMapElementType.BorderDecorator;
+            }
+            HLMapElement mapElementByCoordinates4 = this.GetMapElementByCoordinates(hlmapElement.X, hlmapElement.Y - 1);
+            bool flag4 = mapElementByCoordinates4.Type == HLMapElementType.Empty && mapElementByCoordinates4.Type != HLMapElementType.BorderDecorator;
+            if (flag4)
+            {
+                this.mapElementArray[hlmapElement.X, hlmapElement.Y - 1].Type = HLMapElementType.BorderDecorator;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Chooses candidate areas near the middle of each edge of the area grid. The second ID skips
+    /// the last row's middle area because it subtracts from the total count.
+    /// </summary>
+    private void SpawnSpawnPoint()
+    {
+        int[] array = new int[]
+        {
+            this.AreaXCount / 2,
+            this.AreaXCount * this.AreaYCount - this.AreaXCount / 2,
+            this.AreaXCount * (this.AreaYCount / 2),
+            this.AreaXCount * (this.AreaYCount / 2) + this.AreaXCount - 1
+        };
+        for (int i = 0; i < 4; i++)
+        {
+            HLMapElement randomElementInArea = this.GetRandomElementInArea(array[i], HLMapElementType.Ground);
+            bool flag = randomElementInArea.Type == HLMapElementType.None;
+            if (!flag)
+            {
+                Debug.Log(string.Concat(new object[]
+                {
+                    "SpawnPoint at area:",
+                    array[i],
+                    " ",
+                    randomElementInArea.X,
+                    ",",
+                    randomElementInArea.Y
+                }));
+                randomElementInArea.Type = HLMapElementType.SpawnPoint;
+                this.mapElementArray[randomElementInArea.X, randomElementInArea.Y] = randomElementInArea;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Fills a width x height block with toType, shifting it to stay inside indices 2..size-2 while
+    /// keeping the old type at the centre. It returns the moved centre, and the bounds exclude the
+    /// max edge.
+    /// </summary>
+    private HLMapElement TransformBlockAround(HLMapElement centerElement, HLMapElementType toType, int width, int height)
+    {
+        HLMapElementType type = centerElement.Type;
+        int num = centerElement.X - width / 2;
+        int num2 = centerElement.X + width / 2;
+        int num3 = centerElement.Y - height / 2;
+        int num4 = centerElement.Y + height / 2;
+        bool flag = num < 2;
+        if (flag)
+        {
+            num = 2;
+            num2 = num + width;
+        }
+        bool flag2 = num2 > this.MapWidth - 2;
+        if (flag2)
+        {
+            num2 = this.MapWidth - 2;
+            num = num2 - width;
+        }
+        centerElement.X = (num + num2) / 2;
+        bool flag3 = num3 < 2;
+        if (flag3)
+        {
+            num3 = 2;
+            num4 = num3 + height;
+        }
+        bool flag4 = num4 > this.MapHeight - 2;
+        if (flag4)
+        {
+            num4 = this.MapHeight - 2;
+            num3 = num4 - height;
+        }
+        centerElement.Y = (num3 + num4) / 2;
+        for (int i = num; i < num2; i++)
+        {
+            for (int j = num3; j < num4; j++)
+            {
+                HLMapElement value = this.mapElementArray[i, j];
+                bool flag5 = i == centerElement.X && j == centerElement.Y;
+                if (flag5)
+                {
+                    value.Type = type;
+                }
+                else
+                {
+                    value.Type = toType;
+                }
+                this.mapElementArray[i, j] = value;
+            }
+        }
+        return centerElement;
+    }
+
+    /// <summary>
+    /// Weighted pick: the roll is taken in [0, overallWeight) and each positive weight is
+    /// subtracted until the value goes below zero. Example: weights 3 and 1 with a roll of 3 gives
+    /// the second type. Returns None when overallWeight is larger than the sum of the weights.
+    /// </summary>
+    private HLMapElementType GetRandomType(List<HLMapElementType> randomTypeList, List<int> weightList, int overallWeight)
+    {
+        int num = HLUtil.Random(0, overallWeight);
+        for (int i = 0; i < randomTypeList.Count; i++)
+        {
+            bool flag = weightList[i] <= 0;
+            if (!flag)
+            {
+                num -= weightList[i];
+                bool flag2 = num < 0;
+                if (flag2)
+                {
+                    return randomTypeList[i];
+                }
+            }
+        }
+        return HLMapElementType.None;
+    }
+
+    private void DoSpawnHotSpot(int areaID, HLMapElementType type)
+    {
+        HLMapElement randomElementInArea = this.GetRandomElementInArea(areaID, HLMapElementType.Ground);
+        bool flag = randomElementInArea.Type == HLMapElementType.None;
+        if (!flag)
+        {
+            randomElementInArea.Type = type;
+            this.mapElementArray[randomElementInArea.X, randomElementInArea.Y] = randomElementInArea;
+        }
+    }
+
+    /// <summary>
+    /// Coordinates outside the map return a default element of Type None at (0,0) instead of
+    /// throwing.
+    /// </summary>
+    public HLMapElement GetMapElementByCoordinates(int X, int Y)
+    {
+        bool flag = X < 0 || X >= this.MapWidth || Y < 0 || Y >= this.MapHeight;
+        HLMapElement result;
+        if (flag)
+        {
+            result = default(HLMapElement);
+        }
+        else
+        {
+            result = this.mapElementArray[X, Y];
+        }
+        return result;
+    }
+}
