@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Dungeon;
 
 /// <summary>
 /// Exit tile: the girl fills it with energy and the escape proceeds through Status in order.

@@ -17,7 +17,7 @@ public class HLBlockGrass : MonoBehaviour {
         if (other.transform.tag == "Player")
         {
             mainCharacter = other.transform.GetComponent<HLMainCharacter>();
-            if (mainCharacter.Type == HLMainCharacter.HLCharType.Player)
+            if (mainCharacter.Type == HLMainCharacter.HLCharType.LittleGirl)
             {
                 mainCharacter.InGrass = true;
                 // Hidden while in a box or flying, though InGrass is still set true.
@@ -41,7 +41,7 @@ public class HLBlockGrass : MonoBehaviour {
     {
         if (other.transform.tag == "Player")
         {
-            if (other.transform.GetComponent<HLMainCharacter>().Type == HLMainCharacter.HLCharType.Player)
+            if (other.transform.GetComponent<HLMainCharacter>().Type == HLMainCharacter.HLCharType.LittleGirl)
             {
                 other.transform.GetComponent<HLMainCharacter>().InGrass = false;
                 particle.SetActive(false);

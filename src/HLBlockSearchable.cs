@@ -11,7 +11,7 @@ public class HLBlockSearchable : MonoBehaviour, HLInteractableObjectInterface
     public void BeInteract(GameObject sender, object data = null)
     {
         HLMainCharacter.HLCharType type = sender.GetComponent<HLMainCharacter>().Type;
-        if (type != HLMainCharacter.HLCharType.Player && type != HLMainCharacter.HLCharType.LittleGirlShadow)
+        if (type != HLMainCharacter.HLCharType.LittleGirl && type != HLMainCharacter.HLCharType.LittleGirlShadow)
         {
             return;
         }

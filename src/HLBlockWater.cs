@@ -21,7 +21,7 @@ public class HLBlockWater : MonoBehaviour {
         }
         player = HLSingleton<HLGameController>.Instance.MainCharacter.GetComponent<HLMainCharacter>();
 
-        if (player.Type != HLMainCharacter.HLCharType.Player || player.stat == HLMainCharacter.HLMainCharStatus.Flying)
+        if (player.Type != HLMainCharacter.HLCharType.LittleGirl || player.stat == HLMainCharacter.HLMainCharStatus.Flying)
         {
             return;
         }//玩家受到掉水里伤害

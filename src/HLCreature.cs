@@ -490,6 +490,12 @@ public class HLCreature : MonoBehaviour{
         return false;
     }
 
+    // Same check against the agent's current stopping distance, which is left unchanged.
+    public bool AgentStop()
+    {
+        return !Agent.isActiveAndEnabled || (Agent.hasPath && Agent.remainingDistance <= Agent.stoppingDistance);
+    }
+
 
     public bool AgentIsMoving()
     {

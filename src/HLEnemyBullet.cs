@@ -55,7 +55,7 @@ public class HLEnemyBullet : MonoBehaviour
 		{
 			HLMainCharacter target = other.transform.GetComponent<HLMainCharacter>();
             target.Hurt(Damage);
-            if (target.Type == HLMainCharacter.HLCharType.Attacker)
+            if (target.Type == HLMainCharacter.HLCharType.LittleGirl)
             {
                 // High drag damps the knockback applied just below, for attackers only.
                 target.transform.GetComponent<Rigidbody>().drag = 10f;

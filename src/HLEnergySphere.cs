@@ -66,7 +66,7 @@ public class HLEnergySphere : MonoBehaviour
     void OnTriggerEnter(Collider other)
 	{
 		HLCharLittleGirl target = other.GetComponent<HLCharLittleGirl>();
-		if (target != null && target.Type == HLMainCharacter.HLCharType.Attacker)
+		if (target != null && target.Type == HLMainCharacter.HLCharType.LittleGirl)
 		{
 			// Ignored while already gained, input is off, the girl is flying or starting to fly,
 			// or her carry count is full.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Dungeon;
+using static Dungeon;
 
 /// <summary>
 /// Level controller singleton: owns the active hero, energy and enemy counters, the girl/guardian

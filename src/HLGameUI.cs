@@ -151,7 +151,7 @@ public class HLGameUI : HLSingleton<HLGameUI> {
             UIBigDaddy.SetActive(true);
             UILittleGirl.SetActive(false);
         }
-        else if (type == HLMainCharacter.HLCharType.Girl)
+        else if (type == HLMainCharacter.HLCharType.LittleGirl)
         {
             UIBigDaddy.SetActive(false);
             UILittleGirl.SetActive(true);

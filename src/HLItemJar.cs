@@ -76,7 +76,7 @@ public class HLItemJar : MonoBehaviour
     void Update() 
     {
         GameObject mainChar = HLSingleton<HLGameController>.Instance.MainCharacter;
-        if (mainChar.GetComponent<HLMainCharacter>().Type == HLMainCharacter.HLCharType.Attacker)
+        if (mainChar.GetComponent<HLMainCharacter>().Type == HLMainCharacter.HLCharType.LittleGirl)
         {
             if (!Singleton<SkillDataManager>.Instance.canLookJar)
             {

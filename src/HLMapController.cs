@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Dungeon;
 using System;
 
 public class HLMapController : HLSingleton<HLMapController>

@@ -26,6 +26,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         InnerGround = 15,
         Obstacle = 16
     }
+    public enum HLMapElementLayer { Wall = 8, FloorWall, SpecialWall, Block } // gameObject.layer of wall-like blocks
 
     /// <summary>
     /// Value type: reading it from the array or a list gives a copy, so every change has to be

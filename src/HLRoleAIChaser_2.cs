@@ -51,7 +51,7 @@ public class HLRoleAIChaser_2 : MonoBehaviour {
             {
                 behaviourAI.SetStat(HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2.Idle, target);
             }
-            else if (behaviourAI.GetStat() != HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2.Chase)
+            else if ((HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2)behaviourAI.GetStat() != HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2.Chase)
             {
                 behaviourAI.SetStat(HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2.Chase, target);
             }
@@ -65,7 +65,7 @@ public class HLRoleAIChaser_2 : MonoBehaviour {
                 target = bigDaddy;
 
 
-                if (behaviourAI.GetStat() != HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2.Chase)
+                if ((HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2)behaviourAI.GetStat() != HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2.Chase)
                 {
                     behaviourAI.SetStat(HLBehaviourAIEnemy_2.HLBehaviousAIEnemyStat_2.Chase, target);
                 }

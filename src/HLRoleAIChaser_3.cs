@@ -54,7 +54,7 @@ public class HLRoleAIChaser_3 : MonoBehaviour
 			} else
 			{
 				// Chase is set only on change, so the target is not reassigned every step.
-				if (behaviourAI.GetStat() != HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3.Chase)
+				if ((HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3)behaviourAI.GetStat() != HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3.Chase)
 				{
 					behaviourAI.SetStat(HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3.Chase, target);
 				} 
@@ -67,7 +67,7 @@ public class HLRoleAIChaser_3 : MonoBehaviour
 			if (bigDaddy != null)
 			{
 				target = bigDaddy;
-				if (behaviourAI.GetStat() != HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3.Chase)
+				if ((HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3)behaviourAI.GetStat() != HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3.Chase)
 				{
 					behaviourAI.SetStat(HLBehaviourAIEnemy_3.HLBehaviousAIEnemyStat_3.Chase, target);
 				} 

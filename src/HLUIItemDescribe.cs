@@ -39,7 +39,7 @@ public class HLUIItemDescribe : MonoBehaviour
     {
         Dictionary<int, HLItemController.HLItemID> items = Singleton<GameDataManager>.Instance.itemSlotDict;
         //含有相应的东西才能生出来
-        if (items[slot - 1] == HLItemController.HLItemID.Nothing)
+        if (items[slot - 1] == HLItemController.HLItemID.None)
         {
             icon.SetActive(false);
             tip.SetActive(false);

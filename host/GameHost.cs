@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Host
+{
+    /// <summary>
+    /// The program that Unity would be: registers the scene and asset builders, loads the first
+    /// scene, runs frames, plays an input script and prints what a player sees.
+    /// </summary>
+    public static class GameHost
+    {
+        private static bool registered;
+
+        /// <summary>The repository folder, the one that holds Tables/.</summary>
+        public static string Root()
+        {
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            {
+                DirectoryInfo dir = new DirectoryInfo(start);
+                while (dir != null)
+                {
+                    if (Directory.Exists(Path.Combine(dir.FullName, "Tables")) && File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+                    {
+                        return dir.FullName;
+                    }
+                    dir = dir.Parent;
+                }
+            }
+            throw new DirectoryNotFoundException("no Tables/ folder above " + Directory.GetCurrentDirectory());
+        }
+
+        /// <summary>Registers every builder once; the project's Assets folder sits beside Tables/.</summary>
+        public static void Setup()
+        {
+            EngineHost.DataPath = Path.Combine(Root(), "Assets").Replace('\\', '/');
+            if (registered)
+            {
+                return;
+            }
+            registered = true;
+            Assets.Register();
+            Scenes.Register();
+        }
+
+        /// <summary>Resets the engine and loads a scene, running the frame that loads it.</summary>
+        public static void Start(string scene)
+        {
+            Setup();
+            EngineHost.Reset();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            EngineHost.Step();
+        }
+
+        public static GameObject Find(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go == null)
+            {
+                throw new ArgumentException("no active object at " + path);
+            }
+            return go;
+        }
+
+        /// <summary>A tap on an object: NGUI's press, release and click, and the UI pointer handlers.</summary>
+        public static void Click(string path)
+        {
+            GameObject go = Find(path);
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>())
+            {
+                h.OnPointerDown(data);
+            }
+            EngineHost.Step();
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>())
+            {
+                h.OnPointerUp(data);
+            }
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            EngineHost.Step();
+        }
+
+        /// <summary>What a player sees of one object.</summary>
+        public static string Describe(GameObject go)
+        {
+            List<string> parts = new List<string>();
+            parts.Add(go.activeInHierarchy ? "active" : "inactive");
+            UILabel label = go.GetComponent<UILabel>();
+            if (label != null)
+            {
+                parts.Add("label \"" + label.text + "\"");
+            }
+            UISprite sprite = go.GetComponent<UISprite>();
+            if (sprite != null)
+            {
+                parts.Add("sprite " + sprite.spriteName + (sprite.enabled ? "" : " (hidden)"));
+            }
+            UISlider slider = go.GetComponent<UISlider>();
+            if (slider != null)
+            {
+                parts.Add("value " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            UIToggle toggle = go.GetComponent<UIToggle>();
+            if (toggle != null)
+            {
+                parts.Add("toggle " + toggle.value);
+            }
+            return Kit.PathOf(go.transform) + ": " + string.Join(", ", parts);
+        }
+
+        /// <summary>The screen: the scene, then every label a player can read.</summary>
+        public static string Screen()
+        {
+            List<string> lines = new List<string>();
+            lines.Add("scene " + EngineHost.CurrentScene + ", time " + Time.time.ToString("0.0", CultureInfo.InvariantCulture));
+            foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>().OrderBy(l => Kit.PathOf(l.transform), StringComparer.Ordinal))
+            {
+                if (label.enabled && !string.IsNullOrEmpty(label.text))
+                {
+                    lines.Add("  " + Kit.PathOf(label.transform) + ": " + label.text);
+                }
+            }
+            return string.Join(Environment.NewLine, lines);
+        }
+
+        /// <summary>Plays an input script, one command a line; prints what show and screen ask for.</summary>
+        public static void Play(IEnumerable<string> script, TextWriter output)
+        {
+            int lineNo = 0;
+            foreach (string raw in script)
+            {
+                lineNo++;
+                string line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                string[] words = line.Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                string arg = words.Length > 1 ? words[1].Trim() : "";
+                string[] args = arg.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                output.WriteLine("> " + line);
+                switch (words[0])
+                {
+                    case "wait":
+                        EngineHost.Run(Number(arg));
+                        break;
+                    case "frames":
+                        for (int i = 0; i < (int)Number(arg); i++)
+                        {
+                            EngineHost.Step();
+                        }
+                        break;
+                    case "axis":
+                        EngineHost.SetAxis(args[0], Number(args[1]));
+                        break;
+                    case "button":
+                        EngineHost.SetButton(args[0], args[1] == "down");
+                        break;
+                    case "key":
+                        EngineHost.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0]), args[1] == "down");
+                        break;
+                    case "mouse":
+                        EngineHost.SetMouseButton(0, args[0] == "down");
+                        break;
+                    case "click":
+                        Click(arg);
+                        break;
+                    case "select":
+                        // An item chosen in a popup list: select PATH ITEM
+                        Find(args[0]).GetComponent<UIPopupList>().Select(arg.Substring(args[0].Length).Trim());
+                        EngineHost.Step();
+                        break;
+                    case "slide":
+                        Find(args[0]).GetComponent<UISlider>().value = Number(args[1]);
+                        EngineHost.Step();
+                        break;
+                    case "until":
+                        // until SCENE [SECONDS]: runs frames until that scene is loaded
+                        string scene = args[0];
+                        EngineHost.RunUntil(() => EngineHost.CurrentScene == scene, args.Length > 1 ? Number(args[1]) : 30f);
+                        break;
+                    case "show":
+                        GameObject go = GameObject.Find(arg);
+                        output.WriteLine(go == null ? arg + ": not shown" : Describe(go));
+                        break;
+                    case "screen":
+                        output.WriteLine(Screen());
+                        break;
+                    default:
+                        throw new FormatException("line " + lineNo + ": unknown command " + words[0]);
+                }
+            }
+        }
+
+        private static float Number(string s)
+        {
+            return float.Parse(s, CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N]
+    /// Loads SCENE (LogIn by default), plays the input SCRIPT (or runs N seconds), prints the log
+    /// and the screen.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string scene = "LogIn";
+            string script = null;
+            float seconds = 3f;
+            int positional = 0;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--platform")
+                {
+                    EngineHost.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i]);
+                }
+                else if (args[i] == "--seconds")
+                {
+                    seconds = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else if (positional++ == 0)
+                {
+                    scene = args[i];
+                }
+                else
+                {
+                    script = args[i];
+                }
+            }
+            GameHost.Start(scene);
+            if (script != null)
+            {
+                GameHost.Play(File.ReadAllLines(script), Console.Out);
+            }
+            else
+            {
+                EngineHost.Run(seconds);
+            }
+            Console.WriteLine(GameHost.Screen());
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>The scenes of the build settings, each built as its scene file would load.</summary>
+    public static partial class Scenes
+    {
+        public static void Register()
+        {
+            EngineHost.RegisterScene("LogIn", LogIn);
+            EngineHost.RegisterScene("Loading01", Loading01);
+            EngineHost.RegisterScene("Scenario", Scenario);
+            // Guide1.Register();
+            // Guide2.Register();
+            // Guide3.Register();
+            // Level.Register();
+        }
+
+        /// <summary>
+        /// Each scene starts with the game's bootstrap object, so that a run started in any scene
+        /// finds the tables and managers ready.
+        /// </summary>
+        private static void Bootstrap()
+        {
+            Kit.Obj("GameInit").AddComponent<GameInit>();
+        }
+    }
+}

@@ -1,0 +1,366 @@
+// Stand-in for NGUI's EventDelegate (not available here): a callback kept in a list (onClick, onChange, onFinished), either a code delegate or a target script and method name as the inspector sets them.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// One entry of an NGUI event list. A code Callback is not serialised (as in Unity, Instantiate
+/// does not copy it); a target and method name are, so a prefab can carry them.
+/// </summary>
+[Serializable]
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    /// <summary>
+    /// An argument for a target method: obj itself, or the value of obj's field or property
+    /// named field.
+    /// </summary>
+    [Serializable]
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+
+        public string field;
+
+        public Parameter()
+        {
+        }
+
+        public Parameter(UnityEngine.Object obj, string field)
+        {
+            this.obj = obj;
+            this.field = field;
+        }
+
+        public object value
+        {
+            get
+            {
+                if (obj == null)
+                {
+                    return null;
+                }
+                if (string.IsNullOrEmpty(this.field))
+                {
+                    return obj;
+                }
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                for (Type t = obj.GetType(); t != null; t = t.BaseType)
+                {
+                    FieldInfo f = t.GetField(this.field, flags | BindingFlags.DeclaredOnly);
+                    if (f != null)
+                    {
+                        return f.GetValue(obj);
+                    }
+                    PropertyInfo p = t.GetProperty(this.field, flags | BindingFlags.DeclaredOnly);
+                    if (p != null)
+                    {
+                        return p.GetValue(obj, null);
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
+    [SerializeField]
+    MonoBehaviour mTarget;
+
+    [SerializeField]
+    string mMethodName;
+
+    [SerializeField]
+    Parameter[] mParameters;
+
+    /// <summary>When true, the entry removes itself from its list after it has run once.</summary>
+    public bool oneShot = false;
+
+    [NonSerialized]
+    Callback mCallback;
+
+    public EventDelegate()
+    {
+    }
+
+    public EventDelegate(Callback call)
+    {
+        Set(call);
+    }
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        Set(target, methodName);
+    }
+
+    public MonoBehaviour target
+    {
+        get { return mTarget; }
+    }
+
+    public string methodName
+    {
+        get { return mMethodName; }
+    }
+
+    public Parameter[] parameters
+    {
+        get { return mParameters; }
+        set { mParameters = value; }
+    }
+
+    /// <summary>True when there is something to call.</summary>
+    public bool isValid
+    {
+        get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
+    }
+
+    public void Set(Callback call)
+    {
+        mCallback = call;
+        mTarget = null;
+        mMethodName = null;
+        mParameters = null;
+    }
+
+    public void Set(MonoBehaviour target, string methodName)
+    {
+        mCallback = null;
+        mTarget = target;
+        mMethodName = methodName;
+        mParameters = null;
+    }
+
+    /// <summary>Calls the callback, or the target's method; false when there was nothing to call.</summary>
+    public bool Execute()
+    {
+        if (mCallback != null)
+        {
+            mCallback();
+            return true;
+        }
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName))
+        {
+            return false;
+        }
+        MethodInfo method = FindMethod(mTarget.GetType(), mMethodName);
+        if (method == null)
+        {
+            Debug.LogError("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName);
+            return false;
+        }
+        ParameterInfo[] infos = method.GetParameters();
+        object[] args = new object[infos.Length];
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (mParameters != null && i < mParameters.Length && mParameters[i] != null)
+            {
+                args[i] = mParameters[i].value;
+            }
+        }
+        method.Invoke(mTarget, args);
+        return true;
+    }
+
+    static MethodInfo FindMethod(Type type, string name)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (Type t = type; t != null; t = t.BaseType)
+        {
+            foreach (MethodInfo m in t.GetMethods(flags))
+            {
+                if (m.Name == name)
+                {
+                    return m;
+                }
+            }
+        }
+        return null;
+    }
+
+    bool Matches(Callback call)
+    {
+        return mCallback != null && mCallback.Equals(call);
+    }
+
+    bool Matches(EventDelegate del)
+    {
+        if (del == null)
+        {
+            return false;
+        }
+        if (mCallback != null)
+        {
+            return mCallback.Equals(del.mCallback);
+        }
+        return del.mCallback == null && mTarget == del.mTarget && mMethodName == del.mMethodName;
+    }
+
+    public override string ToString()
+    {
+        if (mCallback != null)
+        {
+            return mCallback.Method.DeclaringType.Name + "/" + mCallback.Method.Name;
+        }
+        if (mTarget != null)
+        {
+            return mTarget.GetType().Name + "/" + mMethodName;
+        }
+        return "(none)";
+    }
+
+    /// <summary>
+    /// Runs every entry of the list in order. An entry may change the list while it runs (add,
+    /// remove, Set); the walk then goes on from the entry that now follows.
+    /// </summary>
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null)
+        {
+            return;
+        }
+        for (int i = 0; i < list.Count;)
+        {
+            EventDelegate del = list[i];
+            if (del == null)
+            {
+                list.RemoveAt(i);
+                continue;
+            }
+            del.Execute();
+            if (i >= list.Count)
+            {
+                break;
+            }
+            if (list[i] != del)
+            {
+                continue;
+            }
+            if (del.oneShot)
+            {
+                list.RemoveAt(i);
+                continue;
+            }
+            i++;
+        }
+    }
+
+    /// <summary>True when the list has at least one entry that can be called.</summary>
+    public static bool IsValid(List<EventDelegate> list)
+    {
+        if (list == null)
+        {
+            return false;
+        }
+        foreach (EventDelegate del in list)
+        {
+            if (del != null && del.isValid)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>Clears the list and puts the callback in it.</summary>
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null)
+        {
+            return null;
+        }
+        EventDelegate del = new EventDelegate(callback);
+        list.Clear();
+        list.Add(del);
+        return del;
+    }
+
+    /// <summary>Clears the list and puts the entry in it.</summary>
+    public static void Set(List<EventDelegate> list, EventDelegate del)
+    {
+        if (list == null)
+        {
+            return;
+        }
+        list.Clear();
+        list.Add(del);
+    }
+
+    /// <summary>Adds the callback unless the list already holds it; returns its entry.</summary>
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        return Add(list, callback, false);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
+        if (list == null)
+        {
+            return null;
+        }
+        foreach (EventDelegate existing in list)
+        {
+            if (existing != null && existing.Matches(callback))
+            {
+                return existing;
+            }
+        }
+        EventDelegate del = new EventDelegate(callback);
+        del.oneShot = oneShot;
+        list.Add(del);
+        return del;
+    }
+
+    /// <summary>Adds the entry unless the list already holds an equal one.</summary>
+    public static void Add(List<EventDelegate> list, EventDelegate del)
+    {
+        if (list == null || del == null)
+        {
+            return;
+        }
+        foreach (EventDelegate existing in list)
+        {
+            if (existing != null && existing.Matches(del))
+            {
+                return;
+            }
+        }
+        list.Add(del);
+    }
+
+    /// <summary>Removes the entry of that callback; false when the list did not hold it.</summary>
+    public static bool Remove(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null)
+        {
+            return false;
+        }
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i] != null && list[i].Matches(callback))
+            {
+                list.RemoveAt(i);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public static bool Remove(List<EventDelegate> list, EventDelegate del)
+    {
+        if (list == null)
+        {
+            return false;
+        }
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i] != null && list[i].Matches(del))
+            {
+                list.RemoveAt(i);
+                return true;
+            }
+        }
+        return false;
+    }
+}

@@ -1,0 +1,177 @@
+// Stand-in for NGUI's UIWidget (not available here): colour, alpha, size, depth and pivot of a 2D element; no geometry is drawn.
+using UnityEngine;
+
+/// <summary>
+/// A rectangle of width x height around its pivot in the local space of its transform. Nothing is
+/// rendered; the values are kept so that scripts, layouts and a text printout can read them.
+/// </summary>
+public class UIWidget : UIRect
+{
+    public enum Pivot
+    {
+        TopLeft,
+        Top,
+        TopRight,
+        Left,
+        Center,
+        Right,
+        BottomLeft,
+        Bottom,
+        BottomRight
+    }
+
+    /// <summary>NGUI keeps widgets at least 2 pixels wide and high.</summary>
+    public const int minSize = 2;
+
+    [SerializeField]
+    protected Color mColor = Color.white;
+
+    [SerializeField]
+    protected Pivot mPivot = Pivot.Center;
+
+    [SerializeField]
+    protected int mWidth = 100;
+
+    [SerializeField]
+    protected int mHeight = 100;
+
+    [SerializeField]
+    protected int mDepth = 0;
+
+    public Color color
+    {
+        get { return mColor; }
+        set
+        {
+            if (mColor != value)
+            {
+                mColor = value;
+                MarkAsChanged();
+            }
+        }
+    }
+
+    public override float alpha
+    {
+        get { return mColor.a; }
+        set
+        {
+            if (mColor.a != value)
+            {
+                mColor.a = value;
+                MarkAsChanged();
+            }
+        }
+    }
+
+    public int width
+    {
+        get { return mWidth; }
+        set
+        {
+            int w = Mathf.Max(value, minSize);
+            if (mWidth != w)
+            {
+                mWidth = w;
+                MarkAsChanged();
+            }
+        }
+    }
+
+    public int height
+    {
+        get { return mHeight; }
+        set
+        {
+            int h = Mathf.Max(value, minSize);
+            if (mHeight != h)
+            {
+                mHeight = h;
+                MarkAsChanged();
+            }
+        }
+    }
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+
+    public Pivot pivot
+    {
+        get { return mPivot; }
+        set { mPivot = value; }
+    }
+
+    /// <summary>
+    /// Where the pivot sits inside the rectangle: (0,0) is the bottom-left corner, (1,1) the top-right.
+    /// </summary>
+    public Vector2 pivotOffset
+    {
+        get
+        {
+            float x = 0.5f;
+            float y = 0.5f;
+            if (mPivot == Pivot.TopLeft || mPivot == Pivot.Left || mPivot == Pivot.BottomLeft)
+            {
+                x = 0f;
+            }
+            else if (mPivot == Pivot.TopRight || mPivot == Pivot.Right || mPivot == Pivot.BottomRight)
+            {
+                x = 1f;
+            }
+            if (mPivot == Pivot.TopLeft || mPivot == Pivot.Top || mPivot == Pivot.TopRight)
+            {
+                y = 1f;
+            }
+            else if (mPivot == Pivot.BottomLeft || mPivot == Pivot.Bottom || mPivot == Pivot.BottomRight)
+            {
+                y = 0f;
+            }
+            return new Vector2(x, y);
+        }
+    }
+
+    /// <summary>
+    /// The four corners in the widget's local space: bottom-left, top-left, top-right, bottom-right.
+    /// </summary>
+    public Vector3[] localCorners
+    {
+        get
+        {
+            Vector2 p = pivotOffset;
+            float x0 = -p.x * mWidth;
+            float y0 = -p.y * mHeight;
+            float x1 = x0 + mWidth;
+            float y1 = y0 + mHeight;
+            return new Vector3[]
+            {
+                new Vector3(x0, y0, 0f),
+                new Vector3(x0, y1, 0f),
+                new Vector3(x1, y1, 0f),
+                new Vector3(x1, y0, 0f)
+            };
+        }
+    }
+
+    /// <summary>
+    /// Tells the widget that its content changed. There is no geometry to rebuild here; widgets
+    /// whose size follows their content (UILabel) recompute it.
+    /// </summary>
+    public virtual void MarkAsChanged()
+    {
+    }
+
+    /// <summary>
+    /// Snaps the widget to whole pixels: integer local position and a scale of +-1.
+    /// </summary>
+    public virtual void MakePixelPerfect()
+    {
+        Transform t = transform;
+        Vector3 pos = t.localPosition;
+        t.localPosition = new Vector3(Mathf.Round(pos.x), Mathf.Round(pos.y), pos.z);
+        Vector3 scale = t.localScale;
+        t.localScale = new Vector3(Mathf.Sign(scale.x), Mathf.Sign(scale.y), 1f);
+    }
+}

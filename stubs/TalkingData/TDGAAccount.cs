@@ -1,0 +1,27 @@
+// Stand-in for TalkingData's TDGAAccount (not available here): the player account that events are counted under; calls are recorded in TalkingDataGA.Sent.
+/// <summary>An account of the analytics service, made by SetAccount.</summary>
+public class TDGAAccount
+{
+    public string accountId { get; private set; }
+
+    public AccountType accountType { get; private set; }
+
+    TDGAAccount(string accountId)
+    {
+        this.accountId = accountId;
+        accountType = AccountType.ANONYMOUS;
+    }
+
+    /// <summary>Signs the session in to the account of that id and returns it.</summary>
+    public static TDGAAccount SetAccount(string accountId)
+    {
+        TalkingDataGA.Record("TDGAAccount", "SetAccount", accountId);
+        return new TDGAAccount(accountId);
+    }
+
+    public void SetAccountType(AccountType type)
+    {
+        TalkingDataGA.Record("TDGAAccount", "SetAccountType", type);
+        accountType = type;
+    }
+}

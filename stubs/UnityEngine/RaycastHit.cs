@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine's RaycastHit (no engine here): where a Physics ray query met a collider's bounds.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        private Vector3 m_Point;
+        private Vector3 m_Normal;
+        private float m_Distance;
+        private Collider m_Collider;
+
+        internal RaycastHit(Vector3 point, Vector3 normal, float distance, Collider collider)
+        {
+            m_Point = point;
+            m_Normal = normal;
+            m_Distance = distance;
+            m_Collider = collider;
+        }
+
+        public Vector3 point
+        {
+            get { return m_Point; }
+            set { m_Point = value; }
+        }
+
+        public Vector3 normal
+        {
+            get { return m_Normal; }
+            set { m_Normal = value; }
+        }
+
+        public float distance
+        {
+            get { return m_Distance; }
+            set { m_Distance = value; }
+        }
+
+        public Collider collider
+        {
+            get { return m_Collider; }
+        }
+
+        // The Rigidbody of the hit collider, or null.
+        public Rigidbody rigidbody
+        {
+            get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
+        }
+
+        // The hit body's transform when there is a Rigidbody, otherwise the hit collider's.
+        public Transform transform
+        {
+            get
+            {
+                if (m_Collider == null)
+                {
+                    return null;
+                }
+                Rigidbody body = m_Collider.attachedRigidbody;
+                return body != null ? body.transform : m_Collider.transform;
+            }
+        }
+    }
+}
