@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Host
@@ -21,9 +22,18 @@ namespace Host
             Table<ShopData>("ShopData", t => t.Load());
             Table<EnemySourceData>("EnemySourceData", t => t.Load());
             Table<Language>("Language", t => t.Load());
-            EngineHost.RegisterResource("GameConfig/GameData", () => ScriptableObject.CreateInstance<GameData>());
+            EngineHost.RegisterResource("GameConfig/GameData", GameConfig);
             RegisterPrefabs();
             EngineHost.RegisterResourceFallback(Placeholder);
+        }
+
+        /// <summary>GameData with its defaults and what the inspector sets: the guide dialog texts.</summary>
+        private static UnityEngine.Object GameConfig()
+        {
+            GameData config = ScriptableObject.CreateInstance<GameData>();
+            config.name = "GameData";
+            config.greetingCardGuideLanguageIDs = new List<int> { 186, 187, 188, 189, 190, 191 };
+            return config;
         }
 
         private static void Table<T>(string name, Action<T> load) where T : ScriptableObject

@@ -47,12 +47,33 @@ namespace Host
             Scenes.Register();
         }
 
-        /// <summary>Resets the engine and loads a scene, running the frame that loads it.</summary>
+        /// <summary>
+        /// Resets the engine and loads a scene, running the frame that loads it. A level that starts
+        /// from the loading screen's callback (guides 2 and 3, prototype0) is entered as the game
+        /// enters it: the managers ready, the saved progress pointing at it, then CutScene, which
+        /// loads it behind the loading screen.
+        /// </summary>
         public static void Start(string scene)
         {
             Setup();
             EngineHost.Reset();
-            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            int guide;
+            if (scene.StartsWith("RookieGuide_") && int.TryParse(scene.Substring("RookieGuide_".Length), out guide) && guide > 1)
+            {
+                new GameObject("GameInit").AddComponent<GameInit>();
+                Singleton<GameDataManager>.Instance.CurRookieGuideProgress = guide;
+                Singleton<CutSceneManager>.Instance.CutScene();
+            }
+            else if (scene == "prototype0")
+            {
+                new GameObject("GameInit").AddComponent<GameInit>();
+                Singleton<GameDataManager>.Instance.CurRookieGuideProgress = 4;
+                Singleton<CutSceneManager>.Instance.CutScene();
+            }
+            else
+            {
+                UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            }
             EngineHost.Step();
         }
 
@@ -66,23 +87,43 @@ namespace Host
             return go;
         }
 
-        /// <summary>A tap on an object: NGUI's press, release and click, and the UI pointer handlers.</summary>
-        public static void Click(string path)
+        /// <summary>A finger down on an object: NGUI's press and the UI pointer-down handlers, sent inside a frame.</summary>
+        public static void Press(string path)
         {
             GameObject go = Find(path);
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>())
+            HostInput.Send(() =>
             {
-                h.OnPointerDown(data);
-            }
-            EngineHost.Step();
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>())
+                go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>())
+                {
+                    h.OnPointerDown(new PointerEventData(EventSystem.current));
+                }
+            });
+        }
+
+        /// <summary>The finger up again: NGUI's release and click, and the UI pointer-up handlers.</summary>
+        public static void Release(string path, bool click = false)
+        {
+            GameObject go = Find(path);
+            HostInput.Send(() =>
             {
-                h.OnPointerUp(data);
-            }
-            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>())
+                {
+                    h.OnPointerUp(new PointerEventData(EventSystem.current));
+                }
+                if (click)
+                {
+                    go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                }
+            });
+        }
+
+        /// <summary>A tap on an object: press, one frame, release and click, then one frame more.</summary>
+        public static void Click(string path)
+        {
+            Press(path);
+            Release(path, true);
             EngineHost.Step();
         }
 
@@ -91,6 +132,7 @@ namespace Host
         {
             List<string> parts = new List<string>();
             parts.Add(go.activeInHierarchy ? "active" : "inactive");
+            parts.Add("at " + go.transform.position);
             UILabel label = go.GetComponent<UILabel>();
             if (label != null)
             {
@@ -105,6 +147,16 @@ namespace Host
             if (slider != null)
             {
                 parts.Add("value " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            UnityEngine.UI.Text text = go.GetComponent<UnityEngine.UI.Text>();
+            if (text != null)
+            {
+                parts.Add("text \"" + text.text + "\"");
+            }
+            UnityEngine.UI.Image image = go.GetComponent<UnityEngine.UI.Image>();
+            if (image != null)
+            {
+                parts.Add("fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
             }
             UIToggle toggle = go.GetComponent<UIToggle>();
             if (toggle != null)
@@ -124,6 +176,13 @@ namespace Host
                 if (label.enabled && !string.IsNullOrEmpty(label.text))
                 {
                     lines.Add("  " + Kit.PathOf(label.transform) + ": " + label.text);
+                }
+            }
+            foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().OrderBy(l => Kit.PathOf(l.transform), StringComparer.Ordinal))
+            {
+                if (text.enabled && !string.IsNullOrEmpty(text.text))
+                {
+                    lines.Add("  " + Kit.PathOf(text.transform) + ": " + text.text);
                 }
             }
             return string.Join(Environment.NewLine, lines);
@@ -171,13 +230,19 @@ namespace Host
                     case "click":
                         Click(arg);
                         break;
+                    case "press":
+                        Press(arg);
+                        break;
+                    case "release":
+                        Release(arg);
+                        break;
                     case "select":
                         // An item chosen in a popup list: select PATH ITEM
                         Find(args[0]).GetComponent<UIPopupList>().Select(arg.Substring(args[0].Length).Trim());
                         EngineHost.Step();
                         break;
                     case "slide":
-                        Find(args[0]).GetComponent<UISlider>().value = Number(args[1]);
+                        Find(arg.Substring(0, arg.LastIndexOf(' ')).Trim()).GetComponent<UISlider>().value = Number(args[args.Length - 1]);
                         EngineHost.Step();
                         break;
                     case "until":

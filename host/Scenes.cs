@@ -10,9 +10,9 @@ namespace Host
             EngineHost.RegisterScene("LogIn", LogIn);
             EngineHost.RegisterScene("Loading01", Loading01);
             EngineHost.RegisterScene("Scenario", Scenario);
-            // Guide1.Register();
-            // Guide2.Register();
-            // Guide3.Register();
+            RegisterGuide1();
+            // RegisterGuide2();
+            // RegisterGuide3();
             // Level.Register();
         }
 

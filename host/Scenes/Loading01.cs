@@ -29,10 +29,11 @@ namespace Host
             progress.progressNodes = Kit.Obj("ProgressNodes", progressObj);
             progress.springPanel = progress.progressNodes.AddComponent<SpringPanel>();
             progress.progressNode = ProgressNode(Kit.Obj("Grid", progress.progressNodes));
+            // Awake reads the badge's label, so the badge is active in the scene; the stage it names
+            // is filled in only when a passed stage lies ahead.
             progress.missedSprte = Kit.Sprite("Missed", progressObj).gameObject;
             Kit.Label("Label", progress.missedSprte);
-            progress.missedLvLabel = Kit.Label("MissedLv", progress.missedSprte.transform.parent.gameObject);
-            progress.missedSprte.SetActive(false);
+            progress.missedLvLabel = Kit.Label("MissedLv", progressObj);
         }
 
         /// <summary>One node of the progress line: ProgressHead, ProgressStar, ProgressSprite/ProgressLabel.</summary>

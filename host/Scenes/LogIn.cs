@@ -19,7 +19,7 @@ namespace Host
             Kit.Obj("TalkingData").AddComponent<TalkingDataManager>();
             Kit.Obj("Fyber").AddComponent<FyberManager>();
 
-            GameObject root = Kit.Obj("UI Root");
+            GameObject root = Kit.Obj("UIRoot");
             root.AddComponent<UIRoot>();
             UILogIn login = root.AddComponent<UILogIn>();
             Kit.Obj("Camera", root).AddComponent<UICamera>();
@@ -60,8 +60,8 @@ namespace Host
             select.login = login;
             select.tutorial = Toggle("Tutorial", panel);
             select.section1 = Toggle("Section1", panel);
-            select.tutorialLabel = select.tutorial.GetComponentInChildren<UILabel>();
-            select.sectionLabel = select.section1.GetComponentInChildren<UILabel>();
+            select.tutorialLabel = select.tutorial.GetComponentInChildren<UILabel>(true);
+            select.sectionLabel = select.section1.GetComponentInChildren<UILabel>(true);
             Kit.Button("Close", panel);
             return panel;
         }

@@ -27,11 +27,6 @@ public class BezierCurve : MonoBehaviour
         get { return points[index]; }
     }
 
-    public BezierPoint[] GetAnchorPoints()
-    {
-        return points.ToArray();
-    }
-
     /// <summary>Appends an existing point as the curve's last anchor.</summary>
     public void AddPoint(BezierPoint point)
     {
@@ -48,20 +43,6 @@ public class BezierCurve : MonoBehaviour
         point.position = position;
         AddPoint(point);
         return point;
-    }
-
-    /// <summary>The curve's length, summed over its segments.</summary>
-    public float length
-    {
-        get
-        {
-            float total = 0f;
-            for (int i = 0; i < SegmentCount; i++)
-            {
-                total += SegmentLength(i);
-            }
-            return total;
-        }
     }
 
     int SegmentCount
@@ -140,7 +121,7 @@ public class BezierCurve : MonoBehaviour
     }
 
     /// <summary>The point at t (0..1) of the segment from anchor a to anchor b.</summary>
-    public static Vector3 GetPoint(BezierPoint a, BezierPoint b, float t)
+    static Vector3 GetPoint(BezierPoint a, BezierPoint b, float t)
     {
         bool hasOut = a.handle2 != Vector3.zero;
         bool hasIn = b.handle1 != Vector3.zero;
@@ -159,13 +140,13 @@ public class BezierCurve : MonoBehaviour
         return Vector3.Lerp(a.position, b.position, t);
     }
 
-    public static Vector3 GetCubicPoint(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
+    static Vector3 GetCubicPoint(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
     {
         float u = 1f - t;
         return p0 * (u * u * u) + p1 * (3f * u * u * t) + p2 * (3f * u * t * t) + p3 * (t * t * t);
     }
 
-    public static Vector3 GetQuadraticPoint(Vector3 p0, Vector3 p1, Vector3 p2, float t)
+    static Vector3 GetQuadraticPoint(Vector3 p0, Vector3 p1, Vector3 p2, float t)
     {
         float u = 1f - t;
         return p0 * (u * u) + p1 * (2f * u * t) + p2 * (t * t);

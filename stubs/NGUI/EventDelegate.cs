@@ -110,12 +110,6 @@ public class EventDelegate
         set { mParameters = value; }
     }
 
-    /// <summary>True when there is something to call.</summary>
-    public bool isValid
-    {
-        get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
-    }
-
     public void Set(Callback call)
     {
         mCallback = call;
@@ -197,19 +191,6 @@ public class EventDelegate
         return del.mCallback == null && mTarget == del.mTarget && mMethodName == del.mMethodName;
     }
 
-    public override string ToString()
-    {
-        if (mCallback != null)
-        {
-            return mCallback.Method.DeclaringType.Name + "/" + mCallback.Method.Name;
-        }
-        if (mTarget != null)
-        {
-            return mTarget.GetType().Name + "/" + mMethodName;
-        }
-        return "(none)";
-    }
-
     /// <summary>
     /// Runs every entry of the list in order. An entry may change the list while it runs (add,
     /// remove, Set); the walk then goes on from the entry that now follows.
@@ -246,23 +227,6 @@ public class EventDelegate
         }
     }
 
-    /// <summary>True when the list has at least one entry that can be called.</summary>
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        foreach (EventDelegate del in list)
-        {
-            if (del != null && del.isValid)
-            {
-                return true;
-            }
-        }
-        return false;
-    }
-
     /// <summary>Clears the list and puts the callback in it.</summary>
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
@@ -274,17 +238,6 @@ public class EventDelegate
         list.Clear();
         list.Add(del);
         return del;
-    }
-
-    /// <summary>Clears the list and puts the entry in it.</summary>
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null)
-        {
-            return;
-        }
-        list.Clear();
-        list.Add(del);
     }
 
     /// <summary>Adds the callback unless the list already holds it; returns its entry.</summary>
@@ -347,20 +300,4 @@ public class EventDelegate
         return false;
     }
 
-    public static bool Remove(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (list[i] != null && list[i].Matches(del))
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
-    }
 }

@@ -83,7 +83,7 @@ public static class NGUIText
     }
 
     /// <summary>Width of one character at the given font size.</summary>
-    public static float GetGlyphWidth(char c, int fontSize)
+    internal static float GetGlyphWidth(char c, int fontSize)
     {
         if (c == '\t')
         {
@@ -98,7 +98,7 @@ public static class NGUIText
     /// word (a run of non-space half-width characters, or a single full-width character) would
     /// pass maxWidth. A word wider than maxWidth is split between characters.
     /// </summary>
-    public static List<string> WrapLines(string text, int fontSize, int spacingX, float maxWidth)
+    internal static List<string> WrapLines(string text, int fontSize, float maxWidth)
     {
         List<string> lines = new List<string>();
         foreach (string paragraph in (text ?? string.Empty).Split('\n'))
@@ -122,8 +122,8 @@ public static class NGUIText
                     }
                 }
                 string word = paragraph.Substring(i, end - i);
-                float wordWidth = MeasureLine(word, fontSize, spacingX);
-                if (line.Length > 0 && lineWidth + spacingX + wordWidth > maxWidth)
+                float wordWidth = MeasureLine(word, fontSize);
+                if (line.Length > 0 && lineWidth + wordWidth > maxWidth)
                 {
                     lines.Add(line.ToString().TrimEnd(' '));
                     line.Length = 0;
@@ -138,17 +138,13 @@ public static class NGUIText
                 {
                     // The word alone is too wide: put as many characters as fit on this line.
                     int n = 1;
-                    while (n < word.Length && MeasureLine(word.Substring(0, n + 1), fontSize, spacingX) <= maxWidth)
+                    while (n < word.Length && MeasureLine(word.Substring(0, n + 1), fontSize) <= maxWidth)
                     {
                         n++;
                     }
                     lines.Add(word.Substring(0, n));
                     i += n;
                     continue;
-                }
-                if (line.Length > 0)
-                {
-                    lineWidth += spacingX;
                 }
                 line.Append(word);
                 lineWidth += wordWidth;
@@ -160,30 +156,26 @@ public static class NGUIText
     }
 
     /// <summary>Width of one line of stripped text.</summary>
-    public static float MeasureLine(string line, int fontSize, int spacingX)
+    internal static float MeasureLine(string line, int fontSize)
     {
         float width = 0f;
         for (int i = 0; i < line.Length; i++)
         {
             width += GetGlyphWidth(line[i], fontSize);
-            if (i > 0)
-            {
-                width += spacingX;
-            }
         }
         return width;
     }
 
     /// <summary>Size of the given lines: the widest line by the line count times the line height.</summary>
-    public static Vector2 CalculatePrintedSize(List<string> lines, int fontSize, int spacingX, int spacingY)
+    internal static Vector2 CalculatePrintedSize(List<string> lines, int fontSize)
     {
         float width = 0f;
         foreach (string line in lines)
         {
-            width = Mathf.Max(width, MeasureLine(line, fontSize, spacingX));
+            width = Mathf.Max(width, MeasureLine(line, fontSize));
         }
         int count = Mathf.Max(lines.Count, 1);
-        float height = count * fontSize + (count - 1) * spacingY;
+        float height = count * fontSize;
         return new Vector2(width, height);
     }
 }

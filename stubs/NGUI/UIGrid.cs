@@ -38,7 +38,7 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    public List<Transform> GetChildList()
+    List<Transform> GetChildList()
     {
         List<Transform> children = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)

@@ -28,15 +28,6 @@ public class UILabel : UIWidget
     [SerializeField]
     Overflow mOverflow = Overflow.ShrinkContent;
 
-    [SerializeField]
-    int mSpacingX = 0;
-
-    [SerializeField]
-    int mSpacingY = 0;
-
-    [SerializeField]
-    bool mEncoding = true;
-
     string mProcessedText = string.Empty;
 
     Vector2 mCalculatedSize = Vector2.zero;
@@ -85,37 +76,6 @@ public class UILabel : UIWidget
         }
     }
 
-    public int spacingX
-    {
-        get { return mSpacingX; }
-        set
-        {
-            mSpacingX = value;
-            MarkAsChanged();
-        }
-    }
-
-    public int spacingY
-    {
-        get { return mSpacingY; }
-        set
-        {
-            mSpacingY = value;
-            MarkAsChanged();
-        }
-    }
-
-    /// <summary>Whether [bbcode] markup in the text is interpreted (and so not printed).</summary>
-    public bool supportEncoding
-    {
-        get { return mEncoding; }
-        set
-        {
-            mEncoding = value;
-            MarkAsChanged();
-        }
-    }
-
     /// <summary>The text as printed: markup removed, wrapped into lines, clamped.</summary>
     public string processedText
     {
@@ -148,23 +108,22 @@ public class UILabel : UIWidget
     /// </summary>
     void ProcessText()
     {
-        string printed = mEncoding ? NGUIText.StripSymbols(mText) : mText;
-        printed = printed ?? string.Empty;
+        string printed = NGUIText.StripSymbols(mText) ?? string.Empty;
         int size = mFontSize;
         List<string> lines;
 
         if (mOverflow == Overflow.ResizeFreely)
         {
-            lines = NGUIText.WrapLines(printed, size, mSpacingX, 0f);
+            lines = NGUIText.WrapLines(printed, size, 0f);
         }
         else if (mOverflow == Overflow.ResizeHeight)
         {
-            lines = NGUIText.WrapLines(printed, size, mSpacingX, mWidth);
+            lines = NGUIText.WrapLines(printed, size, mWidth);
         }
         else if (mOverflow == Overflow.ClampContent)
         {
-            lines = NGUIText.WrapLines(printed, size, mSpacingX, mWidth);
-            int maxLines = Mathf.Max(1, Mathf.FloorToInt((mHeight + mSpacingY) / (float)Mathf.Max(1, size + mSpacingY)));
+            lines = NGUIText.WrapLines(printed, size, mWidth);
+            int maxLines = Mathf.Max(1, Mathf.FloorToInt(mHeight / (float)Mathf.Max(1, size)));
             if (lines.Count > maxLines)
             {
                 lines.RemoveRange(maxLines, lines.Count - maxLines);
@@ -172,16 +131,16 @@ public class UILabel : UIWidget
         }
         else
         {
-            lines = NGUIText.WrapLines(printed, size, mSpacingX, mWidth);
-            while (size > 1 && NGUIText.CalculatePrintedSize(lines, size, mSpacingX, mSpacingY).y > mHeight)
+            lines = NGUIText.WrapLines(printed, size, mWidth);
+            while (size > 1 && NGUIText.CalculatePrintedSize(lines, size).y > mHeight)
             {
                 size--;
-                lines = NGUIText.WrapLines(printed, size, mSpacingX, mWidth);
+                lines = NGUIText.WrapLines(printed, size, mWidth);
             }
         }
 
         mProcessedText = string.Join("\n", lines);
-        mCalculatedSize = printed.Length == 0 ? Vector2.zero : NGUIText.CalculatePrintedSize(lines, size, mSpacingX, mSpacingY);
+        mCalculatedSize = printed.Length == 0 ? Vector2.zero : NGUIText.CalculatePrintedSize(lines, size);
 
         if (mOverflow == Overflow.ResizeFreely)
         {

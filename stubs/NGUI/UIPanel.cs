@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIPanel (not available here): the container that NGUI draws its widgets through; here it holds an alpha and a depth.
+// Stand-in for NGUI's UIPanel (not available here): the container that NGUI draws its widgets through; here it holds an alpha.
 using UnityEngine;
 
 public class UIPanel : UIRect
@@ -6,18 +6,9 @@ public class UIPanel : UIRect
     [SerializeField]
     float mAlpha = 1f;
 
-    [SerializeField]
-    int mDepth = 0;
-
     public override float alpha
     {
         get { return mAlpha; }
         set { mAlpha = Mathf.Clamp01(value); }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
     }
 }

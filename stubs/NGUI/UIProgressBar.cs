@@ -1,10 +1,10 @@
-// Stand-in for NGUI's UIProgressBar (not available here): a 0..1 value (optionally in steps) whose change runs the onChange list.
+// Stand-in for NGUI's UIProgressBar (not available here): a 0..1 value whose change runs the onChange list.
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Setting value clamps it to 0..1, snaps it to numberOfSteps when that is 2 or more, and, when
-/// the value changed, runs onChange with UIProgressBar.current set to this bar.
+/// Setting value clamps it to 0..1 and, when the value changed, runs onChange with
+/// UIProgressBar.current set to this bar (not while another bar's onChange is running).
 /// </summary>
 public class UIProgressBar : MonoBehaviour
 {
@@ -13,27 +13,17 @@ public class UIProgressBar : MonoBehaviour
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    /// <summary>0 or 1 for a continuous value, else the count of allowed positions.</summary>
-    public int numberOfSteps = 0;
-
     [SerializeField]
     protected float mValue = 1f;
 
     public float value
     {
-        get
-        {
-            if (numberOfSteps > 1)
-            {
-                return Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
-            }
-            return mValue;
-        }
+        get { return mValue; }
         set
         {
-            float before = this.value;
+            float before = mValue;
             mValue = Mathf.Clamp01(value);
-            if (before != this.value && current == null)
+            if (before != mValue && current == null)
             {
                 current = this;
                 try

@@ -38,7 +38,7 @@ public class UITable : MonoBehaviour
     }
 
     /// <summary>The children that take part in the layout, in layout order.</summary>
-    public List<Transform> GetChildList()
+    List<Transform> GetChildList()
     {
         List<Transform> children = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)

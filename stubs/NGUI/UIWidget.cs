@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget (not available here): colour, alpha, size, depth and pivot of a 2D element; no geometry is drawn.
+// Stand-in for NGUI's UIWidget (not available here): colour, alpha, size and pivot of a 2D element; no geometry is drawn.
 using UnityEngine;
 
 /// <summary>
@@ -34,9 +34,6 @@ public class UIWidget : UIRect
 
     [SerializeField]
     protected int mHeight = 100;
-
-    [SerializeField]
-    protected int mDepth = 0;
 
     public Color color
     {
@@ -90,12 +87,6 @@ public class UIWidget : UIRect
                 MarkAsChanged();
             }
         }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
     }
 
     public Pivot pivot

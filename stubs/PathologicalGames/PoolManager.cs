@@ -32,15 +32,6 @@ namespace PathologicalGames
             }
         }
 
-        public int Count
-        {
-            get
-            {
-                Prune();
-                return pools.Count;
-            }
-        }
-
         public bool ContainsKey(string poolName)
         {
             SpawnPool pool;
@@ -91,19 +82,6 @@ namespace PathologicalGames
             }
         }
 
-        /// <summary>Destroys the pool's GameObject (which removes it); false when there is no such pool.</summary>
-        public bool Destroy(string poolName)
-        {
-            SpawnPool pool;
-            if (!TryGetValue(poolName, out pool))
-            {
-                return false;
-            }
-            Object.Destroy(pool.gameObject);
-            pools.Remove(poolName);
-            return true;
-        }
-
         internal void Add(SpawnPool pool)
         {
             SpawnPool existing;
@@ -121,22 +99,6 @@ namespace PathologicalGames
             if (pool.poolName != null && pools.TryGetValue(pool.poolName, out existing) && ReferenceEquals(existing, pool))
             {
                 pools.Remove(pool.poolName);
-            }
-        }
-
-        void Prune()
-        {
-            List<string> dead = new List<string>();
-            foreach (KeyValuePair<string, SpawnPool> pair in pools)
-            {
-                if (pair.Value == null)
-                {
-                    dead.Add(pair.Key);
-                }
-            }
-            foreach (string key in dead)
-            {
-                pools.Remove(key);
             }
         }
     }

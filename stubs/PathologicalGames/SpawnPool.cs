@@ -118,16 +118,6 @@ namespace PathologicalGames
             return Spawn(GetPrefab(prefabName), pos, rot, parent);
         }
 
-        public Transform Spawn(Transform prefab)
-        {
-            return Spawn(prefab, Vector3.zero, Quaternion.identity, group);
-        }
-
-        public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
-        {
-            return Spawn(prefab, pos, rot, group);
-        }
-
         public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot, Transform parent)
         {
             if (prefab == null)

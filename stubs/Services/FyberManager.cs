@@ -25,7 +25,7 @@ public class FyberManager : HLSingleton<FyberManager>
     float cooldownEnd = -1f;
 
     /// <summary>Seconds of cooldown left, 0 when none runs.</summary>
-    public float CooldownLeft
+    float CooldownLeft
     {
         get { return Mathf.Max(0f, cooldownEnd - Time.realtimeSinceStartup); }
     }

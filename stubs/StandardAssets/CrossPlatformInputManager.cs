@@ -23,16 +23,6 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         static readonly Dictionary<string, VirtualButton> virtualButtons = new Dictionary<string, VirtualButton>();
 
-        public static bool AxisExists(string name)
-        {
-            return virtualAxes.ContainsKey(name);
-        }
-
-        public static bool ButtonExists(string name)
-        {
-            return virtualButtons.ContainsKey(name);
-        }
-
         public static float GetAxis(string name)
         {
             float value;
@@ -87,11 +77,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static void SetAxis(string name, float value)
         {
             virtualAxes[name] = value;
-        }
-
-        public static void SetAxisZero(string name)
-        {
-            SetAxis(name, 0f);
         }
 
         /// <summary>Presses a virtual button (which from now on hides the Input button of that name).</summary>

@@ -51,53 +51,6 @@ namespace UnityEngine
             m_Center = min + m_Extents;
         }
 
-        // Grows the box to include the point.
-        public void Encapsulate(Vector3 point)
-        {
-            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        }
-
-        // Grows the box to include the other box.
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.center - bounds.extents);
-            Encapsulate(bounds.center + bounds.extents);
-        }
-
-        // Grows the size by amount along each side pair (extents by amount / 2).
-        public void Expand(float amount)
-        {
-            amount *= 0.5f;
-            m_Extents += new Vector3(amount, amount, amount);
-        }
-
-        public void Expand(Vector3 amount)
-        {
-            m_Extents += amount * 0.5f;
-        }
-
-        // True when the boxes touch or overlap.
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 aMin = min;
-            Vector3 aMax = max;
-            Vector3 bMin = bounds.min;
-            Vector3 bMax = bounds.max;
-            return aMin.x <= bMax.x && aMax.x >= bMin.x
-                && aMin.y <= bMax.y && aMax.y >= bMin.y
-                && aMin.z <= bMax.z && aMax.z >= bMin.z;
-        }
-
-        // True when the point is inside the box or on its surface.
-        public bool Contains(Vector3 point)
-        {
-            Vector3 aMin = min;
-            Vector3 aMax = max;
-            return point.x >= aMin.x && point.x <= aMax.x
-                && point.y >= aMin.y && point.y <= aMax.y
-                && point.z >= aMin.z && point.z <= aMax.z;
-        }
-
         // The point of the box nearest to the given point (the point itself when inside).
         public Vector3 ClosestPoint(Vector3 point)
         {
@@ -108,12 +61,6 @@ namespace UnityEngine
         public float SqrDistance(Vector3 point)
         {
             return (ClosestPoint(point) - point).sqrMagnitude;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
         }
 
         // Slab test; distance is where the ray enters the box (negative when the origin is inside).

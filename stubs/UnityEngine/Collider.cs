@@ -6,8 +6,16 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
+        // Every Collider made (Physics drops the destroyed ones when it meets them).
+        internal static readonly List<Collider> s_All = new List<Collider>();
+
         private bool m_Enabled = true;
         private bool m_IsTrigger;
+
+        public Collider()
+        {
+            s_All.Add(this);
+        }
 
         public bool enabled
         {
@@ -46,28 +54,44 @@ namespace UnityEngine
             return new Bounds(transform.position, Vector3.zero);
         }
 
-        // The product of the local scales up the hierarchy (Unity's lossyScale without skew).
-        internal static Vector3 EngineLossyScale(Transform t)
+        // World position, rotation and lossy scale of the transform, in one walk up the hierarchy.
+        internal static void EngineWorldPose(Transform t, out Vector3 position, out Quaternion rotation, out Vector3 scale)
         {
-            Vector3 s = t.localScale;
-            for (Transform p = t.parent; p != null; p = p.parent)
+            Transform parent = t.parent;
+            if ((object)parent == null)
             {
-                s = Vector3.Scale(p.localScale, s);
+                position = t.localPosition;
+                rotation = t.localRotation;
+                scale = t.localScale;
+                return;
             }
-            return s;
+            Vector3 parentPosition;
+            Quaternion parentRotation;
+            Vector3 parentScale;
+            EngineWorldPose(parent, out parentPosition, out parentRotation, out parentScale);
+            position = parentPosition + parentRotation * Vector3.Scale(parentScale, t.localPosition);
+            rotation = parentRotation * t.localRotation;
+            scale = Vector3.Scale(parentScale, t.localScale);
         }
 
         // The world axis-aligned box around a local box (center, half extents) of the transform, scaled and rotated.
         internal static Bounds EngineWorldBox(Transform t, Vector3 localCenter, Vector3 localHalf)
         {
-            Vector3 scale = EngineLossyScale(t);
+            Vector3 position;
+            Quaternion rotation;
+            Vector3 scale;
+            EngineWorldPose(t, out position, out rotation, out scale);
             Vector3 half = new Vector3(Math.Abs(localHalf.x * scale.x), Math.Abs(localHalf.y * scale.y), Math.Abs(localHalf.z * scale.z));
-            return EngineRotatedBox(t.position + t.rotation * Vector3.Scale(localCenter, scale), t.rotation, half);
+            return EngineRotatedBox(position + rotation * Vector3.Scale(localCenter, scale), rotation, half);
         }
 
         // The world axis-aligned box around a box of the given world center and half extents turned by rot.
         internal static Bounds EngineRotatedBox(Vector3 center, Quaternion rot, Vector3 half)
         {
+            if (rot.x == 0f && rot.y == 0f && rot.z == 0f)
+            {
+                return new Bounds(center, half * 2f);
+            }
             Vector3 ax = rot * new Vector3(half.x, 0f, 0f);
             Vector3 ay = rot * new Vector3(0f, half.y, 0f);
             Vector3 az = rot * new Vector3(0f, 0f, half.z);
@@ -122,9 +146,12 @@ namespace UnityEngine
         internal override Bounds EngineWorldBounds()
         {
             // A sphere scales by the largest axis of the lossy scale, and its box does not change with rotation.
-            Vector3 scale = EngineLossyScale(transform);
+            Vector3 position;
+            Quaternion rotation;
+            Vector3 scale;
+            EngineWorldPose(transform, out position, out rotation, out scale);
             float s = Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
-            Vector3 center = transform.position + transform.rotation * Vector3.Scale(m_Center, scale);
+            Vector3 center = position + rotation * Vector3.Scale(m_Center, scale);
             float r = Math.Abs(m_Radius) * s;
             return new Bounds(center, new Vector3(r, r, r) * 2f);
         }
@@ -166,7 +193,10 @@ namespace UnityEngine
         {
             // The radius scales by the larger of the two cross axes, the height by the capsule's own axis;
             // the capsule is never shorter than its sphere.
-            Vector3 scale = EngineLossyScale(transform);
+            Vector3 position;
+            Quaternion rotation;
+            Vector3 scale;
+            EngineWorldPose(transform, out position, out rotation, out scale);
             int axis = Mathf.Clamp(m_Direction, 0, 2);
             float cross = 0f;
             for (int i = 0; i < 3; i++)
@@ -180,7 +210,7 @@ namespace UnityEngine
             float halfLength = Math.Max(Math.Abs(m_Height * scale[axis]) * 0.5f, r);
             Vector3 half = new Vector3(r, r, r);
             half[axis] = halfLength;
-            return EngineRotatedBox(transform.position + transform.rotation * Vector3.Scale(m_Center, scale), transform.rotation, half);
+            return EngineRotatedBox(position + rotation * Vector3.Scale(m_Center, scale), rotation, half);
         }
     }
 }

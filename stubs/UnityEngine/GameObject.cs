@@ -291,19 +291,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            for (int i = 0; i < m_Components.Count; i++)
-            {
-                Component c = m_Components[i];
-                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();

@@ -20,6 +20,7 @@ namespace UnityEngine
         private static Dictionary<long, Contact> s_Contacts = new Dictionary<long, Contact>();
         // Where each body stood at the end of the last step (to tell the side it came in from).
         private static Dictionary<Rigidbody, Vector3> s_LastPositions = new Dictionary<Rigidbody, Vector3>();
+        private static readonly BoundsGrid s_Grid = new BoundsGrid();
 
         public static Vector3 gravity
         {
@@ -104,7 +105,7 @@ namespace UnityEngine
                 return false;
             }
             Vector3 point = ray.GetPoint(distance);
-            // The face entered: the axis where the point lies on the box's side, against the ray.
+            // The face entered: the side the point lies on, facing against the ray.
             Vector3 normal = Vector3.zero;
             float best = float.PositiveInfinity;
             Vector3 min = b.min;
@@ -130,22 +131,33 @@ namespace UnityEngine
             return true;
         }
 
-        // The enabled colliders on active scene objects.
+        // The enabled colliders on active scene objects, oldest first.
         private static List<Collider> LiveColliders()
         {
+            List<Collider> all = Collider.s_All;
+            all.RemoveAll(c => c.m_Destroyed);
             List<Collider> result = new List<Collider>();
-            foreach (GameObject go in GameObject.AllInScene)
+            foreach (Collider c in all)
             {
-                if (go == null || !go.activeInHierarchy)
+                if (!c.m_IsAsset && c.enabled && (object)c.gameObject != null && c.gameObject.activeInHierarchy)
                 {
-                    continue;
+                    result.Add(c);
                 }
-                foreach (Collider c in go.GetComponents<Collider>())
+            }
+            return result;
+        }
+
+        // The Rigidbodies on active scene objects, oldest first.
+        private static List<Rigidbody> LiveBodies()
+        {
+            List<Rigidbody> all = Rigidbody.s_All;
+            all.RemoveAll(b => b.m_Destroyed);
+            List<Rigidbody> result = new List<Rigidbody>();
+            foreach (Rigidbody b in all)
+            {
+                if (!b.m_IsAsset && (object)b.gameObject != null && b.gameObject.activeInHierarchy)
                 {
-                    if (c.enabled)
-                    {
-                        result.Add(c);
-                    }
+                    result.Add(b);
                 }
             }
             return result;
@@ -171,59 +183,66 @@ namespace UnityEngine
         internal static void EngineStep()
         {
             float dt = Time.fixedDeltaTime;
-            List<Collider> colliders = new List<Collider>();
-            List<Rigidbody> bodies = new List<Rigidbody>();
-            foreach (GameObject go in GameObject.AllInScene)
-            {
-                if (go == null || !go.activeInHierarchy)
-                {
-                    continue;
-                }
-                Rigidbody rb = go.GetComponent<Rigidbody>();
-                if (rb != null)
-                {
-                    bodies.Add(rb);
-                }
-                foreach (Collider c in go.GetComponents<Collider>())
-                {
-                    if (c.enabled)
-                    {
-                        colliders.Add(c);
-                    }
-                }
-            }
+            List<Collider> colliders = LiveColliders();
+            List<Rigidbody> bodies = LiveBodies();
 
             // Motion.
             Dictionary<Rigidbody, Vector3> previous = new Dictionary<Rigidbody, Vector3>();
+            Dictionary<GameObject, Rigidbody> bodyOf = new Dictionary<GameObject, Rigidbody>();
             foreach (Rigidbody rb in bodies)
             {
                 Vector3 last;
                 previous[rb] = s_LastPositions.TryGetValue(rb, out last) ? last : rb.transform.position;
+                if (!bodyOf.ContainsKey(rb.gameObject))
+                {
+                    bodyOf[rb.gameObject] = rb;
+                }
                 rb.EngineIntegrate(dt);
             }
 
-            // Each collider's body and bounds; the colliders of each body.
+            // Each collider's body (on its object or the nearest parent) and bounds; the colliders of each body.
             int n = colliders.Count;
             Rigidbody[] owner = new Rigidbody[n];
             Bounds[] bounds = new Bounds[n];
             Dictionary<Rigidbody, List<int>> bodyColliders = new Dictionary<Rigidbody, List<int>>();
+            List<Rigidbody> bodyOrder = new List<Rigidbody>();
             for (int i = 0; i < n; i++)
             {
-                owner[i] = colliders[i].attachedRigidbody;
-                bounds[i] = colliders[i].EngineWorldBounds();
-                if (owner[i] != null)
+                Rigidbody body = null;
+                if (bodyOf.Count > 0)
+                {
+                    for (Transform t = colliders[i].transform; (object)t != null; t = t.parent)
+                    {
+                        if (bodyOf.TryGetValue(t.gameObject, out body))
+                        {
+                            break;
+                        }
+                    }
+                }
+                owner[i] = body;
+                if ((object)body != null)
                 {
                     List<int> list;
-                    if (!bodyColliders.TryGetValue(owner[i], out list))
+                    if (!bodyColliders.TryGetValue(body, out list))
                     {
                         list = new List<int>();
-                        bodyColliders[owner[i]] = list;
+                        bodyColliders[body] = list;
+                        bodyOrder.Add(body);
                     }
                     list.Add(i);
                 }
             }
 
-            ResolvePenetrations(colliders, owner, bounds, bodyColliders, previous);
+            // Without bodies there are no pairs (only the exits of the last step's pairs).
+            if (bodyOrder.Count > 0)
+            {
+                for (int i = 0; i < n; i++)
+                {
+                    bounds[i] = colliders[i].EngineWorldBounds();
+                }
+                s_Grid.Build(bounds, n);
+                ResolvePenetrations(colliders, owner, bounds, bodyColliders, bodyOrder, previous);
+            }
 
             s_LastPositions.Clear();
             foreach (Rigidbody rb in bodies)
@@ -231,42 +250,49 @@ namespace UnityEngine
                 s_LastPositions[rb] = rb.transform.position;
             }
 
-            SendContactMessages(colliders, owner, bounds);
+            // The grid from before the pushes still serves: the fixed colliders did not move, and a query's
+            // margin covers the small pushes of the moving ones.
+            SendContactMessages(colliders, owner, bounds, bodyOrder.Count > 0);
         }
 
         // A non-kinematic body that overlaps a solid collider of another object is pushed out along the axis of
         // least penetration (preferring the axes it was clear on at the last step, i.e. the side it came in from)
         // and loses the part of its velocity that goes into that collider. Two moving bodies share the push.
         private static void ResolvePenetrations(List<Collider> colliders, Rigidbody[] owner, Bounds[] bounds,
-            Dictionary<Rigidbody, List<int>> bodyColliders, Dictionary<Rigidbody, Vector3> previous)
+            Dictionary<Rigidbody, List<int>> bodyColliders, List<Rigidbody> bodyOrder, Dictionary<Rigidbody, Vector3> previous)
         {
-            int n = colliders.Count;
             Dictionary<Rigidbody, int> order = new Dictionary<Rigidbody, int>();
-            foreach (Rigidbody rb in bodyColliders.Keys)
+            foreach (Rigidbody rb in bodyOrder)
             {
                 order[rb] = order.Count;
             }
-            foreach (KeyValuePair<Rigidbody, List<int>> entry in bodyColliders)
+            List<int> candidates = new List<int>();
+            foreach (Rigidbody rb in bodyOrder)
             {
-                Rigidbody rb = entry.Key;
                 if (rb.isKinematic)
                 {
                     continue;
                 }
-                foreach (int i in entry.Value)
+                Vector3 before;
+                if (!previous.TryGetValue(rb, out before))
+                {
+                    before = rb.transform.position;
+                }
+                foreach (int i in bodyColliders[rb])
                 {
                     if (colliders[i].isTrigger)
                     {
                         continue;
                     }
-                    for (int j = 0; j < n; j++)
+                    s_Grid.Query(bounds[i], candidates);
+                    foreach (int j in candidates)
                     {
                         Rigidbody other = owner[j];
-                        if (other == rb || colliders[j].isTrigger)
+                        if ((object)other == (object)rb || colliders[j].isTrigger)
                         {
                             continue;
                         }
-                        bool otherMoves = other != null && !other.isKinematic;
+                        bool otherMoves = (object)other != null && !other.isKinematic;
                         if (otherMoves && order[other] < order[rb])
                         {
                             // This pair of moving bodies was settled from the other body's side.
@@ -277,7 +303,7 @@ namespace UnityEngine
                             continue;
                         }
                         Vector3 push;
-                        if (!Penetration(bounds[i], bounds[j], rb.transform.position - previous[rb], out push))
+                        if (!Penetration(bounds[i], bounds[j], rb.transform.position - before, out push))
                         {
                             continue;
                         }
@@ -303,57 +329,53 @@ namespace UnityEngine
             Vector3 aMax = a.max;
             Vector3 bMin = b.min;
             Vector3 bMax = b.max;
-            float[] depth = new float[3];
-            float[] sign = new float[3];
-            bool[] wasClear = new bool[3];
-            bool anyClear = false;
+            for (int k = 0; k < 3; k++)
+            {
+                if (aMax[k] <= bMin[k] || bMax[k] <= aMin[k])
+                {
+                    return false;
+                }
+            }
+            int axis = -1;
+            float axisDepth = 0f;
+            float axisSign = 0f;
+            bool axisWasClear = false;
             for (int k = 0; k < 3; k++)
             {
                 float down = aMax[k] - bMin[k];
                 float up = bMax[k] - aMin[k];
-                if (down <= 0f || up <= 0f)
+                bool wasClear = true;
+                float depth;
+                float sign;
+                if (aMax[k] - moved[k] <= bMin[k] + ContactSlop)
                 {
-                    return false;
+                    depth = down;
+                    sign = -1f;
                 }
-                float prevMin = aMin[k] - moved[k];
-                float prevMax = aMax[k] - moved[k];
-                if (prevMax <= bMin[k] + ContactSlop)
+                else if (aMin[k] - moved[k] >= bMax[k] - ContactSlop)
                 {
-                    wasClear[k] = true;
-                    depth[k] = down;
-                    sign[k] = -1f;
-                }
-                else if (prevMin >= bMax[k] - ContactSlop)
-                {
-                    wasClear[k] = true;
-                    depth[k] = up;
-                    sign[k] = 1f;
-                }
-                else if (down < up)
-                {
-                    depth[k] = down;
-                    sign[k] = -1f;
+                    depth = up;
+                    sign = 1f;
                 }
                 else
                 {
-                    depth[k] = up;
-                    sign[k] = 1f;
+                    wasClear = false;
+                    depth = Math.Min(down, up);
+                    sign = down < up ? -1f : 1f;
                 }
-                anyClear |= wasClear[k];
-            }
-            int axis = -1;
-            for (int k = 0; k < 3; k++)
-            {
-                if (anyClear && !wasClear[k])
-                {
-                    continue;
-                }
-                if (axis < 0 || depth[k] < depth[axis])
+                // An axis it came in along beats one it was already overlapping on; then the shallower one wins.
+                bool better = axis < 0
+                    || (wasClear && !axisWasClear)
+                    || (wasClear == axisWasClear && depth < axisDepth);
+                if (better)
                 {
                     axis = k;
+                    axisDepth = depth;
+                    axisSign = sign;
+                    axisWasClear = wasClear;
                 }
             }
-            push[axis] = depth[axis] * sign[axis];
+            push[axis] = axisDepth * axisSign;
             return true;
         }
 
@@ -407,24 +429,26 @@ namespace UnityEngine
         // Pairs with at least one Rigidbody whose layers collide: a trigger on either side makes a trigger pair
         // (OnTrigger*), otherwise it is a collision pair (OnCollision*), which needs a non-kinematic body as in
         // Unity's collision matrix. Pairs that stopped touching, or lost a side (disabled, inactive, destroyed), exit.
-        private static void SendContactMessages(List<Collider> colliders, Rigidbody[] owner, Bounds[] bounds)
+        private static void SendContactMessages(List<Collider> colliders, Rigidbody[] owner, Bounds[] bounds, bool anyBody)
         {
-            int n = colliders.Count;
+            int n = anyBody ? colliders.Count : 0;
             Dictionary<long, Contact> current = new Dictionary<long, Contact>();
             List<Message> messages = new List<Message>();
+            List<int> candidates = new List<int>();
             for (int i = 0; i < n; i++)
             {
-                if (owner[i] == null)
+                if ((object)owner[i] == null)
                 {
                     continue;
                 }
-                for (int j = 0; j < n; j++)
+                s_Grid.Query(bounds[i], candidates);
+                foreach (int j in candidates)
                 {
-                    if (j == i || owner[j] == owner[i])
+                    if (j == i || (object)owner[j] == (object)owner[i])
                     {
                         continue;
                     }
-                    if (owner[j] != null && j < i)
+                    if ((object)owner[j] != null && j < i)
                     {
                         // Both have bodies: the pair was seen from j's side.
                         continue;
@@ -436,7 +460,7 @@ namespace UnityEngine
                         continue;
                     }
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && owner[i].isKinematic && (owner[j] == null || owner[j].isKinematic))
+                    if (!trigger && owner[i].isKinematic && ((object)owner[j] == null || owner[j].isKinematic))
                     {
                         continue;
                     }
@@ -489,6 +513,150 @@ namespace UnityEngine
             if (selfBody != null && selfBody.gameObject != null && selfBody.gameObject != target)
             {
                 selfBody.gameObject.SendMessage(name, argument, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        // A uniform grid over the colliders' bounds, so that a body is tested only against the colliders near it;
+        // boxes that span too many cells (a whole-level ground) are kept in a list that every query returns.
+        private sealed class BoundsGrid
+        {
+            private const float CellSize = 4f;
+            private const int MaxCellsPerBox = 64;
+            // Query boxes grow by this much, so that small pushes during a step still find their neighbours.
+            private const float Margin = 0.05f;
+
+            private readonly Dictionary<long, List<int>> m_Cells = new Dictionary<long, List<int>>();
+            private readonly Stack<List<int>> m_Pool = new Stack<List<int>>();
+            private readonly List<int> m_Large = new List<int>();
+            private int[] m_Stamp = new int[0];
+            private int m_StampValue;
+
+            public void Build(Bounds[] bounds, int count)
+            {
+                foreach (List<int> list in m_Cells.Values)
+                {
+                    list.Clear();
+                    m_Pool.Push(list);
+                }
+                m_Cells.Clear();
+                m_Large.Clear();
+                if (m_Stamp.Length < count)
+                {
+                    m_Stamp = new int[Math.Max(count, m_Stamp.Length * 2)];
+                    m_StampValue = 0;
+                }
+                for (int i = 0; i < count; i++)
+                {
+                    int x0, y0, z0, x1, y1, z1;
+                    if (!CellRange(bounds[i], 0f, out x0, out y0, out z0, out x1, out y1, out z1))
+                    {
+                        m_Large.Add(i);
+                        continue;
+                    }
+                    for (int x = x0; x <= x1; x++)
+                    {
+                        for (int y = y0; y <= y1; y++)
+                        {
+                            for (int z = z0; z <= z1; z++)
+                            {
+                                long key = Key(x, y, z);
+                                List<int> list;
+                                if (!m_Cells.TryGetValue(key, out list))
+                                {
+                                    list = m_Pool.Count > 0 ? m_Pool.Pop() : new List<int>();
+                                    m_Cells[key] = list;
+                                }
+                                list.Add(i);
+                            }
+                        }
+                    }
+                }
+            }
+
+            // The indices of the boxes that may touch b, ascending.
+            public void Query(Bounds b, List<int> result)
+            {
+                result.Clear();
+                if (++m_StampValue == int.MaxValue)
+                {
+                    Array.Clear(m_Stamp, 0, m_Stamp.Length);
+                    m_StampValue = 1;
+                }
+                foreach (int i in m_Large)
+                {
+                    Add(i, result);
+                }
+                int x0, y0, z0, x1, y1, z1;
+                if (!CellRange(b, Margin, out x0, out y0, out z0, out x1, out y1, out z1))
+                {
+                    // A huge query box: every box.
+                    foreach (List<int> list in m_Cells.Values)
+                    {
+                        foreach (int i in list)
+                        {
+                            Add(i, result);
+                        }
+                    }
+                }
+                else
+                {
+                    for (int x = x0; x <= x1; x++)
+                    {
+                        for (int y = y0; y <= y1; y++)
+                        {
+                            for (int z = z0; z <= z1; z++)
+                            {
+                                List<int> list;
+                                if (m_Cells.TryGetValue(Key(x, y, z), out list))
+                                {
+                                    foreach (int i in list)
+                                    {
+                                        Add(i, result);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                result.Sort();
+            }
+
+            private void Add(int i, List<int> result)
+            {
+                if (m_Stamp[i] != m_StampValue)
+                {
+                    m_Stamp[i] = m_StampValue;
+                    result.Add(i);
+                }
+            }
+
+            private static bool CellRange(Bounds b, float margin, out int x0, out int y0, out int z0, out int x1, out int y1, out int z1)
+            {
+                Vector3 min = b.min;
+                Vector3 max = b.max;
+                x0 = y0 = z0 = x1 = y1 = z1 = 0;
+                for (int k = 0; k < 3; k++)
+                {
+                    float lo = (min[k] - margin) / CellSize;
+                    float hi = (max[k] + margin) / CellSize;
+                    if (float.IsNaN(lo) || float.IsNaN(hi) || Math.Abs(lo) > 1E6f || Math.Abs(hi) > 1E6f)
+                    {
+                        return false;
+                    }
+                }
+                x0 = (int)Math.Floor((min.x - margin) / CellSize);
+                y0 = (int)Math.Floor((min.y - margin) / CellSize);
+                z0 = (int)Math.Floor((min.z - margin) / CellSize);
+                x1 = (int)Math.Floor((max.x + margin) / CellSize);
+                y1 = (int)Math.Floor((max.y + margin) / CellSize);
+                z1 = (int)Math.Floor((max.z + margin) / CellSize);
+                long cells = (long)(x1 - x0 + 1) * (y1 - y0 + 1) * (z1 - z0 + 1);
+                return cells <= MaxCellsPerBox;
+            }
+
+            private static long Key(int x, int y, int z)
+            {
+                return ((long)(x & 0x1FFFFF) << 42) | ((long)(y & 0x1FFFFF) << 21) | (long)(z & 0x1FFFFF);
             }
         }
     }

@@ -24,13 +24,6 @@ namespace UnityEngine
             s3 = s2 * 1812433253u + 1u;
         }
 
-        [Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
-        public static int seed
-        {
-            get { return (int)s0; }
-            set { InitState(value); }
-        }
-
         // A random number in [0, 1], both ends included.
         public static float value
         {
@@ -58,15 +51,6 @@ namespace UnityEngine
             return (int)(min - (long)(NextUInt() % (ulong)((long)min - max)));
         }
 
-        // A random point inside or on a sphere of radius 1.
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-            }
-        }
-
         // A random point on the surface of a sphere of radius 1.
         public static Vector3 onUnitSphere
         {
@@ -76,17 +60,6 @@ namespace UnityEngine
                 float angle = Range(0f, 2f * Mathf.PI);
                 float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
                 return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        // A random point inside or on a circle of radius 1.
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float r = (float)Math.Sqrt(value);
-                return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
             }
         }
 

@@ -6,6 +6,9 @@ namespace UnityEngine
 {
     public class Rigidbody : Component
     {
+        // Every Rigidbody made (Physics drops the destroyed ones when it meets them).
+        internal static readonly List<Rigidbody> s_All = new List<Rigidbody>();
+
         private Vector3 m_Velocity = Vector3.zero;
         private bool m_IsKinematic;
         private bool m_UseGravity = true;
@@ -13,6 +16,11 @@ namespace UnityEngine
         private float m_Drag;
         // Forces (ForceMode.Force) added since the last fixed step.
         private Vector3 m_Force = Vector3.zero;
+
+        public Rigidbody()
+        {
+            s_All.Add(this);
+        }
 
         public Vector3 velocity
         {
