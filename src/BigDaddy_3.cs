@@ -229,7 +229,7 @@ public class BigDaddy_3 : MonoBehaviour
     #endregion
 	void OnTriggerStay (Collider other)
 	{
-		if (other.gameObject.tag == "LittleGirlShadow" && HLSingleton<HLReplay_2>.Instance.stat == HLReplay_2.Status.Stop) {
+		if (other.gameObject.tag == "LittleGirlShadow" && HLSingleton<HLReplay_3>.Instance.stat == HLReplay_3.Status.Stop) {
 		} else if (other.gameObject.tag == "Enemy") {
             if (smoothFollow.gameWin || smoothFollow.gameOver || isInHiding)
             {
