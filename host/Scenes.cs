@@ -11,8 +11,8 @@ namespace Host
             EngineHost.RegisterScene("Loading01", Loading01);
             EngineHost.RegisterScene("Scenario", Scenario);
             RegisterGuide1();
-            // RegisterGuide2();
-            // RegisterGuide3();
+            RegisterGuide2();
+            RegisterGuide3();
             // Level.Register();
         }
 
