@@ -127,6 +127,17 @@ namespace Host
             EngineHost.Step();
         }
 
+        /// <summary>The app sent to the background or brought back, as the device tells every script.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(m => m.gameObject).Distinct().ToList())
+            {
+                go.SendMessage("OnApplicationFocus", !paused, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
+            }
+            EngineHost.Step();
+        }
+
         /// <summary>What a player sees of one object.</summary>
         public static string Describe(GameObject go)
         {
@@ -229,6 +240,9 @@ namespace Host
                         break;
                     case "click":
                         Click(arg);
+                        break;
+                    case "pause":
+                        Pause(arg == "on");
                         break;
                     case "press":
                         Press(arg);

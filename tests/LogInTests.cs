@@ -159,5 +159,21 @@ namespace Tests
             GameHost.Click("UIRoot/MessageBox/YesNo/Yes");
             Assert.True(EngineHost.QuitRequested);
         }
+
+        [Fact]
+        public void IntroDelaysTheTitleOnTheFirstVisitOnlyAndHidesTheCupOffIPhone()
+        {
+            UILogIn.hasPlayLogInAnimation = false;
+            StartLogIn();
+            Assert.True(GameHost.Find("UIRoot/Intro").GetComponent<DelayActive>().enabled);
+            Assert.Null(GameObject.Find("UIRoot/Title"));
+            EngineHost.Run(1.1f);
+            Assert.NotNull(GameObject.Find("UIRoot/Title"));
+            Assert.False(GameHost.Find("UIRoot/BtnCup").GetComponent<UISprite>().enabled);
+
+            StartLogIn();
+            Assert.False(GameHost.Find("UIRoot/Intro").GetComponent<DelayActive>().enabled);
+            Assert.True(GameHost.Find("UIRoot/IntroAnimation").GetComponent<PlayAnimation>().enabled);
+        }
     }
 }
