@@ -41,7 +41,8 @@ namespace Tests
                 Singleton<GameCenterManager>.Instance.ReportScore(Singleton<GameCenterManager>.Instance.leaderboardID1, 7);
                 int mark = TestSetup.Mark();
                 GameHost.Click("UIRoot/BtnCup");
-                Assert.Contains(TestSetup.Since(mark), l => l.Contains("7"));
+                System.Collections.Generic.List<string> log = TestSetup.Since(mark);
+                Assert.Contains(log, l => l.StartsWith("GameCenter: leaderboard " + Singleton<GameCenterManager>.Instance.leaderboardID1));
 
                 UILabel free = GameHost.Find("UIRoot/FreeCoins/Label").GetComponent<UILabel>();
                 Assert.Equal("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(184) + "[-]", free.text);

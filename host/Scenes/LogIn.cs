@@ -42,7 +42,9 @@ namespace Host
             GameObject title = Kit.Obj("Title", root);
             login.delayActive = Kit.Obj("Intro", root).AddComponent<DelayActive>();
             login.delayActive.target = title;
-            login.playAnimation = Kit.Obj("IntroAnimation", root).AddComponent<PlayAnimation>();
+            GameObject introAnimation = Kit.Obj("IntroAnimation", root);
+            introAnimation.AddComponent<Animator>().AddState("Intro", 1f);
+            login.playAnimation = introAnimation.AddComponent<PlayAnimation>();
 
             login.selectStageUI = StagePicker(root, login);
             login.closeStageUI = login.selectStageUI.transform.Find("Close").GetComponent<UIButton>();
