@@ -189,6 +189,15 @@ namespace Host
                     lines.Add("  " + Kit.PathOf(label.transform) + ": " + label.text);
                 }
             }
+            List<string> buttons = UnityEngine.Object.FindObjectsOfType<UIButton>()
+                .Where(b => b.isEnabled)
+                .Select(b => Kit.PathOf(b.transform))
+                .OrderBy(p => p, StringComparer.Ordinal)
+                .ToList();
+            if (buttons.Count > 0)
+            {
+                lines.Add("  buttons: " + string.Join(", ", buttons));
+            }
             foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().OrderBy(l => Kit.PathOf(l.transform), StringComparer.Ordinal))
             {
                 if (text.enabled && !string.IsNullOrEmpty(text.text))
