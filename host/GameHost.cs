@@ -153,6 +153,10 @@ namespace Host
             if (sprite != null)
             {
                 parts.Add("sprite " + sprite.spriteName + (sprite.enabled ? "" : " (hidden)"));
+                if (sprite.fillAmount < 1f)
+                {
+                    parts.Add("fill " + sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+                }
             }
             UISlider slider = go.GetComponent<UISlider>();
             if (slider != null)

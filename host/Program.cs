@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N]
+    /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N] [--seed N]
     /// Loads SCENE (LogIn by default), plays the input SCRIPT (or runs N seconds), prints the log
     /// and the screen.
     /// </summary>
@@ -22,6 +22,12 @@ namespace Host
                 if (args[i] == "--platform")
                 {
                     EngineHost.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i]);
+                }
+                else if (args[i] == "--seed")
+                {
+                    // The engine's random state, which the map generator draws from: the same
+                    // seed gives the same map every run.
+                    UnityEngine.Random.InitState(int.Parse(args[++i]));
                 }
                 else if (args[i] == "--seconds")
                 {

@@ -13,7 +13,7 @@ namespace Host
             RegisterGuide1();
             RegisterGuide2();
             RegisterGuide3();
-            // Level.Register();
+            RegisterLevel();
         }
 
         /// <summary>

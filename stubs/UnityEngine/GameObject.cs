@@ -131,23 +131,24 @@ namespace UnityEngine
             UpdateActiveInHierarchy();
         }
 
-        // Recomputes activeInHierarchy after SetActive or a parent change, sending Awake/OnEnable or
-        // OnDisable to the components (parent first), and then does the same for the children.
+        // Recomputes activeInHierarchy after SetActive or a parent change: first the flags of the
+        // whole hierarchy, then Awake/OnEnable or OnDisable to the components (parent first), so
+        // that a parent's Awake already finds its children active, as in Unity.
         internal void UpdateActiveInHierarchy()
         {
-            Transform parent = m_Transform.m_Parent;
-            bool now = m_ActiveSelf && !m_Destroyed && ((object)parent == null || parent.m_GameObject.m_ActiveInHierarchy);
-            if (now == m_ActiveInHierarchy)
+            List<GameObject> changed = new List<GameObject>();
+            SetActiveFlags(changed);
+            foreach (GameObject go in changed)
             {
-                return;
-            }
-            m_ActiveInHierarchy = now;
-            if (!m_IsAsset)
-            {
-                Component[] snapshot = m_Components.ToArray();
+                bool now = go.m_ActiveInHierarchy;
+                if (go.m_IsAsset)
+                {
+                    continue;
+                }
+                Component[] snapshot = go.m_Components.ToArray();
                 for (int i = 0; i < snapshot.Length; i++)
                 {
-                    if (m_ActiveInHierarchy != now)
+                    if (go.m_ActiveInHierarchy != now)
                     {
                         break;
                     }
@@ -160,17 +161,25 @@ namespace UnityEngine
                         snapshot[i].EngineDeactivate();
                     }
                 }
-                if (m_ActiveInHierarchy != now)
-                {
-                    return;
-                }
             }
+        }
+
+        private void SetActiveFlags(List<GameObject> changed)
+        {
+            Transform parent = m_Transform.m_Parent;
+            bool now = m_ActiveSelf && !m_Destroyed && ((object)parent == null || parent.m_GameObject.m_ActiveInHierarchy);
+            if (now == m_ActiveInHierarchy)
+            {
+                return;
+            }
+            m_ActiveInHierarchy = now;
+            changed.Add(this);
             Transform[] children = m_Transform.m_Children.ToArray();
             for (int i = 0; i < children.Length; i++)
             {
                 if (!children[i].m_GameObject.m_Destroyed)
                 {
-                    children[i].m_GameObject.UpdateActiveInHierarchy();
+                    children[i].m_GameObject.SetActiveFlags(changed);
                 }
             }
         }
