@@ -32,6 +32,7 @@ namespace Host
         {
             GameData config = ScriptableObject.CreateInstance<GameData>();
             config.name = "GameData";
+            config.isOpenDebug = GameHost.DebugSettings;
             config.greetingCardGuideLanguageIDs = new List<int> { 186, 187, 188, 189, 190, 191 };
             return config;
         }

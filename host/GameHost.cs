@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -15,6 +16,13 @@ namespace Host
     public static class GameHost
     {
         private static bool registered;
+
+        /// <summary>
+        /// The developer's debug settings (the --debug option), read when the assets and the level
+        /// are built: GameData.isOpenDebug (play GameData.curDungeonID whatever the save says) and
+        /// the level's HLDebugController._DebugEnabled (no map, the day clock stopped).
+        /// </summary>
+        public static bool DebugSettings;
 
         /// <summary>The repository folder, the one that holds Tables/.</summary>
         public static string Root()
@@ -178,6 +186,23 @@ namespace Host
             {
                 parts.Add("toggle " + toggle.value);
             }
+            HLCreature creature = go.GetComponent<HLCreature>();
+            if (creature != null)
+            {
+                // A hero's or an enemy's life, as the hearts and the damage numbers show it.
+                parts.Add("hp " + creature.HP + "/" + creature.MaxHP + (creature.IsDead ? " (dead)" : ""));
+            }
+            if (go.GetComponent<Camera>() != null)
+            {
+                // What the camera shows the picture through: its image effects that are on, and
+                // the quality level.
+                List<string> effects = go.GetComponents<MonoBehaviour>()
+                    .Where(m => m.enabled && m.GetType().Namespace == "UnityStandardAssets.ImageEffects")
+                    .Select(m => m.GetType().Name)
+                    .ToList();
+                parts.Add("effects " + (effects.Count > 0 ? string.Join(" ", effects) : "none"));
+                parts.Add("quality " + QualitySettings.GetQualityLevel());
+            }
             return Kit.PathOf(go.transform) + ": " + string.Join(", ", parts);
         }
 
@@ -284,10 +309,68 @@ namespace Host
                     case "screen":
                         output.WriteLine(Screen());
                         break;
+                    case "value":
+                        // value PATH COMPONENT.MEMBER: a field or property of a script, as the inspector shows it
+                        int cut = arg.LastIndexOf(' ');
+                        output.WriteLine(Value(arg.Substring(0, cut).Trim(), arg.Substring(cut + 1)));
+                        break;
                     default:
                         throw new FormatException("line " + lineNo + ": unknown command " + words[0]);
                 }
             }
+        }
+
+        /// <summary>A field or property (any visibility) of a component of an active object: "PATH COMPONENT.MEMBER = value".</summary>
+        public static string Value(string path, string member)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go == null)
+            {
+                return path + ": not shown";
+            }
+            int dot = member.IndexOf('.');
+            Component component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == member.Substring(0, dot));
+            if (component == null)
+            {
+                throw new ArgumentException("no " + member.Substring(0, dot) + " on " + path);
+            }
+            string name = member.Substring(dot + 1);
+            object value = null;
+            bool found = false;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type type = component.GetType(); type != null && !found; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, flags);
+                PropertyInfo property = type.GetProperty(name, flags);
+                if (field != null)
+                {
+                    value = field.GetValue(component);
+                    found = true;
+                }
+                else if (property != null)
+                {
+                    value = property.GetValue(component);
+                    found = true;
+                }
+            }
+            if (!found)
+            {
+                throw new ArgumentException("no " + member + " on " + path);
+            }
+            string shown;
+            if (value is UnityEngine.Object)
+            {
+                shown = (UnityEngine.Object)value == null ? "null" : ((UnityEngine.Object)value).name;
+            }
+            else if (value is float)
+            {
+                shown = ((float)value).ToString("0.##", CultureInfo.InvariantCulture);
+            }
+            else
+            {
+                shown = value == null ? "null" : Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+            return path + " " + member + " = " + shown;
         }
 
         private static float Number(string s)

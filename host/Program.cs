@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N] [--seed N]
+    /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N] [--seed N] [--debug]
     /// Loads SCENE (LogIn by default), plays the input SCRIPT (or runs N seconds), prints the log
     /// and the screen.
     /// </summary>
@@ -28,6 +28,10 @@ namespace Host
                     // The engine's random state, which the map generator draws from: the same
                     // seed gives the same map every run.
                     UnityEngine.Random.InitState(int.Parse(args[++i]));
+                }
+                else if (args[i] == "--debug")
+                {
+                    GameHost.DebugSettings = true;
                 }
                 else if (args[i] == "--seconds")
                 {

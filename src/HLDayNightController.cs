@@ -152,6 +152,7 @@ public class HLDayNightController : HLSingleton<HLDayNightController>
 	private void DayBegin()
 	{
 		_CurTime = 0.0f;
+		_RoundTimeLeft = _RoundTime;
 		DayRoutine();
     }
 

@@ -42,6 +42,10 @@ namespace Host
             map.WorldScaleRate = 1f;
             Prefabs.MapPrefabs(map);
             mapObj.AddComponent<HLMapGenerator>();
+            if (GameHost.DebugSettings)
+            {
+                Prefabs.DebugGround(map);
+            }
 
             GameObject controllers = Kit.Obj("GameController");
             HLGameController game = controllers.AddComponent<HLGameController>();
@@ -59,7 +63,7 @@ namespace Host
 
             controllers.AddComponent<HLInputController>();
             controllers.AddComponent<HLConfig>();
-            controllers.AddComponent<HLDebugController>();
+            controllers.AddComponent<HLDebugController>()._DebugEnabled = GameHost.DebugSettings;
             HLTrailController trails = controllers.AddComponent<HLTrailController>();
             trails.FootPrintSpawnDistance = 0.6f;
             trails.FootPrintShineInterval = 0.2f;
@@ -89,6 +93,7 @@ namespace Host
             HLObjectIndicator indicator;
             game.gameUI = Prefabs.CanvasGameUI(out indicator);
             HLGameUI ui = Prefabs.LevelUI(game.gameUI, indicator);
+            Prefabs.DebugPanel(ui.gameObject);
             ScreenTip(ui.gameObject);
         }
 
@@ -102,6 +107,12 @@ namespace Host
         {
             GameObject rig = Kit.Obj("CameraRig", null, new Vector3(0f, 25f, -25f));
             GameObject camera = Kit.MainCamera(rig);
+            // The day and the night music (HLDayNightController's dayBGM and nightBGM): looping, both
+            // play on awake; the night one is paused by HLDayNightController.Awake.
+            AudioSource[] music = camera.GetComponents<AudioSource>();
+            music[0].clip = AudioClip.Create("BGM_Day", 44100 * 90, 2, 44100, false);
+            music[1].clip = AudioClip.Create("BGM_Night", 44100 * 90, 2, 44100, false);
+            music[0].loop = music[1].loop = true;
             camera.AddComponent<Grayscale>().enabled = false;
             camera.AddComponent<ScreenOverlay>().enabled = false;
             camera.AddComponent<EdgeDetection>().enabled = false;
@@ -145,6 +156,8 @@ namespace Host
             HLSkySphereController controller = sky.AddComponent<HLSkySphereController>();
             controller._DayMaterial = new Material(Shader.Find("Standard")) { name = "Sky_Day" };
             controller._NightMaterial = new Material(Shader.Find("Standard")) { name = "Sky_Night" };
+            // The scene starts by day.
+            sky.GetComponent<MeshRenderer>().sharedMaterial = controller._DayMaterial;
         }
 
         /// <summary>
