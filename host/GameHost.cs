@@ -65,17 +65,11 @@ namespace Host
         {
             Setup();
             EngineHost.Reset();
-            int guide;
-            if (scene.StartsWith("RookieGuide_") && int.TryParse(scene.Substring("RookieGuide_".Length), out guide) && guide > 1)
+            int guide = 4;
+            if (scene == "prototype0" || (scene.StartsWith("RookieGuide_") && int.TryParse(scene.Substring("RookieGuide_".Length), out guide) && guide > 1))
             {
                 new GameObject("GameInit").AddComponent<GameInit>();
                 Singleton<GameDataManager>.Instance.CurRookieGuideProgress = guide;
-                Singleton<CutSceneManager>.Instance.CutScene();
-            }
-            else if (scene == "prototype0")
-            {
-                new GameObject("GameInit").AddComponent<GameInit>();
-                Singleton<GameDataManager>.Instance.CurRookieGuideProgress = 4;
                 Singleton<CutSceneManager>.Instance.CutScene();
             }
             else
