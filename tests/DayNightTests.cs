@@ -180,6 +180,7 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => game.MainCharacter == game.LittleGirl && !clock.GetPaused(), 10f));
             EngineHost.Step();
             Assert.Equal(Period.Day, clock._PeriodOfDay);
+            Assert.Equal("60", Text("Canvas/GameUI/TimeCounter"));
             Assert.Equal(Mathf.Min(chests + 1, 3), Object.FindObjectsOfType<HLChest>().Length);
             Assert.False(shadow.gameObject.activeInHierarchy);
             Assert.Equal(HLReplay.Status.Recording, HLReplay.Instance.stat);
