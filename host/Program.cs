@@ -6,8 +6,10 @@ namespace Host
 {
     /// <summary>
     /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N] [--seed N] [--debug]
+    /// [--fresh] [--save KEY=VALUE]...
     /// Loads SCENE (LogIn by default), plays the input SCRIPT (or runs N seconds), prints the log
-    /// and the screen.
+    /// and the screen. --fresh starts from a new, empty save (a first install); --save writes an
+    /// integer into the saved game before the game reads it (e.g. CurPlayerProgress=2, PlayerCoin=50).
     /// </summary>
     public static class Program
     {
@@ -32,6 +34,16 @@ namespace Host
                 else if (args[i] == "--debug")
                 {
                     GameHost.DebugSettings = true;
+                }
+                else if (args[i] == "--fresh")
+                {
+                    EngineHost.PlayerPrefsFolder = Path.Combine(Path.GetTempPath(), "bigdaddy-fresh-" + Guid.NewGuid().ToString("N"));
+                    Directory.CreateDirectory(EngineHost.PlayerPrefsFolder);
+                }
+                else if (args[i] == "--save")
+                {
+                    string[] pair = args[++i].Split('=');
+                    PlayerPrefs.SetInt(pair[0], int.Parse(pair[1]));
                 }
                 else if (args[i] == "--seconds")
                 {

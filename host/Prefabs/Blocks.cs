@@ -52,7 +52,8 @@ namespace Host
         {
             GameObject block = new GameObject("Grass01");
             block.tag = "GrassBlock";
-            block.layer = BlockLayer;
+            // Not a wall-like layer: a charging pig's rush ends on those (HLEnemyPig), not in grass.
+            block.layer = 0;
             block.AddComponent<HLGroundBlock>();
             Box(block, new Vector3(0f, 0.5f, 0f), new Vector3(1f, 1f, 1f), true);
             block.AddComponent<HLBlockGrass>();

@@ -43,13 +43,20 @@ namespace Host
             GameObject enemy = new GameObject(name ?? res);
             enemy.tag = "Enemy";
             enemy.layer = EnemyLayer;
-            Box(enemy, new Vector3(0f, 0.5f, 0f), new Vector3(0.8f, 1f, 0.8f), false);
+            // A trigger (HLEnemy's contact damage and the pig's wall stop come by OnTrigger*), on
+            // a body that its agent walks on the ground: no gravity; drag ends the knock-backs.
+            // Narrow enough that, turned, it does not reach into the next cell's wall.
+            Box(enemy, new Vector3(0f, 0.5f, 0f), new Vector3(0.6f, 1f, 0.6f), true);
             Rigidbody body = enemy.AddComponent<Rigidbody>();
+            body.useGravity = false;
+            body.drag = 5f;
             GameObject model = Kit.Obj("Model", enemy);
             MeshBody(model, "Body");
             Kit.Obj("FaceTo", enemy, new Vector3(0f, 0.5f, 0.8f));
             GameObject spawn = Kit.Obj("BulletSpawn", enemy, new Vector3(0f, 0.5f, 0.5f));
-            Kit.Obj("BulletDirection", spawn, new Vector3(0f, 0f, 1f));
+            // The spit is aimed at BulletDirection and flies along its left (HLEnemy.DoAttack:
+            // LookAt, then -right), so the marker sits to the right: the spit goes straight ahead.
+            Kit.Obj("BulletDirection", spawn, new Vector3(1f, 0f, 0f));
             GameObject hint = Kit.Obj("Hint", enemy, new Vector3(0f, 2f, 0f));
             Kit.Sprite("ExclamatoryMark", hint).gameObject.SetActive(false);
             Kit.Sprite("QuestionMark", hint).gameObject.SetActive(false);
@@ -93,8 +100,10 @@ namespace Host
                     role = typeof(HLRoleAISentinel);
                     break;
                 case "EnemyMarmot":
+                    // It burrows to move (Move/Chase) and comes up to bite (Attack) or spit
+                    // (RangeAttack): the spitter's decisions.
                     enemyClass = typeof(HLEnemyMarmot);
-                    role = null;
+                    role = typeof(HLRoleAIRangeAttack);
                     break;
             }
             EnemyController(model.AddComponent<Animator>(), res);
@@ -123,9 +132,31 @@ namespace Host
             script.AudioFindPlayer = enemy.AddComponent<AudioSource>();
             script.normalShader = Shader.Find("Standard");
             script.translucentShader = Shader.Find("Transparent/Diffuse");
-            if (res == "EnemyRangeAttack")
+            if (res == "EnemyRangeAttack" || res == "EnemyMarmot")
             {
                 script.bulletPrefab = EnemyBulletPrefab();
+            }
+            HLEnemySnail snail = script as HLEnemySnail;
+            if (snail != null)
+            {
+                snail.inShellTime = 3f;
+                snail.inShellCD = 5f;
+            }
+            HLEnemyPig pig = script as HLEnemyPig;
+            if (pig != null)
+            {
+                pig.walkSpeed = 1.5f;
+                pig.rushSpeed = 8f;
+            }
+            HLEnemyWolf wolf = script as HLEnemyWolf;
+            if (wolf != null)
+            {
+                wolf.alphaShader = Shader.Find("Transparent/Diffuse");
+            }
+            HLEnemyMarmot marmot = script as HLEnemyMarmot;
+            if (marmot != null)
+            {
+                marmot.verticalRepulse = 150f;
             }
             HLBehaviourAIEnemy ai = enemy.AddComponent<HLBehaviourAIEnemy>();
             ai.jumpSpeed = 4f;
@@ -193,8 +224,22 @@ namespace Host
             animator.AddState("Charge", 1f, true, null, When("Charge", false, "Idle"), When("Rush", true, "Rush"));
             animator.AddState("Rush", 1f, true, null, When("Rush", false, "Idle"));
             animator.AddState("BeganExplode", 1f, false, "Explode", Behaviour<HLEnemyBeganExplode>());
-            animator.AddState("Explode", 0.3f, false, "Idle");
+            // The blast (its event AutoDestruct) is the bomber's end: it goes back to its pool.
+            animator.AddState("Explode", 0.5f, false, null, Behaviour<HLEnemyDeathAnimEvent>());
             animator.AddEvent("Explode", 0.5f, "AutoDestruct");
+            if (res == "EnemyRangeAttack" || res == "EnemyMarmot")
+            {
+                // The spit leaves the mouth half-way through the attack (HLCharAnimator.DoAttack).
+                animator.AddEvent("Attack", 0.5f, "DoAttack");
+            }
+            if (res == "EnemyWolf")
+            {
+                // The leap: turn to the aim, fly along it, land (HLEnemyJumpEvent).
+                HLEnemyJumpEvent leap = Behaviour<HLEnemyJumpEvent>();
+                leap.prog1 = 0.2f;
+                leap.prog2 = 0.8f;
+                animator.AddState("Rush", 1f, true, null, leap, When("Rush", false, "Idle"));
+            }
             if (res == "EnemyFrog")
             {
                 HLEnemyJumpEvent jump = Behaviour<HLEnemyJumpEvent>();
@@ -221,7 +266,7 @@ namespace Host
                 Rigidbody body = bullet.AddComponent<Rigidbody>();
                 body.useGravity = false;
                 Model(bullet);
-                bullet.AddComponent<HLEnemyBullet>();
+                bullet.AddComponent<HLEnemyBullet>().playerRepulse = 100f;
                 return bullet;
             });
         }

@@ -170,7 +170,9 @@ namespace Host
         /// </summary>
         internal static GameObject BigDaddy()
         {
-            GameObject daddy = Kit.Obj("BigDaddy", null, "BigDaddy");
+            // Tagged Player like the girl: the enemies' contact and spit and the pickups look for
+            // the hero by that tag (HLEnemy, HLEnemyBullet, HLItemSphere), whichever is out.
+            GameObject daddy = Kit.Obj("BigDaddy", null, "Player");
             daddy.layer = PlayerLayer;
             GameObject model = Kit.Obj("Model", daddy);
             DaddyController(model.AddComponent<Animator>());

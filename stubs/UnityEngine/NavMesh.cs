@@ -128,6 +128,16 @@ namespace UnityEngine
 
         // Each frame: walk straight toward the destination at speed until within stoppingDistance (a velocity
         // set by a script is used for this one move).
+        // As in Unity, a disabled agent leaves the crowd and loses its path (hasPath is false until
+        // the next SetDestination) and its velocity.
+        internal override void SendOnDisable()
+        {
+            base.SendOnDisable();
+            m_HasPath = false;
+            m_Velocity = Vector3.zero;
+            m_VelocitySet = false;
+        }
+
         internal override void EngineUpdate()
         {
             float dt = Time.deltaTime;
