@@ -77,6 +77,8 @@ namespace Host
             animator.AddState("Idle", 1f, true);
             animator.AddState("Pop", 0.5f, true);
             animator.AddTransition("IsPopping", "Pop");
+            Hop(item);
+            Adsorb(item, id);
             HLItemSphere sphere = item.AddComponent<HLItemSphere>();
             sphere.ItemID = id;
             sphere.ItemValue = value;
@@ -97,13 +99,42 @@ namespace Host
             body.isKinematic = true;
             GameObject model = Model(gold);
             SimpleAnimator(model, "PickUp");
-            Curve(gold);
+            Hop(gold);
+            Adsorb(gold, ID.ItemGold);
             HLItemGold item = gold.AddComponent<HLItemGold>();
             item.ItemID = ID.ItemGold;
             item.ItemValue = 1;
             item.OwnerTypeList = new List<CharType>(Both);
             item.WaitTimeBeforeCanGet = 1f;
             return gold;
+        }
+
+        /// <summary>
+        /// The hop a dropped pickup flies along when it is thrown out (a jar's exp pieces, an
+        /// enemy's coins): up 1.5 and down again, relative to the pickup.
+        /// </summary>
+        private static void Hop(GameObject item)
+        {
+            BezierCurve hop = Curve(item);
+            hop.AddPointAt(Vector3.zero);
+            hop.AddPointAt(new Vector3(0f, 1.5f, 0f));
+            hop.AddPointAt(Vector3.zero);
+        }
+
+        /// <summary>
+        /// "AutoAdsorb": HLAutoAdsorb's trigger, which pulls a landed pickup toward the hero who
+        /// comes near it.
+        /// </summary>
+        private static void Adsorb(GameObject item, ID id)
+        {
+            GameObject go = Kit.Obj("AutoAdsorb", item);
+            Sphere(go, 1.5f, true);
+            HLAutoAdsorb adsorb = go.AddComponent<HLAutoAdsorb>();
+            adsorb.itemID = id;
+            adsorb.Speed = 1f;
+            adsorb.acceleration = 0.5f;
+            adsorb.Radius = 1.5f;
+            adsorb.CanGetTime = 0.2f;
         }
 
         /// <summary>A Bezier curve child (a hop up and down) for the things that fly along one.</summary>
