@@ -122,11 +122,10 @@ public class HLUIItemShop : HLSingleton<HLUIItemShop>
     {
         Dictionary<int, HLItemController.HLItemID> dict = Singleton<GameDataManager>.Instance.itemSlotDict;
         HLMainCharacter mainChar = HLSingleton<HLGameController>.Instance.MainCharacter.GetComponent<HLMainCharacter>();
-		// The first slot accepted by CheckGainItemSlot takes the item; false means no slot could
-		// take it.
+		// The first free slot takes the item; false means no slot is free.
 		foreach (var item in dict.Keys)
         {
-            if (mainChar.CheckGainItemSlot(dict[item], maxCount))
+            if (dict[item] == HLItemController.HLItemID.None)
             {
                 HLSingleton<HLGameController>.Instance.MainCharacter.GetComponent<HLMainCharacter>().ModifyItemDict(itemId, 1);
                 // Dictionary keys start at 0 and UpdatePlayerSlotUI takes slot numbers from 1,

@@ -337,8 +337,8 @@ public class SkillDataManager : Singleton<SkillDataManager>
         // param_1 is a percent, e.g. 40 ammo with param_1 25 gives round(50) = 50, then capped at
         // the current weapon's maxBulletCount.
         GameDataManager.Instance.AmmoCount = (int)Mathf.Round(GameDataManager.Instance.AmmoCount * (1 + list[21].param_1 / 100f));
-        // Weapon data is indexed directly by CurWeaponId.
-        int count = Singleton<TableDataManager>.Instance.GetWeaponData.data[GameDataManager.Instance.CurWeaponId].maxBulletCount;
+        // The id is 1-based, so id 1 reads data[0].
+        int count = Singleton<TableDataManager>.Instance.GetWeaponData.data[GameDataManager.Instance.CurWeaponId - 1].maxBulletCount;
         if (GameDataManager.Instance.AmmoCount > count)
         {
             GameDataManager.Instance.AmmoCount = count;

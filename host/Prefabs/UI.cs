@@ -170,6 +170,8 @@ namespace Host
             ui.UISelectSkill = SelectSkill(root);
             ui.UIResult = Result(root);
             ui.itemShop = ItemShop(root);
+            // The shop button: its onClick list is bound in the inspector to HLGameUI.ShowItemShop.
+            Kit.Button("ShopButton", root).GetComponent<UIButton>().onClick.Add(new EventDelegate(ui, "ShowItemShop"));
             ui.playerRecoveryUI = RecoveryBox(root);
             ui.flyLine = Kit.Obj("FlyLine", root, active: false);
             ui.restartBtn = Kit.Button("RestartButton", root);
@@ -297,14 +299,19 @@ namespace Host
         {
             GameObject panel = Kit.Obj("UIResult", root, active: false);
             HLUIResultScene result = panel.AddComponent<HLUIResultScene>();
+            // The win label shows only on a win (ShowResult turns it on); the game-over label is on.
             result.winLabel = Kit.Label("WinLabel", panel);
+            result.winLabel.gameObject.SetActive(false);
             result.gameOverLabel = Kit.Label("GameOverLabel", panel);
             result.starLabel = Kit.Label("StarLabel", panel);
             result.goldLabel = Kit.Label("GoldLabel", panel);
+            // A new best is shown in bestColor while its label pops; the pop's end hands the label
+            // back to BestLabelTweenScaleFinished, which restores the normal colour.
+            result.bestColor = new Color32(255, 210, 0, 255);
             result.allGold = Kit.Label("AllGold", panel);
-            Pop(result.allGold.gameObject).enabled = false;
+            BestPop(result, result.allGold);
             result.bestStar = Kit.Label("BestStar", panel);
-            Pop(result.bestStar.gameObject).enabled = false;
+            BestPop(result, result.bestStar);
             result.quitBtn = Kit.Button("QuitButton", panel);
             result.menuBtn = Kit.Button("MenuButton", panel);
             result.collectionStars = root.transform.Find("CollectionStars");
@@ -313,6 +320,18 @@ namespace Host
             result.girlTarget = Kit.Obj("GirlTarget", panel).transform;
             result.daddyTarget = Kit.Obj("DaddyTarget", panel).transform;
             return panel;
+        }
+
+        private static void BestPop(HLUIResultScene result, UILabel label)
+        {
+            TweenScale pop = Pop(label.gameObject);
+            pop.from = Vector3.one * 1.5f;
+            pop.to = Vector3.one;
+            pop.duration = 1f;
+            pop.enabled = false;
+            EventDelegate done = new EventDelegate(result, "BestLabelTweenScaleFinished");
+            done.parameters = new[] { new EventDelegate.Parameter(label, null) };
+            pop.onFinished.Add(done);
         }
 
         /// <summary>The in-game shop (HLUIItemShop): three offers, the player's three slots, close, coins, tip.</summary>
