@@ -555,6 +555,8 @@ namespace Tests
                     Skills.RemoveGirlSkill(skill);
                 }
                 Assert.Equal(21, Skills.GetGirlSkill().id);
+                // Picking it takes nothing out of the empty pool: it stays on offer.
+                Skills.RemoveGirlSkill(Skills.GetGirlSkill());
                 Assert.Equal(21, Skills.GetGirlSkill().id);
             }
         }
