@@ -24,6 +24,13 @@ namespace Host
         /// </summary>
         public static bool DebugSettings;
 
+        /// <summary>
+        /// Set (from 1) to start prototype0 as a new run of that dungeon (the --dungeon option): the
+        /// run's data reset as the game resets it after a quit to the menu (GameDataManager.InitData)
+        /// and the saved progress at that dungeon. 0 keeps the saved game as it is.
+        /// </summary>
+        public static int Dungeon;
+
         /// <summary>The repository folder, the one that holds Tables/.</summary>
         public static string Root()
         {
@@ -70,6 +77,11 @@ namespace Host
             {
                 new GameObject("GameInit").AddComponent<GameInit>();
                 Singleton<GameDataManager>.Instance.CurRookieGuideProgress = guide;
+                if (scene == "prototype0" && Dungeon > 0)
+                {
+                    Singleton<GameDataManager>.Instance.InitData();
+                    Singleton<GameDataManager>.Instance.CurPlayerProgress = Dungeon;
+                }
                 Singleton<CutSceneManager>.Instance.CutScene();
             }
             else
@@ -150,6 +162,11 @@ namespace Host
             if (label != null)
             {
                 parts.Add("label \"" + label.text + "\"");
+                if (label.color != Color.white)
+                {
+                    // A tinted label (the ammo count turns red at 0).
+                    parts.Add("colour " + label.color.ToString("0.##"));
+                }
             }
             UISprite sprite = go.GetComponent<UISprite>();
             if (sprite != null)

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N] [--seed N] [--debug]
+    /// dotnet run --project host -- [SCENE] [SCRIPT] [--platform NAME] [--seconds N] [--seed N] [--dungeon N] [--debug]
     /// [--fresh] [--save KEY=VALUE]...
     /// Loads SCENE (LogIn by default), plays the input SCRIPT (or runs N seconds), prints the log
     /// and the screen. --fresh starts from a new, empty save (a first install); --save writes an
@@ -44,6 +44,12 @@ namespace Host
                 {
                     string[] pair = args[++i].Split('=');
                     PlayerPrefs.SetInt(pair[0], int.Parse(pair[1]));
+                }
+                else if (args[i] == "--dungeon")
+                {
+                    // A new run of that dungeon (prototype0 only): the run's data reset, the saved
+                    // progress at it.
+                    GameHost.Dungeon = int.Parse(args[++i]);
                 }
                 else if (args[i] == "--seconds")
                 {

@@ -166,7 +166,8 @@ namespace Host
         /// BigDaddy: Model (his controller, HLCharAnimator, MeshBody, the hand's weaponPivot that
         /// the guns hang on, the revival effect), FaceTo, the night Pointlight, the safe "Box" he
         /// hides in (its own controller), HLAutoAim (a trigger sphere of the lock range), the
-        /// curve a thrown gun flies along, his sounds.
+        /// curve a thrown gun flies along, his sounds. Tagged Player as the girl is: the pickups
+        /// (HLItemSphere, HLItemGold) and the enemies (HLEnemy, HLEnemyBullet) look for that tag.
         /// </summary>
         internal static GameObject BigDaddy()
         {
@@ -184,6 +185,10 @@ namespace Host
             Particle("shifang_dj", daddy, false);
             Light point = Kit.Obj("Pointlight", daddy, new Vector3(0f, 3f, 0f)).AddComponent<Light>();
             point.intensity = 1f;
+            // HLAutoAim locks only enemies inside this light's cone on the ground
+            // (HLCharBigDaddy.CheckInLightRange: height * tan(spotAngle / 2)): 140° from 3 up
+            // lights a radius of 8, the guns' lock range.
+            point.spotAngle = 140f;
 
             GameObject box = Kit.Obj("Box", daddy);
             BoxController(box.AddComponent<Animator>());

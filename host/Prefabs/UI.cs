@@ -100,6 +100,15 @@ namespace Host
             Kit.Sprite("GunIcon", change);
             Kit.Sprite("GunIcon2", change);
             change.AddComponent<ChangeWeaponBtn>();
+            // The weapon panel: both guns' icons, the ammo count and bar of the gun in hand.
+            GameObject weaponPanel = Kit.Obj("PCChangeWeaponUI", daddyUI);
+            Kit.Sprite("GunIcon", weaponPanel);
+            Kit.Sprite("GunIcon2", weaponPanel);
+            PCChangeWeaponUI weaponUI = weaponPanel.AddComponent<PCChangeWeaponUI>();
+            weaponUI.progress = Kit.Sprite("Progress", weaponPanel, "ammo_bar");
+            Pop(weaponUI.progress.gameObject).enabled = false;
+            weaponUI.percent = Kit.Label("Percent", weaponPanel);
+            Pop(weaponUI.percent.gameObject, 1.5f).enabled = false;
             ItemSlots(daddyUI);
 
             GameObject staminaObj = Kit.Obj("UIStamina", root);
