@@ -13,53 +13,38 @@ namespace Tests
     /// fires the gun, bullets that hurt enemies, ammo spent and saved, the ammo HUD, gun pickups,
     /// the swap button, the empty gun thrown away; then the rules they rest on.
     /// </summary>
-    public class WeaponTests
+    public class WeaponTests : System.IDisposable
     {
         private const string FireButton = "UI Root/UIBigDaddy/NormalActionButton";
         private const string AmmoLabel = "UI Root/UIBigDaddy/NormalActionButton/Text";
         private const string SwapButton = "UI Root/UIBigDaddy/ChangeWeaponBtn";
 
         /// <summary>
-        /// Dungeon 1 as a new run (the run's data reset as after a quit to the menu); the girl
-        /// walks in, the start's enemies are cleared; then the switch the game offers
-        /// (HLGameController.SwitchChar, forced as at nightfall) brings BigDaddy in. Returns once
-        /// he has control, standing on open ground with open ground ahead (+z), facing it.
+        /// Dungeon 1 from a new save (Foes.Level), then the switch button brings BigDaddy in
+        /// (Foes.Night). Returns once he has control, moved (test set-up) onto a row of open
+        /// ground with no pickup, chest or jar about, facing along it (+z).
         /// </summary>
         private static HLCharBigDaddy Night()
         {
-            // The same map every run (the map generator draws from the engine's random state).
-            UnityEngine.Random.InitState(1);
-            if (Singleton<TableDataManager>.Instance.GetDungeon != null)
-            {
-                Singleton<GameDataManager>.Instance.CurPlayerProgress = 1;
-                Singleton<GameDataManager>.Instance.InitData();
-            }
-            HLGameController.hasInit = false;
-            UILoadingProgress.Restart();
-            GameHost.Start("prototype0");
-            Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "prototype0", 10f));
-            EngineHost.Step();
-            HLGameController game = HLGameController.Instance;
-            Assert.True(EngineHost.RunUntil(() => game.GameStart, 15f));
-            HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Enemy);
-            game.SwitchChar(true);
-            Assert.True(EngineHost.RunUntil(() => game.Stage == HLGameController.HLGameStage.BigDaddyNormal && !game.CharSwitching, 30f));
-            // Test set-up: no enemy yet, and no pickup, chest or jar where he will stand.
+            HLCharBigDaddy daddy = Foes.Night(Foes.Level());
             foreach (HLSceneController.LayerType layer in new[] { HLSceneController.LayerType.Enemy, HLSceneController.LayerType.Items,
                 HLSceneController.LayerType.Chests, HLSceneController.LayerType.Jars })
             {
                 HLSceneController.Instance.RemoveObjectsFromLayer(layer);
             }
             EngineHost.Step();
-
-            // Test set-up: onto a row of open ground, then one step ahead so he faces along it.
-            HLCharBigDaddy daddy = game.charBigDaddy;
             daddy.transform.position = OpenRun(6);
             EngineHost.SetAxis("Vertical", 1f);
             EngineHost.Step();
             EngineHost.SetAxis("Vertical", 0f);
             EngineHost.Step();
             return daddy;
+        }
+
+        /// <summary>The run's data back to a new save for the next test (weapons, ammo, hearts).</summary>
+        public void Dispose()
+        {
+            Foes.Restore();
         }
 
         /// <summary>A ground cell with n more ground cells after it along +z.</summary>
@@ -85,15 +70,6 @@ namespace Tests
                 }
             }
             throw new Xunit.Sdk.XunitException("no open run of ground");
-        }
-
-        /// <summary>An enemy (a chaser) spawned as HLSpawnEnemyController spawns them, at a position.</summary>
-        private static HLEnemy Enemy(Vector3 position)
-        {
-            GameObject enemy = HLEnemyDataController.Instance.InitEnemyData(1, 1, "spring");
-            enemy.transform.position = position;
-            HLSceneController.Instance.AddObject(enemy, HLSceneController.LayerType.Enemy);
-            return enemy.GetComponent<HLEnemy>();
         }
 
         /// <summary>A gun pickup dropped at a position as the game drops one (with a percent of its magazine).</summary>
@@ -146,7 +122,7 @@ namespace Tests
             Assert.Null(Icon(SwapButton + "/GunIcon2"));
 
             // An enemy ahead: held fire shoots it (the attack animation's event fires the gun).
-            HLEnemy enemy = Enemy(daddy.transform.position + new Vector3(0f, 0f, 4f));
+            HLEnemy enemy = Foes.Spawn(1, daddy.transform.position + new Vector3(0f, 0f, 4f));
             Fire(true);
             Assert.True(EngineHost.RunUntil(() => enemy.IsDead, 3f));
             Fire(false);
@@ -176,7 +152,7 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("SecWeaponId"));
 
             // Shot empty: the count turns red at 0.
-            Enemy(daddy.transform.position + new Vector3(0f, 0f, 5f));
+            Foes.Spawn(1, daddy.transform.position + new Vector3(0f, 0f, 5f));
             Fire(true);
             Assert.True(EngineHost.RunUntil(() => Ammo(daddy) == 0, 10f));
             Assert.Equal("0", Label(AmmoLabel).text);
@@ -197,7 +173,6 @@ namespace Tests
             Assert.Null(Icon(SwapButton + "/GunIcon2"));
             Assert.Equal(1, save.CurWeaponId);
         }
-    
 
         // ---- Rules ----
 
@@ -271,14 +246,14 @@ namespace Tests
             Vector3 at = daddy.transform.position;
 
             // Beyond the Carbine's lock range (8): not aimed at.
-            Enemy(at + new Vector3(0f, 0f, 9.5f));
+            Foes.Spawn(1, at + new Vector3(0f, 0f, 9.5f));
             EngineHost.Run(0.2f);
             Assert.Null(HLAutoAim.nearestEnemy);
 
             // The nearest ahead is aimed at; a nearer one behind him is not.
-            HLEnemy ahead = Enemy(at + new Vector3(3f, 0f, 3f));
-            Enemy(at + new Vector3(-4f, 0f, 5f));
-            Enemy(at + new Vector3(0f, 0f, -2f));
+            HLEnemy ahead = Foes.Spawn(1, at + new Vector3(3f, 0f, 3f));
+            Foes.Spawn(1, at + new Vector3(-4f, 0f, 5f));
+            Foes.Spawn(1, at + new Vector3(0f, 0f, -2f));
             EngineHost.Run(0.2f);
             Assert.Same(ahead.gameObject, HLAutoAim.nearestEnemy);
             Vector3 toward = ahead.transform.position - daddy.transform.position;
