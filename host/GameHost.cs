@@ -309,9 +309,11 @@ namespace Host
                         EngineHost.Step();
                         break;
                     case "until":
-                        // until SCENE [SECONDS]: runs frames until that scene is loaded
-                        string scene = args[0];
-                        EngineHost.RunUntil(() => EngineHost.CurrentScene == scene, args.Length > 1 ? Number(args[1]) : 30f);
+                        // until SCENE|PATH [SECONDS]: runs frames until that scene is loaded or that object is shown
+                        float limit = 30f;
+                        bool timed = args.Length > 1 && float.TryParse(args[args.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out limit);
+                        string scene = timed ? arg.Substring(0, arg.LastIndexOf(' ')).Trim() : arg;
+                        EngineHost.RunUntil(() => EngineHost.CurrentScene == scene || GameObject.Find(scene) != null, limit);
                         break;
                     case "show":
                         GameObject go = GameObject.Find(arg);
