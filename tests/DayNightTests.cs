@@ -239,6 +239,13 @@ namespace Tests
             HLGameController game = Arrive();
             Vector3 start = HLMapController.Instance.StartBlock.transform.position;
             Vector3 end = Walk(game);
+            // Where she stopped she picks up an energy sphere (once its first second is over): the
+            // shadow carries it there too.
+            GameObject sphere = HLSingleton<HLPrefabController>.Instance.GetInstance(HLPrefabController.HLPrefabType.EnergySphere);
+            sphere.transform.position = end + new Vector3(0f, 0f, 50f);
+            EngineHost.Run(1.1f);
+            sphere.transform.position = end;
+            Assert.True(EngineHost.RunUntil(() => game.charLittleGirl.curCarryStarNums == 1, 3f));
             HLReplay replay = HLReplay.Instance;
             GameObject camera = Camera.main.gameObject;
             GameObject shadow = replay.LittleGirlShadow;
@@ -268,6 +275,7 @@ namespace Tests
             Assert.True(HLGameUI.Instance.gameObject.activeSelf);
             Assert.True(EngineHost.RunUntil(() => Flat(shadow.transform.position - end) < 0.1f, 15f));
             Assert.True(HLReplay.Instance.charLittleGirlShadow.spotLight.activeInHierarchy);
+            Assert.True(EngineHost.RunUntil(() => HLReplay.Instance.charLittleGirlShadow.pickUpEnergy.activeInHierarchy, 3f));
             Assert.Same(game.BigDaddy, HLCameraController.Instance.Target);
             Assert.True(EngineHost.RunUntil(() => rig.position.y > 23.5f, 3f), "camera at " + rig.position);
         }

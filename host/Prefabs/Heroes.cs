@@ -152,6 +152,10 @@ namespace Host
                 spot.SetActive(false);
                 HLCharShadow charShadow = shadow.AddComponent<HLCharShadow>();
                 model.GetComponent<HLCharAnimator>().character = charShadow;
+                // The energy it carries in the replay (the inspector's pickUpEnergy), shown by the replay only.
+                charShadow.pickUpEnergy = model.transform.Find("EnergyPivot/Energy").gameObject;
+                charShadow.pickUpEnergy.SetActive(false);
+                model.transform.Find("EnergyPivot/Energy1").gameObject.SetActive(false);
                 GirlBody(shadow, charShadow);
                 charShadow.GetComponent<Rigidbody>().isKinematic = true;
                 charShadow.AudioHurt = shadow.AddComponent<AudioSource>();
