@@ -280,9 +280,9 @@ public class HLCharBigDaddy : HLMainCharacter
                 ThrowGun();
                 ChangeWeapon();
                 // ChangeWeapon has just moved the emptied gun into the spare slot, so clearing the
-                // slot here discards it. With no spare, ChangeWeapon does nothing and the empty
-                // gun stays equipped, so every later attack repeats this branch.
-                secondWeapon = new SecondWeaponData(0, 0, String.Empty);
+                // slot here (and in the save) discards it. With no spare, ChangeWeapon does nothing
+                // and the empty gun stays equipped, so every later attack repeats this branch.
+                SetSecondWeapon(0, 0, String.Empty);
                 return;
             }
 

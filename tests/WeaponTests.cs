@@ -163,6 +163,7 @@ namespace Tests
             Assert.IsType<SubmachineGun>(daddy.curWeapon);
             Assert.Equal(carbine, Ammo(daddy));
             Assert.Equal(0, daddy.secondWeapon.id);
+            Assert.Equal(0, PlayerPrefs.GetInt("SecWeaponId"));
             GameObject thrown = GameObject.Find("Cannon(Clone)(Clone)");
             Assert.NotNull(thrown);
             EngineHost.Run(0.4f);
