@@ -191,7 +191,7 @@ public class HLBehaviourAIEnemy : MonoBehaviour {
 	}
 
 	private void AIMove(object data){
-		objController.AutoMoveTo ((Vector3)data);
+		objController.Move ((Vector3)data);
 	}
 
 	private void AIIdle()

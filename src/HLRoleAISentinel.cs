@@ -47,6 +47,7 @@ public class HLRoleAISentinel : MonoBehaviour
                 Stat = HLRoleAISentinelStatus.Chase;
                 StartChaseTime = Time.time;
                 behaviourAI.SetStat(HLBehaviourAIEnemy.HLBehaviousAIEnemyStat.Chase, target);
+                behaviourAI.nextState = true;
 
             }
         }
@@ -57,6 +58,7 @@ public class HLRoleAISentinel : MonoBehaviour
 
                 Stat = HLRoleAISentinelStatus.Return;
                 behaviourAI.SetStat(HLBehaviourAIEnemy.HLBehaviousAIEnemyStat.Move, GuardPosition);
+                behaviourAI.nextState = true;
             }
         }
         else if (Stat == HLRoleAISentinelStatus.Return)
@@ -67,6 +69,7 @@ public class HLRoleAISentinel : MonoBehaviour
 
                 Stat = HLRoleAISentinelStatus.Guard;
                 behaviourAI.SetStat(HLBehaviourAIEnemy.HLBehaviousAIEnemyStat.Idle);
+                behaviourAI.nextState = true;
             }
         }
 	}

@@ -363,13 +363,16 @@ namespace Tests
             HLRoleAISentinel role = sentinel.GetComponent<HLRoleAISentinel>();
             Assert.True(Foes.Flat(girl.transform.position, post) < role.AlertRadius);
 
-            // Its post is where it rose; the girl within AlertRadius of it sets it chasing.
+            // Its post is where it rose; the girl within AlertRadius of it sets it chasing: it
+            // leaves the post for her.
             Assert.True(EngineHost.RunUntil(() => Foes.StatOf(sentinel) == Stat.Chase, 0.5f));
+            Assert.True(EngineHost.RunUntil(() => Foes.Flat(sentinel.transform.position, girl.transform.position) < 1.5f, role.ChaseTime));
 
-            // After ChaseTime it heads back to its post, and within 1 of it stands guard again.
-            // (It never leaves the post, see requests-enemies.md: the role sets its states
-            // without nextState, so HLBehaviourAIEnemy never carries them out.)
+            // After ChaseTime it walks back to its post (she has gone far off meanwhile), and within
+            // 1 of it stands guard again.
             Assert.True(EngineHost.RunUntil(() => Foes.StatOf(sentinel) == Stat.Move, role.ChaseTime + 0.5f));
+            Assert.True(Foes.Flat(sentinel.transform.position, post) > 1f);
+            girl.transform.position = Foes.CellAt(post, 10f);
             Assert.True(EngineHost.RunUntil(() => Foes.StatOf(sentinel) == Stat.Idle, 5f));
             Assert.True(Foes.Flat(sentinel.transform.position, post) < 1f);
         }
