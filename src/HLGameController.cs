@@ -550,6 +550,7 @@ public class HLGameController : HLSingleton<HLGameController>
                 MainCharacter.GetComponent<HLMainCharacter>().Recovery();
                 go.SetActive(false);
                 GameDataManager.Instance.PlayerCoin -= GameDataManager.Instance.PlayerRecoveryGold;
+                HLSingleton<HLGameUI>.Instance.UpdateGoldLabel();
             }
         }
         else

@@ -491,6 +491,7 @@ namespace Tests
             HLCharLittleGirl girl = Foes.Girl(game);
             GameDataManager save = Singleton<GameDataManager>.Instance;
             save.PlayerCoin = save.PlayerRecoveryGold;
+            HLGameUI.Instance.UpdateGoldLabel();
             save.Hp = 2;
             HLEnemy chaser = Foes.Spawn(1, Foes.CellAt(girl.transform.position, 2f));
 
@@ -507,6 +508,7 @@ namespace Tests
             Assert.False(girl.IsDead);
             Assert.Equal(save.MaxHp, Foes.Hp);
             Assert.Equal(0, save.PlayerCoin);
+            Assert.Equal("[b]0 [-]", GameHost.Find("UI Root/goldInfo/Label").GetComponent<UILabel>().text);
             Assert.Equal(1, save.PlayerRecoveryCount);
             Assert.True(girl.IsInvunerable);
             Assert.True(GameHost.Find("LittleGirl/Model/RecoveryFx").activeSelf);
