@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PathologicalGames;
 
 /// <summary>
 /// 机关枪 (machine gun): each shot fires a burst of trajectoryQuantity bullets one after another.
@@ -21,41 +20,14 @@ public class RepeatGun : WeaponBase
     {
         base.Init(t);
 
-        tableData = t;
-
-        hurt = tableData.hurt;
-        firingRange = tableData.firingRange;
-        lockEnemyRange = tableData.lockEnemyRange;
-        trajectorySpeed = tableData.trajectorySpeed;
-        trajectoryQuantity = tableData.trajectoryQuantity;
-        attackFrequency = tableData.attackFrequency;
-
-        weaponType = WeaponType.RepeatGun;
-        // A zero attackFrequency read from the table makes this interval infinite, so the gun can
-        // never fire.
-        ShootInterval = 1.0f / attackFrequency;
-
         // HLCharBigDaddy sets GunIndex 0 for this gun whatever the field says.
-        gunIndex = 0.0f;
-
-        bulletLimit = tableData.maxBulletCount;
-        icon = tableData.icon;
-
-        // The skill bonus is folded into bulletLimit before it is published, as for the other
-        // guns.
-        Singleton<SkillDataManager>.Instance.AddAllBulletLimit(ref bulletLimit);
-
-        // bulletData is indexed by id - 1, so weapon ids must start at 1 with no gaps.
-        Singleton<TableDataManager>.Instance.GetWeaponData.bulletData[tableData.id - 1] = bulletLimit;
+        ReadTable(t, WeaponType.RepeatGun, 0.0f);
     }
 
     public override void Shoot(bool isRookieGuide = false)
     {
-        // Real time keeps the fire-rate limit independent of Time.timeScale.
-        if(Time.realtimeSinceStartup - lastShootTime < ShootInterval)
+        if (!ReadyToShoot())
             return;
-
-        lastShootTime = Time.realtimeSinceStartup;
 
         base.Shoot();
 
@@ -87,10 +59,6 @@ public class RepeatGun : WeaponBase
     /// </summary>
     void FireBullet(bool isRookieGuide)
     {
-        Transform bullet = PoolManager.Pools["BulletPool"].Spawn("Bullet_MachineGun_New");
-        bullet.position = bulletSpawns[0].position;
-
-        bullet.forward = bulletDirections[0].forward;
-        bullet.GetComponent<HLBullet>().Shoot(bullet.forward, false, tableData, isRookieGuide);
+        SpawnBullet("Bullet_MachineGun_New", bulletDirections[0].forward, false, isRookieGuide);
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using PathologicalGames;
 
 public abstract class WeaponBase : MonoBehaviour {
 	public enum TrajectoryType{
@@ -58,6 +59,61 @@ public abstract class WeaponBase : MonoBehaviour {
 		fireParticles [0].gameObject.SetActive (false);
 		audioSource = GetComponentInChildren<AudioSource> ();
 		
+	}
+
+	/// <summary>
+	/// The gun's values from its table row, read by each gun's Init after base.Init, with its
+	/// WeaponType and the Animator's GunIndex (submachine gun 0, shotgun 1, sniper 2, cannon 3).
+	/// A zero attackFrequency makes the interval infinite, so the gun can never fire. The skill
+	/// bonus is folded into bulletLimit before it is published, so the shared table holds the
+	/// boosted cap; bulletData is indexed by id - 1, so weapon ids must start at 1 with no gaps.
+	/// </summary>
+	protected void ReadTable(WeaponData.WeaponTypeData t, WeaponType type, float animatorGunIndex)
+	{
+		tableData = t;
+
+		hurt = tableData.hurt;
+		firingRange = tableData.firingRange;
+		lockEnemyRange = tableData.lockEnemyRange;
+		trajectorySpeed = tableData.trajectorySpeed;
+		trajectoryQuantity = tableData.trajectoryQuantity;
+		attackFrequency = tableData.attackFrequency;
+
+		weaponType = type;
+		ShootInterval = 1.0f / attackFrequency;
+		gunIndex = animatorGunIndex;
+
+		bulletLimit = tableData.maxBulletCount;
+		icon = tableData.icon;
+		Singleton<SkillDataManager>.Instance.AddAllBulletLimit(ref bulletLimit);
+		Singleton<TableDataManager>.Instance.GetWeaponData.bulletData[tableData.id - 1] = bulletLimit;
+	}
+
+	/// <summary>
+	/// The fire-rate limit on real time, so it holds while Time.timeScale is slowed or zero: true,
+	/// with the time stamped, when a shot may go (before base.Shoot, so a rejected call never
+	/// reaches it).
+	/// </summary>
+	protected bool ReadyToShoot()
+	{
+		if (Time.realtimeSinceStartup - lastShootTime < ShootInterval)
+			return false;
+
+		lastShootTime = Time.realtimeSinceStartup;
+		return true;
+	}
+
+	/// <summary>
+	/// One bullet of that pool prefab from the spawn point along forward; a penetrating one (the
+	/// sniper's) hurts every enemy on its way.
+	/// </summary>
+	protected void SpawnBullet(string prefab, Vector3 forward, bool penetrating, bool isRookieGuide)
+	{
+		Transform bullet = PoolManager.Pools["BulletPool"].Spawn(prefab);
+		bullet.position = bulletSpawns[0].position;
+
+		bullet.forward = forward;
+		bullet.GetComponent<HLBullet>().Shoot(bullet.forward, penetrating, tableData, isRookieGuide);
 	}
 
 	public List<Transform> GetBulletSpawns{
