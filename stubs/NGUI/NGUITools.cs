@@ -1,4 +1,5 @@
 // Stand-in for NGUI's NGUITools (not available here): helpers of NGUI's scripts; AddChild instantiates a prefab under a parent.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
@@ -24,5 +25,27 @@ public static class NGUITools
             }
         }
         return go;
+    }
+
+    /// <summary>
+    /// The children that take part in a layout (UIGrid, UITable), in layout order: the active ones
+    /// only when hideInactive, sorted by name when alphabetic.
+    /// </summary>
+    internal static List<Transform> LayoutChildren(Transform parent, bool hideInactive, bool alphabetic)
+    {
+        List<Transform> children = new List<Transform>();
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            Transform child = parent.GetChild(i);
+            if (!hideInactive || child.gameObject.activeSelf)
+            {
+                children.Add(child);
+            }
+        }
+        if (alphabetic)
+        {
+            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+        }
+        return children;
     }
 }

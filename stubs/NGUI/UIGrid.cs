@@ -38,27 +38,9 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    List<Transform> GetChildList()
-    {
-        List<Transform> children = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform child = transform.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
-            {
-                children.Add(child);
-            }
-        }
-        if (sorting == Sorting.Alphabetic)
-        {
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
-        return children;
-    }
-
     public void Reposition()
     {
-        List<Transform> children = GetChildList();
+        List<Transform> children = NGUITools.LayoutChildren(transform, hideInactive, sorting == Sorting.Alphabetic);
         for (int i = 0; i < children.Count; i++)
         {
             int along = maxPerLine > 0 ? i % maxPerLine : i;

@@ -37,28 +37,9 @@ public class UITable : MonoBehaviour
         Reposition();
     }
 
-    /// <summary>The children that take part in the layout, in layout order.</summary>
-    List<Transform> GetChildList()
-    {
-        List<Transform> children = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform child = transform.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
-            {
-                children.Add(child);
-            }
-        }
-        if (sorting == Sorting.Alphabetic)
-        {
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
-        return children;
-    }
-
     public void Reposition()
     {
-        List<Transform> children = GetChildList();
+        List<Transform> children = NGUITools.LayoutChildren(transform, hideInactive, sorting == Sorting.Alphabetic);
         if (children.Count == 0)
         {
             return;
