@@ -60,6 +60,17 @@ namespace Tests
             }
         }
 
+        /// <summary>A tap on the fire button spends one of BigDaddy's 200 rounds, and the button's count shows it.</summary>
+        public static void TapFiresOneRound(Func<int> ammoNums)
+        {
+            Text ammo = GameHost.Find(FireButton + "/Text").GetComponent<Text>();
+            Assert.Equal("200", ammo.text);
+            GameHost.Click(FireButton);
+            EngineHost.Run(0.3f);
+            Assert.Equal(199, ammoNums());
+            Assert.Equal("199", ammo.text);
+        }
+
         public static bool Shown(string path)
         {
             return GameObject.Find(path) != null;
@@ -195,12 +206,7 @@ namespace Tests
             Assert.Equal(HLReplay_2.Status.Playing, replay.stat);
             Assert.True(Guides.FlatDistance(controller.bigDaddy.transform.position, controller.GameStartBlock.position) < 0.1f);
 
-            Text ammo = GameHost.Find(Guides.FireButton + "/Text").GetComponent<Text>();
-            Assert.Equal("200", ammo.text);
-            GameHost.Click(Guides.FireButton);
-            EngineHost.Run(0.3f);
-            Assert.Equal(199, controller.bigDaddy.ammoNums);
-            Assert.Equal("199", ammo.text);
+            Guides.TapFiresOneRound(() => controller.bigDaddy.ammoNums);
         }
 
         [Fact]

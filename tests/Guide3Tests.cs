@@ -89,12 +89,7 @@ namespace Tests
             Assert.Equal(HLReplay_3.Status.Playing, replay.stat);
             Assert.True(EngineHost.RunUntil(() => controller.bigDaddy.hasEnterIn && controller.CanOperate, 3f));
 
-            Text ammo = GameHost.Find(Guides.FireButton + "/Text").GetComponent<Text>();
-            Assert.Equal("200", ammo.text);
-            GameHost.Click(Guides.FireButton);
-            EngineHost.Run(0.3f);
-            Assert.Equal(199, controller.bigDaddy.ammoNums);
-            Assert.Equal("199", ammo.text);
+            Guides.TapFiresOneRound(() => controller.bigDaddy.ammoNums);
         }
 
         [Fact]
