@@ -31,12 +31,7 @@ namespace Tests
             {
                 Singleton<GameDataManager>.Instance.CurPlayerProgress = 1;
             }
-            HLGameController.hasInit = false;
-            UILoadingProgress.Restart();
-            GameHost.Start("prototype0");
-            Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "prototype0", 10f));
-            EngineHost.Step();
-            HLGameController game = HLGameController.Instance;
+            HLGameController game = TestSetup.EnterLevel();
             Assert.True(EngineHost.RunUntil(() => game.GameStart, 15f));
             HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Enemy);
             EngineHost.Step();

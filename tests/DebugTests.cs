@@ -26,13 +26,8 @@ namespace Tests
         {
             Singleton<GameDataManager>.Instance.CurPlayerProgress = 1;
             Singleton<GameDataManager>.Instance.InitData();
-            HLGameController.hasInit = false;
-            UILoadingProgress.Restart();
             UnityEngine.Random.InitState(1);
-            GameHost.Start("prototype0");
-            Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "prototype0", 10f));
-            EngineHost.Step();
-            HLGameController game = HLGameController.Instance;
+            HLGameController game = TestSetup.EnterLevel();
             Assert.True(EngineHost.RunUntil(() => game.GameStart, 20f));
             return game;
         }

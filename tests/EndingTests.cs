@@ -67,12 +67,7 @@ namespace Tests
         private static HLGameController StartLevel(int dungeon = 1)
         {
             NewSave(dungeon);
-            HLGameController.hasInit = false;
-            UILoadingProgress.Restart();
-            GameHost.Start("prototype0");
-            Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "prototype0", 10f));
-            EngineHost.Step();
-            HLGameController game = HLGameController.Instance;
+            HLGameController game = TestSetup.EnterLevel();
             Assert.True(EngineHost.RunUntil(() => game.GameStart, 20f));
             EngineHost.Run(1f);
             HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Enemy);

@@ -32,12 +32,7 @@ namespace Tests
             save.InitData();
             save.CurPlayerProgress = dungeon;
             save.PlayerCoin = 0;
-            HLGameController.hasInit = false;
-            UILoadingProgress.Restart();
-            GameHost.Start("prototype0");
-            Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "prototype0", 10f));
-            EngineHost.Step();
-            HLGameController game = HLGameController.Instance;
+            HLGameController game = TestSetup.EnterLevel();
             Assert.True(EngineHost.RunUntil(() => game.GameStart, 15f));
             if (!keepEnemies)
             {

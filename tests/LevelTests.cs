@@ -30,15 +30,7 @@ namespace Tests
                 // A new save is on dungeon 1 (an earlier case may have won it).
                 Singleton<GameDataManager>.Instance.CurPlayerProgress = 1;
             }
-            HLGameController.hasInit = false;
-            // The loading screen's progress line starts afresh, as in a new process (or as the
-            // result screen's quit has it, UILoadingProgress.Restart).
-            UILoadingProgress.Restart();
-            GameHost.Start("prototype0");
-            Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "prototype0", 10f));
-            // Its scripts start with the next frame.
-            EngineHost.Step();
-            HLGameController game = HLGameController.Instance;
+            HLGameController game = TestSetup.EnterLevel();
             if (finishLoading)
             {
                 Assert.True(EngineHost.RunUntil(() => !game.isGamePause, 10f));

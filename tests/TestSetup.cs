@@ -45,5 +45,22 @@ namespace Tests
                 return Log.Count;
             }
         }
+
+        /// <summary>
+        /// Enters prototype0 as the first level of a fresh run: the game's once-per-process set-up
+        /// not yet done and the loading screen's progress line afresh (as in a new process, or as
+        /// the result screen's quit has it), through the loading screen that loads the level.
+        /// Returns its controller once the level is loaded and its scripts have started.
+        /// </summary>
+        public static HLGameController EnterLevel()
+        {
+            HLGameController.hasInit = false;
+            UILoadingProgress.Restart();
+            Host.GameHost.Start("prototype0");
+            Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "prototype0", 10f));
+            // Its scripts start with the next frame.
+            EngineHost.Step();
+            return HLGameController.Instance;
+        }
     }
 }
