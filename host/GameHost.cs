@@ -311,9 +311,13 @@ namespace Host
                     case "until":
                         // until SCENE|PATH [SECONDS]: runs frames until that scene is loaded or that object is shown
                         float limit = 30f;
-                        bool timed = args.Length > 1 && float.TryParse(args[args.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out limit);
-                        string scene = timed ? arg.Substring(0, arg.LastIndexOf(' ')).Trim() : arg;
-                        EngineHost.RunUntil(() => EngineHost.CurrentScene == scene || GameObject.Find(scene) != null, limit);
+                        string awaited = arg;
+                        if (args.Length > 1 && float.TryParse(args[args.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float given))
+                        {
+                            limit = given;
+                            awaited = arg.Substring(0, arg.LastIndexOf(' ')).Trim();
+                        }
+                        EngineHost.RunUntil(() => EngineHost.CurrentScene == awaited || GameObject.Find(awaited) != null, limit);
                         break;
                     case "show":
                         GameObject go = GameObject.Find(arg);
