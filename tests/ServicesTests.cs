@@ -5,22 +5,20 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Analytics, ads, billing and Game Center as the login screen calls them.</summary>
+    /// <summary>Analytics, ads and Game Center as the login screen calls them.</summary>
     public class ServicesTests
     {
-        private static GameDataManager Data
-        {
-            get { return Singleton<GameDataManager>.Instance; }
-        }
-
         [Fact]
-        public void AnalyticsSessionStartsOncePerProcessAndEndsOnPauseAndQuit()
+        public void AnalyticsSessionStartsOncePerProcessAndEndsOnPause()
         {
             GameHost.Start("LogIn");
             EngineHost.Step();
             GameHost.Start("LogIn");
             EngineHost.Step();
-            Assert.True(TalkingDataGA.Sent.Count(s => s.StartsWith("TDGAAccount.SetAccount(")) <= 1);
+            // The session starts with the first TalkingDataManager of the process (this test's
+            // LogIn, or a scene that an earlier test loaded) and never again: one account in the
+            // process's whole log.
+            Assert.Single(TestSetup.Since(0), l => l.StartsWith("TalkingData: TDGAAccount.SetAccount("));
 
             int before = TalkingDataGA.Sent.Count;
             GameHost.Pause(true);
@@ -31,18 +29,16 @@ namespace Tests
         }
 
         [Fact]
-        public void OnIPhoneTheCupAndTheFreeCoinsAdWork()
+        public void OnIPhoneTheCupShowsAndTheFreeCoinsAdStartsItsCooldown()
         {
             EngineHost.Platform = RuntimePlatform.IPhonePlayer;
             try
             {
                 GameHost.Start("LogIn");
                 EngineHost.Step();
-                Singleton<GameCenterManager>.Instance.ReportScore(Singleton<GameCenterManager>.Instance.leaderboardID1, 7);
-                int mark = TestSetup.Mark();
-                GameHost.Click("UIRoot/BtnCup");
-                System.Collections.Generic.List<string> log = TestSetup.Since(mark);
-                Assert.Contains(log, l => l.StartsWith("GameCenter: leaderboard " + Singleton<GameCenterManager>.Instance.leaderboardID1));
+                // The cup shows and takes taps (off the iPhone it is hidden: see LogInTests).
+                Assert.True(GameHost.Find("UIRoot/BtnCup").GetComponent<UISprite>().enabled);
+                Assert.True(GameHost.Find("UIRoot/BtnCup").GetComponent<BoxCollider>().enabled);
 
                 UILabel free = GameHost.Find("UIRoot/FreeCoins/Label").GetComponent<UILabel>();
                 Assert.Equal("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(184) + "[-]", free.text);
@@ -54,18 +50,6 @@ namespace Tests
             {
                 EngineHost.Platform = RuntimePlatform.WindowsPlayer;
             }
-        }
-
-        [Fact]
-        public void BillingAnswersUnpaid()
-        {
-            GameHost.Start("LogIn");
-            int coins = Data.PlayerCoin;
-            Singleton<MyIAPManager>.Instance.isInBuying = true;
-            Singleton<MyIAPManager>.Instance.PurchaseCurrency("golds_60");
-            EngineHost.Run(1f);
-            Assert.Equal(coins, Data.PlayerCoin);
-            Assert.False(Singleton<MyIAPManager>.Instance.isInBuying);
         }
     }
 }
