@@ -75,29 +75,12 @@ namespace Tests
             return game;
         }
 
-        private static Dictionary<(int, int), HLBlock> Blocks()
-        {
-            Dictionary<(int, int), HLBlock> blocks = new Dictionary<(int, int), HLBlock>();
-            foreach (Transform child in GameObject.Find("Scene/Map").transform)
-            {
-                HLBlock block = child.GetComponent<HLBlock>();
-                blocks[(block.X, block.Y)] = block;
-            }
-            return blocks;
-        }
-
-        private static bool Open(Dictionary<(int, int), HLBlock> blocks, int x, int y)
-        {
-            HLBlock block;
-            return blocks.TryGetValue((x, y), out block) && block.Type == ElementType.Ground;
-        }
-
         /// <summary>A ground cell with two more open ground cells after it along +z.</summary>
         private static Vector3 OpenGround()
         {
-            Dictionary<(int, int), HLBlock> blocks = Blocks();
+            Dictionary<(int, int), HLBlock> blocks = TestSetup.Blocks();
             HLBlock start = blocks.Values.OrderBy(b => b.X).ThenBy(b => b.Y)
-                .First(b => Open(blocks, b.X, b.Y) && Open(blocks, b.X, b.Y + 1) && Open(blocks, b.X, b.Y + 2));
+                .First(b => TestSetup.Open(blocks, b.X, b.Y) && TestSetup.Open(blocks, b.X, b.Y + 1) && TestSetup.Open(blocks, b.X, b.Y + 2));
             return start.transform.position;
         }
 
@@ -357,8 +340,8 @@ namespace Tests
                 int gold = CollectionGold.collectionGoldNums;
 
                 // On her last heart she walks into the water, dies and turns down the revival.
-                Dictionary<(int, int), HLBlock> blocks = Blocks();
-                HLBlock water = blocks.Values.First(b => b.Type == ElementType.Water && Open(blocks, b.X, b.Y - 1));
+                Dictionary<(int, int), HLBlock> blocks = TestSetup.Blocks();
+                HLBlock water = blocks.Values.First(b => b.Type == ElementType.Water && TestSetup.Open(blocks, b.X, b.Y - 1));
                 Data.Hp = 2;
                 Place(game.charLittleGirl, water.transform.position - new Vector3(0f, 0f, 1f));
                 EngineHost.SetAxis("Vertical", 1f);

@@ -55,34 +55,16 @@ namespace Tests
             return game.charLittleGirl;
         }
 
-        /// <summary>Every block of the map by its cell.</summary>
-        private static Dictionary<(int, int), HLBlock> Blocks()
-        {
-            Dictionary<(int, int), HLBlock> blocks = new Dictionary<(int, int), HLBlock>();
-            foreach (Transform child in GameObject.Find("Scene/Map").transform)
-            {
-                HLBlock block = child.GetComponent<HLBlock>();
-                blocks[(block.X, block.Y)] = block;
-            }
-            return blocks;
-        }
-
-        private static bool Open(Dictionary<(int, int), HLBlock> blocks, int x, int y)
-        {
-            HLBlock block;
-            return blocks.TryGetValue((x, y), out block) && block.Type == ElementType.Ground;
-        }
-
         /// <summary>A ground cell with n more open ground cells after it along +z.</summary>
         private static HLBlock OpenRun(int n)
         {
-            Dictionary<(int, int), HLBlock> blocks = Blocks();
+            Dictionary<(int, int), HLBlock> blocks = TestSetup.Blocks();
             foreach (HLBlock block in blocks.Values.OrderBy(b => b.X).ThenBy(b => b.Y))
             {
                 bool open = true;
                 for (int i = 0; i <= n && open; i++)
                 {
-                    open = Open(blocks, block.X, block.Y + i);
+                    open = TestSetup.Open(blocks, block.X, block.Y + i);
                 }
                 if (open)
                 {
@@ -178,7 +160,7 @@ namespace Tests
             DungeonMapElementData.MapElementData data = Singleton<CutSceneManager>.Instance.GetCurDungeonMapElementData;
             Assert.Contains(TestSetup.Since(mark), l => l.StartsWith("New map seed: "));
 
-            Dictionary<(int, int), HLBlock> blocks = Blocks();
+            Dictionary<(int, int), HLBlock> blocks = TestSetup.Blocks();
             Assert.Equal(data.mapWidth * data.mapHeight, blocks.Count);
             for (int x = 0; x < data.mapWidth; x++)
             {
@@ -217,7 +199,7 @@ namespace Tests
         {
             List<string> Map()
             {
-                return Blocks().OrderBy(p => p.Key).Select(p => p.Key + ":" + p.Value.Type).ToList();
+                return TestSetup.Blocks().OrderBy(p => p.Key).Select(p => p.Key + ":" + p.Value.Type).ToList();
             }
             Random.InitState(1234);
             int mark = TestSetup.Mark();
@@ -382,8 +364,8 @@ namespace Tests
         public void WalkingIntoWaterHurtsAndPutsHerBackOnGroundButFlyingOverItDoesNot()
         {
             HLCharLittleGirl girl = Arrived();
-            Dictionary<(int, int), HLBlock> blocks = Blocks();
-            HLBlock water = blocks.Values.First(b => b.Type == ElementType.Water && Open(blocks, b.X, b.Y - 1));
+            Dictionary<(int, int), HLBlock> blocks = TestSetup.Blocks();
+            HLBlock water = blocks.Values.First(b => b.Type == ElementType.Water && TestSetup.Open(blocks, b.X, b.Y - 1));
             Vector3 shore = water.transform.position - new Vector3(0f, 0f, 1f);
 
             // Flying over it: no harm.
@@ -412,8 +394,8 @@ namespace Tests
         public void GrassHidesTheGirlWhileSheStandsInIt()
         {
             HLCharLittleGirl girl = Arrived();
-            Dictionary<(int, int), HLBlock> blocks = Blocks();
-            HLBlock grass = blocks.Values.FirstOrDefault(b => b.GetComponent<HLBlockGrass>() != null && Open(blocks, b.X, b.Y + 1) && blocks[(b.X, b.Y + 1)].GetComponent<HLBlockGrass>() == null);
+            Dictionary<(int, int), HLBlock> blocks = TestSetup.Blocks();
+            HLBlock grass = blocks.Values.FirstOrDefault(b => b.GetComponent<HLBlockGrass>() != null && TestSetup.Open(blocks, b.X, b.Y + 1) && blocks[(b.X, b.Y + 1)].GetComponent<HLBlockGrass>() == null);
             Assert.NotNull(grass);
             Place(girl, grass.transform.position);
             EngineHost.Step();

@@ -62,5 +62,24 @@ namespace Tests
             EngineHost.Step();
             return HLGameController.Instance;
         }
+
+        /// <summary>Every block of the level's map by its cell.</summary>
+        public static Dictionary<(int, int), HLBlock> Blocks()
+        {
+            Dictionary<(int, int), HLBlock> blocks = new Dictionary<(int, int), HLBlock>();
+            foreach (Transform child in GameObject.Find("Scene/Map").transform)
+            {
+                HLBlock block = child.GetComponent<HLBlock>();
+                blocks[(block.X, block.Y)] = block;
+            }
+            return blocks;
+        }
+
+        /// <summary>The cell holds a ground block.</summary>
+        public static bool Open(Dictionary<(int, int), HLBlock> blocks, int x, int y)
+        {
+            HLBlock block;
+            return blocks.TryGetValue((x, y), out block) && block.Type == HLMapGenerator.HLMapElementType.Ground;
+        }
     }
 }
