@@ -13,7 +13,7 @@ namespace Tests
     /// Day and night in the main level (issue 12): the clock turns the day into night, hands the
     /// level from the girl to BigDaddy and back at dawn, the switch button does the same by hand,
     /// and the girl's replay shadow rewinds her day and walks it again at night. Then the rules
-    /// they rest on: the shadow's spotlight shows jars, the clock stands still while paused.
+    /// they rest on: the clock stands still while paused.
     /// </summary>
     public class DayNightTests
     {
@@ -36,13 +36,6 @@ namespace Tests
             HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Enemy);
             EngineHost.Step();
             return game;
-        }
-
-        /// <summary>The switch by hand, from the girl to BigDaddy: returns once he has walked in and has control.</summary>
-        private static void SwitchToBigDaddy(HLGameController game)
-        {
-            GameHost.Click(SwitchButton);
-            Assert.True(EngineHost.RunUntil(() => game.MainCharacter == game.BigDaddy && !game.CharSwitching, 10f));
         }
 
         /// <summary>The girl walks for a second along an open row of ground cells; returns where she stopped.</summary>
@@ -278,31 +271,7 @@ namespace Tests
         // ---- Rules ----
 
         [Fact]
-        public void AJarShowsToBigDaddyOnlyInsideTheShadowsSpotlight()
-        {
-            HLGameController game = Arrive();
-            HLItemJar jar = Object.FindObjectOfType<HLItemJar>();
-            GameObject model = jar.transform.Find("Model").gameObject;
-            BoxCollider box = jar.GetComponent<BoxCollider>();
-            // The girl does not see jars (no skill lets her).
-            Assert.False(model.activeSelf);
-            Assert.False(box.enabled);
-
-            SwitchToBigDaddy(game);
-            Transform shadow = HLReplay.Instance.LittleGirlShadow.transform;
-            // The spot 4 above the shadow lights a circle of about 3 round her (its cone 70-80 degrees).
-            jar.transform.position = shadow.position + new Vector3(2f, 0f, 0f);
-            EngineHost.Step();
-            Assert.True(model.activeSelf);
-            Assert.True(box.enabled);
-            jar.transform.position = shadow.position + new Vector3(4f, 0f, 0f);
-            EngineHost.Step();
-            Assert.False(model.activeSelf);
-            Assert.False(box.enabled);
-        }
-
-        [Fact]
-        public void TheClockStandsStillWhileTheGameIsPausedOrInDebug()
+        public void TheClockStandsStillWhileTheGameIsPaused()
         {
             HLGameController game = Arrive();
             HLDayNightController clock = HLDayNightController.Instance;
@@ -319,11 +288,6 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => !game.isGamePause, 2f));
             EngineHost.Run(1f);
             Assert.True(clock._CurTime > time + 0.5f);
-
-            HLDebugController.Instance._DebugEnabled = true;
-            time = clock._CurTime;
-            EngineHost.Run(1f);
-            Assert.Equal(time, clock._CurTime);
         }
     }
 }

@@ -673,6 +673,7 @@ namespace Tests
             near.transform.position = shadow.transform.position + new Vector3(2f, 0f, 0f);
             EngineHost.Step();
             Assert.True(near.transform.Find("Model").gameObject.activeSelf);
+            Assert.True(near.GetComponent<BoxCollider>().enabled);
             Assert.True(Vector3.Distance(far.transform.position, shadow.transform.position) > 3.1f);
             Assert.False(far.transform.Find("Model").gameObject.activeSelf);
             Assert.False(far.GetComponent<BoxCollider>().enabled);
