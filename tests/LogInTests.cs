@@ -96,11 +96,20 @@ namespace Tests
             GameHost.Click("UIRoot/SettingButton");
             GameHost.Find("UIRoot/Setting/Language").GetComponent<UIPopupList>().Select("English");
             Assert.Equal(SystemLanguage.English, Singleton<LanguageManager>.Instance.CurLanguage);
+            // The choice is saved: the next launch starts in it.
+            Assert.Equal(SystemLanguage.English, new LanguageManager().CurLanguage);
             string english = Label("UIRoot/Setting/SettingLabel");
             GameHost.Find("UIRoot/Setting/Language").GetComponent<UIPopupList>().Select("简体中文");
             Assert.Equal(SystemLanguage.Chinese, Singleton<LanguageManager>.Instance.CurLanguage);
             Assert.NotEqual(english, Label("UIRoot/Setting/SettingLabel"));
             Assert.Equal("[b]" + Lang(4) + "[-]", Label("UIRoot/Setting/SettingLabel"));
+
+            // A text id with no Language row shows as the id; its error is logged once, however
+            // often the label is drawn.
+            int mark = TestSetup.Mark();
+            Assert.Equal("99999", Lang(99999));
+            Assert.Equal("99999", Lang(99999));
+            Assert.Single(TestSetup.Since(mark), line => line.StartsWith("Error:") && line.Contains("99999"));
         }
 
         [Fact]
@@ -143,8 +152,49 @@ namespace Tests
             GameHost.Click(Kit.PathOf(item.transform));
             GameHost.Click("UIRoot/MessageBox/YesNo/Yes");
             Assert.Single(shop.ItemInfoRead.boughtEquips);
-            Assert.True(Data.PlayerCoin < 1000);
+            // shop.csv: the first row, equipment 13 (skill 24, equipAddSpeed), costs 150.
+            Assert.Equal(850, Data.PlayerCoin);
             Assert.Contains(TalkingDataGA.Sent, s => s.StartsWith("TDGAItem.OnPurchase"));
+
+            try
+            {
+                // A bought item is not sold again: a tap puts it on, into the first free slot.
+                GameHost.Click(Kit.PathOf(item.transform));
+                Assert.Equal(850, Data.PlayerCoin);
+                Assert.True(item.transform.Find("Check").gameObject.activeSelf);
+                Assert.Contains(string.Format(Lang(151), Lang(313)), Label("UIRoot/ScreenUITip/Content"));
+                Assert.Equal("[b]" + Lang(313) + "[-]", Label("UIRoot/AbilityShop/Slot1/Des"));
+                Assert.True(Singleton<SkillDataManager>.Instance.equipAddSpeed);
+
+                // Three slots: with them full, a fourth bought item stays off.
+                GameObject[] more = new GameObject[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    more[i] = GameHost.Find("UIRoot/AbilityShop/Table").transform.GetChild(i + 1).gameObject;
+                    // (The rows share the prefab's name; each gets its own, to be tapped by path.)
+                    more[i].name = "SaleItem" + (i + 1);
+                    GameHost.Click(Kit.PathOf(more[i].transform));
+                    GameHost.Click("UIRoot/MessageBox/YesNo/Yes");
+                    GameHost.Click(Kit.PathOf(more[i].transform));
+                }
+                Assert.True(more[1].transform.Find("Check").gameObject.activeSelf);
+                Assert.False(more[2].transform.Find("Check").gameObject.activeSelf);
+
+                // A tap on a slot takes its item off (and its skill), and frees the slot for the fourth.
+                GameHost.Click("UIRoot/AbilityShop/Slot1");
+                Assert.Null(GameObject.Find("UIRoot/AbilityShop/Slot1/Icon"));
+                Assert.False(item.transform.Find("Check").gameObject.activeSelf);
+                Assert.False(Singleton<SkillDataManager>.Instance.equipAddSpeed);
+                GameHost.Click(Kit.PathOf(more[2].transform));
+                Assert.True(more[2].transform.Find("Check").gameObject.activeSelf);
+            }
+            finally
+            {
+                for (int slot = 0; slot < 3; slot++)
+                {
+                    shop.TakeOffEquip(slot);
+                }
+            }
         }
 
         [Fact]
