@@ -8,8 +8,8 @@ namespace Tests
 {
     /// <summary>
     /// Rookie guide 1: the Scenario cartoon, the first level (walk, fly on stamina, carry the
-    /// energy sphere into the FinishBlock), death in the water, the guide's pause and result
-    /// panels.
+    /// energy sphere into the FinishBlock), death in the water. The guides' pause and result
+    /// panels are tested in guide 2, whose game shows them.
     /// </summary>
     public class Guide1Tests
     {
@@ -140,76 +140,6 @@ namespace Tests
             // Its restart button tries the guide again, through the loading screen.
             GameHost.Click("UIRoot/Restart");
             Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Loading01", 1f));
-            Assert.Equal("RookieGuide_1", Singleton<CutSceneManager>.Instance.GetCurCutSceneName);
-        }
-
-        [Fact]
-        public void GuidePauseFreezesResumesAndQuitsToLogIn()
-        {
-            Landed();
-            GameHost.Click("UIRoot/PauseUI/PauseButton");
-            Assert.Equal(0f, Time.timeScale);
-            Assert.Null(GameObject.Find("UIRoot/PauseUI/PauseButton"));
-            GameHost.Find("UIRoot/PauseUI/ResumeButton");
-            GameHost.Find("UIRoot/PauseUI/QuitButton");
-            Assert.Null(GameObject.Find("Canvas/GameUI"));
-            float frozen = Time.time;
-            EngineHost.Run(1f);
-            Assert.Equal(frozen, Time.time);
-
-            GameHost.Click("UIRoot/PauseUI/ResumeButton");
-            Assert.Equal(1f, Time.timeScale);
-            GameHost.Find("Canvas/GameUI");
-            GameHost.Find("UIRoot/PauseUI/PauseButton");
-            Assert.Null(GameObject.Find("UIRoot/PauseUI/QuitButton"));
-
-            GameHost.Click("UIRoot/PauseUI/PauseButton");
-            GameHost.Click("UIRoot/PauseUI/QuitButton");
-            Assert.Equal("LogIn", EngineHost.CurrentScene);
-            Assert.Equal(1f, Time.timeScale);
-        }
-
-        [Fact]
-        public void GuideResultShowsStarsGoldCoinsAndBestStar()
-        {
-            Landed();
-            GameDataManager data = Singleton<GameDataManager>.Instance;
-            int coins = data.PlayerCoin;
-            int best = data.BestStar;
-            try
-            {
-                // Guides 2 and 3 show it (GameController.GameOver); guide 1 has it hidden.
-                GameObject panel = GameObject.Find("UIRoot").transform.Find("Result").gameObject;
-                panel.SetActive(true);
-                CollectionStars.collectionStarsNums = 3;
-                CollectionGold.collectionGoldNums = 7;
-                data.PlayerCoin = 120;
-                data.BestStar = 5;
-                panel.GetComponent<HLUIResultScene_RookieGuide>().ShowResult();
-
-                Assert.Equal("[b]3 [-]", Text("UIRoot/Result/StarLabel"));
-                Assert.Equal("[b]+7 [-]", Text("UIRoot/Result/GoldLabel"));
-                Assert.Equal("[b]120 [-]", Text("UIRoot/Result/AllGold"));
-                Assert.Equal("[b]5 [-]", Text("UIRoot/Result/BestStar"));
-
-                GameHost.Click("UIRoot/Result/MenuButton");
-                Assert.Equal("LogIn", EngineHost.CurrentScene);
-            }
-            finally
-            {
-                data.PlayerCoin = coins;
-                data.BestStar = best;
-            }
-        }
-
-        [Fact]
-        public void GuideResultQuitTriesTheGuideAgain()
-        {
-            Landed();
-            GameObject panel = GameObject.Find("UIRoot").transform.Find("Result").gameObject;
-            panel.SetActive(true);
-            GameHost.Click("UIRoot/Result/QuitButton");
-            Assert.Equal("Loading01", EngineHost.CurrentScene);
             Assert.Equal("RookieGuide_1", Singleton<CutSceneManager>.Instance.GetCurCutSceneName);
         }
 

@@ -245,6 +245,9 @@ namespace Tests
             Assert.True(Guides.Shown("UI Root/GameOver"));
             Assert.True(Guides.Shown("UI Root/RestartButton"));
             Assert.False(Guides.Shown("GameUI"));
+            Assert.Equal("[b]" + CollectionStars.collectionStarsNums + " [-]", Guides.Text("UI Root/Result/StarLabel"));
+            Assert.Equal("[b]+" + CollectionGold.collectionGoldNums + " [-]", Guides.Text("UI Root/Result/GoldLabel"));
+            Assert.Equal("[b]" + GameDataManager.Instance.PlayerCoin + " [-]", Guides.Text("UI Root/Result/AllGold"));
             Assert.Equal("[b]" + GameDataManager.Instance.BestStar + " [-]", Guides.Text("UI Root/Result/BestStar"));
             Assert.True(Guides.Sent("TDGAMission.OnFailed(tutorial 2, 角色死亡)"));
             Assert.Equal(2, GameDataManager.Instance.CurRookieGuideProgress);
