@@ -4,53 +4,15 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Scene routing (CutSceneManager) and the loading screen's progress line.</summary>
+    /// <summary>
+    /// The loading screen's tips and progress line. Scene routing (CutSceneManager) is tested where
+    /// the game routes: the login's start, the guides' ends, the skill screen and the result screen.
+    /// </summary>
     public class LoadingTests
     {
         private static GameDataManager Data
         {
             get { return Singleton<GameDataManager>.Instance; }
-        }
-
-        [Fact]
-        public void CutSceneRoutesToTheGuideThenTheDungeonsThenLogIn()
-        {
-            GameHost.Start("LogIn");
-            int guide = Data.CurRookieGuideProgress;
-            int progress = Data.CurPlayerProgress;
-            int dungeons = Singleton<TableDataManager>.Instance.GetDungeon.data.Count;
-            try
-            {
-                Data.CurRookieGuideProgress = 3;
-                Singleton<CutSceneManager>.Instance.CutScene();
-                EngineHost.Step();
-                Assert.Equal("Loading01", EngineHost.CurrentScene);
-                Assert.Equal("RookieGuide_3", Singleton<CutSceneManager>.Instance.GetCurCutSceneName);
-
-                Data.CurRookieGuideProgress = 4;
-                Data.CurPlayerProgress = 2;
-                Singleton<CutSceneManager>.Instance.CutScene();
-                EngineHost.Step();
-                Assert.Equal("prototype0", Singleton<CutSceneManager>.Instance.GetCurCutSceneName);
-                Assert.Equal(2, Singleton<CutSceneManager>.Instance.GetCurDungeonData.id);
-
-                // Past the last dungeon: the first call only notes it, the second goes to LogIn.
-                GameHost.Start("Scenario");
-                Data.CurPlayerProgress = dungeons + 1;
-                Singleton<CutSceneManager>.Instance.CutScene();
-                EngineHost.Step();
-                Assert.Equal("Scenario", EngineHost.CurrentScene);
-                Assert.True(Singleton<CutSceneManager>.Instance.IsAllDungeonWin);
-                Singleton<CutSceneManager>.Instance.CutScene();
-                EngineHost.Step();
-                Assert.Equal("LogIn", EngineHost.CurrentScene);
-            }
-            finally
-            {
-                Data.CurRookieGuideProgress = guide;
-                Data.CurPlayerProgress = progress;
-                Singleton<CutSceneManager>.Instance.Init();
-            }
         }
 
         [Fact]
