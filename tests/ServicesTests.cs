@@ -1,4 +1,3 @@
-using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -20,12 +19,12 @@ namespace Tests
             // process's whole log.
             Assert.Single(TestSetup.Since(0), l => l.StartsWith("TalkingData: TDGAAccount.SetAccount("));
 
-            int before = TalkingDataGA.Sent.Count;
+            int mark = TestSetup.Mark();
             GameHost.Pause(true);
-            Assert.Contains("TalkingDataGA.OnEnd()", TalkingDataGA.Sent.Skip(before));
-            before = TalkingDataGA.Sent.Count;
+            Assert.Contains("TalkingData: TalkingDataGA.OnEnd()", TestSetup.Since(mark));
+            mark = TestSetup.Mark();
             GameHost.Pause(false);
-            Assert.Contains(TalkingDataGA.Sent.Skip(before), s => s.StartsWith("TalkingDataGA.OnStart("));
+            Assert.Contains(TestSetup.Since(mark), l => l.StartsWith("TalkingData: TalkingDataGA.OnStart("));
         }
 
         [Fact]
