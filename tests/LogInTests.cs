@@ -175,5 +175,29 @@ namespace Tests
             Assert.False(GameHost.Find("UIRoot/Intro").GetComponent<DelayActive>().enabled);
             Assert.True(GameHost.Find("UIRoot/IntroAnimation").GetComponent<PlayAnimation>().enabled);
         }
+
+        [Fact]
+        public void OnAndroidAPendingChargeTheBridgeLeftUnpaidIsDropped()
+        {
+            EngineHost.Platform = RuntimePlatform.Android;
+            try
+            {
+                Data.ChargeId = 2;
+                int coins = Data.PlayerCoin;
+                int mark = TestSetup.Mark();
+                StartLogIn();
+                Assert.Contains("pay failed!!!", TestSetup.Since(mark));
+                Assert.Equal(0, Data.ChargeId);
+                Assert.Equal(coins, Data.PlayerCoin);
+
+                mark = TestSetup.Mark();
+                StartLogIn();
+                Assert.DoesNotContain(TestSetup.Since(mark), l => l.StartsWith("Pay CallBack"));
+            }
+            finally
+            {
+                EngineHost.Platform = RuntimePlatform.WindowsPlayer;
+            }
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's AndroidJavaObject and AndroidJavaClass (no engine here): there is no Java side; every call does nothing and answers the default (a payment bridge thus answers "not paid": false, null, 0), and a Java object asked for is another such stand-in.
+// Stand-in for UnityEngine's AndroidJavaObject and AndroidJavaClass (no engine here): there is no Java side; every call does nothing and answers as a payment bridge that was not paid: "not paid" for a string, else the default (false, 0), and a Java object asked for is another such stand-in.
 using System;
 using System.Collections.Generic;
 
@@ -31,9 +31,13 @@ namespace UnityEngine
         {
         }
 
-        // The default of the type; for a Java object, a stand-in object of the same class.
+        // The default of the type; for a string, "not paid"; for a Java object, a stand-in object of the same class.
         private T Answer<T>()
         {
+            if (typeof(T) == typeof(string))
+            {
+                return (T)(object)"not paid";
+            }
             if (typeof(T) == typeof(AndroidJavaObject))
             {
                 return (T)(object)new AndroidJavaObject(m_ClassName);
