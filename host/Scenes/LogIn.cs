@@ -38,13 +38,17 @@ namespace Host
             Kit.Sprite("PCWinGold", gold).gameObject.SetActive(false);
             login.goldLabel = Kit.Label("GoldLabel", gold);
 
-            // Intro: the first visit switches the title on after a delay, later ones play it.
+            // Intro: the first visit switches the title on after a delay, later ones play it (its
+            // Animator off until PlayAnimation plays the state).
             GameObject title = Kit.Obj("Title", root);
             login.delayActive = Kit.Obj("Intro", root).AddComponent<DelayActive>();
             login.delayActive.target = title;
             GameObject introAnimation = Kit.Obj("IntroAnimation", root);
-            introAnimation.AddComponent<Animator>().AddState("Intro", 1f);
+            Animator introAnimator = introAnimation.AddComponent<Animator>();
+            introAnimator.AddState("Intro", 1f);
+            introAnimator.enabled = false;
             login.playAnimation = introAnimation.AddComponent<PlayAnimation>();
+            login.playAnimation.animationName = "Intro";
 
             login.selectStageUI = StagePicker(root, login);
             login.closeStageUI = login.selectStageUI.transform.Find("Close").GetComponent<UIButton>();
