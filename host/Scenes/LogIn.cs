@@ -76,6 +76,8 @@ namespace Host
         {
             GameObject go = Kit.Button(name, parent, "");
             UIToggle toggle = go.AddComponent<UIToggle>();
+            // The picker's radio pair: one group.
+            toggle.group = 1;
             return go;
         }
 
