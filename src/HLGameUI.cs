@@ -261,9 +261,6 @@ public class HLGameUI : HLSingleton<HLGameUI> {
     {
         UIResult.SetActive(true);
         UIResult.GetComponent<HLUIResultScene>().ShowResult();
-        // The counts from this run are written to BestStar and BestGold as they are.
-        Singleton<GameDataManager>.Instance.BestStar = CollectionStars.collectionStarsNums;
-        Singleton<GameDataManager>.Instance.BestGold = CollectionGold.collectionGoldNums;
     }
 
     public void UpdateGoldLabel()

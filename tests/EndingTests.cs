@@ -659,5 +659,41 @@ namespace Tests
                 Singleton<CutSceneManager>.Instance.Init();
             }
         }
+
+        [Fact]
+        public void APoorerRunLeavesTheSavedBestsAsTheyWere()
+        {
+            HLGameController game = StartLevel();
+            int bestStar = Data.BestStar;
+            int bestGold = Data.BestGold;
+            try
+            {
+                // An earlier run did better than this one will.
+                Data.BestStar = CollectionStars.collectionStarsNums + 3;
+                Data.BestGold = CollectionGold.collectionGoldNums + 40;
+                int stars = Data.BestStar;
+                int gold = Data.BestGold;
+
+                Dictionary<(int, int), HLBlock> blocks = Blocks();
+                HLBlock water = blocks.Values.First(b => b.Type == ElementType.Water && Open(blocks, b.X, b.Y - 1));
+                Data.Hp = 2;
+                Place(game.charLittleGirl, water.transform.position - new Vector3(0f, 0f, 1f));
+                EngineHost.SetAxis("Vertical", 1f);
+                Assert.True(EngineHost.RunUntil(() => Shown("UI Root/PlayerRecovery/YesNo/No"), 5f));
+                EngineHost.SetAxis("Vertical", 0f);
+                GameHost.Click("UI Root/PlayerRecovery/YesNo/No");
+
+                Assert.True(Shown("UI Root/UIResult"));
+                Assert.Equal(stars, Data.BestStar);
+                Assert.Equal(gold, Data.BestGold);
+                Assert.Equal("[b]" + Lang(149) + " : " + gold + " [-]", Text("UI Root/UIResult/AllGold"));
+            }
+            finally
+            {
+                Data.BestStar = bestStar;
+                Data.BestGold = bestGold;
+                NewSave(1);
+            }
+        }
     }
 }
