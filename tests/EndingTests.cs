@@ -674,13 +674,10 @@ namespace Tests
                 int stars = Data.BestStar;
                 int gold = Data.BestGold;
 
-                Dictionary<(int, int), HLBlock> blocks = Blocks();
-                HLBlock water = blocks.Values.First(b => b.Type == ElementType.Water && Open(blocks, b.X, b.Y - 1));
-                Data.Hp = 2;
-                Place(game.charLittleGirl, water.transform.position - new Vector3(0f, 0f, 1f));
-                EngineHost.SetAxis("Vertical", 1f);
+                // A hit takes her last hearts; she turns down the revival.
+                game.charLittleGirl.IsCanBeAttack = true;
+                game.charLittleGirl.Hurt(game.charLittleGirl.HP);
                 Assert.True(EngineHost.RunUntil(() => Shown("UI Root/PlayerRecovery/YesNo/No"), 5f));
-                EngineHost.SetAxis("Vertical", 0f);
                 GameHost.Click("UI Root/PlayerRecovery/YesNo/No");
 
                 Assert.True(Shown("UI Root/UIResult"));
