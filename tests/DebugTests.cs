@@ -135,14 +135,11 @@ namespace Tests
             GameHost.Click("UI Root/DebugPanel/LowQuality");
             Assert.Equal(0, QualitySettings.GetQualityLevel());
 
-            // A trap under the girl springs at once: snails 3 units around it.
+            // The trap zone under the girl springs at once: falling stones around her, a fence.
             GameHost.Click("UI Root/DebugPanel/SpawnTrap");
             EngineHost.Step();
-            HLChestTrap trap = UnityEngine.Object.FindObjectOfType<HLChestTrap>();
-            Assert.True(trap._Triggered);
-            Assert.Equal(0f, trap.transform.position.y);
-            List<HLEnemy> snails = UnityEngine.Object.FindObjectsOfType<HLEnemy>().Where(e => e.name == "EnemyChaseSnail(Clone)").ToList();
-            Assert.InRange(snails.Count, 2, 3);
+            Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<HLTIFallStone>().Length);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<HLTrapWall>());
 
             GameHost.Click("UI Root/DebugPanel/PlayerDeath");
             Assert.True(girl.IsDead);

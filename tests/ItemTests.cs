@@ -554,9 +554,8 @@ namespace Tests
             Place(girl, spot);
 
             // The debug panel's "trap" puts the zone under her (HLDebug.SpawnTrap).
-            HLDebug debug = new GameObject("Debug").AddComponent<HLDebug>();
-            debug.TrapTriggerPrefab = Prefabs.TrapTrigger();
-            debug.SpawnTrap();
+            GameHost.Click("UI Root/DebugSwitch");
+            GameHost.Click("UI Root/DebugPanel/SpawnTrap");
             EngineHost.Step();
 
             // Stepping in sets it off: five stone traps within 4 of her, a fence around her; the
@@ -757,6 +756,30 @@ namespace Tests
                 Assert.True(Vector3.Distance(again.transform.position, spot) < 0.5f, again.transform.position + " vs " + spot);
                 Assert.Equal(HLReplay.Status.Playing, HLReplay.Instance.stat);
             }
+        }
+
+        [Fact]
+        public void DungeonThreePlacesAChestTrapThatRaisesSnailsAroundTheGirl()
+        {
+            if (Singleton<TableDataManager>.Instance.GetDungeon != null)
+            {
+                Data.InitData();
+            }
+            Data.CurPlayerProgress = 3;
+            HLGameController game = TestSetup.EnterLevel();
+            Assert.True(EngineHost.RunUntil(() => !game.isGamePause && game.GameStart, 20f));
+
+            // Its spawnItemList puts one chest trap on a block of the map.
+            HLChestTrap trap = Object.FindObjectsOfType<HLChestTrap>().Single();
+            Assert.False(trap._Triggered);
+            Assert.Equal("Block", HLMapController.Instance.GetBlockByPosition(trap.transform.position).tag);
+
+            // She steps on it: it springs and raises two or three snails 3 units around it.
+            Place(game.charLittleGirl, trap.transform.position);
+            Assert.True(trap._Triggered);
+            List<HLEnemy> snails = Object.FindObjectsOfType<HLEnemy>().Where(e => e.name == "EnemyChaseSnail(Clone)").ToList();
+            Assert.InRange(snails.Count, 2, 3);
+            Assert.All(snails, s => Near(3f, Vector3.Distance(s.transform.position, trap.transform.position)));
         }
     }
 }

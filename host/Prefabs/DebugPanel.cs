@@ -20,15 +20,14 @@ namespace Host
         /// <summary>
         /// The switch and the panel under the NGUI root. The panel starts hidden, as
         /// HLUIDebugSwitch's first tap shows it. HLDebug's prefabs: the chaser the level's
-        /// prefab controller also spawns, and a trap trigger (HLChestTrap) that always springs
-        /// and raises two or three snails around itself.
+        /// prefab controller also spawns, and the trap zone (HLTT).
         /// </summary>
         internal static void DebugPanel(GameObject root)
         {
             GameObject panel = Kit.Obj("DebugPanel", root, active: false);
             HLDebug debug = panel.AddComponent<HLDebug>();
             debug.EnemyPrefab = Resources.Load<GameObject>("Prefabs/EnemyChaser");
-            debug.TrapTriggerPrefab = Kit.Prefab("DebugTrapTrigger", DebugTrap);
+            debug.TrapTriggerPrefab = TrapTrigger();
             foreach (string action in DebugActions)
             {
                 UIButton button = Kit.Button(action, panel, action).GetComponent<UIButton>();
@@ -72,19 +71,6 @@ namespace Host
             GameObject block = (GameObject)Object.Instantiate(Resources.Load<GameObject>(path), parent.transform);
             block.transform.localPosition = new Vector3(0f, 0f, z);
             return block;
-        }
-
-        private static GameObject DebugTrap()
-        {
-            GameObject trap = new GameObject("DebugTrapTrigger");
-            Box(trap, new Vector3(0f, 0.5f, 0f), new Vector3(1f, 1f, 1f), true);
-            HLChestTrap chestTrap = trap.AddComponent<HLChestTrap>();
-            chestTrap._ActiveProbability = 100f;
-            chestTrap._EnemyType = HLPrefabController.HLPrefabType.EnemyChaseSnail;
-            chestTrap._MinSpawnCount = 2;
-            chestTrap._MaxSpawnCount = 3;
-            chestTrap._SpawnRadius = 3f;
-            return trap;
         }
     }
 }

@@ -6,13 +6,33 @@ namespace Host
     /// The trap zone (HLTT) that HLDebug.SpawnTrap puts under the hero (its TrapTriggerPrefab, an
     /// inspector prefab of the debug panel): when the girl steps in, it scatters falling-stone
     /// traps (HLTIFallStone, whose "FallStone" child is the HLFallStone) around her and fences
-    /// her in with a trap wall (HLTrapWall) for a while.
+    /// her in with a trap wall (HLTrapWall) for a while. And the chest trap (Prefabs/Trap/*,
+    /// HLChestTrap) that a dungeon's spawnItemList places on the map.
     /// </summary>
     public static partial class Prefabs
     {
         // The falling stones' layer; in the layer collision matrix it does not meet itself, so
         // two stones falling side by side pass each other.
         public const int TrapLayer = 14;
+
+        private static void RegisterTraps()
+        {
+            Resource("Prefabs/Trap/ChestTrap", ChestTrap);
+        }
+
+        /// <summary>A chest trap: a trigger that always springs on the girl and raises two or three snails around itself.</summary>
+        private static GameObject ChestTrap()
+        {
+            GameObject trap = new GameObject("ChestTrap");
+            Box(trap, new Vector3(0f, 0.5f, 0f), new Vector3(1f, 1f, 1f), true);
+            HLChestTrap chestTrap = trap.AddComponent<HLChestTrap>();
+            chestTrap._ActiveProbability = 100f;
+            chestTrap._EnemyType = HLPrefabController.HLPrefabType.EnemyChaseSnail;
+            chestTrap._MinSpawnCount = 2;
+            chestTrap._MaxSpawnCount = 3;
+            chestTrap._SpawnRadius = 3f;
+            return trap;
+        }
 
         /// <summary>The trap zone: a trigger the girl walks into, the two prefabs it places.</summary>
         public static GameObject TrapTrigger()

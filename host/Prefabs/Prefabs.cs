@@ -47,6 +47,7 @@ namespace Host
             RegisterBlocks();
             RegisterItems();
             RegisterChests();
+            RegisterTraps();
             RegisterWeapons();
             RegisterHeroes();
             RegisterEnemies();
