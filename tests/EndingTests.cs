@@ -642,5 +642,38 @@ namespace Tests
                 Singleton<CutSceneManager>.Instance.Init();
             }
         }
+
+        [Fact]
+        public void APoorerRunLeavesTheSavedBestsAsTheyWere()
+        {
+            HLGameController game = StartLevel();
+            int bestStar = Data.BestStar;
+            int bestGold = Data.BestGold;
+            try
+            {
+                // An earlier run did better than this one will.
+                Data.BestStar = CollectionStars.collectionStarsNums + 3;
+                Data.BestGold = CollectionGold.collectionGoldNums + 40;
+                int stars = Data.BestStar;
+                int gold = Data.BestGold;
+
+                // A hit takes her last hearts; she turns down the revival.
+                game.charLittleGirl.IsCanBeAttack = true;
+                game.charLittleGirl.Hurt(game.charLittleGirl.HP);
+                Assert.True(EngineHost.RunUntil(() => Shown("UI Root/PlayerRecovery/YesNo/No"), 5f));
+                GameHost.Click("UI Root/PlayerRecovery/YesNo/No");
+
+                Assert.True(Shown("UI Root/UIResult"));
+                Assert.Equal(stars, Data.BestStar);
+                Assert.Equal(gold, Data.BestGold);
+                Assert.Equal("[b]" + Lang(149) + " : " + gold + " [-]", Text("UI Root/UIResult/AllGold"));
+            }
+            finally
+            {
+                Data.BestStar = bestStar;
+                Data.BestGold = bestGold;
+                NewSave(1);
+            }
+        }
     }
 }
