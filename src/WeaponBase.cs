@@ -62,8 +62,9 @@ public abstract class WeaponBase : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The gun's values from its table row, read by each gun's Init after base.Init, with its
-	/// WeaponType and the Animator's GunIndex (submachine gun 0, shotgun 1, sniper 2, cannon 3).
+	/// The gun's values from its table row, read as SniperGun and SubmachineGun read theirs, by the
+	/// added guns' Init after base.Init, with its WeaponType and the Animator's GunIndex
+	/// (submachine gun 0, shotgun 1, sniper 2, cannon 3).
 	/// A zero attackFrequency makes the interval infinite, so the gun can never fire. The skill
 	/// bonus is folded into bulletLimit before it is published, so the shared table holds the
 	/// boosted cap; bulletData is indexed by id - 1, so weapon ids must start at 1 with no gaps.
@@ -105,7 +106,7 @@ public abstract class WeaponBase : MonoBehaviour {
 
 	/// <summary>
 	/// One bullet of that pool prefab from the spawn point along forward; a penetrating one (the
-	/// sniper's) hurts every enemy on its way.
+	/// cannon's) hurts every enemy on its way.
 	/// </summary>
 	protected void SpawnBullet(string prefab, Vector3 forward, bool penetrating, bool isRookieGuide)
 	{
