@@ -26,21 +26,10 @@ public class HLCharShadow_2 : MonoBehaviour
     private HLReplay_2.PlayerStatus status = HLReplay_2.PlayerStatus.None;
     private bool pickUp;
 
-    // The spot light's cone sweeps between these angles, as HLCharShadow's does.
-    private Light spotLightLight;
-    private float minLightAngle = 70;
-    private float maxLightAngle = 80;
-    private float scaleRate = 2.5f;
-    private bool angleToMax;
-    private float angle;
-    private float t;
-
     void Awake()
     {
         ModelAnimator = transform.Find("Model").GetComponent<Animator>();
         spotLight = transform.Find("SpotLight").gameObject;
-        spotLightLight = spotLight.GetComponent<Light>();
-        angle = spotLightLight.spotAngle;
         if (pickUpEnergy != null)
         {
             pickUpEnergy.SetActive(false);
@@ -89,8 +78,6 @@ public class HLCharShadow_2 : MonoBehaviour
         {
             MoveStep();
         }
-
-        SweepLight();
     }
 
     void MoveStep()
@@ -118,36 +105,6 @@ public class HLCharShadow_2 : MonoBehaviour
             transform.LookAt(lookAt);
         }
         transform.position = transform.position + offset.normalized * step;
-    }
-
-    void SweepLight()
-    {
-        // On reaching either limit the direction reverses and the interpolation restarts; with
-        // scaleRate 2.5 each sweep takes 0.4 seconds.
-        if (angle >= maxLightAngle)
-        {
-            angleToMax = false;
-            t = 0;
-        }
-        if (angle <= minLightAngle)
-        {
-            angleToMax = true;
-            t = 0;
-        }
-
-        t += Time.deltaTime * scaleRate;
-        if (t > 1.0f) t = 1.0f;
-
-        if (angleToMax)
-        {
-            angle = Mathf.Lerp(minLightAngle, maxLightAngle, t);
-        }
-        else
-        {
-            angle = Mathf.Lerp(maxLightAngle, minLightAngle, t);
-        }
-
-        spotLightLight.spotAngle = angle;
     }
 
     void PickUpEnergy()

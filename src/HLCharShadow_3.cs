@@ -36,15 +36,6 @@ public class HLCharShadow_3 : MonoBehaviour
     private HLReplay_3.PlayerStatus status = HLReplay_3.PlayerStatus.None;
     private bool pickUp;
 
-    // The spot light's cone sweeps between these angles, as HLCharShadow's does.
-    private Light spotLightLight;
-    private float minLightAngle = 70;
-    private float maxLightAngle = 80;
-    private float scaleRate = 2.5f;
-    private bool angleToMax;
-    private float angle;
-    private float t;
-
     void Awake()
     {
         Transform model = transform.Find("Model");
@@ -56,8 +47,6 @@ public class HLCharShadow_3 : MonoBehaviour
             windmill_Fly = windmill.GetComponent<Animator>();
         }
         SpotLight = transform.Find("SpotLight").gameObject;
-        spotLightLight = SpotLight.GetComponent<Light>();
-        angle = spotLightLight.spotAngle;
         if (pickUpEnergy != null)
         {
             pickUpEnergy.SetActive(false);
@@ -111,8 +100,6 @@ public class HLCharShadow_3 : MonoBehaviour
         {
             MoveStep();
         }
-
-        SweepLight();
     }
 
     void MoveStep()
@@ -182,36 +169,6 @@ public class HLCharShadow_3 : MonoBehaviour
                 windmill_Fly.SetBool("Flying", true);
             }
         }
-    }
-
-    void SweepLight()
-    {
-        // On reaching either limit the direction reverses and the interpolation restarts; with
-        // scaleRate 2.5 each sweep takes 0.4 seconds.
-        if (angle >= maxLightAngle)
-        {
-            angleToMax = false;
-            t = 0;
-        }
-        if (angle <= minLightAngle)
-        {
-            angleToMax = true;
-            t = 0;
-        }
-
-        t += Time.deltaTime * scaleRate;
-        if (t > 1.0f) t = 1.0f;
-
-        if (angleToMax)
-        {
-            angle = Mathf.Lerp(minLightAngle, maxLightAngle, t);
-        }
-        else
-        {
-            angle = Mathf.Lerp(maxLightAngle, minLightAngle, t);
-        }
-
-        spotLightLight.spotAngle = angle;
     }
 
     void PickUpEnergy()

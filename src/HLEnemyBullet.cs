@@ -57,7 +57,7 @@ public class HLEnemyBullet : MonoBehaviour
             target.Hurt(Damage);
             if (target.Type == HLMainCharacter.HLCharType.LittleGirl)
             {
-                // High drag damps the knockback applied just below, for attackers only.
+                // High drag damps the knockback applied just below, for the girl only.
                 target.transform.GetComponent<Rigidbody>().drag = 10f;
             }
             target.SetHurtDirection(transform.position, this.playerRepulse, 1.0f);
