@@ -49,12 +49,6 @@ namespace EZCameraShake
             seed = new Vector3(Random.Range(0f, 100f), Random.Range(0f, 100f), Random.Range(0f, 100f));
         }
 
-        /// <summary>How strong the shake is now, 0 to 1.</summary>
-        public float NormalizedFadeTime
-        {
-            get { return currentFadeTime; }
-        }
-
         public CameraShakeState CurrentState
         {
             get
@@ -72,17 +66,6 @@ namespace EZCameraShake
                     return CameraShakeState.Sustained;
                 }
                 return CameraShakeState.Inactive;
-            }
-        }
-
-        /// <summary>Ends the shake by fading it out over fadeOutTime seconds from where it is.</summary>
-        public void StartFadeOut(float fadeOutTime)
-        {
-            sustain = false;
-            fadeOutDuration = fadeOutTime;
-            if (fadeOutTime <= 0f)
-            {
-                currentFadeTime = 0f;
             }
         }
 

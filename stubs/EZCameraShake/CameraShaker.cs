@@ -15,10 +15,6 @@ namespace EZCameraShake
         /// <summary>The last CameraShaker that woke up.</summary>
         public static CameraShaker Instance;
 
-        public Vector3 DefaultPosInfluence = new Vector3(0.15f, 0.15f, 0.15f);
-
-        public Vector3 DefaultRotInfluence = new Vector3(1f, 1f, 1f);
-
         readonly List<CameraShakeInstance> cameraShakeInstances = new List<CameraShakeInstance>();
 
         bool applied;
@@ -42,11 +38,6 @@ namespace EZCameraShake
             {
                 Instance = null;
             }
-        }
-
-        public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
-        {
-            return ShakeOnce(magnitude, roughness, fadeInTime, fadeOutTime, DefaultPosInfluence, DefaultRotInfluence);
         }
 
         /// <summary>Starts a shake that fades in over fadeInTime and then out over fadeOutTime seconds.</summary>

@@ -11,8 +11,7 @@ namespace LumenWorks.Framework.IO.Csv
     /// comments, empty lines are skipped, unquoted fields are trimmed, header names are matched
     /// without regard to case. An empty cell reads as "". An unknown header name throws
     /// ArgumentException; a record with fewer fields than the first (header) row throws
-    /// MissingFieldCsvException unless MissingFieldAction says otherwise; one with more throws
-    /// MalformedCsvException.
+    /// MissingFieldCsvException; one with more throws MalformedCsvException.
     /// </summary>
     public class CsvReader : IDisposable
     {
@@ -52,26 +51,6 @@ namespace LumenWorks.Framework.IO.Csv
                 TrimOptions = CsvHelper.Configuration.TrimOptions.Trim
             };
             parser = new CsvHelper.CsvParser(reader, config, true);
-            MissingFieldAction = MissingFieldAction.ParseError;
-        }
-
-        /// <summary>What a record with too few fields gives: an exception (default), "" or null for the missing ones.</summary>
-        public MissingFieldAction MissingFieldAction { get; set; }
-
-        /// <summary>The number of fields of each record (the header row's, or the first record's).</summary>
-        public int FieldCount
-        {
-            get
-            {
-                EnsureInitialized();
-                return fieldCount;
-            }
-        }
-
-        public string[] GetFieldHeaders()
-        {
-            EnsureInitialized();
-            return (string[])headers.Clone();
         }
 
         /// <summary>Moves to the next record; false at the end of the data.</summary>
@@ -101,17 +80,7 @@ namespace LumenWorks.Framework.IO.Csv
             }
             if (next.Length < fieldCount)
             {
-                if (MissingFieldAction == MissingFieldAction.ParseError)
-                {
-                    throw new MissingFieldCsvException("Record " + parser.Row + " has " + next.Length + " fields, expected " + fieldCount + ".");
-                }
-                string[] padded = new string[fieldCount];
-                Array.Copy(next, padded, next.Length);
-                for (int i = next.Length; i < fieldCount; i++)
-                {
-                    padded[i] = MissingFieldAction == MissingFieldAction.ReplaceByEmpty ? string.Empty : null;
-                }
-                next = padded;
+                throw new MissingFieldCsvException("Record " + parser.Row + " has " + next.Length + " fields, expected " + fieldCount + ".");
             }
             record = next;
             return true;

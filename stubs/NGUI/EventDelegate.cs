@@ -24,10 +24,6 @@ public class EventDelegate
 
         public string field;
 
-        public Parameter()
-        {
-        }
-
         public Parameter(UnityEngine.Object obj, string field)
         {
             this.obj = obj;
@@ -74,15 +70,8 @@ public class EventDelegate
     [SerializeField]
     Parameter[] mParameters;
 
-    /// <summary>When true, the entry removes itself from its list after it has run once.</summary>
-    public bool oneShot = false;
-
     [NonSerialized]
     Callback mCallback;
-
-    public EventDelegate()
-    {
-    }
 
     public EventDelegate(Callback call)
     {
@@ -94,23 +83,13 @@ public class EventDelegate
         Set(target, methodName);
     }
 
-    public MonoBehaviour target
-    {
-        get { return mTarget; }
-    }
-
-    public string methodName
-    {
-        get { return mMethodName; }
-    }
-
     public Parameter[] parameters
     {
         get { return mParameters; }
         set { mParameters = value; }
     }
 
-    public void Set(Callback call)
+    void Set(Callback call)
     {
         mCallback = call;
         mTarget = null;
@@ -118,7 +97,7 @@ public class EventDelegate
         mParameters = null;
     }
 
-    public void Set(MonoBehaviour target, string methodName)
+    void Set(MonoBehaviour target, string methodName)
     {
         mCallback = null;
         mTarget = target;
@@ -127,7 +106,7 @@ public class EventDelegate
     }
 
     /// <summary>Calls the callback, or the target's method; false when there was nothing to call.</summary>
-    public bool Execute()
+    bool Execute()
     {
         if (mCallback != null)
         {
@@ -178,19 +157,6 @@ public class EventDelegate
         return mCallback != null && mCallback.Equals(call);
     }
 
-    bool Matches(EventDelegate del)
-    {
-        if (del == null)
-        {
-            return false;
-        }
-        if (mCallback != null)
-        {
-            return mCallback.Equals(del.mCallback);
-        }
-        return del.mCallback == null && mTarget == del.mTarget && mMethodName == del.mMethodName;
-    }
-
     /// <summary>
     /// Runs every entry of the list in order. An entry may change the list while it runs (add,
     /// remove, Set); the walk then goes on from the entry that now follows.
@@ -218,11 +184,6 @@ public class EventDelegate
             {
                 continue;
             }
-            if (del.oneShot)
-            {
-                list.RemoveAt(i);
-                continue;
-            }
             i++;
         }
     }
@@ -243,11 +204,6 @@ public class EventDelegate
     /// <summary>Adds the callback unless the list already holds it; returns its entry.</summary>
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
-        return Add(list, callback, false);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-    {
         if (list == null)
         {
             return null;
@@ -260,26 +216,8 @@ public class EventDelegate
             }
         }
         EventDelegate del = new EventDelegate(callback);
-        del.oneShot = oneShot;
         list.Add(del);
         return del;
-    }
-
-    /// <summary>Adds the entry unless the list already holds an equal one.</summary>
-    public static void Add(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null || del == null)
-        {
-            return;
-        }
-        foreach (EventDelegate existing in list)
-        {
-            if (existing != null && existing.Matches(del))
-            {
-                return;
-            }
-        }
-        list.Add(del);
     }
 
     /// <summary>Removes the entry of that callback; false when the list did not hold it.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's example script LookAtTarget (not available here): after each frame's updates, turns its transform towards target at speed.
+// Stand-in for NGUI's example script LookAtTarget (not available here): after each frame's updates, turns its transform towards target.
 using UnityEngine;
 
 public class LookAtTarget : MonoBehaviour
@@ -6,7 +6,7 @@ public class LookAtTarget : MonoBehaviour
     public Transform target;
 
     /// <summary>Each frame the rotation goes speed * deltaTime of the way to facing target.</summary>
-    public float speed = 8f;
+    const float speed = 8f;
 
     void LateUpdate()
     {

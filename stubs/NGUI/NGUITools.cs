@@ -28,23 +28,18 @@ public static class NGUITools
     }
 
     /// <summary>
-    /// The children that take part in a layout (UIGrid, UITable), in layout order: the active ones
-    /// only when hideInactive, sorted by name when alphabetic.
+    /// The children that take part in a layout (UIGrid, UITable): the active ones, in order.
     /// </summary>
-    internal static List<Transform> LayoutChildren(Transform parent, bool hideInactive, bool alphabetic)
+    internal static List<Transform> LayoutChildren(Transform parent)
     {
         List<Transform> children = new List<Transform>();
         for (int i = 0; i < parent.childCount; i++)
         {
             Transform child = parent.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
+            if (child.gameObject.activeSelf)
             {
                 children.Add(child);
             }
-        }
-        if (alphabetic)
-        {
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         }
         return children;
     }

@@ -9,7 +9,7 @@ public class SpringPanel : MonoBehaviour
 {
     public Vector3 target = Vector3.zero;
 
-    public float strength = 10f;
+    const float strength = 10f;
 
     void Update()
     {

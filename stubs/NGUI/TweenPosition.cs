@@ -1,4 +1,4 @@
-// Stand-in for NGUI's TweenPosition (not available here): moves its transform from one position to another (local, or world when worldSpace).
+// Stand-in for NGUI's TweenPosition (not available here): moves its transform from one local position to another.
 using UnityEngine;
 
 public class TweenPosition : UITweener
@@ -7,26 +7,8 @@ public class TweenPosition : UITweener
 
     public Vector3 to;
 
-    public bool worldSpace = false;
-
-    public Vector3 value
-    {
-        get { return worldSpace ? transform.position : transform.localPosition; }
-        set
-        {
-            if (worldSpace)
-            {
-                transform.position = value;
-            }
-            else
-            {
-                transform.localPosition = value;
-            }
-        }
-    }
-
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        value = from * (1f - factor) + to * factor;
+        transform.localPosition = from * (1f - factor) + to * factor;
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 public class UIButton : MonoBehaviour
 {
     /// <summary>The button whose onClick list is running, null otherwise.</summary>
-    public static UIButton current;
+    static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
 

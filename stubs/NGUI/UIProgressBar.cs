@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Setting value clamps it to 0..1 and, when the value changed, runs onChange with
-/// UIProgressBar.current set to this bar (not while another bar's onChange is running).
+/// Setting value clamps it to 0..1 and, when the value changed, runs onChange (not while another
+/// bar's onChange is running).
 /// </summary>
 public class UIProgressBar : MonoBehaviour
 {
     /// <summary>The bar whose onChange list is running, null otherwise.</summary>
-    public static UIProgressBar current;
+    static UIProgressBar current;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 

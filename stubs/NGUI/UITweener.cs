@@ -3,42 +3,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A tween plays while it is enabled: each Update advances its factor by the frame's time (real
-/// time when ignoreTimeScale, else scaled time) divided by duration, eases it by method and hands
-/// it to the subclass, which applies from/to to its target. Style Once stops at the end: the
-/// tween disables itself and runs onFinished (UITweener.current is the tween meanwhile); Loop
-/// starts over; PingPong turns around. Playing a tween that is already at its end finishes it
-/// again at once; ResetToBeginning rewinds it.
+/// A tween plays while it is enabled: each Update advances its factor by the frame's real time
+/// (it plays on while Time.timeScale is 0) divided by duration and hands it to the subclass,
+/// which applies from/to to its target. At the end the tween disables itself and runs
+/// onFinished. Playing a tween that is already at its end finishes it again at once;
+/// ResetToBeginning rewinds it.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method
-    {
-        Linear,
-        EaseIn,
-        EaseOut,
-        EaseInOut,
-        BounceIn,
-        BounceOut
-    }
-
-    public enum Style
-    {
-        Once,
-        Loop,
-        PingPong
-    }
-
-    /// <summary>The tween whose onFinished list is running, null otherwise.</summary>
-    public static UITweener current;
-
-    public Method method = Method.Linear;
-
-    public Style style = Style.Once;
-
-    /// <summary>When true (the default) the tween runs on real time and plays on while Time.timeScale is 0.</summary>
-    public bool ignoreTimeScale = true;
-
     /// <summary>Seconds between the start of play and the start of movement.</summary>
     public float delay = 0f;
 
@@ -66,12 +38,6 @@ public abstract class UITweener : MonoBehaviour
         set { mFactor = Mathf.Clamp01(value); }
     }
 
-    /// <summary>Factor change per second, negative while playing in reverse.</summary>
-    public float amountPerDelta
-    {
-        get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; }
-    }
-
     public bool isPaused
     {
         get { return mPaused; }
@@ -85,8 +51,8 @@ public abstract class UITweener : MonoBehaviour
 
     void Update()
     {
-        float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        float time = Time.unscaledTime;
+        float delta = Time.unscaledDeltaTime;
         if (!mStarted)
         {
             // Enabled since the last frame: the play counts from the start of this frame.
@@ -109,43 +75,12 @@ public abstract class UITweener : MonoBehaviour
             mFactor = mDirection > 0 ? 1.000001f : -0.000001f;
         }
 
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f || mFactor < 0f)
-            {
-                mFactor -= Mathf.Floor(mFactor);
-            }
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 2f - mFactor;
-                mDirection = -1;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mDirection = 1;
-            }
-            mFactor = Mathf.Clamp01(mFactor);
-        }
-
-        if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
+        if (mFactor > 1f || mFactor < 0f)
         {
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            UITweener before = current;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onFinished);
-            }
-            finally
-            {
-                current = before;
-            }
+            EventDelegate.Execute(onFinished);
         }
         else
         {
@@ -153,66 +88,23 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    /// <summary>Applies the eased value at factor to the target.</summary>
-    public void Sample(float factor, bool isFinished)
+    /// <summary>Applies the value at factor to the target.</summary>
+    void Sample(float factor, bool isFinished)
     {
-        float val = Mathf.Clamp01(factor);
-        if (method == Method.EaseIn)
-        {
-            val = 1f - Mathf.Cos(val * Mathf.PI * 0.5f);
-        }
-        else if (method == Method.EaseOut)
-        {
-            val = Mathf.Sin(val * Mathf.PI * 0.5f);
-        }
-        else if (method == Method.EaseInOut)
-        {
-            val = 0.5f - 0.5f * Mathf.Cos(val * Mathf.PI);
-        }
-        else if (method == Method.BounceIn)
-        {
-            val = 1f - Bounce(1f - val);
-        }
-        else if (method == Method.BounceOut)
-        {
-            val = Bounce(val);
-        }
-        OnUpdate(val, isFinished);
+        OnUpdate(Mathf.Clamp01(factor), isFinished);
     }
 
-    /// <summary>A ball dropped from 1 bouncing three times before it rests at 1.</summary>
-    static float Bounce(float t)
-    {
-        const float k = 7.5625f;
-        if (t < 1f / 2.75f)
-        {
-            return k * t * t;
-        }
-        if (t < 2f / 2.75f)
-        {
-            t -= 1.5f / 2.75f;
-            return k * t * t + 0.75f;
-        }
-        if (t < 2.5f / 2.75f)
-        {
-            t -= 2.25f / 2.75f;
-            return k * t * t + 0.9375f;
-        }
-        t -= 2.625f / 2.75f;
-        return k * t * t + 0.984375f;
-    }
-
-    /// <summary>Sets the target to the value at the eased factor (0 = from, 1 = to).</summary>
+    /// <summary>Sets the target to the value at factor (0 = from, 1 = to).</summary>
     protected abstract void OnUpdate(float factor, bool isFinished);
 
     /// <summary>Plays forward (towards to) or in reverse (towards from) from where the tween is.</summary>
-    public void Play(bool forward)
+    void Play(bool forward)
     {
         mDirection = forward ? 1 : -1;
         if (!mStarted)
         {
             mStarted = true;
-            mStartTime = (ignoreTimeScale ? Time.unscaledTime : Time.time) + delay;
+            mStartTime = Time.unscaledTime + delay;
         }
         enabled = true;
         Sample(mFactor, false);

@@ -1,33 +1,17 @@
-// Stand-in for NGUI's UIWidget (not available here): colour, alpha, size and pivot of a 2D element; no geometry is drawn.
+// Stand-in for NGUI's UIWidget (not available here): colour, alpha and size of a 2D element centred on its transform; no geometry is drawn.
 using UnityEngine;
 
 /// <summary>
-/// A rectangle of width x height around its pivot in the local space of its transform. Nothing is
+/// A rectangle of width x height around its centre in the local space of its transform. Nothing is
 /// rendered; the values are kept so that scripts, layouts and a text printout can read them.
 /// </summary>
-public class UIWidget : UIRect
+public class UIWidget : MonoBehaviour
 {
-    public enum Pivot
-    {
-        TopLeft,
-        Top,
-        TopRight,
-        Left,
-        Center,
-        Right,
-        BottomLeft,
-        Bottom,
-        BottomRight
-    }
-
     /// <summary>NGUI keeps widgets at least 2 pixels wide and high.</summary>
     public const int minSize = 2;
 
     [SerializeField]
     protected Color mColor = Color.white;
-
-    [SerializeField]
-    protected Pivot mPivot = Pivot.Center;
 
     [SerializeField]
     protected int mWidth = 100;
@@ -48,7 +32,7 @@ public class UIWidget : UIRect
         }
     }
 
-    public override float alpha
+    public float alpha
     {
         get { return mColor.a; }
         set
@@ -89,41 +73,6 @@ public class UIWidget : UIRect
         }
     }
 
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
-    }
-
-    /// <summary>
-    /// Where the pivot sits inside the rectangle: (0,0) is the bottom-left corner, (1,1) the top-right.
-    /// </summary>
-    public Vector2 pivotOffset
-    {
-        get
-        {
-            float x = 0.5f;
-            float y = 0.5f;
-            if (mPivot == Pivot.TopLeft || mPivot == Pivot.Left || mPivot == Pivot.BottomLeft)
-            {
-                x = 0f;
-            }
-            else if (mPivot == Pivot.TopRight || mPivot == Pivot.Right || mPivot == Pivot.BottomRight)
-            {
-                x = 1f;
-            }
-            if (mPivot == Pivot.TopLeft || mPivot == Pivot.Top || mPivot == Pivot.TopRight)
-            {
-                y = 1f;
-            }
-            else if (mPivot == Pivot.BottomLeft || mPivot == Pivot.Bottom || mPivot == Pivot.BottomRight)
-            {
-                y = 0f;
-            }
-            return new Vector2(x, y);
-        }
-    }
-
     /// <summary>
     /// The four corners in the widget's local space: bottom-left, top-left, top-right, bottom-right.
     /// </summary>
@@ -131,9 +80,8 @@ public class UIWidget : UIRect
     {
         get
         {
-            Vector2 p = pivotOffset;
-            float x0 = -p.x * mWidth;
-            float y0 = -p.y * mHeight;
+            float x0 = -0.5f * mWidth;
+            float y0 = -0.5f * mHeight;
             float x1 = x0 + mWidth;
             float y1 = y0 + mHeight;
             return new Vector3[]

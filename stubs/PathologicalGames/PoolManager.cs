@@ -32,12 +32,6 @@ namespace PathologicalGames
             }
         }
 
-        public bool ContainsKey(string poolName)
-        {
-            SpawnPool pool;
-            return TryGetValue(poolName, out pool);
-        }
-
         public bool TryGetValue(string poolName, out SpawnPool spawnPool)
         {
             if (pools.TryGetValue(poolName, out spawnPool) && spawnPool != null)
@@ -46,40 +40,6 @@ namespace PathologicalGames
             }
             spawnPool = null;
             return false;
-        }
-
-        /// <summary>
-        /// A new pool named poolName on a new GameObject named poolName + "Pool" (as the real
-        /// Create does).
-        /// </summary>
-        public SpawnPool Create(string poolName)
-        {
-            GameObject owner = new GameObject(poolName + "Pool");
-            return Create(poolName, owner);
-        }
-
-        /// <summary>A new pool named poolName on owner.</summary>
-        public SpawnPool Create(string poolName, GameObject owner)
-        {
-            if (ContainsKey(poolName))
-            {
-                Debug.LogError("PoolManager: a pool named " + poolName + " already exists");
-                return null;
-            }
-            // Pools register themselves in Awake, which runs inside AddComponent on an active
-            // object; the name must be known by then.
-            SpawnPool.nameForNextPool = poolName;
-            try
-            {
-                SpawnPool pool = owner.AddComponent<SpawnPool>();
-                pool.poolName = poolName;
-                Add(pool);
-                return pool;
-            }
-            finally
-            {
-                SpawnPool.nameForNextPool = null;
-            }
         }
 
         internal void Add(SpawnPool pool)

@@ -1,5 +1,4 @@
 // Stand-in for PathologicalGames' SpawnPool (not available here): a pool of prefab instances that Spawn reuses (or instantiates) and Despawn deactivates for reuse.
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,21 +7,15 @@ namespace PathologicalGames
     /// <summary>
     /// Set-up (stand-in API, as the inspector would): a SpawnPool component with poolName (blank
     /// = the GameObject's name) registers itself in PoolManager.Pools in Awake; AddPrefab(name,
-    /// prefab) makes a prefab spawnable by name. PoolManager.Pools.Create(name) makes both the
-    /// GameObject and the pool.
+    /// prefab) makes a prefab spawnable by name.
     /// Spawn reuses a despawned instance of the prefab, else instantiates a new one named
-    /// prefab name + a 3-digit count; the instance is put under the pool's transform (or the given
-    /// parent), placed, activated and sent OnSpawned(pool) (BroadcastMessage). Despawn sends
+    /// prefab name + a 3-digit count; the instance is put under the pool's transform at the
+    /// origin, activated and sent OnSpawned(pool) (BroadcastMessage). Despawn sends
     /// OnDespawned(pool), deactivates the instance and moves it back under the pool.
     /// </summary>
     public class SpawnPool : MonoBehaviour
     {
-        internal static string nameForNextPool;
-
         public string poolName = "";
-
-        /// <summary>When true the pool (and so its instances) survives scene loads.</summary>
-        public bool dontDestroyOnLoad = false;
 
         readonly Dictionary<string, Transform> prefabsByName = new Dictionary<string, Transform>();
 
@@ -34,31 +27,11 @@ namespace PathologicalGames
 
         readonly Dictionary<Transform, int> createdCount = new Dictionary<Transform, int>(ReferenceEqualityComparer.Instance);
 
-        /// <summary>The pool's prefabs by name.</summary>
-        public IReadOnlyDictionary<string, Transform> prefabs
-        {
-            get { return prefabsByName; }
-        }
-
-        /// <summary>The transform that holds the instances.</summary>
-        public Transform group
-        {
-            get { return transform; }
-        }
-
         void Awake()
         {
-            if (nameForNextPool != null)
-            {
-                poolName = nameForNextPool;
-            }
             if (string.IsNullOrEmpty(poolName))
             {
                 poolName = gameObject.name;
-            }
-            if (dontDestroyOnLoad)
-            {
-                DontDestroyOnLoad(gameObject);
             }
             PoolManager.Pools.Add(this);
         }
@@ -105,30 +78,7 @@ namespace PathologicalGames
 
         public Transform Spawn(string prefabName)
         {
-            return Spawn(GetPrefab(prefabName), Vector3.zero, Quaternion.identity, group);
-        }
-
-        public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot)
-        {
-            return Spawn(GetPrefab(prefabName), pos, rot, group);
-        }
-
-        public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot, Transform parent)
-        {
-            return Spawn(GetPrefab(prefabName), pos, rot, parent);
-        }
-
-        public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot, Transform parent)
-        {
-            if (prefab == null)
-            {
-                Debug.LogError("SpawnPool " + poolName + ": cannot spawn a null prefab");
-                return null;
-            }
-            if (!spawnedByPrefab.ContainsKey(prefab))
-            {
-                AddPrefab(prefab.name, prefab);
-            }
+            Transform prefab = GetPrefab(prefabName);
             List<Transform> despawned = despawnedByPrefab[prefab];
             Prune(despawned);
 
@@ -140,16 +90,16 @@ namespace PathologicalGames
             }
             else
             {
-                inst = Object.Instantiate(prefab, pos, rot) as Transform;
+                inst = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as Transform;
                 int n = createdCount[prefab] + 1;
                 createdCount[prefab] = n;
                 inst.name = prefab.name + n.ToString("000");
                 prefabOfInstance[inst] = prefab;
             }
 
-            inst.SetParent(parent != null ? parent : group, true);
-            inst.position = pos;
-            inst.rotation = rot;
+            inst.SetParent(transform, true);
+            inst.position = Vector3.zero;
+            inst.rotation = Quaternion.identity;
             spawnedByPrefab[prefab].Add(inst);
             inst.gameObject.SetActive(true);
             inst.gameObject.BroadcastMessage("OnSpawned", this, SendMessageOptions.DontRequireReceiver);
@@ -180,24 +130,9 @@ namespace PathologicalGames
             despawnedByPrefab[prefab].Add(instance);
             instance.gameObject.BroadcastMessage("OnDespawned", this, SendMessageOptions.DontRequireReceiver);
             instance.gameObject.SetActive(false);
-            if (instance.parent != group)
+            if (instance.parent != transform)
             {
-                instance.SetParent(group, false);
-            }
-        }
-
-        /// <summary>Despawns instance after seconds (scaled time), if it is still spawned then.</summary>
-        public void Despawn(Transform instance, float seconds)
-        {
-            StartCoroutine(DespawnLater(instance, seconds));
-        }
-
-        IEnumerator DespawnLater(Transform instance, float seconds)
-        {
-            yield return new WaitForSeconds(seconds);
-            if (IsSpawned(instance))
-            {
-                Despawn(instance);
+                instance.SetParent(transform, false);
             }
         }
 

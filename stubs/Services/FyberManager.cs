@@ -13,10 +13,10 @@ using UnityEngine;
 public class FyberManager : HLSingleton<FyberManager>
 {
     /// <summary>How long a video plays, in seconds.</summary>
-    public float videoSeconds = 3f;
+    const float videoSeconds = 3f;
 
     /// <summary>How long after a video no other can be shown, in seconds.</summary>
-    public float cooldownSeconds = 300f;
+    const float cooldownSeconds = 300f;
 
     public Action<bool> OnAdFinishedDelegate;
 

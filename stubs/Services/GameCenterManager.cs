@@ -95,11 +95,6 @@ public class GameCenterManager : Singleton<GameCenterManager>
             get { return percentCompleted >= 100.0; }
         }
 
-        public bool hidden
-        {
-            get { return false; }
-        }
-
         public DateTime lastReportedDate { get; set; }
     }
 }

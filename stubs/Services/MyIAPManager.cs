@@ -1,12 +1,11 @@
-// Stand-in for the game's billing wrapper MyIAPManager over the iOS store (not available here): there is no store, so every purchase fails unpaid; only a test's TestCompletePurchase pays one.
+// Stand-in for the game's billing wrapper MyIAPManager over the iOS store (not available here): there is no store, so every purchase fails unpaid.
 using System;
 using UnityEngine;
 
 /// <summary>
 /// Sells the four gold packs golds_60, golds_180, golds_300 and golds_600 (the number is the gold
 /// in the pack). The shop sets isInBuying before PurchaseCurrency; the store's answer clears it.
-/// Here the answer is always "failed": no gold is added. A paid purchase adds the pack's gold to
-/// GameDataManager.PlayerCoin and raises buyGoldFinish.
+/// Here the answer is always "failed": no gold is added and buyGoldFinish is never raised.
 /// </summary>
 public class MyIAPManager : Singleton<MyIAPManager>
 {
@@ -29,13 +28,10 @@ public class MyIAPManager : Singleton<MyIAPManager>
     /// <summary>True while a purchase is under way; one purchase at a time.</summary>
     public bool isInBuying;
 
-    /// <summary>Raised after a paid purchase has added its gold.</summary>
+    /// <summary>Raised after a paid purchase has added its gold (never here).</summary>
     public Action buyGoldFinish;
 
     string curOrderId;
-
-    /// <summary>The product of curOrderId while that order has not been paid.</summary>
-    string curProductId;
 
     int orderCount;
 
@@ -48,7 +44,7 @@ public class MyIAPManager : Singleton<MyIAPManager>
     }
 
     /// <summary>The gold in a pack, from the number at the end of its product id; 0 for an unknown id.</summary>
-    public int GoldOf(string productId)
+    int GoldOf(string productId)
     {
         if (productId == golds_60 || productId == golds_180 || productId == golds_300 || productId == golds_600)
         {
@@ -74,7 +70,6 @@ public class MyIAPManager : Singleton<MyIAPManager>
     public void PurchaseCurrency(string productId)
     {
         orderCount++;
-        curProductId = productId;
         curOrderId = productId + "-" + orderCount.ToString("000000");
         Debug.Log("IAP: purchase " + productId + " (order " + curOrderId + ") started");
         if (GoldOf(productId) == 0)
@@ -83,33 +78,5 @@ public class MyIAPManager : Singleton<MyIAPManager>
         }
         Debug.Log("IAP: purchase " + productId + " failed: no store is available, nothing was charged");
         isInBuying = false;
-    }
-
-    /// <summary>
-    /// FOR TESTS ONLY (the store's success callback): marks the purchase of productId as paid,
-    /// under the order last started for that product (a new order when there is none). Adds the pack's gold to GameDataManager.PlayerCoin, reports the charge to TalkingData,
-    /// clears isInBuying and raises buyGoldFinish. The game itself never calls this.
-    /// </summary>
-    public void TestCompletePurchase(string productId)
-    {
-        int gold = GoldOf(productId);
-        if (gold == 0)
-        {
-            throw new ArgumentException("unknown product " + productId, "productId");
-        }
-        if (curOrderId == null || curProductId != productId)
-        {
-            orderCount++;
-            curOrderId = productId + "-" + orderCount.ToString("000000");
-        }
-        GameDataManager.Instance.PlayerCoin += gold;
-        Debug.Log("IAP: purchase " + productId + " (order " + curOrderId + ") paid, +" + gold + " gold");
-        TDGAVirtualCurrency.OnChargeSuccess(curOrderId);
-        curProductId = null;
-        isInBuying = false;
-        if (buyGoldFinish != null)
-        {
-            buyGoldFinish();
-        }
     }
 }

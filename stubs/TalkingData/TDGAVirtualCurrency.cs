@@ -5,9 +5,4 @@ public static class TDGAVirtualCurrency
     {
         TalkingDataGA.Record("TDGAVirtualCurrency", "OnChargeRequest", orderId, iapId, currencyAmount, currencyType, virtualCurrencyAmount, paymentType);
     }
-
-    public static void OnChargeSuccess(string orderId)
-    {
-        TalkingDataGA.Record("TDGAVirtualCurrency", "OnChargeSuccess", orderId);
-    }
 }

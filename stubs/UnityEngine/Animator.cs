@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum AnimatorControllerParameterType
     {
         Float = 1,
-        Int = 3,
         Bool = 4,
         Trigger = 9
     }
@@ -37,16 +36,12 @@ namespace UnityEngine
         private int m_FullPathHash;
         private int m_ShortNameHash;
         private float m_NormalizedTime;
-        private float m_Length;
-        private bool m_Loop;
 
-        internal AnimatorStateInfo(int fullPathHash, int shortNameHash, float normalizedTime, float length, bool loop)
+        internal AnimatorStateInfo(int fullPathHash, int shortNameHash, float normalizedTime)
         {
             m_FullPathHash = fullPathHash;
             m_ShortNameHash = shortNameHash;
             m_NormalizedTime = normalizedTime;
-            m_Length = length;
-            m_Loop = loop;
         }
 
         // True for the state's name or its full path ("Base Layer.Name").
@@ -56,31 +51,11 @@ namespace UnityEngine
             return hash == m_FullPathHash || hash == m_ShortNameHash;
         }
 
-        public int fullPathHash
-        {
-            get { return m_FullPathHash; }
-        }
-
-        public int shortNameHash
-        {
-            get { return m_ShortNameHash; }
-        }
-
         // Time in the state over its length: the integer part counts the loops, and it keeps growing past 1
         // for a state that does not loop, as in Unity.
         public float normalizedTime
         {
             get { return m_NormalizedTime; }
-        }
-
-        public float length
-        {
-            get { return m_Length; }
-        }
-
-        public bool loop
-        {
-            get { return m_Loop; }
         }
     }
 
@@ -387,7 +362,7 @@ namespace UnityEngine
             if (m_States.Count > 0)
             {
                 State first = m_States[0];
-                return new AnimatorStateInfo(first.FullPathHash, first.ShortNameHash, 0f, first.Length, first.Loop);
+                return new AnimatorStateInfo(first.FullPathHash, first.ShortNameHash, 0f);
             }
             return default(AnimatorStateInfo);
         }
@@ -417,7 +392,7 @@ namespace UnityEngine
         private AnimatorStateInfo Info(int index)
         {
             State s = m_States[index];
-            return new AnimatorStateInfo(s.FullPathHash, s.ShortNameHash, m_Time / s.EffectiveLength, s.Length, s.Loop);
+            return new AnimatorStateInfo(s.FullPathHash, s.ShortNameHash, m_Time / s.EffectiveLength);
         }
 
         // ---- Engine ----

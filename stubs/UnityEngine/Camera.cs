@@ -61,24 +61,10 @@ namespace UnityEngine
             return live;
         }
 
-        // Vertical field of view in degrees (perspective).
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         public bool orthographic
         {
             get { return m_Orthographic; }
             set { m_Orthographic = value; }
-        }
-
-        // Half the view's height in world units (orthographic).
-        public float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
         }
 
         public float nearClipPlane

@@ -182,13 +182,6 @@ namespace UnityEngine
             set { m_Height = value; }
         }
 
-        // The axis of the capsule: 0 = X, 1 = Y, 2 = Z.
-        public int direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value; }
-        }
-
         internal override Bounds EngineWorldBounds()
         {
             // The radius scales by the larger of the two cross axes, the height by the capsule's own axis;

@@ -15,24 +15,6 @@ namespace UnityEngine
             m_Rigidbody = otherBody;
         }
 
-        // The collider that was hit.
-        public Collider collider
-        {
-            get { return m_Collider; }
-        }
-
-        // The Rigidbody of the collider that was hit, or null.
-        public Rigidbody rigidbody
-        {
-            get { return m_Rigidbody; }
-        }
-
-        // As in Unity 5: the hit body's object when there is one, otherwise the hit collider's.
-        public GameObject gameObject
-        {
-            get { return m_Rigidbody != null ? m_Rigidbody.gameObject : m_Collider.gameObject; }
-        }
-
         public Transform transform
         {
             get { return m_Rigidbody != null ? m_Rigidbody.transform : m_Collider.transform; }

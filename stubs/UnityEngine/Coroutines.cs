@@ -61,36 +61,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
@@ -129,7 +99,6 @@ namespace UnityEngine
 
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal bool m_Done;
         internal Wait m_Wait;
         internal int m_YieldFrame;
@@ -157,12 +126,11 @@ namespace UnityEngine
             s_Running.Clear();
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine c = new Coroutine();
             c.m_Owner = owner;
             c.m_Routine = routine;
-            c.m_MethodName = methodName;
             s_Running.Add(c);
             Resume(c);
             return c;
@@ -256,7 +224,7 @@ namespace UnityEngine
             IEnumerator nested = value as IEnumerator;
             if ((object)other == null && nested != null)
             {
-                other = Start(c.m_Owner, nested, null);
+                other = Start(c.m_Owner, nested);
             }
             if ((object)other != null)
             {
@@ -361,7 +329,7 @@ namespace UnityEngine
         }
     }
 
-    // Runs Invoke/InvokeRepeating calls when their (scaled) time comes.
+    // Runs Invoke calls when their (scaled) time comes.
     internal static class Invokes
     {
         private sealed class Call
@@ -369,7 +337,6 @@ namespace UnityEngine
             public MonoBehaviour Target;
             public string MethodName;
             public double Time;
-            public float Repeat;
             public bool Cancelled;
             public long Order;
         }
@@ -382,7 +349,7 @@ namespace UnityEngine
             s_Calls.Clear();
         }
 
-        internal static void Add(MonoBehaviour target, string methodName, float time, float repeat)
+        internal static void Add(MonoBehaviour target, string methodName, float time)
         {
             if (target.Info.FindMessage(methodName, false) == null)
             {
@@ -393,7 +360,6 @@ namespace UnityEngine
             call.Target = target;
             call.MethodName = methodName;
             call.Time = UnityEngine.Time.s_Time + Math.Max(0f, time);
-            call.Repeat = repeat;
             call.Order = ++s_Order;
             s_Calls.Add(call);
         }
@@ -407,18 +373,6 @@ namespace UnityEngine
                     call.Cancelled = true;
                 }
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string methodName)
-        {
-            foreach (Call call in s_Calls)
-            {
-                if (!call.Cancelled && (object)call.Target == (object)target && (methodName == null || call.MethodName == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         // The calls due now, in time order; each runs once per frame at most.
@@ -449,18 +403,7 @@ namespace UnityEngine
                     call.Cancelled = true;
                     continue;
                 }
-                if (call.Repeat > 0f)
-                {
-                    call.Time += call.Repeat;
-                    if (call.Time <= now)
-                    {
-                        call.Time = now + call.Repeat - 1e-6;
-                    }
-                }
-                else
-                {
-                    call.Cancelled = true;
-                }
+                call.Cancelled = true;
                 ScriptInfo.Call(call.Target, call.Target.Info.FindMessage(call.MethodName, false));
             }
             s_Calls.RemoveAll(c => c.Cancelled);

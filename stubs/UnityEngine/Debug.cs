@@ -24,27 +24,12 @@ namespace UnityEngine
             Write(Text(message));
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write(Text(message));
-        }
-
         public static void LogWarning(object message)
         {
             Write("Warning: " + Text(message));
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write("Warning: " + Text(message));
-        }
-
         public static void LogError(object message)
-        {
-            Write("Error: " + Text(message));
-        }
-
-        public static void LogError(object message, Object context)
         {
             Write("Error: " + Text(message));
         }

@@ -722,7 +722,6 @@ namespace UnityEngine
                         }
                     }
                     CurrentScene = request.Name;
-                    Time.s_LevelLoadTime = Time.s_Time;
                 }
                 s_SceneBuildDepth++;
                 try

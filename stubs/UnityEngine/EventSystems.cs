@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (no engine here): the EventSystem that scripts ask whether the pointer is over UI (the host says), the pointer event data and the pointer handler interfaces that the host's clicks call.
+// Stand-in for UnityEngine.EventSystems (no engine here): the EventSystem that scripts ask whether the pointer is over UI (never here), the pointer event data and the pointer handler interfaces that the host's clicks call.
 using System;
 using System.Collections.Generic;
 
@@ -46,8 +46,6 @@ namespace UnityEngine.EventSystems
         // The enabled EventSystems, oldest first; the first is current, as in Unity.
         private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
 
-        private bool m_PointerOverGameObject;
-
         public static EventSystem current
         {
             get
@@ -57,16 +55,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // Stand-in only: whether the pointer is over a UI object (the host sets it; false by default).
-        public bool EnginePointerOverGameObject
-        {
-            get { return m_PointerOverGameObject; }
-            set { m_PointerOverGameObject = value; }
-        }
-
         public bool IsPointerOverGameObject()
         {
-            return m_PointerOverGameObject;
+            return false;
         }
 
         protected virtual void OnEnable()

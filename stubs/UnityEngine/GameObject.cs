@@ -15,11 +15,6 @@ namespace UnityEngine
         private string m_Tag = "Untagged";
         private int m_Layer;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
             : this(name, new Type[0])
         {
@@ -220,8 +215,6 @@ namespace UnityEngine
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 AddRequired(require.m_Type0);
-                AddRequired(require.m_Type1);
-                AddRequired(require.m_Type2);
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             AttachComponent(component);
@@ -307,13 +300,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            CollectComponents(type, result);
-            return result.ToArray();
-        }
-
         private void CollectComponents<T>(Type type, List<T> result)
         {
             for (int i = 0; i < m_Components.Count; i++)
@@ -334,11 +320,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -373,18 +354,6 @@ namespace UnityEngine
         {
             List<T> result = new List<T>();
             CollectInChildren(typeof(T), includeInactive, result);
-            return result.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> result = new List<Component>();
-            CollectInChildren(type, includeInactive, result);
             return result.ToArray();
         }
 
@@ -424,35 +393,7 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> result = new List<T>();
-            for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-            {
-                if (includeInactive || t.m_GameObject.m_ActiveInHierarchy)
-                {
-                    t.m_GameObject.CollectComponents(typeof(T), result);
-                }
-            }
-            return result.ToArray();
-        }
-
         // ---- Messages ----
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
@@ -466,21 +407,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
         }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -501,34 +427,6 @@ namespace UnityEngine
                 received |= children[i].m_GameObject.BroadcastRecursive(methodName, parameter);
             }
             return received;
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-            {
-                received |= t.m_GameObject.DeliverMessage(methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
         }
 
         // Calls the method on every MonoBehaviour of this (active) object that has it, in component order.
@@ -613,19 +511,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in AllInScene)
-            {
-                if (go.m_ActiveInHierarchy && go.m_Tag == tag)
-                {
-                    result.Add(go);
-                }
-            }
-            return result.ToArray();
         }
     }
 }

@@ -11,8 +11,7 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto = 0,
-        ForceSoftware = 1
+        Auto = 0
     }
 
     public sealed class SleepTimeout
@@ -24,16 +23,6 @@ namespace UnityEngine
     public sealed class Screen
     {
         internal static int s_SleepTimeout = SleepTimeout.SystemSetting;
-
-        public static int width
-        {
-            get { return 1280; }
-        }
-
-        public static int height
-        {
-            get { return 720; }
-        }
 
         public static int sleepTimeout
         {
@@ -49,11 +38,6 @@ namespace UnityEngine
         public static int GetQualityLevel()
         {
             return s_Level;
-        }
-
-        public static void SetQualityLevel(int index)
-        {
-            s_Level = index;
         }
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
@@ -75,10 +59,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException()
-        {
-        }
-
         public UnityException(string message)
             : base(message)
         {

@@ -55,69 +55,16 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return StartCoroutineInternal(routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo method = Info.FindCoroutine(methodName, value != null);
-            if (method == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            if (!CanStartCoroutine())
-            {
-                return null;
-            }
-            IEnumerator routine;
-            try
-            {
-                object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
-                routine = (IEnumerator)method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e, this);
-                return null;
-            }
-            return StartCoroutineInternal(routine, methodName);
-        }
-
-        private bool CanStartCoroutine()
-        {
-            if (m_Destroyed || m_IsAsset || (object)m_GameObject == null || !m_GameObject.m_ActiveInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
-                return false;
-            }
-            return true;
-        }
-
-        private Coroutine StartCoroutineInternal(IEnumerator routine, string methodName)
-        {
             if (routine == null)
             {
                 throw new NullReferenceException("routine is null");
             }
-            if (!CanStartCoroutine())
+            if (m_Destroyed || m_IsAsset || (object)m_GameObject == null || !m_GameObject.m_ActiveInHierarchy)
             {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Coroutines.Start(this, routine, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (routine != null)
-            {
-                Coroutines.Stop(this, c => c.m_Routine == routine);
-            }
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -128,51 +75,21 @@ namespace UnityEngine
             }
         }
 
-        // Only coroutines started by name stop this way (as in Unity).
+        // Only coroutines started by name stop this way (as in Unity), and none is started by name here.
         public void StopCoroutine(string methodName)
         {
-            Coroutines.Stop(this, c => c.m_MethodName == methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
         }
 
         // ---- Invoke ----
 
         public void Invoke(string methodName, float time)
         {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            if (repeatRate <= 0.00001f && repeatRate != 0f)
-            {
-                throw new UnityException("Invoke repeat rate has to be larger than 0.00001F)");
-            }
-            Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
+            Invokes.Add(this, methodName, time);
         }
 
         public void CancelInvoke(string methodName)
         {
             Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
         }
 
         public static void print(object message)

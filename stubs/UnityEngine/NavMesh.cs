@@ -7,31 +7,22 @@ namespace UnityEngine
     public enum NavMeshPathStatus
     {
         PathComplete = 0,
-        PathPartial = 1,
         PathInvalid = 2
     }
 
     public struct NavMeshHit
     {
         private Vector3 m_Position;
-        private bool m_Hit;
 
-        internal NavMeshHit(Vector3 position, bool hit)
+        internal NavMeshHit(Vector3 position)
         {
             m_Position = position;
-            m_Hit = hit;
         }
 
         public Vector3 position
         {
             get { return m_Position; }
             set { m_Position = value; }
-        }
-
-        public bool hit
-        {
-            get { return m_Hit; }
-            set { m_Hit = value; }
         }
     }
 
@@ -40,7 +31,7 @@ namespace UnityEngine
         // Every point counts as on the mesh: the nearest mesh point is the point itself.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit(sourcePosition, true);
+            hit = new NavMeshHit(sourcePosition);
             return true;
         }
     }

@@ -11,7 +11,7 @@ namespace UnityEngine
         private int m_InstanceID;
         private string m_Name = "";
 
-        // Set once the object is really gone (end of frame for Destroy, at once for DestroyImmediate).
+        // Set once the object is really gone (at the end of the frame for Destroy).
         internal bool m_Destroyed;
 
         // OnDisable/OnDestroy are being sent; a second Destroy of the same object is ignored.
@@ -116,19 +116,9 @@ namespace UnityEngine
             return Cloner.Instantiate(original, null, true, true, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, true, true, position, rotation);
-        }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -141,19 +131,9 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
         }
 
         // ---- Destroy ----
@@ -175,25 +155,6 @@ namespace UnityEngine
                 return;
             }
             EngineHost.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            DestroyImmediate(obj, false);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNullOrDestroyed(obj))
-            {
-                return;
-            }
-            if (obj.m_IsAsset && !allowDestroyingAssets)
-            {
-                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-                return;
-            }
-            EngineHost.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -238,11 +199,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(EnumerateLiveObjects(type)).ToArray();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

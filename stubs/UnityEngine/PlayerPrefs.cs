@@ -193,20 +193,10 @@ namespace UnityEngine
             return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             object value;
             return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
         }
 
         public static string GetString(string key, string defaultValue)
@@ -218,20 +208,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Write();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Write();
         }
 
         public static void Save()

@@ -25,27 +25,10 @@ namespace UnityEngine
             set { m_Point = value; }
         }
 
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
         public float distance
         {
             get { return m_Distance; }
             set { m_Distance = value; }
-        }
-
-        public Collider collider
-        {
-            get { return m_Collider; }
-        }
-
-        // The Rigidbody of the hit collider, or null.
-        public Rigidbody rigidbody
-        {
-            get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
         }
 
         // The hit body's transform when there is a Rigidbody, otherwise the hit collider's.

@@ -90,12 +90,6 @@ namespace UnityEngine
             return hasValue ? (found[1] ?? found[0]) : (found[0] ?? found[1]);
         }
 
-        public MethodInfo FindCoroutine(string name, bool hasValue)
-        {
-            MethodInfo m = FindMessage(name, hasValue);
-            return m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType) ? m : null;
-        }
-
         // Calls a message without arguments; an exception is logged as Unity does, and an IEnumerator result runs as a coroutine.
         public static void Call(Object target, MethodInfo method)
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Texture, Texture2D and Sprite (no engine here): no pixels; a texture has its size and a sprite its rectangle on a texture and its bounds in world units.
+// Stand-in for UnityEngine's Texture, Texture2D and Sprite (no engine here): no pixels; a sprite has its bounds in world units.
 using System;
 using System.Collections.Generic;
 
@@ -6,33 +6,17 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        internal int m_Width;
-        internal int m_Height;
-
-        public virtual int width
-        {
-            get { return m_Width; }
-        }
-
-        public virtual int height
-        {
-            get { return m_Height; }
-        }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height)
         {
-            m_Width = width;
-            m_Height = height;
         }
     }
 
     public sealed class Sprite : Object
     {
-        private Texture2D m_Texture;
-        private Rect m_Rect;
         private Bounds m_Bounds;
 
         private Sprite()
@@ -44,8 +28,6 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             Sprite sprite = new Sprite();
-            sprite.m_Texture = texture;
-            sprite.m_Rect = rect;
             float ppu = pixelsPerUnit > 0f ? pixelsPerUnit : 100f;
             Vector3 size = new Vector3(rect.width / ppu, rect.height / ppu, 0f);
             Vector3 center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
@@ -55,16 +37,6 @@ namespace UnityEngine
                 sprite.name = texture.name;
             }
             return sprite;
-        }
-
-        public Texture2D texture
-        {
-            get { return m_Texture; }
-        }
-
-        public Rect rect
-        {
-            get { return m_Rect; }
         }
 
         // The sprite's box in its own space, in world units.

@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static float s_FixedDeltaTime = 0.02f;
         internal static int s_FrameCount;
         internal static bool s_InFixedStep;
-        internal static double s_LevelLoadTime;
 
         internal static void ResetClocks()
         {
@@ -28,7 +27,6 @@ namespace UnityEngine
             s_FixedDeltaTime = 0.02f;
             s_FrameCount = 0;
             s_InFixedStep = false;
-            s_LevelLoadTime = 0;
         }
 
         // Inside FixedUpdate, time and deltaTime are the fixed step's, as in Unity.
@@ -55,16 +53,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup
         {
             get { return (float)s_UnscaledTime; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)s_FixedTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(s_Time - s_LevelLoadTime); }
         }
 
         public static float fixedDeltaTime
