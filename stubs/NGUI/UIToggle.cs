@@ -1,12 +1,19 @@
-// Stand-in for NGUI's UIToggle (not available here): a checkbox; a tap (OnClick) flips it.
+// Stand-in for NGUI's UIToggle (not available here): a checkbox or, with a group, a radio button; a tap (OnClick) flips it.
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// value is the state. Before Start a value set by a script only replaces startsActive, which
-/// Start then applies.
+/// value is the state. Turning a toggle of a group (group != 0) on turns the others of that group
+/// off; the last one on stays on. Before Start a value set by a script only replaces startsActive,
+/// which Start then applies.
 /// </summary>
 public class UIToggle : MonoBehaviour
 {
+    /// <summary>The enabled toggles, for the groups.</summary>
+    static List<UIToggle> list = new List<UIToggle>();
+
+    public int group = 0;
+
     bool startsActive = false;
 
     bool mIsActive = true;
@@ -22,11 +29,21 @@ public class UIToggle : MonoBehaviour
             {
                 startsActive = value;
             }
-            else
+            else if (group == 0 || value || !mIsActive)
             {
-                mIsActive = value;
+                Set(value);
             }
         }
+    }
+
+    void OnEnable()
+    {
+        list.Add(this);
+    }
+
+    void OnDisable()
+    {
+        list.Remove(this);
     }
 
     void Start()
@@ -35,8 +52,9 @@ public class UIToggle : MonoBehaviour
         {
             return;
         }
+        mIsActive = !startsActive;
         mStarted = true;
-        mIsActive = startsActive;
+        Set(startsActive);
     }
 
     void OnClick()
@@ -53,6 +71,26 @@ public class UIToggle : MonoBehaviour
         {
             Collider c = GetComponent<Collider>();
             return c == null || c.enabled;
+        }
+    }
+
+    void Set(bool state)
+    {
+        if (mIsActive == state)
+        {
+            return;
+        }
+        mIsActive = state;
+
+        if (state && group != 0)
+        {
+            foreach (UIToggle other in list.ToArray())
+            {
+                if (other != null && other != this && other.group == group && other.mStarted && other.mIsActive)
+                {
+                    other.Set(false);
+                }
+            }
         }
     }
 }
