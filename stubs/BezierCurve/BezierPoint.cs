@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>The anchor is the object's position.</summary>
 public class BezierPoint : MonoBehaviour
 {
-    public Vector3 position
+    internal Vector3 position
     {
         get { return transform.position; }
         set { transform.position = value; }

@@ -10,13 +10,13 @@ namespace EZCameraShake
     /// </summary>
     public class CameraShakeInstance
     {
-        public float Magnitude;
+        private float Magnitude;
 
-        public float Roughness;
+        private float Roughness;
 
-        public Vector3 PositionInfluence;
+        internal Vector3 PositionInfluence;
 
-        public Vector3 RotationInfluence;
+        internal Vector3 RotationInfluence;
 
         float fadeInDuration;
 
@@ -30,7 +30,7 @@ namespace EZCameraShake
 
         readonly Vector3 seed;
 
-        public CameraShakeInstance(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
+        internal CameraShakeInstance(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
         {
             Magnitude = magnitude;
             Roughness = roughness;
@@ -49,7 +49,7 @@ namespace EZCameraShake
             seed = new Vector3(Random.Range(0f, 100f), Random.Range(0f, 100f), Random.Range(0f, 100f));
         }
 
-        public CameraShakeState CurrentState
+        internal CameraShakeState CurrentState
         {
             get
             {
@@ -73,7 +73,7 @@ namespace EZCameraShake
         /// The shake's offset for this frame (a smooth random value per axis in -Magnitude..Magnitude,
         /// times the fade), then advances the fade by deltaTime.
         /// </summary>
-        public Vector3 UpdateShake(float deltaTime)
+        internal Vector3 UpdateShake(float deltaTime)
         {
             Vector3 amount = new Vector3(Noise(tick, seed.x), Noise(tick, seed.y), Noise(tick, seed.z)) * (Magnitude * currentFadeTime);
 

@@ -87,7 +87,7 @@ namespace LumenWorks.Framework.IO.Csv
         }
 
         /// <summary>The field at that index of the current record.</summary>
-        public string this[int field]
+        private string this[int field]
         {
             get
             {
@@ -179,17 +179,17 @@ namespace LumenWorks.Framework.IO.Csv
     }
 
     /// <summary>Thrown for CSV data that cannot be read as records of the expected shape.</summary>
-    public class MalformedCsvException : Exception
+    internal class MalformedCsvException : Exception
     {
-        public MalformedCsvException(string message) : base(message)
+        internal MalformedCsvException(string message) : base(message)
         {
         }
     }
 
     /// <summary>Thrown for a record that has fewer fields than the header row.</summary>
-    public class MissingFieldCsvException : MalformedCsvException
+    internal class MissingFieldCsvException : MalformedCsvException
     {
-        public MissingFieldCsvException(string message) : base(message)
+        internal MissingFieldCsvException(string message) : base(message)
         {
         }
     }

@@ -20,9 +20,9 @@ public class EventDelegate
     [Serializable]
     public class Parameter
     {
-        public UnityEngine.Object obj;
+        private UnityEngine.Object obj;
 
-        public string field;
+        private string field;
 
         public Parameter(UnityEngine.Object obj, string field)
         {
@@ -30,7 +30,7 @@ public class EventDelegate
             this.field = field;
         }
 
-        public object value
+        internal object value
         {
             get
             {
@@ -73,7 +73,7 @@ public class EventDelegate
     [NonSerialized]
     Callback mCallback;
 
-    public EventDelegate(Callback call)
+    private EventDelegate(Callback call)
     {
         Set(call);
     }
@@ -161,7 +161,7 @@ public class EventDelegate
     /// Runs every entry of the list in order. An entry may change the list while it runs (add,
     /// remove, Set); the walk then goes on from the entry that now follows.
     /// </summary>
-    public static void Execute(List<EventDelegate> list)
+    internal static void Execute(List<EventDelegate> list)
     {
         if (list == null)
         {

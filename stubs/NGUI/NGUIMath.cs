@@ -1,13 +1,13 @@
 // Stand-in for NGUI's NGUIMath (not available here): the bounds of the widgets under an object, relative to another transform, as NGUI's layouts measure them.
 using UnityEngine;
 
-public static class NGUIMath
+internal static class NGUIMath
 {
     /// <summary>
     /// The box around the corners of every active, enabled widget in content's hierarchy, in
     /// relativeTo's local space; an empty box at content's position when it holds no widget.
     /// </summary>
-    public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content)
+    internal static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content)
     {
         bool found = false;
         Vector3 min = Vector3.zero;

@@ -8,13 +8,13 @@ using UnityEngine;
 /// Text helpers of the label. Without fonts the size is estimated: a full-width (CJK) character
 /// is fontSize wide, any other character half of that, a line is fontSize high.
 /// </summary>
-public static class NGUIText
+internal static class NGUIText
 {
     /// <summary>
     /// Removes NGUI's markup: [RRGGBB], [RRGGBBAA], [-], [b], [i], [u], [s], [c], [sub], [sup],
     /// [url=...] and their closing tags.
     /// </summary>
-    public static string StripSymbols(string text)
+    internal static string StripSymbols(string text)
     {
         if (string.IsNullOrEmpty(text))
         {

@@ -12,7 +12,7 @@ public class TweenColor : UITweener
     Color mColor = Color.white;
 
     /// <summary>The widget's colour; without a widget the tween keeps the colour itself.</summary>
-    public Color value
+    private Color value
     {
         get
         {
@@ -42,7 +42,7 @@ public class TweenColor : UITweener
         }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished)
+    internal override void OnUpdate(float factor, bool isFinished)
     {
         value = Color.Lerp(from, to, factor);
     }

@@ -7,7 +7,7 @@ public class TweenPosition : UITweener
 
     public Vector3 to;
 
-    protected override void OnUpdate(float factor, bool isFinished)
+    internal override void OnUpdate(float factor, bool isFinished)
     {
         transform.localPosition = from * (1f - factor) + to * factor;
     }

@@ -8,7 +8,7 @@ public class TweenRotation : UITweener
 {
     public Vector3 to;
 
-    protected override void OnUpdate(float factor, bool isFinished)
+    internal override void OnUpdate(float factor, bool isFinished)
     {
         transform.localRotation = Quaternion.Euler(to * factor);
     }

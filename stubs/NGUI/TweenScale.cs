@@ -13,7 +13,7 @@ public class TweenScale : UITweener
         set { transform.localScale = value; }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished)
+    internal override void OnUpdate(float factor, bool isFinished)
     {
         value = from * (1f - factor) + to * factor;
     }

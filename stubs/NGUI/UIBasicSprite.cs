@@ -7,7 +7,7 @@ using UnityEngine;
 public abstract class UIBasicSprite : UIWidget
 {
     [SerializeField]
-    protected float mFillAmount = 1f;
+    private float mFillAmount = 1f;
 
     public float fillAmount
     {

@@ -14,7 +14,7 @@ public class UIProgressBar : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField]
-    protected float mValue = 1f;
+    private float mValue = 1f;
 
     public float value
     {

@@ -95,7 +95,7 @@ public abstract class UITweener : MonoBehaviour
     }
 
     /// <summary>Sets the target to the value at factor (0 = from, 1 = to).</summary>
-    protected abstract void OnUpdate(float factor, bool isFinished);
+    internal abstract void OnUpdate(float factor, bool isFinished);
 
     /// <summary>Plays forward (towards to) or in reverse (towards from) from where the tween is.</summary>
     void Play(bool forward)

@@ -8,16 +8,16 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     /// <summary>NGUI keeps widgets at least 2 pixels wide and high.</summary>
-    public const int minSize = 2;
+    private const int minSize = 2;
 
     [SerializeField]
-    protected Color mColor = Color.white;
+    private Color mColor = Color.white;
 
     [SerializeField]
-    protected int mWidth = 100;
+    internal int mWidth = 100;
 
     [SerializeField]
-    protected int mHeight = 100;
+    internal int mHeight = 100;
 
     public Color color
     {
@@ -76,7 +76,7 @@ public class UIWidget : MonoBehaviour
     /// <summary>
     /// The four corners in the widget's local space: bottom-left, top-left, top-right, bottom-right.
     /// </summary>
-    public Vector3[] localCorners
+    internal Vector3[] localCorners
     {
         get
         {

@@ -32,7 +32,7 @@ namespace PathologicalGames
             }
         }
 
-        public bool TryGetValue(string poolName, out SpawnPool spawnPool)
+        private bool TryGetValue(string poolName, out SpawnPool spawnPool)
         {
             if (pools.TryGetValue(poolName, out spawnPool) && spawnPool != null)
             {

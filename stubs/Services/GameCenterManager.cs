@@ -81,12 +81,12 @@ public class GameCenterManager : Singleton<GameCenterManager>
     /// <summary>The local player's progress on one achievement.</summary>
     class GameCenterAchievement : IAchievement
     {
-        public GameCenterAchievement(string id)
+        internal GameCenterAchievement(string id)
         {
             this.id = id;
         }
 
-        public string id { get; set; }
+        private string id { get; set; }
 
         public double percentCompleted { get; set; }
 
@@ -95,6 +95,6 @@ public class GameCenterManager : Singleton<GameCenterManager>
             get { return percentCompleted >= 100.0; }
         }
 
-        public DateTime lastReportedDate { get; set; }
+        internal DateTime lastReportedDate { get; set; }
     }
 }

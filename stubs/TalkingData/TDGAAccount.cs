@@ -2,9 +2,9 @@
 /// <summary>An account of the analytics service, made by SetAccount.</summary>
 public class TDGAAccount
 {
-    public string accountId { get; private set; }
+    internal string accountId { get; private set; }
 
-    public AccountType accountType { get; private set; }
+    internal AccountType accountType { get; private set; }
 
     TDGAAccount(string accountId)
     {

@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private readonly string m_ClassName;
 
-        public AndroidJavaObject(string className, params object[] args)
+        internal AndroidJavaObject(string className, params object[] args)
         {
             m_ClassName = className;
         }
@@ -25,10 +25,6 @@ namespace UnityEngine
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             return Answer<FieldType>();
-        }
-
-        public void Dispose()
-        {
         }
 
         // The default of the type; for a string, "not paid"; for a Java object, a stand-in object of the same class.

@@ -21,14 +21,14 @@ namespace UnityEngine
             set { m_Name = value ?? ""; }
         }
 
-        public AnimatorControllerParameterType type { get; set; }
+        internal AnimatorControllerParameterType type { get; set; }
 
         // The controller's default values (stand-in set-up, as in the editor's AnimatorController).
-        public float defaultFloat { get; set; }
+        internal float defaultFloat { get; set; }
 
-        public int defaultInt { get; set; }
+        internal int defaultInt { get; set; }
 
-        public bool defaultBool { get; set; }
+        internal bool defaultBool { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -74,16 +74,16 @@ namespace UnityEngine
 
         private class Parameter
         {
-            public string Name;
-            public AnimatorControllerParameterType Type;
-            public float DefaultFloat;
-            public int DefaultInt;
-            public bool DefaultBool;
-            public float FloatValue;
-            public int IntValue;
-            public bool BoolValue;
+            internal string Name;
+            internal AnimatorControllerParameterType Type;
+            internal float DefaultFloat;
+            internal int DefaultInt;
+            internal bool DefaultBool;
+            internal float FloatValue;
+            private int IntValue;
+            internal bool BoolValue;
 
-            public void Reset()
+            internal void Reset()
             {
                 FloatValue = DefaultFloat;
                 IntValue = DefaultInt;
@@ -93,24 +93,24 @@ namespace UnityEngine
 
         private class StateEvent
         {
-            public float NormalizedTime;
-            public string Function;
-            public object Argument;
+            internal float NormalizedTime;
+            internal string Function;
+            internal object Argument;
         }
 
         private class State
         {
-            public string Name;
-            public float Length;
-            public bool Loop;
-            public string Next;
-            public int ShortNameHash;
-            public int FullPathHash;
-            public StateMachineBehaviour[] Behaviours;
-            public List<StateEvent> Events = new List<StateEvent>();
+            internal string Name;
+            internal float Length;
+            internal bool Loop;
+            internal string Next;
+            internal int ShortNameHash;
+            internal int FullPathHash;
+            internal StateMachineBehaviour[] Behaviours;
+            internal List<StateEvent> Events = new List<StateEvent>();
 
             // A state without length (no motion) runs for one second, as an empty state does in Unity.
-            public float EffectiveLength
+            internal float EffectiveLength
             {
                 get { return Length > 0f ? Length : 1f; }
             }
@@ -118,9 +118,9 @@ namespace UnityEngine
 
         private class Transition
         {
-            public string Parameter;
-            public string ToState;
-            public bool OnTrue;
+            internal string Parameter;
+            internal string ToState;
+            internal bool OnTrue;
         }
 
         private List<Parameter> m_Parameters = new List<Parameter>();
@@ -170,7 +170,7 @@ namespace UnityEngine
         }
 
         // Unity's hash of a state or parameter name (CRC-32 of the UTF-8 bytes).
-        public static int StringToHash(string name)
+        internal static int StringToHash(string name)
         {
             if (name == null)
             {
@@ -198,7 +198,7 @@ namespace UnityEngine
         }
 
         // Declares a parameter with its default value (stand-in only).
-        public void AddParameter(AnimatorControllerParameter parameter)
+        private void AddParameter(AnimatorControllerParameter parameter)
         {
             Parameter p = FindParameter(parameter.name);
             if (p == null)

@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         Chinese = 6,
         English = 10,
-        French = 14,
         ChineseSimplified = 40
     }
 

@@ -6,7 +6,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
+        private readonly string header;
 
         public HeaderAttribute(string header)
         {
@@ -17,7 +17,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public readonly float height;
+        private readonly float height;
 
         public SpaceAttribute(float height)
         {
@@ -43,7 +43,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        internal Type m_Type0;
 
         public RequireComponent(Type requiredComponent)
         {

@@ -9,7 +9,7 @@ namespace UnityEngine
         private float m_Length;
 
         // Length in seconds.
-        public float length
+        internal float length
         {
             get { return m_Length; }
         }

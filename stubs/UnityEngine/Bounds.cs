@@ -9,13 +9,13 @@ namespace UnityEngine
         private Vector3 m_Center;
         private Vector3 m_Extents;
 
-        public Bounds(Vector3 center, Vector3 size)
+        internal Bounds(Vector3 center, Vector3 size)
         {
             m_Center = center;
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center
+        internal Vector3 center
         {
             get { return m_Center; }
             set { m_Center = value; }
@@ -27,44 +27,44 @@ namespace UnityEngine
             set { m_Extents = value * 0.5f; }
         }
 
-        public Vector3 extents
+        internal Vector3 extents
         {
             get { return m_Extents; }
             set { m_Extents = value; }
         }
 
-        public Vector3 min
+        internal Vector3 min
         {
             get { return m_Center - m_Extents; }
             set { SetMinMax(value, max); }
         }
 
-        public Vector3 max
+        internal Vector3 max
         {
             get { return m_Center + m_Extents; }
             set { SetMinMax(min, value); }
         }
 
-        public void SetMinMax(Vector3 min, Vector3 max)
+        internal void SetMinMax(Vector3 min, Vector3 max)
         {
             m_Extents = (max - min) * 0.5f;
             m_Center = min + m_Extents;
         }
 
         // The point of the box nearest to the given point (the point itself when inside).
-        public Vector3 ClosestPoint(Vector3 point)
+        private Vector3 ClosestPoint(Vector3 point)
         {
             return Vector3.Max(min, Vector3.Min(max, point));
         }
 
         // The squared distance from the point to the box (0 inside).
-        public float SqrDistance(Vector3 point)
+        internal float SqrDistance(Vector3 point)
         {
             return (ClosestPoint(point) - point).sqrMagnitude;
         }
 
         // Slab test; distance is where the ray enters the box (negative when the origin is inside).
-        public bool IntersectRay(Ray ray, out float distance)
+        internal bool IntersectRay(Ray ray, out float distance)
         {
             Vector3 o = ray.origin;
             Vector3 d = ray.direction;

@@ -67,20 +67,20 @@ namespace UnityEngine
             set { m_Orthographic = value; }
         }
 
-        public float nearClipPlane
+        internal float nearClipPlane
         {
             get { return m_NearClipPlane; }
             set { m_NearClipPlane = value; }
         }
 
-        public float farClipPlane
+        internal float farClipPlane
         {
             get { return m_FarClipPlane; }
             set { m_FarClipPlane = value; }
         }
 
         // The layers the camera sees (all by default); Renderer.isVisible honours it.
-        public int cullingMask
+        internal int cullingMask
         {
             get { return m_CullingMask; }
             set { m_CullingMask = value; }
@@ -96,7 +96,7 @@ namespace UnityEngine
             get { return ScreenHeight; }
         }
 
-        public float aspect
+        private float aspect
         {
             get { return (float)ScreenWidth / ScreenHeight; }
         }
@@ -131,7 +131,7 @@ namespace UnityEngine
         }
 
         // The world point at viewport x, y and distance z in front of the camera.
-        public Vector3 ViewportToWorldPoint(Vector3 position)
+        private Vector3 ViewportToWorldPoint(Vector3 position)
         {
             Vector2 half = EngineHalfView();
             float sx = (position.x - 0.5f) * 2f * half.x;

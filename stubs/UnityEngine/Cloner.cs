@@ -17,9 +17,9 @@ namespace UnityEngine
         // State of one Instantiate: originals to copies (Unity objects and deep-copied plain objects).
         private sealed class Context
         {
-            public readonly Dictionary<object, object> Map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            internal readonly Dictionary<object, object> Map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 
-            public Object Remap(Object original)
+            internal Object Remap(Object original)
             {
                 object copy;
                 if ((object)original != null && Map.TryGetValue(original, out copy))
@@ -30,7 +30,7 @@ namespace UnityEngine
             }
         }
 
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays, bool setPose, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, bool setPose, Vector3 position, Quaternion rotation)
         {
             if (original == null)
             {

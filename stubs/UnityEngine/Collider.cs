@@ -12,7 +12,7 @@ namespace UnityEngine
         private bool m_Enabled = true;
         private bool m_IsTrigger;
 
-        public Collider()
+        internal Collider()
         {
             s_All.Add(this);
         }
@@ -30,7 +30,7 @@ namespace UnityEngine
         }
 
         // The Rigidbody on this object or the nearest parent, as Unity attaches it.
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get { return GetComponentInParent<Rigidbody>(); }
         }

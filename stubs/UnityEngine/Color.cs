@@ -7,10 +7,10 @@ namespace UnityEngine
     [Serializable]
     public struct Color : IEquatable<Color>
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
+        internal float r;
+        internal float g;
+        internal float b;
+        internal float a;
 
         public Color(float r, float g, float b, float a)
         {
@@ -23,7 +23,7 @@ namespace UnityEngine
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         // t is clamped to [0, 1].
-        public static Color Lerp(Color a, Color b, float t)
+        internal static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);

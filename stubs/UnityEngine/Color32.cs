@@ -6,10 +6,10 @@ namespace UnityEngine
     [Serializable]
     public struct Color32
     {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
+        private byte r;
+        private byte g;
+        private byte b;
+        private byte a;
 
         public Color32(byte r, byte g, byte b, byte a)
         {

@@ -75,7 +75,7 @@ namespace UnityEngine
             return m_GameObject.GetComponentInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>()
+        internal T[] GetComponentsInChildren<T>()
         {
             return m_GameObject.GetComponentsInChildren<T>();
         }

@@ -19,7 +19,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    internal sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -27,9 +27,9 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    internal abstract class CustomYieldInstruction : IEnumerator
     {
-        public abstract bool keepWaiting { get; }
+        internal abstract bool keepWaiting { get; }
 
         public object Current
         {
@@ -46,16 +46,16 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    internal sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
         private readonly float m_WaitUntilTime;
 
-        public WaitForSecondsRealtime(float time)
+        internal WaitForSecondsRealtime(float time)
         {
             m_WaitUntilTime = Time.realtimeSinceStartup + time;
         }
 
-        public override bool keepWaiting
+        internal override bool keepWaiting
         {
             get { return Time.realtimeSinceStartup < m_WaitUntilTime; }
         }
@@ -67,7 +67,7 @@ namespace UnityEngine
         internal float m_Progress;
         private bool m_AllowSceneActivation = true;
 
-        public bool isDone
+        internal bool isDone
         {
             get { return m_IsDone; }
         }
@@ -77,7 +77,7 @@ namespace UnityEngine
             get { return m_Progress; }
         }
 
-        public bool allowSceneActivation
+        internal bool allowSceneActivation
         {
             get { return m_AllowSceneActivation; }
             set { m_AllowSceneActivation = value; }
@@ -334,11 +334,11 @@ namespace UnityEngine
     {
         private sealed class Call
         {
-            public MonoBehaviour Target;
-            public string MethodName;
-            public double Time;
-            public bool Cancelled;
-            public long Order;
+            internal MonoBehaviour Target;
+            internal string MethodName;
+            internal double Time;
+            internal bool Cancelled;
+            internal long Order;
         }
 
         private static readonly List<Call> s_Calls = new List<Call>();

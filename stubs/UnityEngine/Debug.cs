@@ -34,12 +34,12 @@ namespace UnityEngine
             Write("Error: " + Text(message));
         }
 
-        public static void LogException(Exception exception)
+        internal static void LogException(Exception exception)
         {
             Write("Error: " + exception);
         }
 
-        public static void LogException(Exception exception, Object context)
+        internal static void LogException(Exception exception, Object context)
         {
             Write("Error: " + exception);
         }

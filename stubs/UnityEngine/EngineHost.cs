@@ -12,7 +12,7 @@ namespace UnityEngine
         // ---- Settings (kept by Reset) ----
 
         // Unscaled length of one frame in seconds.
-        public static float FrameTime { get; set; } = 1f / 30f;
+        private static float FrameTime { get; set; } = 1f / 30f;
 
         // Application.dataPath.
         public static string DataPath { get; set; } = Directory.GetCurrentDirectory() + "/Assets";
@@ -21,7 +21,7 @@ namespace UnityEngine
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.WindowsPlayer;
 
         // Application.systemLanguage.
-        public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
+        internal static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
 
         // Folder of the PlayerPrefs file.
         public static string PlayerPrefsFolder { get; set; } = DefaultPlayerPrefsFolder();
@@ -45,9 +45,9 @@ namespace UnityEngine
 
         private sealed class SceneRequest
         {
-            public string Name;
-            public LoadSceneMode Mode;
-            public AsyncOperation Operation;
+            internal string Name;
+            internal LoadSceneMode Mode;
+            internal AsyncOperation Operation;
         }
 
         private static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();

@@ -28,7 +28,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        public BaseEventData(EventSystem eventSystem)
+        internal BaseEventData(EventSystem eventSystem)
         {
         }
     }

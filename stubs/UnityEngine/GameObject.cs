@@ -20,7 +20,7 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components)
+        private GameObject(string name, params Type[] components)
         {
             bool wantsRect = false;
             if (components != null)
@@ -111,7 +111,7 @@ namespace UnityEngine
             get { return m_ActiveInHierarchy; }
         }
 
-        public bool CompareTag(string tag)
+        internal bool CompareTag(string tag)
         {
             return m_Tag == tag;
         }
@@ -280,7 +280,7 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             for (int i = 0; i < m_Components.Count; i++)
             {
@@ -322,7 +322,7 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive)
+        private Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !m_ActiveInHierarchy)
             {
@@ -371,12 +371,12 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             return (T)(object)GetComponentInParent(typeof(T));
         }
 
-        public Component GetComponentInParent(Type type)
+        private Component GetComponentInParent(Type type)
         {
             for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
             {
@@ -409,7 +409,7 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        internal void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             bool received = BroadcastRecursive(methodName, parameter);
             if (!received && options == SendMessageOptions.RequireReceiver)

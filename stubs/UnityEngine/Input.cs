@@ -24,7 +24,7 @@ namespace UnityEngine
             private HashSet<TKey> m_Down = new HashSet<TKey>();
             private HashSet<TKey> m_Up = new HashSet<TKey>();
 
-            public void Set(TKey key, bool down)
+            internal void Set(TKey key, bool down)
             {
                 if (down && m_Held.Add(key))
                 {
@@ -36,7 +36,7 @@ namespace UnityEngine
                 }
             }
 
-            public void BeginFrame()
+            internal void BeginFrame()
             {
                 HashSet<TKey> down = m_Down;
                 HashSet<TKey> up = m_Up;
@@ -48,7 +48,7 @@ namespace UnityEngine
                 m_PendingUp = up;
             }
 
-            public void Clear()
+            internal void Clear()
             {
                 m_Held.Clear();
                 m_PendingDown.Clear();
@@ -57,17 +57,17 @@ namespace UnityEngine
                 m_Up.Clear();
             }
 
-            public bool Held(TKey key)
+            internal bool Held(TKey key)
             {
                 return m_Held.Contains(key);
             }
 
-            public bool Down(TKey key)
+            internal bool Down(TKey key)
             {
                 return m_Down.Contains(key);
             }
 
-            public bool Up(TKey key)
+            internal bool Up(TKey key)
             {
                 return m_Up.Contains(key);
             }
@@ -93,13 +93,13 @@ namespace UnityEngine
             s_Mouse.Clear();
         }
 
-        public static float GetAxis(string axisName)
+        internal static float GetAxis(string axisName)
         {
             float value;
             return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
-        public static bool GetButton(string buttonName)
+        internal static bool GetButton(string buttonName)
         {
             return s_Buttons.Held(buttonName);
         }

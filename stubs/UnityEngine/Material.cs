@@ -40,7 +40,7 @@ namespace UnityEngine
         }
 
         // A copy of the material: same shader, queue and property values.
-        public Material(Material source)
+        internal Material(Material source)
         {
             m_Shader = source.m_Shader;
             m_RenderQueue = source.m_RenderQueue;

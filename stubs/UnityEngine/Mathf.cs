@@ -6,27 +6,27 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = 3.14159274f;
-        public const float Infinity = float.PositiveInfinity;
+        internal const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
-        public static readonly float Epsilon = float.Epsilon;
+        internal const float Rad2Deg = 180f / PI;
+        internal static readonly float Epsilon = float.Epsilon;
 
-        public static float Sin(float f) { return (float)Math.Sin(f); }
+        internal static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Exp(float power) { return (float)Math.Exp(power); }
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+        internal static float Exp(float power) { return (float)Math.Exp(power); }
+        internal static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
         public static float Min(float a, float b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
+        internal static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
 
         // Rounding: halves go to the even number, as Unity (System.Math.Round) does.
         public static float Round(float f) { return (float)Math.Round(f); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-        public static float Floor(float f) { return (float)Math.Floor(f); }
+        private static float Floor(float f) { return (float)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 
         public static float Clamp(float value, float min, float max)
@@ -55,7 +55,7 @@ namespace UnityEngine
             return value;
         }
 
-        public static float Clamp01(float value)
+        internal static float Clamp01(float value)
         {
             if (value < 0f)
             {
@@ -90,7 +90,7 @@ namespace UnityEngine
             return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         }
 
-        public static float Repeat(float t, float length)
+        private static float Repeat(float t, float length)
         {
             return Clamp(t - Floor(t / length) * length, 0f, length);
         }

@@ -17,7 +17,7 @@ namespace UnityEngine
     public sealed class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
+        internal const int SystemSetting = -2;
     }
 
     public sealed class Screen
@@ -57,9 +57,9 @@ namespace UnityEngine
         }
     }
 
-    public class UnityException : Exception
+    internal class UnityException : Exception
     {
-        public UnityException(string message)
+        internal UnityException(string message)
             : base(message)
         {
         }

@@ -20,7 +20,7 @@ namespace UnityEngine
         // Made by a resource builder: not part of any scene, gets no messages.
         internal bool m_IsAsset;
 
-        public Object()
+        internal Object()
         {
             m_InstanceID = ++s_NextInstanceID;
         }
@@ -111,12 +111,12 @@ namespace UnityEngine
             return Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        private static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Cloner.Instantiate(original, null, true, true, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
+        private static Object Instantiate(Object original, Transform parent)
         {
             return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
         }
@@ -126,7 +126,7 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        internal static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
         }
@@ -143,7 +143,7 @@ namespace UnityEngine
             Destroy(obj, 0f);
         }
 
-        public static void Destroy(Object obj, float t)
+        private static void Destroy(Object obj, float t)
         {
             if (IsNullOrDestroyed(obj))
             {
@@ -187,7 +187,7 @@ namespace UnityEngine
 
         // ---- Find ----
 
-        public static Object FindObjectOfType(Type type)
+        private static Object FindObjectOfType(Type type)
         {
             foreach (Object found in EnumerateLiveObjects(type))
             {

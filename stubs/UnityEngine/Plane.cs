@@ -8,20 +8,20 @@ namespace UnityEngine
         private Vector3 m_Normal;
         private float m_Distance;
 
-        public Plane(Vector3 inNormal, Vector3 inPoint)
+        internal Plane(Vector3 inNormal, Vector3 inPoint)
         {
             m_Normal = inNormal.normalized;
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal
+        internal Vector3 normal
         {
             get { return m_Normal; }
             set { m_Normal = value; }
         }
 
         // Signed: positive on the side the normal points to.
-        public float GetDistanceToPoint(Vector3 point)
+        internal float GetDistanceToPoint(Vector3 point)
         {
             return Vector3.Dot(m_Normal, point) + m_Distance;
         }

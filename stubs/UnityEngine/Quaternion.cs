@@ -6,12 +6,12 @@ namespace UnityEngine
     [Serializable]
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 1E-06f;
+        private const float kEpsilon = 1E-06f;
 
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        internal float x;
+        internal float y;
+        internal float z;
+        private float w;
 
         public Quaternion(float x, float y, float z, float w)
         {
@@ -30,7 +30,7 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
-        public static Quaternion Normalize(Quaternion q)
+        private static Quaternion Normalize(Quaternion q)
         {
             float mag = (float)Math.Sqrt(Dot(q, q));
             if (mag < Mathf.Epsilon)
@@ -40,7 +40,7 @@ namespace UnityEngine
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
 
-        public static float Dot(Quaternion a, Quaternion b)
+        private static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
@@ -73,7 +73,7 @@ namespace UnityEngine
         }
 
         // The rotation whose local +Z looks along forward and whose +Y is as close to upwards as possible.
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        internal static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
             if (f.sqrMagnitude == 0f)
@@ -91,7 +91,7 @@ namespace UnityEngine
             return FromBasis(r, u, f);
         }
 
-        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+        internal static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
             Vector3 f = fromDirection.normalized;
             Vector3 t = toDirection.normalized;
@@ -113,7 +113,7 @@ namespace UnityEngine
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
         }
 
-        public static Quaternion Inverse(Quaternion rotation)
+        internal static Quaternion Inverse(Quaternion rotation)
         {
             float n = Dot(rotation, rotation);
             if (n < Mathf.Epsilon)
@@ -217,7 +217,7 @@ namespace UnityEngine
             return ToString("F1");
         }
 
-        public string ToString(string format)
+        private string ToString(string format)
         {
             return "(" + Vector3.FormatComponent(x, format) + ", " + Vector3.FormatComponent(y, format) + ", " + Vector3.FormatComponent(z, format) + ", " + Vector3.FormatComponent(w, format) + ")";
         }

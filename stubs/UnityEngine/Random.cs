@@ -25,7 +25,7 @@ namespace UnityEngine
         }
 
         // A random number in [0, 1], both ends included.
-        public static float value
+        private static float value
         {
             get { return (NextUInt() & 0x7FFFFFu) / 8388607f; }
         }

@@ -25,7 +25,7 @@ namespace UnityEngine
             set { m_Point = value; }
         }
 
-        public float distance
+        internal float distance
         {
             get { return m_Distance; }
             set { m_Distance = value; }

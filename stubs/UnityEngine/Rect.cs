@@ -20,25 +20,25 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public float x
+        private float x
         {
             get { return m_XMin; }
             set { m_XMin = value; }
         }
 
-        public float y
+        private float y
         {
             get { return m_YMin; }
             set { m_YMin = value; }
         }
 
-        public float width
+        internal float width
         {
             get { return m_Width; }
             set { m_Width = value; }
         }
 
-        public float height
+        internal float height
         {
             get { return m_Height; }
             set { m_Height = value; }

@@ -68,7 +68,7 @@ namespace UnityEngine
 
         // Stand-in only: the box of the mesh (or sprite) in the renderer's local space, which the prefab gives;
         // by default a unit cube around the transform.
-        public virtual Bounds EngineLocalBounds
+        internal virtual Bounds EngineLocalBounds
         {
             get { return m_LocalBounds; }
             set { m_LocalBounds = value; }
@@ -162,7 +162,7 @@ namespace UnityEngine
         }
 
         // A sprite renderer's box is its sprite's (empty without a sprite).
-        public override Bounds EngineLocalBounds
+        internal override Bounds EngineLocalBounds
         {
             get { return m_Sprite != null ? m_Sprite.bounds : new Bounds(Vector3.zero, Vector3.zero); }
         }

@@ -18,7 +18,7 @@ namespace UnityEngine.SceneManagement
             LoadScene(sceneName, LoadSceneMode.Single);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        private static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!EngineHost.HasScene(sceneName))
             {

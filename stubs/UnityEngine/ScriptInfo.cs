@@ -15,15 +15,15 @@ namespace UnityEngine
         private readonly Type m_Type;
         private readonly Dictionary<string, MethodInfo[]> m_ByName = new Dictionary<string, MethodInfo[]>();
 
-        public readonly MethodInfo Awake;
-        public readonly MethodInfo OnEnable;
-        public readonly MethodInfo Start;
-        public readonly MethodInfo Update;
-        public readonly MethodInfo FixedUpdate;
-        public readonly MethodInfo LateUpdate;
-        public readonly MethodInfo OnDisable;
-        public readonly MethodInfo OnDestroy;
-        public readonly MethodInfo OnApplicationQuit;
+        internal readonly MethodInfo Awake;
+        internal readonly MethodInfo OnEnable;
+        internal readonly MethodInfo Start;
+        internal readonly MethodInfo Update;
+        internal readonly MethodInfo FixedUpdate;
+        internal readonly MethodInfo LateUpdate;
+        internal readonly MethodInfo OnDisable;
+        internal readonly MethodInfo OnDestroy;
+        internal readonly MethodInfo OnApplicationQuit;
 
         private ScriptInfo(Type type)
         {
@@ -39,7 +39,7 @@ namespace UnityEngine
             OnApplicationQuit = FindMethod("OnApplicationQuit", 0);
         }
 
-        public static ScriptInfo Get(Type type)
+        internal static ScriptInfo Get(Type type)
         {
             ScriptInfo info;
             if (!s_Cache.TryGetValue(type, out info))
@@ -84,14 +84,14 @@ namespace UnityEngine
         }
 
         // A method for SendMessage/Invoke: with one parameter when a value is given, else with none (either as fallback).
-        public MethodInfo FindMessage(string name, bool hasValue)
+        internal MethodInfo FindMessage(string name, bool hasValue)
         {
             MethodInfo[] found = Lookup(name);
             return hasValue ? (found[1] ?? found[0]) : (found[0] ?? found[1]);
         }
 
         // Calls a message without arguments; an exception is logged as Unity does, and an IEnumerator result runs as a coroutine.
-        public static void Call(Object target, MethodInfo method)
+        internal static void Call(Object target, MethodInfo method)
         {
             if (method == null)
             {
@@ -102,12 +102,12 @@ namespace UnityEngine
         }
 
         // Calls a per-frame message (Update and the like), whose result is ignored.
-        public static void CallFrameMessage(Object target, MethodInfo method)
+        internal static void CallFrameMessage(Object target, MethodInfo method)
         {
             Invoke(target, method, null);
         }
 
-        public static void CallWithArgument(Object target, MethodInfo method, object value)
+        internal static void CallWithArgument(Object target, MethodInfo method, object value)
         {
             ParameterInfo[] parameters = method.GetParameters();
             object[] args = null;

@@ -35,7 +35,7 @@ namespace UnityEngine
             return (T)CreateInstance(typeof(T));
         }
 
-        public static ScriptableObject CreateInstance(Type type)
+        private static ScriptableObject CreateInstance(Type type)
         {
             if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
             {

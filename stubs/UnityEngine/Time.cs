@@ -40,12 +40,12 @@ namespace UnityEngine
             get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; }
         }
 
-        public static float unscaledTime
+        internal static float unscaledTime
         {
             get { return (float)s_UnscaledTime; }
         }
 
-        public static float unscaledDeltaTime
+        internal static float unscaledDeltaTime
         {
             get { return s_UnscaledDeltaTime; }
         }
@@ -75,7 +75,7 @@ namespace UnityEngine
             }
         }
 
-        public static int frameCount
+        internal static int frameCount
         {
             get { return s_FrameCount; }
         }

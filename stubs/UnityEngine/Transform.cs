@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
+    internal enum Space
     {
         Self = 1
     }
@@ -218,7 +218,7 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale
+        private Vector3 lossyScale
         {
             get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
@@ -237,13 +237,13 @@ namespace UnityEngine
 
         // ---- Conversions ----
 
-        public Vector3 TransformPoint(Vector3 position)
+        internal Vector3 TransformPoint(Vector3 position)
         {
             Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, position);
             return (object)m_Parent == null ? p : m_Parent.TransformPoint(p);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 position)
+        internal Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 p = (object)m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
             p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
@@ -257,7 +257,7 @@ namespace UnityEngine
             Rotate(eulerAngles, Space.Self);
         }
 
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
+        private void Rotate(Vector3 eulerAngles, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulerAngles);
             if (relativeTo == Space.Self)

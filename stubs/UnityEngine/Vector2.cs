@@ -37,7 +37,7 @@ namespace UnityEngine
             return ToString("F1");
         }
 
-        public string ToString(string format)
+        private string ToString(string format)
         {
             return "(" + Vector3.FormatComponent(x, format) + ", " + Vector3.FormatComponent(y, format) + ")";
         }

@@ -7,7 +7,7 @@ namespace UnityEngine
     [Serializable]
     public struct Vector3 : IEquatable<Vector3>
     {
-        public const float kEpsilon = 1E-05f;
+        private const float kEpsilon = 1E-05f;
 
         public float x;
         public float y;
@@ -20,7 +20,7 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public float this[int index]
+        internal float this[int index]
         {
             get
             {
@@ -47,8 +47,8 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+        internal static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+        internal static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
@@ -62,7 +62,7 @@ namespace UnityEngine
             this = Normalize(this);
         }
 
-        public static Vector3 Normalize(Vector3 value)
+        private static Vector3 Normalize(Vector3 value)
         {
             float mag = value.magnitude;
             if (mag > kEpsilon)
@@ -77,12 +77,12 @@ namespace UnityEngine
             return vector.sqrMagnitude;
         }
 
-        public static float Dot(Vector3 lhs, Vector3 rhs)
+        internal static float Dot(Vector3 lhs, Vector3 rhs)
         {
             return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
         }
 
-        public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
+        internal static Vector3 Cross(Vector3 lhs, Vector3 rhs)
         {
             return new Vector3(
                 lhs.y * rhs.z - lhs.z * rhs.y,
@@ -90,7 +90,7 @@ namespace UnityEngine
                 lhs.x * rhs.y - lhs.y * rhs.x);
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b)
+        internal static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
@@ -107,12 +107,12 @@ namespace UnityEngine
             return (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
         }
 
-        public static Vector3 Min(Vector3 lhs, Vector3 rhs)
+        internal static Vector3 Min(Vector3 lhs, Vector3 rhs)
         {
             return new Vector3(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y), Math.Min(lhs.z, rhs.z));
         }
 
-        public static Vector3 Max(Vector3 lhs, Vector3 rhs)
+        internal static Vector3 Max(Vector3 lhs, Vector3 rhs)
         {
             return new Vector3(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y), Math.Max(lhs.z, rhs.z));
         }
@@ -180,7 +180,7 @@ namespace UnityEngine
             return ToString("F1");
         }
 
-        public string ToString(string format)
+        private string ToString(string format)
         {
             return "(" + FormatComponent(x, format) + ", " + FormatComponent(y, format) + ", " + FormatComponent(z, format) + ")";
         }
