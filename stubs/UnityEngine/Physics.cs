@@ -12,6 +12,8 @@ namespace UnityEngine
 
         // Bounds closer than this count as touching (a body resting on the ground keeps its contact).
         private const float ContactSlop = 1E-4f;
+        // The friction of Unity's default physic material (dynamic and static alike).
+        private const float DefaultFriction = 0.6f;
 
         private static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
         // Row i holds a bit for each layer that layer i ignores (the project's layer collision matrix).
@@ -258,6 +260,7 @@ namespace UnityEngine
         // A non-kinematic body that overlaps a solid collider of another object is pushed out along the axis of
         // least penetration (preferring the axes it was clear on at the last step, i.e. the side it came in from)
         // and loses the part of its velocity that goes into that collider. Two moving bodies share the push.
+        // A collider whose top stood above the body's feet at the last step is a wall to it: only pushed sideways.
         private static void ResolvePenetrations(List<Collider> colliders, Rigidbody[] owner, Bounds[] bounds,
             Dictionary<Rigidbody, List<int>> bodyColliders, List<Rigidbody> bodyOrder, Dictionary<Rigidbody, Vector3> previous)
         {
@@ -303,7 +306,8 @@ namespace UnityEngine
                             continue;
                         }
                         Vector3 push;
-                        if (!Penetration(bounds[i], bounds[j], rb.transform.position - before, out push))
+                        bool wall = before.y + ContactSlop < bounds[j].max.y;
+                        if (!Penetration(bounds[i], bounds[j], rb.transform.position - before, wall, out push))
                         {
                             continue;
                         }
@@ -321,8 +325,9 @@ namespace UnityEngine
             }
         }
 
-        // The smallest axis-aligned move that takes box a out of box b (a moved by 'moved' since the last step).
-        private static bool Penetration(Bounds a, Bounds b, Vector3 moved, out Vector3 push)
+        // The smallest axis-aligned move that takes box a out of box b (a moved by 'moved' since the last step),
+        // a horizontal one if b is a wall.
+        private static bool Penetration(Bounds a, Bounds b, Vector3 moved, bool wall, out Vector3 push)
         {
             push = Vector3.zero;
             Vector3 aMin = a.min;
@@ -342,6 +347,10 @@ namespace UnityEngine
             bool axisWasClear = false;
             for (int k = 0; k < 3; k++)
             {
+                if (wall && k == 1)
+                {
+                    continue;
+                }
                 float down = aMax[k] - bMin[k];
                 float up = bMax[k] - aMin[k];
                 bool wasClear = true;
@@ -383,6 +392,15 @@ namespace UnityEngine
         {
             rb.transform.position = rb.transform.position + push;
             Vector3 v = rb.velocity;
+            // Pushed up off a collider below: the fall speed it loses is the contact's impulse, and friction
+            // takes up to DefaultFriction times that off its sliding speed.
+            float slide = Mathf.Sqrt(v.x * v.x + v.z * v.z);
+            if (push.y > 0f && v.y < 0f && slide > 0f)
+            {
+                float keep = Math.Max(0f, slide + DefaultFriction * v.y) / slide;
+                v.x *= keep;
+                v.z *= keep;
+            }
             for (int k = 0; k < 3; k++)
             {
                 if (push[k] != 0f && v[k] * push[k] < 0f)
