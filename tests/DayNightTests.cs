@@ -325,5 +325,39 @@ namespace Tests
             EngineHost.Run(1f);
             Assert.Equal(time, clock._CurTime);
         }
+
+        [Fact]
+        public void ANightInWhichBigDaddyIsHitAndKnockedBackStillEndsAtDawnWithTheGirlBack()
+        {
+            HLGameController game = Arrive();
+            HLDayNightController clock = HLDayNightController.Instance;
+            float nightStart = clock._DayLength + clock._DuskLength;
+            SkipTo(clock, nightStart - 1f);
+            Assert.True(EngineHost.RunUntil(() => game.MainCharacter == game.BigDaddy && !game.CharSwitching, 15f));
+
+            // A chaser rises beside him, runs into him and hits him: his hearts drop and the hit
+            // pushes him back (SetHurtDirection).
+            GameObject chaser = HLEnemyDataController.Instance.InitEnemyData(1, 1, "spring");
+            chaser.transform.position = game.BigDaddy.transform.position + new Vector3(0.5f, 0f, 0f);
+            HLSceneController.Instance.AddObject(chaser, HLSceneController.LayerType.Enemy);
+            int hp = Singleton<GameDataManager>.Instance.Hp;
+            Assert.True(EngineHost.RunUntil(() => Singleton<GameDataManager>.Instance.Hp < hp, 5f));
+            Vector3 hit = game.BigDaddy.transform.position;
+            EngineHost.Run(1f);
+            Vector3 pushed = game.BigDaddy.transform.position;
+            Assert.True(Flat(pushed - hit) > 0.05f, "knocked back from " + hit + " to " + pushed);
+            HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Enemy);
+
+            // The knock-back is spent: he stands where it left him, on the map, the rest of the night.
+            SkipTo(clock, 2f * nightStart - clock._DawnLength - 10f);
+            int chests = Object.FindObjectsOfType<HLChest>().Length;
+            Assert.True(EngineHost.RunUntil(() => game.MainCharacter == game.LittleGirl && !clock.GetPaused(), 25f));
+            EngineHost.Step();
+            Assert.True(Flat(game.BigDaddy.transform.position - pushed) < 0.25f, "from " + pushed + " to " + game.BigDaddy.transform.position);
+            Assert.InRange(game.BigDaddy.transform.position.y, -0.1f, 1f);
+            Assert.Equal(Period.Day, clock._PeriodOfDay);
+            Assert.Equal(HLReplay.Status.Recording, HLReplay.Instance.stat);
+            Assert.Equal(Mathf.Min(chests + 1, 3), Object.FindObjectsOfType<HLChest>().Length);
+        }
     }
 }
