@@ -6,9 +6,9 @@ namespace UnityEngine
 {
     public class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        private const int IgnoreRaycastLayer = 1 << 2;
+        private const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        private const int AllLayers = ~0;
 
         // Bounds closer than this count as touching (a body resting on the ground keeps its contact).
         private const float ContactSlop = 1E-4f;
@@ -24,7 +24,7 @@ namespace UnityEngine
         private static Dictionary<Rigidbody, Vector3> s_LastPositions = new Dictionary<Rigidbody, Vector3>();
         private static readonly BoundsGrid s_Grid = new BoundsGrid();
 
-        public static Vector3 gravity
+        internal static Vector3 gravity
         {
             get { return s_Gravity; }
             set { s_Gravity = value; }
@@ -48,7 +48,7 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        private static bool GetIgnoreLayerCollision(int layer1, int layer2)
         {
             if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
             {
@@ -107,29 +107,7 @@ namespace UnityEngine
                 return false;
             }
             Vector3 point = ray.GetPoint(distance);
-            // The face entered: the side the point lies on, facing against the ray.
-            Vector3 normal = Vector3.zero;
-            float best = float.PositiveInfinity;
-            Vector3 min = b.min;
-            Vector3 max = b.max;
-            for (int i = 0; i < 3; i++)
-            {
-                float dMin = Math.Abs(point[i] - min[i]);
-                float dMax = Math.Abs(point[i] - max[i]);
-                if (dMin < best && ray.direction[i] > 0f)
-                {
-                    best = dMin;
-                    normal = Vector3.zero;
-                    normal[i] = -1f;
-                }
-                if (dMax < best && ray.direction[i] < 0f)
-                {
-                    best = dMax;
-                    normal = Vector3.zero;
-                    normal[i] = 1f;
-                }
-            }
-            hit = new RaycastHit(point, normal, distance, c);
+            hit = new RaycastHit(point, distance, c);
             return true;
         }
 
@@ -167,17 +145,17 @@ namespace UnityEngine
 
         private struct Contact
         {
-            public Collider A;
-            public Collider B;
-            public Rigidbody BodyA;
-            public Rigidbody BodyB;
-            public bool Trigger;
+            internal Collider A;
+            internal Collider B;
+            internal Rigidbody BodyA;
+            internal Rigidbody BodyB;
+            internal bool Trigger;
         }
 
         private struct Message
         {
-            public string Name;
-            public Contact Pair;
+            internal string Name;
+            internal Contact Pair;
         }
 
         // One fixed step (called by the frame loop after the scripts' FixedUpdate): move the bodies,
@@ -549,7 +527,7 @@ namespace UnityEngine
             private int[] m_Stamp = new int[0];
             private int m_StampValue;
 
-            public void Build(Bounds[] bounds, int count)
+            internal void Build(Bounds[] bounds, int count)
             {
                 foreach (List<int> list in m_Cells.Values)
                 {
@@ -592,7 +570,7 @@ namespace UnityEngine
             }
 
             // The indices of the boxes that may touch b, ascending.
-            public void Query(Bounds b, List<int> result)
+            internal void Query(Bounds b, List<int> result)
             {
                 result.Clear();
                 if (++m_StampValue == int.MaxValue)

@@ -7,14 +7,12 @@ namespace UnityEngine
     public struct RaycastHit
     {
         private Vector3 m_Point;
-        private Vector3 m_Normal;
         private float m_Distance;
         private Collider m_Collider;
 
-        internal RaycastHit(Vector3 point, Vector3 normal, float distance, Collider collider)
+        internal RaycastHit(Vector3 point, float distance, Collider collider)
         {
             m_Point = point;
-            m_Normal = normal;
             m_Distance = distance;
             m_Collider = collider;
         }

@@ -12,7 +12,7 @@ namespace UnityEngine
         private Vector3 m_Velocity = Vector3.zero;
         private bool m_IsKinematic;
         private bool m_UseGravity = true;
-        private float m_Mass = 1f;
+        private float m_Mass = 1f; // Unity's default mass
         private float m_Drag;
         // Forces (ForceMode.Force) added since the last fixed step.
         private Vector3 m_Force = Vector3.zero;
@@ -38,12 +38,6 @@ namespace UnityEngine
         {
             get { return m_UseGravity; }
             set { m_UseGravity = value; }
-        }
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
         }
 
         public float drag
