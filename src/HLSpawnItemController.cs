@@ -92,7 +92,7 @@ public class HLSpawnItemController : HLSingleton<HLSpawnItemController>
         if (HLChest.chestAllCount < needChestAllCount)
         {
 
-            // Roll 0-99: below 70 is small, 70-89 middle, the rest takes the last branch.
+            // Roll 0-99: below 70 is small, 70-89 middle, the rest big.
             int chestProbability = Random.Range(0, 100);
 
             GameObject block = HLSingleton<HLMapController>.Instance.GetRandomBlock();
@@ -117,7 +117,7 @@ public class HLSpawnItemController : HLSingleton<HLSpawnItemController>
                 }
                 else
                 {
-                    spawn = Object.Instantiate(chestItemDic[HLChest.ChestType.small]);
+                    spawn = Object.Instantiate(chestItemDic[HLChest.ChestType.big]);
                 }
 
 

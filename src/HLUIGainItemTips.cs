@@ -100,11 +100,12 @@ public class HLUIGainItemTips : MonoBehaviour
         {
             canClose = true;
         }
-        // The auto close unpauses and hides the label, but leaves the other UI and anyKeyNext as
-        // they are; only OnClicked restores them.
+        // The auto close ends the tip as a tap does: unpaused, the hidden UI back, anyKeyNext off.
         if (label.enabled && (Time.time - curTime > autoCloseTime))
         {
             HLSingleton<HLGameController>.Instance.isGamePause = false;
+            SetUIAcitve(true);
+            anyKeyNext.gameObject.SetActive(false);
             label.enabled = false;
             bg.enabled = false;
             canClose = false;

@@ -625,7 +625,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTipClosesItselfAfterFiveSecondsButTheHudStaysHiddenUntilATap()
+        public void TheTipThatClosesItselfAfterFiveSecondsBringsTheHudBack()
         {
             HLCharLittleGirl girl = Level(19);
             List<ID> shown = Data.GainItemInfoRead.alreadyUseItem;
@@ -636,12 +636,11 @@ namespace Tests
                 Drop(ID.ItemBomb, girl.transform.position);
                 Assert.True(EngineHost.RunUntil(() => HLGameController.Instance.isGamePause, 2f));
                 EngineHost.Run(5.1f);
-                // Play goes on and the tip is gone, but the HUD it hid is still hidden (only the
-                // tap in OnClicked brings it back).
+                // Play goes on, the tip is gone and the HUD it hid is back, as after a tap.
                 Assert.False(HLGameController.Instance.isGamePause);
                 Assert.False(GameHost.Find("UI Root/GainItemTips/describeLabel").GetComponent<UILabel>().enabled);
-                Assert.Null(GameObject.Find(GirlUI));
-                Assert.NotNull(GameObject.Find("UI Root/AnyKeyNext"));
+                Assert.NotNull(GameObject.Find(GirlUI));
+                Assert.Null(GameObject.Find("UI Root/AnyKeyNext"));
             }
             finally
             {
@@ -719,10 +718,21 @@ namespace Tests
         }
 
         [Fact]
-        public void RefreshingChestsKeepsAtMostThreeAndNeverABigOne()
+        public void RefreshingChestsKeepsAtMostThreeAndATopRollPlacesABigOne()
         {
             Level(22);
             Assert.Equal(1, HLChest.chestAllCount);
+            // The refresh's roll (its first draw) comes out 90 or more: the big chest.
+            int seed = 0;
+            do
+            {
+                Random.InitState(++seed);
+            }
+            while (Random.Range(0, 100) < 90);
+            Random.InitState(seed);
+            HLSpawnItemController.Instance.RefreshChest();
+            EngineHost.Step();
+            Assert.Contains(Object.FindObjectsOfType<HLChest>(), c => c.chestType == HLChest.ChestType.big);
             for (int i = 0; i < 10; i++)
             {
                 HLSpawnItemController.Instance.RefreshChest();
@@ -731,7 +741,6 @@ namespace Tests
             HLChest[] chests = Object.FindObjectsOfType<HLChest>();
             Assert.Equal(3, chests.Length);
             Assert.Equal(3, HLChest.chestAllCount);
-            Assert.DoesNotContain(chests, c => c.chestType == HLChest.ChestType.big);
         }
 
         [Fact]
