@@ -42,6 +42,7 @@ public class BigDaddy_2 : MonoBehaviour {
     public GameObject restartBtn;
     public GameObject uiRoot;
     public SmoothFollow smoothFollow;
+    private Coroutine setBoxPos;
     #endregion
 
     #region Unity callbacks
@@ -124,7 +125,7 @@ public class BigDaddy_2 : MonoBehaviour {
         if (_AutoAimObj != null) {
             _AutoAimObj.SetActive(false);
         }
-        StartCoroutine(SetBoxPos());
+        setBoxPos = StartCoroutine(SetBoxPos());
     }
 
     IEnumerator SetBoxPos() {
@@ -139,6 +140,10 @@ public class BigDaddy_2 : MonoBehaviour {
 
     public void StopHiding() {
         isInHiding = false;
+        // A hide cut short must not swap the model for the box afterwards.
+        if (setBoxPos != null) {
+            StopCoroutine(setBoxPos);
+        }
         GetComponent<Rigidbody>().isKinematic = false;
         GameObject model = transform.FindChild("Model").gameObject;
         if (model == null) {

@@ -55,6 +55,7 @@ public class BigDaddy_3 : MonoBehaviour
 	public bool hasEnterIn = false;
     public UnityStandardAssets.Utility.SmoothFollow smoothFollow;
 	public bool hasActiveSecondWeapon ;//获得另一把枪
+	private Coroutine setBoxPos;
     #endregion
 
     void Awake()
@@ -504,7 +505,7 @@ public class BigDaddy_3 : MonoBehaviour
         {
 			_AutoAimObj.SetActive (false);
         }
-		StartCoroutine (SetBoxPos ());
+		setBoxPos = StartCoroutine (SetBoxPos ());
         changeweapon.gameObject.SetActive(false);
     }
 	IEnumerator SetBoxPos()
@@ -518,6 +519,11 @@ public class BigDaddy_3 : MonoBehaviour
     public void StopHiding()
     {
         isInHiding = false;
+        // A hide cut short must not swap the model for the box afterwards.
+        if (setBoxPos != null)
+        {
+            StopCoroutine(setBoxPos);
+        }
         this.GetComponent<Rigidbody>().isKinematic = false;
         GameObject model = this.transform.FindChild("Model").gameObject;
         if (model == null)

@@ -232,6 +232,20 @@ namespace Tests
         }
 
         [Fact]
+        public void BigDaddyBackOutOfTheBoxWithinItsAnimationStaysInSight()
+        {
+            GameController controller = NightWithBigDaddy();
+            BigDaddy_2 bigDaddy = controller.bigDaddy;
+            bigDaddy.StartHiding();
+            EngineHost.Run(0.5f);
+            bigDaddy.StopHiding();
+            // Past the 1.5 s after which a finished hide swaps his model for the box.
+            EngineHost.Run(1.5f);
+            Assert.True(bigDaddy.transform.Find("Model").gameObject.activeSelf);
+            Assert.False(bigDaddy.Box.activeSelf);
+        }
+
+        [Fact]
         public void SnailContactCostsHpAndHpZeroIsGameOverWithTheGuideResult()
         {
             GameController controller = Started();
