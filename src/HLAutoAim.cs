@@ -30,10 +30,12 @@ public class HLAutoAim:MonoBehaviour {
         charBigDaddy = transform.parent.GetComponent<HLCharBigDaddy>();
 
         girlShadow = HLSingleton<HLReplay>.Instance.LittleGirlShadow.GetComponent<HLCharShadow>();
+        // The first OnEnable ran before the lines above, so the range is applied here.
+        OnEnable();
     }
 
     void OnEnable() {
-        if (charBigDaddy) {
+        if (charBigDaddy && sphereCollider) {
             // Range is the current weapon's lock range plus the equipped bonus, and the trigger
             // radius is resized to match.
             Radius = charBigDaddy.curWeapon.lockEnemyRange;

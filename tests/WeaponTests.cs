@@ -241,6 +241,26 @@ namespace Tests
         }
 
         [Fact]
+        public void HisLockRangeWithTheEquipmentBonusHoldsFromHisFirstNight()
+        {
+            SkillDataManager skills = Singleton<SkillDataManager>.Instance;
+            try
+            {
+                HLGameController game = Foes.Level();
+                // He wears the lock-range equipment (skill 36: 2 more than the gun's).
+                skills.SetSkillById(36);
+                HLCharBigDaddy daddy = Foes.Night(game);
+                HLAutoAim aim = daddy.GetComponentInChildren<HLAutoAim>();
+                Assert.Equal(10f, aim.Radius);
+                Assert.Equal(10f, aim.GetComponent<SphereCollider>().radius);
+            }
+            finally
+            {
+                skills.SetSkillById(36, false);
+            }
+        }
+
+        [Fact]
         public void AutoAimTurnsHimToTheNearestEnemyAheadInLockRange()
         {
             HLCharBigDaddy daddy = Night();
