@@ -170,7 +170,8 @@ public class HLCreature : MonoBehaviour{
 		config.Effect = HLEffect.Sprint;
 		config.Type = HLEffectType.Buff;
         // Sprint is permanent, so UpdateStatus never counts it down. It goes away only through
-        // RemoveEffect, which does not call EffectExpired, so speedUpPercent is left as it is.
+        // RemoveEffect, which does not call EffectExpired. While it lasts, CalculateEffect
+        // multiplies Speed by SprintMultiplier.
         config.IsPermanent = true;
         config.Duration = -0.1f;
 		config.Param = 0;
@@ -543,9 +544,14 @@ public class HLCreature : MonoBehaviour{
             config.Param = param;
         }
         // Re-adding an effect that is already active only refreshes its config. EffectGained is
-        // not called again, so the stun trigger does not replay.
+        // not called again, so the stun trigger does not replay. An active Scale is undone first,
+        // so that the new one below applies once.
         if (EffectDict.ContainsKey(effect) == true)
         {
+            if (effect == HLEffect.Scale)
+            {
+                scaleTo = scaleTo / EffectDict[effect].Param;
+            }
             EffectDict.Remove(effect);
             EffectDict[effect] = config;
         }
@@ -572,9 +578,9 @@ public class HLCreature : MonoBehaviour{
         if (effect == HLEffect.Scale)
         {
             zoomOutTime = 0.5f;
-            // Scale multiplies the target scale, so it compounds when stacked. With a Param of
-            // 0.5, a scale of 2 becomes 1, and expiry divides back to 2. Re-adding Scale while it
-            // is active multiplies again, but only one divide happens on expiry.
+            // Scale multiplies the target scale. With a Param of 0.5, a scale of 2 becomes 1, and
+            // expiry divides back to 2. Re-adding Scale while it is active first divides by the
+            // old Param, so one divide on expiry restores it.
             scaleTo = scaleTo * EffectDict[effect].Param;
         }
         if(effect == HLEffect.Pimiento)
@@ -724,9 +730,13 @@ public class HLCreature : MonoBehaviour{
 
 		// Both percentages are whole numbers out of 100. A slowPercent above 100 makes Speed
 		// negative.
-		if(EffectDict.ContainsKey(HLEffect.Sprint) || EffectDict.ContainsKey(HLEffect.SpeedUp))
+		if(EffectDict.ContainsKey(HLEffect.SpeedUp))
 		{
 			Speed = Speed * (1 + speedUpPercent / 100);
+		}
+		if(EffectDict.ContainsKey(HLEffect.Sprint))
+		{
+			Speed = Speed * SprintMultiplier;
 		}
 		
 		if(EffectDict.ContainsKey(HLEffect.Slow))

@@ -350,6 +350,35 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecondShrinkFlowerOnAShrunkEnemyWearsOffToItsOwnSize()
+        {
+            HLCharLittleGirl girl = Level(13);
+            using (new Shown(ID.ItemShrinkFlower))
+            {
+                Vector3 spot = OpenGround();
+                Place(girl, spot);
+                Drop(ID.ItemShrinkFlower, spot);
+                Drop(ID.ItemShrinkFlower, spot);
+                Assert.True(EngineHost.RunUntil(() => Label(GirlUI + "/Slot1/Label") == "2", 2f));
+                HLEnemy near = Enemy(spot + new Vector3(2f, 0f, 0f));
+                EngineHost.Step();
+                float size = near.transform.localScale.x;
+
+                // The second flower while the first still holds: half size, not a quarter.
+                GameHost.Click(GirlUI + "/Slot1");
+                EngineHost.Run(1f);
+                GameHost.Click(GirlUI + "/Slot1");
+                EngineHost.Run(0.6f);
+                Near(size * 0.5f, near.transform.localScale.x);
+
+                // Both worn off (3 s after the second), it is its own size again.
+                EngineHost.Run(3.5f);
+                Assert.False(near.EffectDict.ContainsKey(HLCreature.HLEffect.Scale));
+                Near(size, near.transform.localScale.x);
+            }
+        }
+
+        [Fact]
         public void PlacedItemsSlowBlastLureCharmAndScareTheEnemies()
         {
             int mark = TestSetup.Mark();

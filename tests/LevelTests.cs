@@ -408,6 +408,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ASprintDoublesTheGirlsPaceUntilItIsTakenOff()
+        {
+            HLCharLittleGirl girl = Arrived();
+            HLBlock open = OpenRun(3);
+            Place(girl, open.transform.position);
+            // What HLCreature.Sprint adds, with no speed-up item in use.
+            girl.AddEffect(HLCreature.HLEffect.Sprint);
+            Vector3 from = girl.transform.position;
+            EngineHost.SetAxis("Vertical", 1f);
+            EngineHost.Run(0.4f);
+            EngineHost.SetAxis("Vertical", 0f);
+            Near(2.4f, girl.transform.position.z - from.z);
+
+            girl.RemoveEffect(HLCreature.HLEffect.Sprint);
+            Place(girl, open.transform.position);
+            from = girl.transform.position;
+            EngineHost.SetAxis("Vertical", 1f);
+            EngineHost.Run(0.4f);
+            EngineHost.SetAxis("Vertical", 0f);
+            Near(1.2f, girl.transform.position.z - from.z);
+        }
+
+        [Fact]
         public void AfterExhaustionSheCannotFlyAgainUntilRecovered()
         {
             HLCharLittleGirl girl = Arrived();
