@@ -6,9 +6,15 @@ using UnityEngine;
 public class HLCharacterPlayPreyEvent : StateMachineBehaviour {
 
     /// <summary>
-    /// Guards against calling DoSwitchChar on every later frame of the same state.
+    /// Guards against calling DoSwitchChar on every later frame of the same state; cleared on
+    /// each entry, so a later prey switches again.
     /// </summary>
     private bool PlayFinished = false;
+
+    override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        PlayFinished = false;
+    }
 
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
