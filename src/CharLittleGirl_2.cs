@@ -84,7 +84,7 @@ public class CharLittleGirl_2 : MonoBehaviour
         FaceTo = transform.FindChild("FaceTo").gameObject;
         pickUpEnergy.SetActive(false);
         // Subscribes with Delegate.Combine so other listeners on the static delegate are kept;
-        // nothing shown removes it, so a reloaded scene adds another entry.
+        // OnDestroy removes it again.
         ScenarioLogic.PlayFinishDelegate = (Action<int>)Delegate.Combine(ScenarioLogic.PlayFinishDelegate, new Action<int>(PlayCartoonFinish));
         statusArea.SetActive(false);
         gameUI.SetActive(false);
@@ -98,6 +98,21 @@ public class CharLittleGirl_2 : MonoBehaviour
         // the entry walk.
         HLSingleton<HLReplay_2>.Instance.StartRecord(this.gameObject);
         smoothFollow.ZoomOutFinishDelegate = (Action)Delegate.Combine(smoothFollow.ZoomOutFinishDelegate, new Action(ZoomOutFinish));
+    }
+
+    // Takes back what Awake and Start subscribed, so a reloaded guide calls no handler of this
+    // destroyed girl. The replay may already be gone with the scene.
+    void OnDestroy()
+    {
+        ScenarioLogic.PlayFinishDelegate = (Action<int>)Delegate.Remove(ScenarioLogic.PlayFinishDelegate, new Action<int>(PlayCartoonFinish));
+        HLReplay_2 replay = HLSingleton<HLReplay_2>.Instance;
+        if (replay != null)
+        {
+            replay.StartInverseReplayCallBack = (Action)Delegate.Remove(replay.StartInverseReplayCallBack, new Action(StartInverse));
+            replay.FinishInverseReplayCallback = (Action)Delegate.Remove(replay.FinishInverseReplayCallback, new Action(FinishInverseReplay));
+        }
+        UILoadingProgress.LoadingProgressFinishCallBack = (Action)Delegate.Remove(UILoadingProgress.LoadingProgressFinishCallBack, new Action(EnterGameAction));
+        smoothFollow.ZoomOutFinishDelegate = (Action)Delegate.Remove(smoothFollow.ZoomOutFinishDelegate, new Action(ZoomOutFinish));
     }
 
     private void EnterGameAction()

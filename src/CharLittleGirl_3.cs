@@ -119,6 +119,20 @@ public class CharLittleGirl_3 : MonoBehaviour
         UILoadingProgress.LoadingProgressFinishCallBack += EnterGameAction;
     }
 
+    // Takes back what Awake and Start subscribed, so a reloaded guide calls no handler of this
+    // destroyed girl. The replay may already be gone with the scene.
+    void OnDestroy()
+    {
+        smoothFollow.ZoomOutFinishDelegate -= new Action(ZoomOutFinish);
+        HLReplay_3 replay = HLSingleton<HLReplay_3>.Instance;
+        if (replay != null)
+        {
+            replay.StartInverseReplayCallBack -= new Action(StartInverse);
+            replay.FinishInverseReplayCallback -= new Action(FinishInverseReplay);
+        }
+        UILoadingProgress.LoadingProgressFinishCallBack -= EnterGameAction;
+    }
+
     private void EnterGameAction()
     {
         // Only the horizontal offset is kept, so the walk-in faces and moves along the ground
