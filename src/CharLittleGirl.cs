@@ -407,7 +407,7 @@ public class CharLittleGirl : MonoBehaviour
             Destroy(energySphere.GetComponent<HLEnergySphere>());
             energySphere.AddComponent<EnergySphere>();
             energySphere.transform.position = FaceTo.transform.position;
-            energySphere.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            energySphere.transform.localRotation = Quaternion.identity;
             isPickUp = false;
             energySphere.GetComponent<HLEnergySphere>().PutDown();
             SetGirlSpeed((Speed * 100) / (100 - pickUpSpeed));

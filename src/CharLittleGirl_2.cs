@@ -637,7 +637,7 @@ public class CharLittleGirl_2 : MonoBehaviour
 			Destroy(ES.GetComponent<HLEnergySphere>());
             ES.AddComponent<EnergySphere_2>();
             ES.transform.position = FaceTo.transform.position;
-            ES.transform.localRotation = new Quaternion(0,0,0,0);
+            ES.transform.localRotation = Quaternion.identity;
             isPickUp = false;
             // Destroy only takes effect at the end of the frame, so HLEnergySphere is still found
             // here.

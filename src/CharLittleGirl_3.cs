@@ -645,7 +645,7 @@ public class CharLittleGirl_3 : MonoBehaviour
             Destroy(energy1.GetComponent<HLEnergySphere>());
             energy1.AddComponent<EnergySphere_3>();
             energy1.transform.position = FaceTo.transform.position;
-            energy1.transform.localRotation =new Quaternion(0,0,0,0);
+            energy1.transform.localRotation = Quaternion.identity;
             isPickUp = false;
             // HLEnergySphere was queued for destruction above but is not yet destroyed this frame,
             // so this still finds it.
