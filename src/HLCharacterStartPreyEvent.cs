@@ -9,6 +9,7 @@ public class HLCharacterStartPreyEvent : StateMachineBehaviour {
 
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
+        PlayFinished = false;
         animator.transform.parent.LookAt(new Vector3(-1, 0, -1));
 
     }
@@ -19,7 +20,7 @@ public class HLCharacterStartPreyEvent : StateMachineBehaviour {
 
         float progress = stateInfo.normalizedTime;
 
-        // Threshold 0.99 fires almost at the end; the flag keeps it to one call per instance.
+        // Threshold 0.99 fires almost at the end; the flag keeps it to one call per entry.
         if (progress > 0.99)
         {
             PlayFinished = true;
