@@ -64,6 +64,7 @@ public class HLUINormalActionButton : MonoBehaviour
         {
             _text.color = Color.white;
             tweenScale.enabled = false;
+            isInScale = false;
             _text.transform.localScale = Vector3.one;
         }
         // The fill updates even while a pulse runs; only the slider pulse is skipped.

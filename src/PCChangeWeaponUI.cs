@@ -64,6 +64,7 @@ public class PCChangeWeaponUI : MonoBehaviour {
         else {
             percent.color = Color.white;
             tweenScale.enabled = false;
+            isInScale = false;
             // A non-zero count stops the warning pulse and snaps the label back to normal size.
             percent.transform.localScale = Vector3.one;
         }
@@ -101,7 +102,7 @@ public class PCChangeWeaponUI : MonoBehaviour {
         tweenScale.PlayForward();
         isInScale = true;
 
-        progress.fillAmount = (float)bigDaddy.ItemDict[HLItemController.HLItemID.AmmoSphere] / (float)bigDaddy.curWeapon.bulletLimit;
+        progress.fillAmount = bigDaddy.curWeapon is DefaultGun ? 1 : (float)bigDaddy.ItemDict[HLItemController.HLItemID.AmmoSphere] / (float)bigDaddy.curWeapon.bulletLimit;
         if (sliderInScale) { return; }
         sliderTweenScale.enabled = true;
         sliderTweenScale.PlayForward();

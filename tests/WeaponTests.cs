@@ -18,6 +18,7 @@ namespace Tests
         private const string FireButton = "UI Root/UIBigDaddy/NormalActionButton";
         private const string AmmoLabel = "UI Root/UIBigDaddy/NormalActionButton/Text";
         private const string SwapButton = "UI Root/UIBigDaddy/ChangeWeaponBtn";
+        private const string WeaponPanel = "UI Root/UIBigDaddy/PCChangeWeaponUI";
 
         /// <summary>
         /// Dungeon 1 from a new save (Foes.Level), then the switch button brings BigDaddy in
@@ -228,16 +229,46 @@ namespace Tests
             HLCharBigDaddy daddy = Night();
             DropGun(6, daddy.transform.position, 50);
             Assert.True(EngineHost.RunUntil(() => daddy.secondWeapon.id == 6, 2f));
+            // Once the pickup's pulse is over, the swap to the pistol shows the panel's bar full.
+            EngineHost.Run(0.5f);
             GameHost.Click(SwapButton);
             Assert.IsType<DefaultGun>(daddy.curWeapon);
             int rounds = Ammo(daddy);
             Assert.Null(GameObject.Find(AmmoLabel));
+            Assert.Equal(1f, GameHost.Find(WeaponPanel + "/Progress").GetComponent<UISprite>().fillAmount);
 
             Fire(true);
             EngineHost.Run(1f);
             Fire(false);
             Assert.Equal(rounds, Ammo(daddy));
             Assert.Contains(GameObject.Find("Pools/BulletPool").transform.Cast<Transform>(), t => t.name.StartsWith("Bullet_Pistol_New"));
+        }
+
+        [Fact]
+        public void AShotDuringTheAmmoPulseLetsTheNextBoxPulseTheCountsAndFillTheBar()
+        {
+            HLCharBigDaddy daddy = Night();
+            // Test set-up: 10 rounds. A small box adds a quarter of the Carbine's 100 and pulses both counts.
+            daddy.ItemDict[ItemID.AmmoSphere] = 10;
+            HLItemController.GetItemSphereInstance(ItemID.ItemSmallAmmo).transform.position = daddy.transform.position;
+            Assert.True(EngineHost.RunUntil(() => Ammo(daddy) == 35, 2f));
+            EngineHost.Step();
+            Assert.True(Label(AmmoLabel).transform.localScale.x > 1f);
+
+            // He fires one shot while they pulse: the counts snap back.
+            Fire(true);
+            Assert.True(EngineHost.RunUntil(() => Ammo(daddy) == 34, 0.3f));
+            Fire(false);
+            Assert.Equal(Vector3.one, Label(AmmoLabel).transform.localScale);
+            EngineHost.Run(1f);
+
+            // The next box pulses them again, and the fire button's bar shows the new count.
+            HLItemController.GetItemSphereInstance(ItemID.ItemSmallAmmo).transform.position = daddy.transform.position;
+            Assert.True(EngineHost.RunUntil(() => Ammo(daddy) == 59, 2f));
+            EngineHost.Run(0.1f);
+            Assert.True(Label(AmmoLabel).transform.localScale.x > 1f);
+            Assert.True(Label(WeaponPanel + "/Percent").transform.localScale.x > 1f);
+            Assert.Equal(0.59f, GameHost.Find(FireButton + "/ItemDropTips/Slider").GetComponent<UISprite>().fillAmount, 3);
         }
 
         [Fact]
