@@ -42,14 +42,14 @@ public class CutSceneManager : Singleton<CutSceneManager>
     {
         if (Singleton<GameDataManager>.Instance.HasPassAllRookieGuides)
         {
+            // Progress is reread without clamping, so past the last dungeon every dungeon is won.
+            curDungeonID = Singleton<GameDataManager>.Instance.CurPlayerProgress;
             if (IsAllDungeonWin)
             {
                 SceneManager.LoadScene("LogIn");
             }
             else
             {
-                // Progress is reread without clamping; if it exceeds the dungeon count, the check
-                // below skips the loading scene.
                 curDungeonID = Singleton<GameDataManager>.Instance.CurPlayerProgress;
                 curCutSceneName = "prototype0";
                 Debug.LogWarning("curDungeonID is " + curDungeonID);

@@ -629,10 +629,7 @@ namespace Tests
                 Assert.False(Shown("UI Root/UIResult/GameOverLabel"));
                 Assert.Equal(5, Data.CurPlayerProgress);
 
-                // Every dungeon is won: the result's quit goes on to nothing the first time (the
-                // dungeon count is passed) and to the login screen the second.
-                GameHost.Click("UI Root/UIResult/QuitButton");
-                Assert.Equal("prototype0", EngineHost.CurrentScene);
+                // Every dungeon is won: the result's quit goes to the login screen.
                 GameHost.Click("UI Root/UIResult/QuitButton");
                 Assert.Equal("LogIn", EngineHost.CurrentScene);
             }
