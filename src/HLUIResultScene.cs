@@ -78,6 +78,7 @@ public class HLUIResultScene : MonoBehaviour {
 			bestStar.color = bestColor;
 		}
 		bestStar.text = "[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(149) + " : " + Singleton<GameDataManager>.Instance.BestStar + " [-]";
+		Init ();
 		MoveStarAndGoldUI ();
 	}
 
