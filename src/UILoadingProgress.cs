@@ -168,7 +168,7 @@ public class UILoadingProgress : MonoBehaviour
 						transform.gameObject.SetActive(true);
 						gameObject.transform.FindChild("ProgressHead").gameObject.SetActive(false);
 						transform.GetComponent<UISprite>().spriteName = "loading_star1";
-						if (UILoadingProgress.previousProgressID != -1 && i == curPlayerProgress - 2)
+						if (UILoadingProgress.previousProgressID != -1 && i == this.progressNodesList.Count - 2)
 						{
 							TweenScale component = transform.GetComponent<TweenScale>();
 							transform.transform.localScale = component.from;
@@ -308,7 +308,7 @@ public class UILoadingProgress : MonoBehaviour
 		if (lastStage > id)
 		{
 			UILoadingProgress.sectionID = Mathf.CeilToInt((float)lastStage / (float)this.progressNodeTotal);
-			this.lastProgressID = lastStage % this.progressNodeTotal;
+			this.lastProgressID = (lastStage - 1) % this.progressNodeTotal + 1;
 			this.missedLvLabel.text = string.Concat(new string[]
 			{
 				"[b]",
