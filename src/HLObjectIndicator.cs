@@ -107,7 +107,7 @@ public class HLObjectIndicator : MonoBehaviour {
                     float width = Camera.main.pixelWidth;
                     float height = Camera.main.pixelHeight;
 
-                    if (screenPos.x < -0.001f || screenPos.x > width || screenPos.y < -0.001f || screenPos.y > height + 0.001f)
+                    if (screenPos.x < -0.001f || screenPos.x > width + 0.001f || screenPos.y < -0.001f || screenPos.y > height + 0.001f)
                     {
                         continue;
                     }

@@ -235,6 +235,7 @@ public class PauseUI : MonoBehaviour
         // Stops scaled time, so Update timers using Time.time or deltaTime pause as well.
         Time.timeScale = 0;
         HLGameController.Instance.isGamePause = true;
+        isResume = false;
         popUpWindow.SetActive(true);
         pauseButton.GetComponent<UIButton>().isEnabled = false;
         // Hides the other UI before the pause panel's own parts are shown again below.

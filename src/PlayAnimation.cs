@@ -23,7 +23,7 @@ public class PlayAnimation : MonoBehaviour
 
     void Update()
     {
-        if (animator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer." + animationName))
+        if (animator && animator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer." + animationName))
         {
         }
     }
