@@ -152,8 +152,8 @@ public class HLGameController : HLSingleton<HLGameController>
         charLittleGirl = LittleGirl.GetComponent<HLCharLittleGirl>();
         charBigDaddy = BigDaddy.GetComponent<HLCharBigDaddy>();
 
-        // Subscribes to static or singleton events with no matching unsubscribe here, so each
-        // scene load adds another handler.
+        // Subscribes to static or singleton events; OnDestroy removes these handlers again, so a
+        // reloaded scene runs only its own.
         HLSingleton<HLReplay>.Instance.StartInverseReplayCallBack += StartInverseReplay;
         HLSingleton<HLReplay>.Instance.FinishInverseReplayCallback += FinishInverseReplay;
         UILoadingProgress.LoadingProgressFinishCallBack += LoadingProgressFinish;
@@ -170,6 +170,13 @@ public class HLGameController : HLSingleton<HLGameController>
         hasInit = true;
         SkillDataManager.Instance.EquipAddBlood();
         gameUI.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        HLSingleton<HLReplay>.Instance.StartInverseReplayCallBack -= StartInverseReplay;
+        HLSingleton<HLReplay>.Instance.FinishInverseReplayCallback -= FinishInverseReplay;
+        UILoadingProgress.LoadingProgressFinishCallBack -= LoadingProgressFinish;
     }
 
     /// <summary>
@@ -293,9 +300,10 @@ public class HLGameController : HLSingleton<HLGameController>
     {
         if (GameStart)
         {
-            // If fall to center, died.
-            if (MainCharacter.transform.position.y < -1)
+            // If fall to center, died; IsGameOver keeps it to once until a revival clears it.
+            if (MainCharacter.transform.position.y < -1 && !IsGameOver)
             {
+                IsGameOver = true;
                 PlayerDied( MainCharacter.GetComponent<HLMainCharacter>().Type);
             }
         }

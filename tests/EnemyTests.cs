@@ -521,6 +521,34 @@ namespace Tests
             Assert.Contains("TDGAMission.OnFailed(1-1, 角色死亡)", TalkingDataGA.Sent);
         }
 
+        [Fact]
+        public void AFallBelowTheFloorIsOneDeathAndADeclinedRevivalEndsTheRunOnce()
+        {
+            TalkingDataGA.Sent.Clear();
+            HLGameController game = Foes.Level(2);
+            GameDataManager save = Singleton<GameDataManager>.Instance;
+            try
+            {
+                // She is off the map's edge, below the floor (test set-up): she is dead, the offer comes.
+                game.LittleGirl.transform.position = new Vector3(-20f, -3f, -20f);
+                Assert.True(EngineHost.RunUntil(() => GameObject.Find(Foes.RecoveryBox) != null, 2f));
+
+                // No: the result; the run starts again from dungeon 1, dungeon 2 saved as the last
+                // stage, and the offer does not come back.
+                GameHost.Click(Foes.RecoveryBox + "/YesNo/No");
+                EngineHost.Run(1f);
+                Assert.NotNull(GameObject.Find("UI Root/UIResult"));
+                Assert.Null(GameObject.Find(Foes.RecoveryBox));
+                Assert.Equal(1, save.CurPlayerProgress);
+                Assert.Equal(2, save.LastStage);
+                Assert.Single(TalkingDataGA.Sent, s => s.StartsWith("TDGAMission.OnFailed"));
+            }
+            finally
+            {
+                Foes.Restore();
+            }
+        }
+
         // ---- Rules the jobs rest on ----
 
         [Fact]
