@@ -274,9 +274,10 @@ public class HLReplay : HLSingleton<HLReplay>
         if (CurInverseReplayDataList.Count == 0 || stat == Status.Playing || stat == Status.Recording)
             return;
         print("Inverse Replay: cout is " + CurInverseReplayDataList.Count);
-        // The list is reversed in place, so a second rewind without a new recording would play it
-        // forwards.
-        CurInverseReplayDataList.Reverse();
+        // The list is reversed in place, and only while it is still in recorded order, so a second
+        // rewind without a new recording plays it backwards again.
+        if (CurInverseReplayDataList[0].ID < CurInverseReplayDataList[CurInverseReplayDataList.Count - 1].ID)
+            CurInverseReplayDataList.Reverse();
         CurInverseReplayDataIndex = 0;
         // The real girl is hidden by scaling it to zero rather than deactivating it.
         HLSingleton<HLGameController>.Instance.LittleGirl.transform.localScale = Vector3.zero;
@@ -377,12 +378,12 @@ public class HLReplay : HLSingleton<HLReplay>
             // Playing.
             if (CurReplayDataID == CurReplayDataList.Count - 1)
                 return;
-            // This branch only increments the counter and never calls Pause here, so it uses up
-            // one frame per reached trigger before events resume.
+            // _PauseBeforeNextObj ahead of the next recorded trigger the shadow pauses until the
+            // companion comes close, which counts the trigger as passed.
             if (stat == Status.Playing && _NextRecordableObjectCnt < _RecordableObjectTriggeredInReplay.Count
                 && Time.time - ReplayStartTime - PauseTime > _RecordableObjectTriggeredInReplay[_NextRecordableObjectCnt].Data.TimeStamp - RecordStartTime - _PauseBeforeNextObj)
             {
-                _NextRecordableObjectCnt++;
+                Pause();
             }
             else if (Time.time - ReplayStartTime - PauseTime > CurReplayDataList[CurReplayDataID].TimeStamp)
             {

@@ -210,9 +210,11 @@ public class HLReplay_2 : HLSingleton<HLReplay_2>
     	}
         print("Inverse Replay: cout is "+CurInverseReplayDataList.Count);
         
-        // Reverses the list in place, so calling this a second time without a new recording
-        // restores forward order.
-        CurInverseReplayDataList.Reverse();
+        // Reverses the list in place, and only while it is still in recorded order, so calling
+        // this a second time without a new recording rewinds again.
+        if (CurInverseReplayDataList[0].ID < CurInverseReplayDataList[CurInverseReplayDataList.Count - 1].ID) {
+            CurInverseReplayDataList.Reverse();
+        }
         CurInverseReplayDataIndex = 0;
         LittleGirlShadow.SetActive(true);
         smoothFollow.Target = LittleGirlShadow;

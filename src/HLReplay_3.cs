@@ -213,8 +213,12 @@ public class HLReplay_3 : HLSingleton<HLReplay_3> {
         }
         print("Inverse Replay: cout is "+CurInverseReplayDataList.Count);
 
-        // Reversing in place means a second call without a new recording would play forward order.
-        CurInverseReplayDataList.Reverse();
+        // Reversed in place only while in recorded order, so a second call without a new
+        // recording still rewinds.
+        if (CurInverseReplayDataList[0].ID < CurInverseReplayDataList[CurInverseReplayDataList.Count - 1].ID)
+        {
+            CurInverseReplayDataList.Reverse();
+        }
         CurInverseReplayDataIndex = 0;
         LittleGirlShadow.SetActive(true);
         smoothFollow.Target = LittleGirlShadow;

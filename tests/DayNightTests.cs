@@ -323,5 +323,41 @@ namespace Tests
             Assert.Equal(HLReplay.Status.Recording, HLReplay.Instance.stat);
             Assert.Equal(Mathf.Min(chests + 1, 3), Object.FindObjectsOfType<HLChest>().Length);
         }
+
+        [Fact]
+        public void TheShadowWaitsAheadOfARecordedTriggerUntilBigDaddyComesNear()
+        {
+            HLGameController game = Arrive();
+            HLReplay replay = HLReplay.Instance;
+            Vector3 end = Walk(game);
+            // Where she stopped, a little later, an object is triggered and the recording notes it.
+            EngineHost.Run(2f);
+            int triggered = 0;
+            HLRecordableObject lever = new GameObject("Lever").AddComponent<HLRecordableObject>();
+            lever.Build(() => triggered++, () => { });
+            replay.RecordEventObjTriggered(lever);
+            EngineHost.Run(1.5f);
+
+            // Night; BigDaddy, once in, stands well away from her way (test set-up).
+            GameHost.Click(SwitchButton);
+            Assert.True(EngineHost.RunUntil(() => game.MainCharacter == game.BigDaddy && !game.CharSwitching, 15f));
+            Vector3 start = HLMapController.Instance.StartBlock.transform.position;
+            HLBlock away = TestSetup.Blocks().Values.First(b => b.Type == ElementType.Ground
+                && Flat(b.transform.position - end) > 6f && Flat(b.transform.position - start) > 6f);
+            game.BigDaddy.transform.position = away.transform.position;
+
+            // A second ahead of the trigger the shadow stops where she stood and waits for him.
+            Transform shadow = replay.LittleGirlShadow.transform;
+            Assert.True(EngineHost.RunUntil(() => replay.stat == HLReplay.Status.Pause, 10f));
+            EngineHost.Run(2f);
+            Assert.Equal(HLReplay.Status.Pause, replay.stat);
+            Assert.True(Flat(shadow.position - end) < 0.5f, "shadow " + shadow.position + " girl " + end);
+            Assert.Equal(0, triggered);
+
+            // He comes near: she goes on, and the trigger is played again when its turn comes.
+            game.BigDaddy.transform.position = shadow.position + new Vector3(1f, 0f, 0f);
+            Assert.True(EngineHost.RunUntil(() => replay.stat == HLReplay.Status.Playing, 1f));
+            Assert.True(EngineHost.RunUntil(() => triggered == 1, 20f));
+        }
     }
 }

@@ -210,6 +210,24 @@ namespace Tests
         }
 
         [Fact]
+        public void ARewindAskedAgainAfterTheShadowsWalkRunsBackFromWhereHerDayEnded()
+        {
+            GameController controller = NightWithBigDaddy();
+            HLReplay_2 replay = HLSingleton<HLReplay_2>.Instance;
+            HLDayNightController_2 clock = HLSingleton<HLDayNightController_2>.Instance;
+            Vector3 hidden = controller.littleGirl.transform.position;
+
+            // The night holds (test set-up) until the shadow has walked her whole day.
+            float night = clock._CurTime;
+            Assert.True(EngineHost.RunUntil(() => { clock._CurTime = night; return replay.stat == HLReplay_2.Status.Stop; }, 60f));
+
+            // The rewind asked once more, with no new recording: it starts where she hid.
+            replay.InverseReplay();
+            Assert.True(EngineHost.RunUntil(() => replay.stat == HLReplay_2.Status.InversePlaying, 3f));
+            Assert.True(Guides.FlatDistance(replay.LittleGirlShadow.transform.position, hidden) < 0.5f);
+        }
+
+        [Fact]
         public void DawnHidesBigDaddyAndGivesTheGirlBack()
         {
             GameController controller = NightWithBigDaddy();

@@ -93,6 +93,24 @@ namespace Tests
         }
 
         [Fact]
+        public void ARewindAskedAgainAfterTheShadowsWalkRunsBackFromWhereHerDayEnded()
+        {
+            GameController1 controller = NightWithBigDaddy();
+            HLReplay_3 replay = HLSingleton<HLReplay_3>.Instance;
+            HLDayNightController_3 clock = HLSingleton<HLDayNightController_3>.Instance;
+            Vector3 hidden = controller.littleGirl.transform.position;
+
+            // The night holds (test set-up) until the shadow has walked her whole day.
+            float night = clock._CurTime;
+            Assert.True(EngineHost.RunUntil(() => { clock._CurTime = night; return replay.stat == HLReplay_3.Status.Stop; }, 60f));
+
+            // The rewind asked once more, with no new recording: it starts where she hid.
+            replay.InverseReplay();
+            Assert.True(EngineHost.RunUntil(() => replay.stat == HLReplay_3.Status.InversePlaying, 3f));
+            Assert.True(Guides.FlatDistance(replay.LittleGirlShadow.transform.position, hidden) < 0.5f);
+        }
+
+        [Fact]
         public void TheJarNearBigDaddyShowsItselfPlaysTheThirdCartoonAndHeals()
         {
             GameController1 controller = NightWithBigDaddy();
