@@ -114,6 +114,7 @@ public class HLMapController : HLSingleton<HLMapController>
     // Update is called once per frame
     void Update()
     {
+        DoSwitchView();
     }
 
     private void VisionCheck()
@@ -180,8 +181,8 @@ public class HLMapController : HLSingleton<HLMapController>
                 if (mapElement.Type == HLMapGenerator.HLMapElementType.Ground)
                 {
                     blockPrefab = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
-					// These lists hold the transforms of the spawned blocks. They are not cleared
-					// here, so they keep entries across calls.
+					// These lists hold the transforms of the spawned blocks. CleanMap clears them
+					// with the blocks it removes, so they hold this map's blocks only.
 					if (mapElement.isInnerGround)
 						innerGrounds.Add(blockPrefab.transform);
 					allGrounds.Add(blockPrefab.transform);
@@ -628,6 +629,8 @@ public class HLMapController : HLSingleton<HLMapController>
     {
         HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Map);
         HLInteractableObjectController.Instance.ClearRegist();
+        innerGrounds.Clear();
+        allGrounds.Clear();
         // Setting blockArray to null stops VisionCheck until the next ShowMap.
         blockArray = null;
     }

@@ -1028,9 +1028,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         // MaxX and MaxY are inclusive, but GetRandomElementInArea loops with <, so the last row
         // and column of every area are skipped.
         result.MaxX = result.MinX + num - 1;
-        // The row is worked out with AreaYCount; this matches row-major order only while
-        // AreaXCount equals AreaYCount.
-        result.MinY = areaID / this.AreaYCount * num2;
+        // Areas are numbered row by row, AreaXCount to a row.
+        result.MinY = areaID / this.AreaXCount * num2;
         result.MaxY = result.MinY + num2 - 1;
         return result;
     }
@@ -1078,7 +1077,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         // last area, so the last corner is never offered.
         for (int i = 0; i < this.AreaXCount * this.AreaYCount - 1; i++)
         {
-            bool flag = i % this.AreaXCount < borderWidth || i % this.AreaXCount > this.AreaXCount - 1 - borderWidth || i / this.AreaYCount < borderWidth || i / this.AreaYCount > this.AreaYCount - 1 - borderWidth;
+            bool flag = i % this.AreaXCount < borderWidth || i % this.AreaXCount > this.AreaXCount - 1 - borderWidth || i / this.AreaXCount < borderWidth || i / this.AreaXCount > this.AreaYCount - 1 - borderWidth;
             if (flag)
             {
                 list.Add(i);

@@ -470,5 +470,56 @@ namespace Tests
             Assert.Equal(0, HLGameController.Instance.CurEnergy);
             Press(false);
         }
+
+        [Fact]
+        public void TheOverheadViewLooksDownOnTheWholeMapAndSwitchesBackToTheHero()
+        {
+            HLGameController game = StartLevel();
+            Assert.True(EngineHost.RunUntil(() => game.GameStart, 15f));
+            DungeonMapElementData.MapElementData data = Singleton<CutSceneManager>.Instance.GetCurDungeonMapElementData;
+            Transform camera = Camera.main.transform;
+            Vector3 angles = camera.eulerAngles;
+
+            // Overhead: the camera stands above the map's middle at four times its longer side,
+            // looking straight down, and follows no one.
+            HLMapController.Instance.SwitchView();
+            EngineHost.Step();
+            Near(data.mapWidth / 2, camera.position.x, 0.01f);
+            Near(Mathf.Max(data.mapWidth, data.mapHeight) * 4f, camera.position.y, 0.01f);
+            Near(data.mapHeight / 2, camera.position.z, 0.01f);
+            Near(90f, camera.eulerAngles.x);
+            Assert.Null(HLCameraController.Instance.Target);
+
+            // Back: the camera's own angle again, on the hero.
+            HLMapController.Instance.SwitchView();
+            EngineHost.Step();
+            Near(angles.x, camera.eulerAngles.x);
+            Assert.Same(game.MainCharacter, HLCameraController.Instance.Target);
+        }
+
+        [Fact]
+        public void ANewMapListsOnlyItsOwnGroundAndANonSquareAreaGridCoversTheWholeMap()
+        {
+            Random.InitState(5);
+            StartLevel();
+            DungeonMapElementData.MapElementData data = Singleton<CutSceneManager>.Instance.GetCurDungeonMapElementData;
+            HLMapController map = HLMapController.Instance;
+
+            // A new map on an area grid of 2 columns and 4 rows: the areas of the upper two rows
+            // get their enemy cells too.
+            HLMapGenerator.Instance.AreaXCount = 2;
+            HLMapGenerator.Instance.AreaYCount = 4;
+            map.GenerateMap();
+            EngineHost.Step();
+            Dictionary<(int, int), HLBlock> blocks = TestSetup.Blocks();
+            Assert.Contains(blocks.Values, b => b.Type == ElementType.Enemy && b.Y >= data.mapHeight / 4 * 2);
+
+            // The ground lists hold the new map's ground blocks, each once, none of the old map's.
+            List<Transform> ground = blocks.Values.Where(b => b.Type == ElementType.Ground).Select(b => b.transform).ToList();
+            Assert.Equal(ground.Count, map.allGrounds.Count);
+            Assert.All(map.allGrounds, t => Assert.Contains(t, ground));
+            Assert.NotEmpty(map.innerGrounds);
+            Assert.All(map.innerGrounds, t => Assert.Contains(t, ground));
+        }
 }
 }
