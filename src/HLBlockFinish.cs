@@ -114,18 +114,16 @@ public class HLBlockFinish : HLBlock
             {
 
                 int thisReplaceEnergy = 0;
-                // Deposits at most needEnergyCnt in one visit, e.g. carrying 5 with 3 needed
-                // deposits 3.
-                if (lil.curCarryStarNums < needEnergyCnt)
+                // Deposits at most what is still missing, e.g. carrying 5 with 3 missing deposits
+                // 3.
+                if (lil.curCarryStarNums < needEnergyCnt - curEnergyCnt)
                 {
                     thisReplaceEnergy = lil.curCarryStarNums;
                 }
                 else
                 {
-                    thisReplaceEnergy = needEnergyCnt;
+                    thisReplaceEnergy = needEnergyCnt - curEnergyCnt;
                 }
-                // Deposits are not capped by what was already stored, so curEnergyCnt can exceed
-                // needEnergyCnt on later visits.
                 curEnergyCnt += thisReplaceEnergy;
                 energyTip.GetComponent<HLChestEnergyTip>().SetEnergyCount(needEnergyCnt,curEnergyCnt);
                 CollectionStars.AddStar(thisReplaceEnergy);

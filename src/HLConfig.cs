@@ -122,7 +122,7 @@ public class HLConfig : HLSingleton<HLConfig> {
 
     /// <summary>
     /// Weighted random pick over the drop list, where zero or negative weights never win. Example:
-    /// weights [2,0,3] give a total of 5, so a target of 2 picks item 0 and a target of 4 picks
+    /// weights [2,0,3] give a total of 5, so a target of 1 picks item 0 and a target of 2 picks
     /// item 2. An empty or all-nonpositive weight list gives None. dropList must be at least as
     /// long as weightList.
     /// </summary>
@@ -133,11 +133,11 @@ public class HLConfig : HLSingleton<HLConfig> {
             total_weight += i;
         }
 
-        int target_weight = HLUtil.Random(0, total_weight + 1);
+        int target_weight = HLUtil.Random(0, total_weight);
         for(int j = 0; j < weightList.Count; j++) {
             if (weightList[j] <= 0) continue;
             target_weight -= weightList[j];
-            if (target_weight <= 0) {
+            if (target_weight < 0) {
                 return  dropList[j]; 
             }
         }

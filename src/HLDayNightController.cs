@@ -153,6 +153,7 @@ public class HLDayNightController : HLSingleton<HLDayNightController>
 	{
 		_CurTime = 0.0f;
 		_RoundTimeLeft = _RoundTime;
+		girlChange = false;
 		DayRoutine();
     }
 

@@ -34,9 +34,13 @@ public class HLRecordableObject : MonoBehaviour
         Data.TriggerCallback();
     }
 
+    /// <summary>
+    /// The editor also sends Reset when the component is added, before any Build.
+    /// </summary>
     public void Reset()
     {
-        Data.ResetCallback();
+        if (Data.ResetCallback != null)
+            Data.ResetCallback();
     }
 
     /// <summary>

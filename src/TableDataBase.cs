@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 using LumenWorks.Framework.IO.Csv;
 
 /// <summary>
@@ -37,11 +38,8 @@ public class TableDataBase : ScriptableObject
             try
             {
                 // Reading goes through a copy so the CSV can be read while it is open elsewhere;
-                // an existing copy is reused as it is.
-                if (!File.Exists(this.duplicateTablePath))
-                {
-                    File.Copy(this.tablePath, this.duplicateTablePath);
-                }
+                // a copy left by an earlier run is replaced, so edits to the CSV are read.
+                File.Copy(this.tablePath, this.duplicateTablePath, true);
 
                 // Encoding.Default is the platform's code page, so the CSV must be saved in that
                 // encoding.
@@ -112,7 +110,7 @@ public class TableDataBase : ScriptableObject
 	{
 		float result 	= 0;
 		
-		if (!float.TryParse(csvReader[name], out result))
+		if (!float.TryParse(csvReader[name], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 		{
 			Debug.LogError("can not parse float field,name is " + name);
 		}
@@ -165,9 +163,9 @@ public class TableDataBase : ScriptableObject
 		
 		if (temp.Length == 3)
 		{
-			result.x 	= float.Parse(temp[0]);
-			result.y 	= float.Parse(temp[1]);
-			result.z 	= float.Parse(temp[2]);
+			result.x 	= float.Parse(temp[0], CultureInfo.InvariantCulture);
+			result.y 	= float.Parse(temp[1], CultureInfo.InvariantCulture);
+			result.z 	= float.Parse(temp[2], CultureInfo.InvariantCulture);
 		}
 		else
 		{
