@@ -30,9 +30,11 @@ public class HLBombAnimator : MonoBehaviour {
     /// </summary>
     public void PostExplode()
     {
-        praticle.transform.SetParent(null);
-        praticle.transform.position = transform.position;
-        praticle.SetActive(true);
+        if (praticle != null) {
+            praticle.transform.SetParent(null);
+            praticle.transform.position = transform.position;
+            praticle.SetActive(true);
+        }
         transform.parent.GetComponent<HLBomb>().PostExplode();
         BombExplode();
     }

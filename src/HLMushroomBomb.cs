@@ -37,6 +37,10 @@ public class HLMushroomBomb : MonoBehaviour
 
     public void Trigger()
     {
+        if (triggered)
+        {
+            return;
+        }
         triggered = true;
         StartCoroutine(PostExplode());
     }

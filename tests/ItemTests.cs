@@ -744,6 +744,43 @@ namespace Tests
         }
 
         [Fact]
+        public void APlacedBombBlastsOnceAndWithoutItsParticleToo()
+        {
+            int mark = TestSetup.Mark();
+            HLCharLittleGirl girl = Level(24);
+            Vector3 spot = OpenGround();
+            Vector3 away = spot + new Vector3(-2f, 0f, 0f);
+
+            // Six enemies bite the mushroom in one step: the fifth bite sets it off, the sixth
+            // does not set it off again, so each enemy is hurt by one blast at most.
+            Place(girl, spot);
+            HLItemController.Instance.SpawnItem(girl.gameObject, ID.ItemMushroom);
+            HLMushroomBomb mushroom = Object.FindObjectOfType<HLMushroomBomb>();
+            Place(girl, away);
+            List<HLEnemy> biters = Enumerable.Range(0, 6).Select(i => Enemy(spot + new Vector3(0f, 0f, 0.1f * i))).ToList();
+            EngineHost.Step();
+            Assert.True(mushroom.triggered);
+            Assert.True(EngineHost.RunUntil(() => mushroom == null, 2f));
+            Assert.Contains(biters, e => e.HP == e.MaxHP - 1);
+            Assert.All(biters, e => Assert.True(e.HP >= e.MaxHP - 1, e.HP + " of " + e.MaxHP));
+
+            // A bomb without the optional "BombParticle" child still blasts and goes away.
+            HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Enemy);
+            GameObject rack = new GameObject("Rack");
+            rack.SetActive(false);
+            GameObject bomb = Object.Instantiate(HLItemController.Instance.UseBomb, rack.transform);
+            Transform particle = bomb.transform.Find("BombParticle");
+            particle.SetParent(null);
+            Object.Destroy(particle.gameObject);
+            bomb.transform.SetParent(null);
+            bomb.transform.position = spot;
+            HLEnemy walker = Enemy(spot + new Vector3(0.5f, 0f, 0f));
+            Assert.True(EngineHost.RunUntil(() => bomb == null, 2f));
+            Assert.Equal(walker.MaxHP - 1, walker.HP);
+            NoErrors(mark);
+        }
+
+        [Fact]
         public void WhatTheGirlUsesByDayHerShadowUsesAgainAtNight()
         {
             HLCharLittleGirl girl = Level(23);
