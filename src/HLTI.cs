@@ -27,12 +27,12 @@ public class HLTI : MonoBehaviour {
 	public virtual void Trigger()
 	{
 		_Triggered = true;
+		_TrapActiveTime = Time.time + _ActiveDelay;
 	}
 	
 	// Use this for initialization
 	void Awake () {
-		// The delay counts from Awake, not from Trigger, so a trap triggered late may activate at
-		// once.
+		// Trigger sets the time again, so the delay counts from the trigger.
 		_TrapActiveTime = Time.time + _ActiveDelay;
 		InitTrap();
 	}

@@ -581,6 +581,17 @@ namespace Tests
             EngineHost.Run(1f);
             EngineHost.SetAxis("Horizontal", 0f);
             Assert.True(girl.transform.position.x > spot.x + 1.5f);
+
+            // A stone trap set off two seconds after it was placed still waits its second.
+            GameObject late = Object.Instantiate(Object.FindObjectOfType<HLDebug>().TrapTriggerPrefab.GetComponent<HLTT>()._TrapPrefab);
+            late.transform.position = spot;
+            EngineHost.Run(2f);
+            HLTIFallStone trap = late.GetComponent<HLTIFallStone>();
+            trap.Trigger();
+            EngineHost.Run(0.5f);
+            Assert.False(trap._Activated);
+            EngineHost.Run(0.6f);
+            Assert.True(trap == null || trap._Activated);
             NoErrors(mark);
         }
 
