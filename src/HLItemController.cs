@@ -96,7 +96,8 @@ public class HLItemController : HLSingleton<HLItemController>
 		}
 		else if( id == HLItemID.ItemGun )
 		{
-			return "ItemCarbine";
+			// Gun pickups lie where SpawnGun loads them: ItemWeapon/Item + the gun's prefabPath.
+			return "ItemWeapon/Item" + GetGunName( gunID );
 		}
 		else if( id == HLItemID.ItemExp )
 		{
@@ -168,9 +169,9 @@ public class HLItemController : HLSingleton<HLItemController>
 	public static int GetItemDataId( HLItemID id )
 	{
 		int[] itemIds = Singleton<TableDataManager>.Instance.GetShopData.HLItems;
-		// The enum value itself indexes the shop table's HLItems array. None (0) and negative
-		// values yield 0, which UsedItem treats as "nothing to log".
-		return (int)id > 0 && (int)id <= itemIds.Length ? itemIds[(int)id] : 0;
+		// The enum value itself indexes the shop table's HLItems array. None (0), negative values
+		// and values past the array yield 0, which UsedItem treats as "nothing to log".
+		return (int)id > 0 && (int)id < itemIds.Length ? itemIds[(int)id] : 0;
 	}
 	/// <summary>
 	/// Gun IDs are 1-based: ID 3 reads entry 2 of the weapon table. Depends on Awake having filled
@@ -272,9 +273,9 @@ public class HLItemController : HLSingleton<HLItemController>
 		string path = GetItemNameByID (id, gunId);
 		GameObject gobj = GetItemSphereInstance (path);
 		if (id == HLItemID.ItemGun) {
-			// A freshly spawned gun pickup carries a full magazine. gunId follows the same 1-based
-			// rule as GetGunName.
-			gobj.GetComponent<HLItemSphere> ().ItemValue = Singleton<TableDataManager>.Instance.GetWeaponData.data [gunId - 1].maxBulletCount;
+			// A freshly spawned gun pickup carries a full magazine. Its value is the fill percent
+			// that GainWeapon reads, as SpawnGun's is.
+			gobj.GetComponent<HLItemSphere> ().ItemValue = 100;
 		}
 		return gobj;
 	}

@@ -201,6 +201,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AGunPickupMadeFromItsItemIdIsThatGunWithAFullMagazine()
+        {
+            HLCharBigDaddy daddy = Night();
+            // As the replay and the chests make a pickup (HLItemController.GetItemSphereInstance).
+            GameObject sniper = HLItemController.GetItemSphereInstance(ItemID.ItemGun, 2);
+            Assert.Equal("ItemSniper(Clone)", sniper.name);
+            sniper.transform.position = daddy.transform.position;
+            Assert.True(EngineHost.RunUntil(() => daddy.secondWeapon.id == 2, 2f));
+            Assert.Equal(20, daddy.secondWeapon.bulletCnt);
+        }
+
+        [Fact]
         public void AnEmptyGunWithNoSpareStaysInHandAndFiresNoMore()
         {
             HLCharBigDaddy daddy = Night();
