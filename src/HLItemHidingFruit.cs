@@ -19,7 +19,7 @@ public class HLItemHidingFruit : MonoBehaviour
 	public bool exploded;
 
 	/// <summary>
-	/// Triggers after this many seconds, and again every frame after that while it still exists.
+	/// Triggers once, after this many seconds.
 	/// </summary>
 	public float TimeLeft = 0.3f;
 
@@ -68,7 +68,7 @@ public class HLItemHidingFruit : MonoBehaviour
 	protected void Update()
 	{
 		TimeLeft -= Time.deltaTime;
-		if (TimeLeft < 0 )
+		if (TimeLeft < 0 && !triggered)
 		{
 			Trigger();
 		}

@@ -63,12 +63,12 @@ public class HLItemShrinkFlower : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Once TimeLeft passes zero, Trigger runs every frame until PostExplode destroys the object.
+	/// Once TimeLeft passes zero, Trigger runs once; PostExplode later destroys the object.
 	/// </summary>
 	protected void Update()
 	{
 		TimeLeft -= Time.deltaTime;
-		if (TimeLeft < 0)
+		if (TimeLeft < 0 && !triggered)
 		{
 			Trigger();
 		}
