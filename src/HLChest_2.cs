@@ -51,8 +51,9 @@ public class HLChest_2 : MonoBehaviour
 
 	void Update ()
 	{
-		// Once enough energy is collected, the active effect is shown and the counter hidden.
-		if (curEnergyCnt >= needEnergyCnt)
+		// Once enough energy is collected, the active effect is shown and the counter hidden, until
+		// the chest is opened.
+		if (curEnergyCnt >= needEnergyCnt && Stat == HLChestStatus.Closed)
 		{
 			FXActive.SetActive (true);
 			SetEnergyTipVisible(false);

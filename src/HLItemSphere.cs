@@ -247,6 +247,16 @@ public class HLItemSphere : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        // The tips made in Awake go with the sphere, also when SetTips never put them under the
+        // model (no tip string, or the sphere removed before its Start).
+        if (dropItemTips != null)
+        {
+            Destroy(dropItemTips);
+        }
+    }
+
     private bool CanGetByChar(HLMainCharacter.HLCharType type)
     {
         foreach (HLMainCharacter.HLCharType ownerType in OwnerTypeList)

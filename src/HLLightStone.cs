@@ -90,7 +90,7 @@ public class HLLightStone : MonoBehaviour
     {
         if(other.transform.tag == "Enemy")
         {
-            if(enemy!=null)
+            if(enemy!=null && other.transform.GetComponent<HLEnemy>() == enemy)
             {
                 enemy.HideEnemySmilies(1);
                 hasEnemyEnter = false;

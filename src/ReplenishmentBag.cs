@@ -65,10 +65,10 @@ public class ReplenishmentBag : MonoBehaviour
         int rand = HLUtil.Random( 0, allWeigh);
         for(int i = 0;i < _DropList.Count;++i)
         {
-            // Weights are subtracted in order until the roll reaches zero or below; with weights 2
-            // and 3, a roll of 2 picks the first and 3 the second.
+            // Weights are subtracted in order until the roll falls below zero; with weights 2 and
+            // 3, a roll of 1 picks the first and 2 the second.
             rand -= _DropWeigh[i];
-            if (rand <= 0)
+            if (rand < 0)
             {
                 return _DropList[i];
             }
