@@ -610,6 +610,17 @@ namespace Tests
             EngineHost.Run(1f);
             EngineHost.SetAxis("Horizontal", 0f);
             Assert.True(girl.transform.position.x > spot.x + 1.5f);
+
+            // A stone trap set off two seconds after it was placed still waits its second.
+            GameObject late = Object.Instantiate(Object.FindObjectOfType<HLDebug>().TrapTriggerPrefab.GetComponent<HLTT>()._TrapPrefab);
+            late.transform.position = spot;
+            EngineHost.Run(2f);
+            HLTIFallStone trap = late.GetComponent<HLTIFallStone>();
+            trap.Trigger();
+            EngineHost.Run(0.5f);
+            Assert.False(trap._Activated);
+            EngineHost.Run(0.6f);
+            Assert.True(trap == null || trap._Activated);
             NoErrors(mark);
         }
 
@@ -770,6 +781,43 @@ namespace Tests
             HLChest[] chests = Object.FindObjectsOfType<HLChest>();
             Assert.Equal(3, chests.Length);
             Assert.Equal(3, HLChest.chestAllCount);
+        }
+
+        [Fact]
+        public void APlacedBombBlastsOnceAndWithoutItsParticleToo()
+        {
+            int mark = TestSetup.Mark();
+            HLCharLittleGirl girl = Level(24);
+            Vector3 spot = OpenGround();
+            Vector3 away = spot + new Vector3(-2f, 0f, 0f);
+
+            // Six enemies bite the mushroom in one step: the fifth bite sets it off, the sixth
+            // does not set it off again, so each enemy is hurt by one blast at most.
+            Place(girl, spot);
+            HLItemController.Instance.SpawnItem(girl.gameObject, ID.ItemMushroom);
+            HLMushroomBomb mushroom = Object.FindObjectOfType<HLMushroomBomb>();
+            Place(girl, away);
+            List<HLEnemy> biters = Enumerable.Range(0, 6).Select(i => Enemy(spot + new Vector3(0f, 0f, 0.1f * i))).ToList();
+            EngineHost.Step();
+            Assert.True(mushroom.triggered);
+            Assert.True(EngineHost.RunUntil(() => mushroom == null, 2f));
+            Assert.Contains(biters, e => e.HP == e.MaxHP - 1);
+            Assert.All(biters, e => Assert.True(e.HP >= e.MaxHP - 1, e.HP + " of " + e.MaxHP));
+
+            // A bomb without the optional "BombParticle" child still blasts and goes away.
+            HLSceneController.Instance.RemoveObjectsFromLayer(HLSceneController.LayerType.Enemy);
+            GameObject rack = new GameObject("Rack");
+            rack.SetActive(false);
+            GameObject bomb = Object.Instantiate(HLItemController.Instance.UseBomb, rack.transform);
+            Transform particle = bomb.transform.Find("BombParticle");
+            particle.SetParent(null);
+            Object.Destroy(particle.gameObject);
+            bomb.transform.SetParent(null);
+            bomb.transform.position = spot;
+            HLEnemy walker = Enemy(spot + new Vector3(0.5f, 0f, 0f));
+            Assert.True(EngineHost.RunUntil(() => bomb == null, 2f));
+            Assert.Equal(walker.MaxHP - 1, walker.HP);
+            NoErrors(mark);
         }
 
         [Fact]
