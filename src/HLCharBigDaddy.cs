@@ -303,11 +303,14 @@ public class HLCharBigDaddy : HLMainCharacter
 		startPos = bezierCurve.GetPointAt(0);
 		endPos = bezierCurve.GetPointAt(0.99f);
 
-		StartCoroutine(DoThrowGun());
+		StartCoroutine(DoThrowGun(throwGun));
 	}
 
-	IEnumerator DoThrowGun()
+	// Each throw flies its own gun on its own t: held fire on an empty gun throws one every
+	// frame, and throws that overlap must not move or destroy one another's gun.
+	IEnumerator DoThrowGun(Transform throwGun)
     {
+		float t = 0;
 		yield return new WaitForSeconds(0.1f);
 
         while (throwGun)
@@ -330,8 +333,7 @@ public class HLCharBigDaddy : HLMainCharacter
 			throwGun.Rotate(new Vector3(throwGunRotateSpeed, 0, 0));
             
 
-			// t is reset so the next throw starts from the beginning. The loop ends on the next
-			// pass because the destroyed transform tests false.
+			// The loop ends on the next pass because the destroyed transform tests false.
 			if (t > 0.98f) 
 			{
 				t = 0;

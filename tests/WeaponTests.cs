@@ -220,6 +220,9 @@ namespace Tests
             // One shot left the pool; every later attack throws a copy of the empty gun away.
             Assert.Single(GameObject.Find("Pools/BulletPool").transform.Cast<Transform>(), t => t.name.StartsWith("Bullet_Carbine_New"));
             Assert.NotNull(GameObject.Find("Carbine(Clone)(Clone)"));
+            // Each copy lands at the end of its flight and is gone: none is left behind.
+            EngineHost.Run(1.5f);
+            Assert.DoesNotContain(Object.FindObjectsOfType<SubmachineGun>(), g => g.name == "Carbine(Clone)(Clone)");
         }
 
         [Fact]
