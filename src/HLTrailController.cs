@@ -41,6 +41,9 @@ public class HLTrailController : HLSingleton<HLTrailController>
 	void Start()
 	{
         MainCharacter = HLSingleton<HLGameController>.Instance.MainCharacter;
+        // Not made yet: Update picks the hero up once the map has made him.
+        if (MainCharacter == null)
+            return;
         MainCharacterInitialPos = MainCharacter.transform.position;
         LastSpawnPos = MainCharacterInitialPos;
         LastSpawnEulerAngles = MainCharacter.transform.eulerAngles;
@@ -58,11 +61,12 @@ public class HLTrailController : HLSingleton<HLTrailController>
         {
             lastTime = Time.time;
             // Recovers the hero if the map was built after Start ran.
-            if(MainCharacter == null)//如果生成脚印前地图数据还没生成，无法拿到 MainCharacter
+            if(MainCharacter == null && HLSingleton<HLGameController>.Instance.MainCharacter != null)//如果生成脚印前地图数据还没生成，无法拿到 MainCharacter
             {
                 MainCharacter = HLSingleton<HLGameController>.Instance.MainCharacter;
                 MainCharacterInitialPos = MainCharacter.transform.position;
                 LastSpawnPos = MainCharacterInitialPos;
+                LastSpawnEulerAngles = MainCharacter.transform.eulerAngles;
             }
 		    if(Time.time-LastShineTime > FootPrintShineInterval && FootPrintList.Count>0)
 		    {
