@@ -213,6 +213,10 @@ public class HLMainCharacter : HLCreature
             if (HP > 0)
             {
                 HP -= HurtAmount;
+                // The saved HP, which hits and pickups count from, drops with it; a drain of 0
+                // leaves it alone (setting it redraws the hearts).
+                if (HurtAmount != 0)
+                    Singleton<GameDataManager>.Instance.Hp -= HurtAmount;
                 lastHurt = Time.time;
                 if (HP <= 0)
                 {

@@ -744,6 +744,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ADrainTakesTheSavedHpSoAHitAndAKitCountFromWhatIsLeft()
+        {
+            int mark = TestSetup.Mark();
+            // A new run with full hearts (Foes.Level starts the game afresh).
+            HLCharLittleGirl girl = Foes.Level().charLittleGirl;
+            int hp = Data.Hp;
+            Assert.Equal(Data.MaxHp, hp);
+
+            // A drain on her (the prefab's HurtAmount, here 2 HP a second): the save loses it too.
+            girl.HurtAmount = 2;
+            Assert.True(EngineHost.RunUntil(() => girl.HP == hp - 2, 1.5f));
+            girl.HurtAmount = 0;
+            Assert.Equal(hp - 2, Data.Hp);
+
+            // A hit of 1 counts from there, and a first-aid kit (+2) is taken.
+            girl.Hurt(1);
+            Assert.Equal(hp - 3, girl.HP);
+            Assert.Equal(hp - 3, Data.Hp);
+            GameObject kit = Drop(ID.ItemHP, girl.transform.position);
+            Assert.True(EngineHost.RunUntil(() => kit == null, 2f));
+            Assert.Equal(hp - 1, Data.Hp);
+            Assert.Equal(hp - 1, girl.HP);
+            NoErrors(mark);
+        }
+
+        [Fact]
         public void WhatTheGirlUsesByDayHerShadowUsesAgainAtNight()
         {
             HLCharLittleGirl girl = Level(23);
