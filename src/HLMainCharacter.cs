@@ -526,6 +526,7 @@ public class HLMainCharacter : HLCreature
             // 增加子弹
             ItemDict[HLItemController.HLItemID.AmmoSphere] +=
                 Singleton<SkillDataManager>.Instance.EquipAddBullet(maxBullet * itemVal / 100);
+            Singleton<GameDataManager>.Instance.AmmoCount = ItemDict[HLItemController.HLItemID.AmmoSphere];
             //给当前武器 子弹
 			GainAmmoToSecondGun(itemVal);
             //Ammo size limit

@@ -574,8 +574,8 @@ public class SkillDataManager : Singleton<SkillDataManager>
         if (!equipLightRange)
             return;
         HLCharShadow charShadow = girlShadow.GetComponent<HLCharShadow>();
-        charShadow.minLightAngle += list[23].param_1;
-        charShadow.maxLightAngle += list[23].param_1;
+        charShadow.minLightAngle += list[22].param_1;
+        charShadow.maxLightAngle += list[22].param_1;
     }
 
     /// <summary>
@@ -642,7 +642,7 @@ public class SkillDataManager : Singleton<SkillDataManager>
         if (!equipAddSpeed)
             return;
         // Percent increase applied in place, e.g. 5 at 20 gives 6.
-        speed = speed + speed * list[22].param_1 / 100f;
+        speed = speed + speed * list[23].param_1 / 100f;
     }
 
     /// <summary>

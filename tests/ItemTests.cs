@@ -770,6 +770,60 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLightSpeedAndBulletEquipmentEachGiveTheirOwnBonus()
+        {
+            SkillDataManager skills = Singleton<SkillDataManager>.Instance;
+            List<SkillData.Skill> rows = null;
+            int light = 0;
+            int speed = 0;
+            try
+            {
+                // Table set-up: skill.csv gives the light (skill 23) and the speed (skill 24) rows
+                // both 10; here 15 degrees of light and 40% of speed. She wears both, and the
+                // bullet equipment (skill 46: 10% more rounds from each ammo pickup).
+                HLCharLittleGirl girl = Level(25, () =>
+                {
+                    rows = Singleton<TableDataManager>.Instance.GetSkillData.data;
+                    light = rows[22].param_1;
+                    speed = rows[23].param_1;
+                    rows[22].param_1 = 15;
+                    rows[23].param_1 = 40;
+                    skills.SetSkillById(23);
+                    skills.SetSkillById(24);
+                    skills.SetSkillById(46);
+                });
+                HLGameController game = HLGameController.Instance;
+                Near(3f * 1.4f, game.GirlSpeed);
+                Near(3f * 1.4f, girl.InitialSpeed);
+                HLCharShadow shadow = HLReplay.Instance.LittleGirlShadow.GetComponent<HLCharShadow>();
+                Near(70f + 15f, shadow.minLightAngle);
+                Near(80f + 15f, shadow.maxLightAngle);
+
+                // At night BigDaddy, with 10 rounds left, takes a small box: a quarter of his
+                // gun's 100 and 10% of that (2); the save holds all 37.
+                SkipTo(HLDayNightController.PeriodOfDayType.Night);
+                Assert.True(EngineHost.RunUntil(() => game.MainCharacter == game.BigDaddy && game.GameStart && !game.CharSwitching, 20f));
+                HLCharBigDaddy daddy = game.charBigDaddy;
+                daddy.ItemDict[ID.AmmoSphere] = 10;
+                Drop(ID.ItemSmallAmmo, daddy.transform.position);
+                Assert.True(EngineHost.RunUntil(() => daddy.ItemDict[ID.AmmoSphere] == 37, 2f));
+                Assert.Equal(37, Data.AmmoCount);
+                Assert.Equal(37, PlayerPrefs.GetInt("AmmoCount"));
+            }
+            finally
+            {
+                if (rows != null)
+                {
+                    rows[22].param_1 = light;
+                    rows[23].param_1 = speed;
+                }
+                skills.Skill_23(false);
+                skills.Skill_24(false);
+                skills.Skill_46(false);
+            }
+        }
+
+        [Fact]
         public void WhatTheGirlUsesByDayHerShadowUsesAgainAtNight()
         {
             HLCharLittleGirl girl = Level(23);
