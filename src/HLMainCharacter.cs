@@ -449,7 +449,10 @@ public class HLMainCharacter : HLCreature
     protected virtual void PostUseItem(HLItemController.HLItemID itemID)
     {
         HLSingleton<HLItemController>.Instance.UsedItem(gameObject, itemID);
-        this.useItemEffect.SetActive(true);
+        if (null != useItemEffect)
+        {
+            this.useItemEffect.SetActive(true);
+        }
         HLSingleton<HLReplay>.Instance.RecordEventPlayerUseItem(this.transform.position, this.transform.eulerAngles, itemID);
     }
 
