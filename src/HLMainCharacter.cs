@@ -213,6 +213,10 @@ public class HLMainCharacter : HLCreature
             if (HP > 0)
             {
                 HP -= HurtAmount;
+                // The saved HP, which hits and pickups count from, drops with it; a drain of 0
+                // leaves it alone (setting it redraws the hearts).
+                if (HurtAmount != 0)
+                    Singleton<GameDataManager>.Instance.Hp -= HurtAmount;
                 lastHurt = Time.time;
                 if (HP <= 0)
                 {
@@ -445,7 +449,10 @@ public class HLMainCharacter : HLCreature
     protected virtual void PostUseItem(HLItemController.HLItemID itemID)
     {
         HLSingleton<HLItemController>.Instance.UsedItem(gameObject, itemID);
-        this.useItemEffect.SetActive(true);
+        if (null != useItemEffect)
+        {
+            this.useItemEffect.SetActive(true);
+        }
         HLSingleton<HLReplay>.Instance.RecordEventPlayerUseItem(this.transform.position, this.transform.eulerAngles, itemID);
     }
 
@@ -522,6 +529,7 @@ public class HLMainCharacter : HLCreature
             // 增加子弹
             ItemDict[HLItemController.HLItemID.AmmoSphere] +=
                 Singleton<SkillDataManager>.Instance.EquipAddBullet(maxBullet * itemVal / 100);
+            Singleton<GameDataManager>.Instance.AmmoCount = ItemDict[HLItemController.HLItemID.AmmoSphere];
             //给当前武器 子弹
 			GainAmmoToSecondGun(itemVal);
             //Ammo size limit
