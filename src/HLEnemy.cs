@@ -234,8 +234,6 @@ public class HLEnemy : HLCreature
         // auto-move if allowed.
         if (timeAfterAttack > 0)
         {
-            // timeAfterAttack is written from Time.realtimeSinceStartup in DoAttack but compared
-            // with Time.time here.
             if (Time.time - timeAfterAttack > IdleAfterAttack)
             {
                 timeAfterAttack = -1;
@@ -433,11 +431,11 @@ public class HLEnemy : HLCreature
     public override void DoAttack(object data)
     {
         // Shots closer together than IdleAfterAttack seconds are dropped.
-        if (Time.realtimeSinceStartup - timeAfterAttack < IdleAfterAttack)
+        if (Time.time - timeAfterAttack < IdleAfterAttack)
         {
             return;
         }
-        timeAfterAttack = Time.realtimeSinceStartup;
+        timeAfterAttack = Time.time;
 
         GameObject obj = Instantiate(bulletPrefab) as GameObject;
         obj.transform.position = bulletSpawn.position;      
@@ -595,7 +593,7 @@ public class HLEnemy : HLCreature
                 PauseAutoMove();
             }
         }
-        if (other.transform.tag == "Bomb")
+        if (other.transform.tag == "Bomb" && !IsDead)
         {
             Die();
         }

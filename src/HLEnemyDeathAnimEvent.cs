@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Notifies death near the clip's end, and again on exit if the state is left early.
+/// Notifies death near the clip's end, or on exit if the state is left early; once per entry.
 /// </summary>
 public class HLEnemyDeathAnimEvent : StateMachineBehaviour {
 
@@ -9,6 +9,7 @@ public class HLEnemyDeathAnimEvent : StateMachineBehaviour {
 
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
+        deathNotified = false;
         HLEnemy enemy = animator.transform.GetComponentInParent<HLEnemy>();
         if (enemy)
         {
@@ -33,7 +34,7 @@ public class HLEnemyDeathAnimEvent : StateMachineBehaviour {
 
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // Runs even after the update call, so DieAnimPlayFinished may be called twice.
-        animator.transform.GetComponentInParent<HLCreature>().DieAnimPlayFinished();
+        if (!deathNotified)
+            animator.transform.GetComponentInParent<HLCreature>().DieAnimPlayFinished();
     }
 }

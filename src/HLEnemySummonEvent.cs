@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Triggers a single summon at 95 percent of the clip.
+/// Triggers a single summon at 95 percent of the clip, once each time the state plays.
 /// </summary>
 public class HLEnemySummonEvent : StateMachineBehaviour
 {
@@ -22,6 +22,6 @@ public class HLEnemySummonEvent : StateMachineBehaviour
 
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-
+        summonNotified = false;
     }
 }

@@ -54,6 +54,7 @@ public class HLEnemy_2 : HLCreature
 	{
 		HP = hp;
 		MaxHP = HP;
+		Speed = speed;
 	    InitialSpeed = speed;
 		enemyExp = exp;
 		Damage = attack;
@@ -184,12 +185,12 @@ public class HLEnemy_2 : HLCreature
 	{
 		// On the first shot timeAfterAttack is -1, so the difference is large and the shot is
 		// allowed.
-		if (Time.realtimeSinceStartup - timeAfterAttack < IdleAfterAttack)
+		if (Time.time - timeAfterAttack < IdleAfterAttack)
 		{
 			return;
 		}
 		
-		timeAfterAttack = Time.realtimeSinceStartup;
+		timeAfterAttack = Time.time;
 		
 		GameObject insBullet = UnityEngine.Object.Instantiate(bulletPrefab) as GameObject;
 		insBullet.transform.position = bulletSpawn.position;
@@ -247,7 +248,7 @@ public class HLEnemy_2 : HLCreature
 	
 	void OnTriggerStay(Collider other)
 	{	
-		if (other.transform.tag == "Bomb")
+		if (other.transform.tag == "Bomb" && !IsDead)
 		{			
 			Die();
 		}

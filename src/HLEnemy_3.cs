@@ -28,7 +28,7 @@ public class HLEnemy_3 : HLCreature
     public float firingRange;
 
     /// <summary>
-    /// Holds the realtimeSinceStartup of the last shot; -1 means no post-attack pause is running.
+    /// Holds the Time.time of the last shot; -1 means no post-attack pause is running.
     /// </summary>
     private float timeAfterAttack = -1;
 
@@ -44,8 +44,8 @@ public class HLEnemy_3 : HLCreature
     }
 
     /// <summary>
-    /// MaxHP and InitialSpeed are copied from the inspector values here, so Init must run after
-    /// Start or they are overwritten.
+    /// MaxHP and InitialSpeed are copied from HP and Speed here, the inspector values or those
+    /// that an earlier Init set.
     /// </summary>
     void Start () {
         base.Start();
@@ -70,6 +70,7 @@ public class HLEnemy_3 : HLCreature
     public void Init(int hp, float speed, int attack, int exp) {
         HP = hp;
         MaxHP = HP;
+        Speed = speed;
         InitialSpeed = speed;
         enemyExp = exp;
         Damage = attack;
@@ -98,8 +99,6 @@ public class HLEnemy_3 : HLCreature
 
     protected override void UpdateStatus() {
         base.UpdateStatus();
-        // Compares Time.time with a stamp taken from realtimeSinceStartup; the two clocks drift
-        // apart once timeScale differs from 1.
         if (timeAfterAttack > 0 && Time.time - timeAfterAttack > IdleAfterAttack) {
             timeAfterAttack = -1;
             if (IsAutoMoveEnabled()) {
@@ -196,11 +195,11 @@ public class HLEnemy_3 : HLCreature
     public override void DoAttack(object data)
     {
         //射击间隔
-        if (Time.realtimeSinceStartup - timeAfterAttack < IdleAfterAttack)
+        if (Time.time - timeAfterAttack < IdleAfterAttack)
         {
             return ;
         }
-        timeAfterAttack = Time.realtimeSinceStartup;
+        timeAfterAttack = Time.time;
         
         GameObject go = Instantiate(bulletPrefab) as GameObject;
         go.transform.position = bulletSpawn.position;
@@ -266,7 +265,7 @@ public class HLEnemy_3 : HLCreature
     /// Unlike OnCollisionEnter, this path kills even when the mesh is hidden.
     /// </summary>
     void OnTriggerStay(Collider other) {
-        if (other.transform.tag == "Bomb")
+        if (other.transform.tag == "Bomb" && !IsDead)
         {
             Die();
         }

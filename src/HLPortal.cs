@@ -21,10 +21,10 @@ public class HLPortal : MonoBehaviour
 	}
 	void Update () 
     {
-        // The timer starts at 0, so the first spawn happens on the first frame. Stat is not
-        // checked, so spawning runs whether or not the player is near.
+        // The timer starts at 0, so the first spawn happens on the first frame the player is
+        // inside the trigger (Spawning); with no player near, nothing spawns.
         this.SpawnTimeLeft -= Time.deltaTime;
-        if( SpawnTimeLeft < 0 )
+        if( SpawnTimeLeft < 0 && this.Stat == HLPortalStatus.Spawning )
         {
             this.Spawn();
         }

@@ -176,14 +176,14 @@ public class HLRoleAIWolf : MonoBehaviour
     }
 
     /// <summary>
-    /// A hidden player stops the charge from advancing, and the jump aim is not updated on that
-    /// step.
+    /// A hidden player, or one lost at the last search and not yet found again, stops the charge
+    /// from advancing, and the jump aim is not updated on that step.
     /// </summary>
     private void BeganCharge()
     {
         if (behaviourAI.GetStat() == HLBehaviourAIEnemy.HLBehaviousAIEnemyStat.Charge)
         {
-            if (PlayerIsHide())
+            if (PlayerIsHide() || target == null)
             {
                 behaviourAI.nextState = false;
                 return;

@@ -73,9 +73,7 @@ public class HLSpawnEnemyController : HLSingleton<HLSpawnEnemyController>
         enemyList = curData.EnemyPrefabList;
         enemyLv = curData.Level;
         season = curData.season;
-        // The start wave reuses the day weight total while picking by StartEnemyWeigh, so the two
-        // lists must sum to the same total or the pick skews.
-        gameStartSpawnData = new SpawnEnemyData(0, curData.StartEnemyLimit, 1, curData.StartEnemyWeigh, dayWeigh, 0, 0, 0);
+        gameStartSpawnData = new SpawnEnemyData(0, curData.StartEnemyLimit, 1, curData.StartEnemyWeigh, SetAllWeigh(curData.StartEnemyWeigh), 0, 0, 0);
 
         daySpawnData = new SpawnEnemyData(curData.daySpawnInterval, curData.daySpawnCount,
             curData.daySpawnRound, curData.dayEnemyPrefabWeightList, dayWeigh, 0, curData.daySpawnInterval, 0);

@@ -551,6 +551,137 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEnemySummonsEachTimeItPlaysItsSummonAndGoesBackToItsPoolAtEachDeath()
+        {
+            HLGameController game = Foes.Level();
+            HLCharLittleGirl girl = Foes.Girl(game);
+            Vector3 cell = Foes.CellAt(girl.transform.position, 9f);
+            HLEnemy chaser = Foes.Spawn(1, cell);
+            // Its summons as the inspector sets them: one chaser a summon.
+            HLBehaviourAIEnemy ai = chaser.GetComponent<HLBehaviourAIEnemy>();
+            ai.SummonList = new List<HLPrefabController.HLPrefabType> { HLPrefabController.HLPrefabType.EnemyChaser };
+            ai.SummonListWeigh = new List<int> { 1 };
+            ai.MinCount = 1;
+            ai.MaxCount = 2;
+            chaser.SummonEnemy();
+            Assert.True(EngineHost.RunUntil(() => Foes.Active().Count == 2, 2f));
+            EngineHost.Run(0.2f);
+            chaser.SummonEnemy();
+            Assert.True(EngineHost.RunUntil(() => Foes.Active().Count == 3, 2f));
+
+            // Killed, it goes back to its pool; risen again from it and killed again, likewise.
+            chaser.Hurt(chaser.HP);
+            Assert.True(EngineHost.RunUntil(() => !chaser.gameObject.activeSelf, 2f));
+            Assert.Same(chaser, Foes.Spawn(1, cell));
+            chaser.Hurt(chaser.HP);
+            Assert.True(chaser.IsDead);
+            Assert.True(EngineHost.RunUntil(() => !chaser.gameObject.activeSelf, 2f));
+        }
+
+        [Fact]
+        public void ASpitterStandsOnlyIdleAfterAttackAfterItsShotAlsoAfterThePauseMenu()
+        {
+            HLGameController game = Foes.Level();
+            HLCharBigDaddy daddy = Foes.Night(game);
+            // The pause menu for 5 s: game time stands still, real time runs on.
+            GameHost.Click("UI Root/PauseUI/pauseButton");
+            EngineHost.Run(5f);
+            GameHost.Click("UI Root/PauseUI/PopUpWindow/Grid/resumeButton");
+            Assert.True(EngineHost.RunUntil(() => !game.isGamePause, 1f));
+            HLEnemy spitter = Foes.Spawn(6, Foes.CellAt(daddy.transform.position, 1.5f));
+
+            Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<HLEnemyBullet>() != null, 3f));
+            Assert.False(spitter.CanMove());
+
+            // He steps out of its range at once: it stands out its pause after the shot, then
+            // comes after him.
+            daddy.transform.position = Foes.CellAt(spitter.transform.position, 8f);
+            Assert.True(EngineHost.RunUntil(() => spitter.CanMove(), spitter.IdleAfterAttack + 0.2f));
+            float far = Foes.Flat(spitter.transform.position, daddy.transform.position);
+            EngineHost.Run(1f);
+            Assert.True(Foes.Flat(spitter.transform.position, daddy.transform.position) < far - 0.5f);
+        }
+
+        [Fact]
+        public void AChargingWolfWaitsWhileTheGirlHidesThenLeapsWhenSheShowsAgain()
+        {
+            HLGameController game = Foes.Level();
+            HLCharLittleGirl girl = Foes.Girl(game);
+            HLEnemyWolf wolf = (HLEnemyWolf)Foes.Spawn(5, Foes.CellAt(girl.transform.position, 9f));
+            Assert.True(EngineHost.RunUntil(() => Foes.StatOf(wolf) == Stat.InGrass, 15f));
+            girl.transform.position = wolf.transform.position + Vector3.right;
+            Assert.True(EngineHost.RunUntil(() => Foes.StatOf(wolf) == Stat.Charge, 1f));
+
+            // Hidden (the hiding fruit's mark on her) until one of its searches has lost her (that
+            // search raises its next step while the charge waits), seen again at the next step.
+            HLBehaviourAIEnemy ai = wolf.GetComponent<HLBehaviourAIEnemy>();
+            int mark = TestSetup.Mark();
+            girl.usedHidingItem = true;
+            EngineHost.Step();
+            Assert.True(EngineHost.RunUntil(() => ai.nextState, 1f));
+            girl.usedHidingItem = false;
+            EngineHost.Step();
+            Assert.Equal(Stat.Charge, Foes.StatOf(wolf));
+            Assert.True(EngineHost.RunUntil(() => Foes.StatOf(wolf) == Stat.WolfJump, 2f));
+            Assert.DoesNotContain(TestSetup.Since(mark), l => l.StartsWith("Error: "));
+        }
+
+        [Fact]
+        public void TheStartBurstDrawsByItsOwnWeightsThoughTheyAddUpOtherwiseThanTheDays()
+        {
+            GameHost.Setup();
+            EngineHost.Reset();
+            new GameObject("GameInit").AddComponent<GameInit>();
+            // Dungeon 1's start weights: snails only (0;1), a total of 1 against the day's 10.
+            List<int> weights = Singleton<TableDataManager>.Instance.GetDungeon.data[0].StartEnemyWeigh;
+            List<int> saved = new List<int>(weights);
+            weights.Clear();
+            weights.AddRange(new[] { 0, 1 });
+            try
+            {
+                HLGameController game = Foes.Level(1, keepEnemies: true);
+                Assert.True(EngineHost.RunUntil(() => Foes.Active().Count == game.StartEnemyLimit, 2f));
+                Assert.All(Foes.Active(), e => Assert.IsType<HLEnemySnail>(e));
+            }
+            finally
+            {
+                weights.Clear();
+                weights.AddRange(saved);
+            }
+        }
+
+        [Fact]
+        public void APortalRaisesEnemiesOnlyWhileTheGirlIsInItsZone()
+        {
+            HLGameController game = Foes.Level();
+            HLCharLittleGirl girl = Foes.Girl(game);
+            // A portal as its prefab would be: a trigger zone with a renderer, its spawn point, the
+            // chaser it raises every 5 s; the level's enemy limit as its inspector would set it.
+            game.EnemyLimit = 5;
+            Vector3 at = Foes.CellAt(girl.transform.position, 8f);
+            GameObject go = new GameObject("Portal");
+            go.transform.position = at;
+            BoxCollider zone = go.AddComponent<BoxCollider>();
+            zone.isTrigger = true;
+            zone.size = new Vector3(2f, 2f, 2f);
+            go.AddComponent<MeshRenderer>();
+            HLPortal portal = go.AddComponent<HLPortal>();
+            portal.SpawnPoint = go;
+            portal.EnemyPrefab = Resources.Load<GameObject>("Prefabs/EnemyChaser");
+            portal.SpawnTime = 5f;
+            portal.MatNormal = new Material(Shader.Find("Standard"));
+            portal.MatSpawning = new Material(Shader.Find("Standard"));
+            int count = game.EnemyCount;
+
+            EngineHost.Run(1f);
+            Assert.Equal(count, game.EnemyCount);
+            girl.transform.position = at;
+            Assert.True(EngineHost.RunUntil(() => portal.Stat == HLPortal.HLPortalStatus.Spawning, 1f));
+            EngineHost.Step();
+            Assert.Equal(count + 1, game.EnemyCount);
+        }
+
+        [Fact]
         public void AChaserDoesNotSeeTheGirlInGrass()
         {
             HLGameController game = Foes.Level();
