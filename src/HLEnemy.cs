@@ -365,9 +365,8 @@ public class HLEnemy : HLCreature
         {
             if (!achievement.completed)
             {
-                // Reports the stored percentage plus the running static kill total, so progress
-                // grows faster than one step per kill.
-                Singleton<GameCenterManager>.Instance.ReportProgress(id, achievement.percentCompleted + dieEnemyNums);
+                // Reports the stored percentage plus this kill, one step per kill.
+                Singleton<GameCenterManager>.Instance.ReportProgress(id, achievement.percentCompleted + 1);
             }
         }
         else

@@ -243,7 +243,7 @@ namespace Tests
         }
 
         [Fact]
-        public void KillsReportTheStoredPercentPlusTheRunningKillCountAndStarsTheBestPlusTheSessionsStars()
+        public void KillsReportTheStoredPercentPlusOneAndStarsTheBestPlusTheSessionsStars()
         {
             WithNewGameCenter(center =>
             {
@@ -254,9 +254,9 @@ namespace Tests
                 enemy = AnEnemy();
                 enemy.Hurt(enemy.HP);
                 List<double> progress = Reports(mark, "ReportProgress");
-                // First: the running count n+1; then the stored n+1 plus the count n+2.
+                // First: the running count n+1 (nothing stored yet); then the stored n+1 plus one.
                 Assert.Equal(2, progress.Count);
-                Assert.Equal(2 * progress[0] + 1, progress[1]);
+                Assert.Equal(progress[0] + 1, progress[1]);
 
                 // A completed achievement is not reported again.
                 center.ReportProgress(center.AchievementID1, 100);
