@@ -313,6 +313,8 @@ namespace Tests
         {
             HLCharLittleGirl girl = Arrived();
             GameDataManager data = Singleton<GameDataManager>.Instance;
+            // Test set-up: full HP (an enemy of the start burst may have hit her on her way in).
+            data.Hp = data.MaxHp;
 
             // Hearts: one for every 2 HP of the maximum, full ones for the HP there is.
             HLUIHeart[] hearts = GameHost.Find("UI Root/UIHeart").GetComponentsInChildren<HLUIHeart>();
