@@ -22,7 +22,6 @@ public class HLCharBigDaddy : HLMainCharacter
     private float gainWeaponCD = 0f;
 
 	BezierCurve bezierCurve;
-	private float t;
 	private Transform throwGun;
 	private Vector3 startPos;
 	private Vector3 endPos;
@@ -336,7 +335,6 @@ public class HLCharBigDaddy : HLMainCharacter
 			// The loop ends on the next pass because the destroyed transform tests false.
 			if (t > 0.98f) 
 			{
-				t = 0;
 				Destroy(throwGun.gameObject);
 				StopCoroutine("DoThrowGun");
 			}
