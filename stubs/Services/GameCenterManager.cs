@@ -66,14 +66,13 @@ public class GameCenterManager : Singleton<GameCenterManager>
         GameCenterAchievement achievement;
         if (!achievements.TryGetValue(achievementId, out achievement))
         {
-            achievement = new GameCenterAchievement(achievementId);
+            achievement = new GameCenterAchievement();
             achievements[achievementId] = achievement;
         }
         double clamped = Math.Max(0.0, Math.Min(100.0, progress));
         if (clamped > achievement.percentCompleted)
         {
             achievement.percentCompleted = clamped;
-            achievement.lastReportedDate = DateTime.Now;
         }
         Debug.Log("GameCenter: ReportProgress(" + achievementId + ", " + progress + "), now " + achievement.percentCompleted + "%" + (achievement.completed ? " (completed)" : ""));
     }
@@ -81,20 +80,11 @@ public class GameCenterManager : Singleton<GameCenterManager>
     /// <summary>The local player's progress on one achievement.</summary>
     class GameCenterAchievement : IAchievement
     {
-        internal GameCenterAchievement(string id)
-        {
-            this.id = id;
-        }
-
-        private string id { get; set; }
-
         public double percentCompleted { get; set; }
 
         public bool completed
         {
             get { return percentCompleted >= 100.0; }
         }
-
-        internal DateTime lastReportedDate { get; set; }
     }
 }
