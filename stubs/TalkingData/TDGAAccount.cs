@@ -2,26 +2,19 @@
 /// <summary>An account of the analytics service, made by SetAccount.</summary>
 public class TDGAAccount
 {
-    internal string accountId { get; private set; }
-
-    internal AccountType accountType { get; private set; }
-
-    TDGAAccount(string accountId)
+    TDGAAccount()
     {
-        this.accountId = accountId;
-        accountType = AccountType.ANONYMOUS;
     }
 
     /// <summary>Signs the session in to the account of that id and returns it.</summary>
     public static TDGAAccount SetAccount(string accountId)
     {
         TalkingDataGA.Record("TDGAAccount", "SetAccount", accountId);
-        return new TDGAAccount(accountId);
+        return new TDGAAccount();
     }
 
     public void SetAccountType(AccountType type)
     {
         TalkingDataGA.Record("TDGAAccount", "SetAccountType", type);
-        accountType = type;
     }
 }
