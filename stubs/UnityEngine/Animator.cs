@@ -80,13 +80,11 @@ namespace UnityEngine
             internal int DefaultInt;
             internal bool DefaultBool;
             internal float FloatValue;
-            private int IntValue;
             internal bool BoolValue;
 
             internal void Reset()
             {
                 FloatValue = DefaultFloat;
-                IntValue = DefaultInt;
                 BoolValue = DefaultBool;
             }
         }
