@@ -34,8 +34,8 @@ public class EnergySphere_3 : MonoBehaviour
 	public void PutDown ()//刷新友情特效
 	{
 		dTime = Time.time;
-		Transform transform = base.transform.Find ("Model");
-		transform.GetComponent<Animator> ().SetTrigger ("Jump");
+		Transform model = transform.Find ("Model");
+		model.GetComponent<Animator> ().SetTrigger ("Jump");
 	}
 
 	/// <summary>
@@ -44,21 +44,21 @@ public class EnergySphere_3 : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter (Collider other)
 	{
-		CharLittleGirl_3 component = other.GetComponent<CharLittleGirl_3> ();
-		if (component != null && !this._Gained) {
-			if (component.isFlying) {
+		CharLittleGirl_3 girl = other.GetComponent<CharLittleGirl_3> ();
+		if (girl != null && !this._Gained) {
+			if (girl.isFlying) {
 				return;
 			}
-			if (component.isPickUp) {
+			if (girl.isPickUp) {
 				return;
 			}
 			if (Time.time - this.dTime > this.cd) {
-				component.PickUpEnergy ();
+				girl.PickUpEnergy ();
 				this._Gained = true;
 				// Destroy takes effect at the end of the frame, so the particle call after it
 				// still runs.
 				Destroy (base.gameObject);
-                component.playGainEneryParticle();
+                girl.playGainEneryParticle();
 			}
 		}                                   
 	}
