@@ -41,7 +41,7 @@ public class HLChestTrap : HLVisibleTrap
                 // Every enemy lands exactly _SpawnRadius away, at a random angle around the
                 // vertical axis.
                 Vector3 direction = new Vector3(_SpawnRadius, 0, 0);
-                direction = Quaternion.AngleAxis((float)degrees, Vector3.up) * direction;
+                direction = Quaternion.AngleAxis(degrees, Vector3.up) * direction;
                 Vector3 pos = transform.position;
                 pos += direction;
 

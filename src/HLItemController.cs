@@ -246,8 +246,7 @@ public class HLItemController : HLSingleton<HLItemController>
 		}
 		else if( id == HLItemID.ItemStinkyFlower )
 		{
-			return "Item05"
-;
+			return "Item05";
 		}
 		else if( id == HLItemID.ItemBeeBomb )
 		{
@@ -263,8 +262,7 @@ public class HLItemController : HLSingleton<HLItemController>
 		GameObject prefab = Resources.Load( "Prefabs/Item/" + itemName, typeof(GameObject) ) as GameObject;
 		if (prefab != null)
 		{
-			GameObject instance = (GameObject)Instantiate (prefab);
-			return instance;
+			return Instantiate (prefab);
 		}
 		return null;
 	}

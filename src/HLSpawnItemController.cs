@@ -34,7 +34,7 @@ public class HLSpawnItemController : HLSingleton<HLSpawnItemController>
         {
             // The chest type comes from the exact prefab name; a prefab not named one of these
             // three is not registered.
-            if (itemList[i].GetComponent<HLChest>() != false)
+            if (itemList[i].GetComponent<HLChest>())
             {
                 if (itemList[i].name == "BigChest")
                 {
