@@ -88,14 +88,14 @@ public class HLItemJar : MonoBehaviour
         {
             GameObject go_littleGirlShadow = HLSingleton<HLReplay>.Instance.LittleGirlShadow;
             Transform light = go_littleGirlShadow.transform.Find("SpotLight");
-            float LDTY = light.position.y;
-            float LDPA = Mathf.Deg2Rad * light.GetComponent<Light>().spotAngle * 0.5f;
+            float lightHeight = light.position.y;
+            float halfAngle = Mathf.Deg2Rad * light.GetComponent<Light>().spotAngle * 0.5f;
             // Spotlight ground radius is height times the tangent of half the cone angle; height 4
             // and angle 90 give radius 4.
-            float LDTX = LDTY * Mathf.Tan(LDPA);
+            float lightRadius = lightHeight * Mathf.Tan(halfAngle);
             // Uses full 3D distance to the shadow, not ground-plane distance.
-            float JarDisToLD = Vector3.Distance(transform.position, go_littleGirlShadow.transform.position);
-            if (JarDisToLD <= Mathf.Abs(LDTX))
+            float distance = Vector3.Distance(transform.position, go_littleGirlShadow.transform.position);
+            if (distance <= Mathf.Abs(lightRadius))
             {
                 model.SetActive(true);
                 boxCollider.enabled = true;

@@ -14,7 +14,7 @@ public class HLItemJar_3 : MonoBehaviour
 	//可以触发的距离
 	public float range = 4f;
 	//hideen activeSelf时远距离触发距离
-	public float range1 = 8f;
+	public float shadowRange = 8f;
 	public GameObject bigDaddy;
 	public GameObject littleGirlShadow;
 
@@ -71,8 +71,8 @@ public class HLItemJar_3 : MonoBehaviour
 
 		if (littleGirlShadow.activeSelf)
 		{
-			// Uses the distance to BigDaddy, not to the shadow, with the wider range1.
-			if (Vector3.Distance (transform.position, bigDaddy.transform.position) < range1 && HLSingleton<HLReplay_3>.Instance.stat ==  HLReplay_3.Status.Playing) {
+			// Uses the distance to BigDaddy, not to the shadow, with the wider shadowRange.
+			if (Vector3.Distance (transform.position, bigDaddy.transform.position) < shadowRange && HLSingleton<HLReplay_3>.Instance.stat ==  HLReplay_3.Status.Playing) {
 				meshRenderer.enabled = true;
 				boxCollider.enabled = true;
 			} else {
