@@ -16,8 +16,8 @@ public class HLItemThunderFriut : MonoBehaviour
     /// <summary>
     /// Starting at -0.3 lets the first strike land as soon as an enemy is in range.
     /// </summary>
-    private float curInterval = -0.3f;
-    private float curDuration;
+    private float lastAttackTime = -0.3f;
+    private float startTime;
     private List<Transform> enemys = new List<Transform>();
     private SphereCollider sphere;
 
@@ -29,7 +29,7 @@ public class HLItemThunderFriut : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        curDuration = Time.time;
+        startTime = Time.time;
     }
 
     public void Init(float d, int dam, float stiffness, float r,float interval)
@@ -46,7 +46,7 @@ public class HLItemThunderFriut : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Time.time - curDuration > duration)
+        if (Time.time - startTime > duration)
         {
             sphere.radius = 0;
             Destroy(gameObject);
@@ -59,20 +59,20 @@ public class HLItemThunderFriut : MonoBehaviour
 
     private void GetOnColliderEnemy()
     {
-        if (Time.time - curInterval > attackInterval)
+        if (Time.time - lastAttackTime > attackInterval)
         {
             if (enemys.Count > 0)
             {
                 int index = UnityEngine.Random.Range(0, enemys.Count);
-                // A destroyed or inactive pick does not reset curInterval, so another random pick
-                // is tried next frame.
+                // A destroyed or inactive pick does not reset lastAttackTime, so another random
+                // pick is tried next frame.
                 if (enemys[index] != null && enemys[index].gameObject.activeSelf)
                 {
                     HLEnemy enemy = enemys[index].GetComponent<HLEnemy>();
                     enemy.AddThunderEffect();
                     enemy.AddEffect(HLCreature.HLEffect.Stiffness, stiffnessDuration, 0);
                     enemy.Hurt(damage);
-                    curInterval = Time.time;
+                    lastAttackTime = Time.time;
                 }
             }
         }

@@ -8,7 +8,7 @@ public class HLLightStone : MonoBehaviour
 {
     public float radius = 3;
     public float duration = 5;
-    private float curDuration;
+    private float startTime;
     private bool hasEnemyEnter;
     private HLEnemy enemy;
     private SphereCollider sphere;
@@ -21,13 +21,13 @@ public class HLLightStone : MonoBehaviour
         sphere.radius = radius;
         AudioExplode = GetComponent<AudioSource>();
         HLSingleton<HLSceneController>.Instance.AddObject(gameObject, HLSceneController.LayerType.GroundEffect);
-        curDuration = Time.time;
+        startTime = Time.time;
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (Time.time - curDuration > duration)
+        if (Time.time - startTime > duration)
         {
             // The enemy is released on expiry so that another stone can attract it.
             if (enemy != null)

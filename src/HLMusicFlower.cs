@@ -10,7 +10,7 @@ public class HLMusicFlower : MonoBehaviour
     public float radius = 2;
     public float duration = 5;
     public float enemyIdleDuration = 3;
-    private float curDuration;
+    private float startTime;
     private SphereCollider sphere;
     private AudioSource AudioExplode;
     private Animator animator;
@@ -23,7 +23,7 @@ public class HLMusicFlower : MonoBehaviour
         sphere.radius = radius;
         AudioExplode = GetComponent<AudioSource>();
         HLSingleton<HLSceneController>.Instance.AddObject(gameObject, HLSceneController.LayerType.GroundEffect);
-        curDuration = Time.time;
+        startTime = Time.time;
         Vector3 targetDir = HLSingleton<HLCameraController>.Instance.transform.position;
         targetDir.y = 0;
         transform.LookAt(targetDir);
@@ -32,7 +32,7 @@ public class HLMusicFlower : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Time.time - curDuration > duration)
+        if (Time.time - startTime > duration)
         {
             TimeOut();
         }
