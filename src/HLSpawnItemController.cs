@@ -73,10 +73,10 @@ public class HLSpawnItemController : HLSingleton<HLSpawnItemController>
 
                 if (block != null)
                 {
-                    GameObject prefab = Object.Instantiate(itemList[i]);
+                    GameObject item = Object.Instantiate(itemList[i]);
                     
                     Vector3 pos = block.transform.position;
-                    prefab.transform.position = pos;
+                    item.transform.position = pos;
                     //添加
                     blocks.Add(block);
                 }

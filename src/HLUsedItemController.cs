@@ -83,10 +83,10 @@ public class HLUsedItemController : HLSingleton<HLUsedItemController>
 
     public void UsedThunderFriut(GameObject go)
     {
-        GameObject prefab = Instantiate(thunderFriut) as GameObject;
-        prefab.transform.parent = go.transform;
-        prefab.transform.localPosition = Vector3.zero;
-        prefab.GetComponent<HLItemThunderFriut>().Init(thunderDuration, thunderDamage, stiffnessDuration,thunderRange,thunderInterval);
+        GameObject thunder = Instantiate(thunderFriut) as GameObject;
+        thunder.transform.parent = go.transform;
+        thunder.transform.localPosition = Vector3.zero;
+        thunder.GetComponent<HLItemThunderFriut>().Init(thunderDuration, thunderDamage, stiffnessDuration,thunderRange,thunderInterval);
     }
 
     public void UsedFreezeItem(GameObject go)
