@@ -29,8 +29,8 @@ public class HLChest_3 : MonoBehaviour
     {
         _Model = transform.FindChild("Model").gameObject;
         FXActive = _Model.transform.Find("pot_jihuo").gameObject;
-        Transform CanvasTF = transform.Find("UIRoot");
-        energyTip = CanvasTF.Find("Sprite").gameObject;
+        Transform uiRoot = transform.Find("UIRoot");
+        energyTip = uiRoot.Find("Sprite").gameObject;
     }
 
 	void Start ()
@@ -71,13 +71,13 @@ public class HLChest_3 : MonoBehaviour
         // PopRadius 0 drops it at the chest position.
         GameObject temp = GameObject.Instantiate(_DropList[0]) as GameObject;
         UnityEngine.Object.Destroy(temp.GetComponent<HLItemSphere>());
-        HLItemSphere_3 HIsphere = temp.AddComponent<HLItemSphere_3>();
+        HLItemSphere_3 sphere = temp.AddComponent<HLItemSphere_3>();
 
         if (temp != null)
         {
             temp.transform.position = this.transform.position;
-            HIsphere.PopRadius = 0;
-            HIsphere.Pop();
+            sphere.PopRadius = 0;
+            sphere.Pop();
         }
         StartCoroutine(HideChestRoutine());
     }
