@@ -34,7 +34,7 @@ public class HLSpawnItemController : HLSingleton<HLSpawnItemController>
         {
             // The chest type comes from the exact prefab name; a prefab not named one of these
             // three is not registered.
-            if (itemList[i].GetComponent<HLChest>() != false)
+            if (itemList[i].GetComponent<HLChest>())
             {
                 if (itemList[i].name == "BigChest")
                 {
@@ -73,10 +73,10 @@ public class HLSpawnItemController : HLSingleton<HLSpawnItemController>
 
                 if (block != null)
                 {
-                    GameObject prefab = Object.Instantiate(itemList[i]);
+                    GameObject item = Object.Instantiate(itemList[i]);
                     
                     Vector3 pos = block.transform.position;
-                    prefab.transform.position = pos;
+                    item.transform.position = pos;
                     //添加
                     blocks.Add(block);
                 }
