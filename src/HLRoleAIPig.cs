@@ -38,8 +38,8 @@ public class HLRoleAIPig : MonoBehaviour
     {
         behaviourAI = GetComponent<HLBehaviourAIEnemy>();
 
-        Transform temp = transform.Find("Hint");
-        if (temp) enemyHint = temp.GetComponent<HLEnemyHint>();
+        Transform hint = transform.Find("Hint");
+        if (hint) enemyHint = hint.GetComponent<HLEnemyHint>();
     }
 
     void Start()

@@ -27,8 +27,8 @@ public class HLRoleAIRangeAttack : MonoBehaviour
     {
         behaviourAI = GetComponent<HLBehaviourAIEnemy>();
 
-        Transform temp = transform.Find("Hint");
-        if (temp) enemyHint = temp.GetComponent<HLEnemyHint>();
+        Transform hint = transform.Find("Hint");
+        if (hint) enemyHint = hint.GetComponent<HLEnemyHint>();
     }
 
     void Start()

@@ -22,8 +22,8 @@ public class HLRoleAISnail : MonoBehaviour
     {
         behaviourAI = GetComponent<HLBehaviourAIEnemy>();
 
-        Transform temp = transform.Find("Hint");
-        if (temp) enemyHint = temp.GetComponent<HLEnemyHint>();
+        Transform hint = transform.Find("Hint");
+        if (hint) enemyHint = hint.GetComponent<HLEnemyHint>();
     }
 
     void Start()

@@ -31,8 +31,8 @@ public class HLRoleAIWolf : MonoBehaviour
     {
         behaviourAI = GetComponent<HLBehaviourAIEnemy>();
 
-        Transform temp = transform.Find("Hint");
-        if (temp) enemyHint = temp.GetComponent<HLEnemyHint>();
+        Transform hint = transform.Find("Hint");
+        if (hint) enemyHint = hint.GetComponent<HLEnemyHint>();
     }
 
     void Start()
