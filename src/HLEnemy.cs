@@ -624,7 +624,7 @@ public class HLEnemy : HLCreature
     #endregion
     #region  other method
 
-    public void PlayFindPlyaerAudio()
+    public void PlayFindPlayerAudio()
     {
         AudioFindPlayer.Play();
     }

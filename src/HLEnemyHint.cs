@@ -9,8 +9,8 @@ public class HLEnemyHint : MonoBehaviour {
 
     private HLMainCharacter player;
 
-    private float questionMarkCD;
-    private float exclaMarkCD;
+    private float questionMarkTime;
+    private float exclaMarkTime;
 
     private float idleTime;
 
@@ -37,12 +37,12 @@ public class HLEnemyHint : MonoBehaviour {
 
     public void ShowExclamatoryMark() {
         // && binds tighter than ||, so the mark shows once the cooldown has passed while the hint
-        // is armed, or on the first call while exclaMarkCD is still 0.
-        if (Time.time - this.exclaMarkCD > HLSingleton<HLGameController>.Instance.enemyMarkCD && this.showExclamatoryHint || this.exclaMarkCD == 0.0f) {
-            this.exclaMarkCD = Time.time;
+        // is armed, or on the first call while exclaMarkTime is still 0.
+        if (Time.time - this.exclaMarkTime > HLSingleton<HLGameController>.Instance.enemyMarkCD && this.showExclamatoryHint || this.exclaMarkTime == 0.0f) {
+            this.exclaMarkTime = Time.time;
             this.showExclamatoryHint = false;
             this.exclamatoryMark.SetActive(true);
-            transform.parent.GetComponent<HLEnemy>().PlayFindPlyaerAudio();
+            transform.parent.GetComponent<HLEnemy>().PlayFindPlayerAudio();
             StartCoroutine(HideExclamatoryMark());
         } 
         // Runs even while the mark is on cooldown: spotting always ends idle and re-arms the
@@ -54,12 +54,12 @@ public class HLEnemyHint : MonoBehaviour {
     }
 
     public void ShowQuestionMark() {
-        if (Time.time - this.questionMarkCD > HLSingleton<HLGameController>.Instance.enemyMarkCD && this.showQuestionHint || this.questionMarkCD == 0.0f) {
-            this.questionMarkCD = Time.time;
+        if (Time.time - this.questionMarkTime > HLSingleton<HLGameController>.Instance.enemyMarkCD && this.showQuestionHint || this.questionMarkTime == 0.0f) {
+            this.questionMarkTime = Time.time;
             this.showQuestionHint = false;
             this.questionMark.SetActive(true);
 
-            StartCoroutine(HideQuestionMarkk());
+            StartCoroutine(HideQuestionMark());
 
             this.enemyAI.isIdle = true;
             this.idleTime = Time.time;
@@ -77,7 +77,7 @@ public class HLEnemyHint : MonoBehaviour {
         exclamatoryMark.SetActive(false);
     }
 
-    IEnumerator HideQuestionMarkk() {
+    IEnumerator HideQuestionMark() {
         yield return new WaitForSeconds(HLSingleton<HLGameController>.Instance.enemyStayTime);
         questionMark.SetActive(false);
     }
