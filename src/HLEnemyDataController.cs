@@ -54,30 +54,30 @@ public class HLEnemyDataController : HLSingleton<HLEnemyDataController> {
 		{
 			if(enemyType == enemyDataList[i].type && enemyLv == enemyDataList[i].level)
 			{
-				float s = enemyDataList[i].speed;
-				int h = enemyDataList[i].life;
-				int a = enemyDataList[i].attack;
-				int e = enemyDataList[i].exp;
-                enemy.GetComponent<HLEnemy>().Init(h, s, a, e, matName);
+				float speed = enemyDataList[i].speed;
+				int life = enemyDataList[i].life;
+				int attack = enemyDataList[i].attack;
+				int exp = enemyDataList[i].exp;
+                enemy.GetComponent<HLEnemy>().Init(life, speed, attack, exp, matName);
 				return;
 			}
 		}
 		Debug.LogError("spawn enemy without list " + enemyType + enemyLv + enemyDataList.Count);
     }
 
-	public GameObject InitEnemyData(int id, int lv, string s)
+	public GameObject InitEnemyData(int id, int lv, string seasonName)
     {
-        int _i = id - 1;
+        int index = id - 1;
         // Ids outside 1..sourceList.Count return null without spawning.
-        if (sourceList.Count >= id && _i >= 0)
+        if (sourceList.Count >= id && index >= 0)
         {
             enemyType = id;
             enemyLv = lv;
-			season = s;
+			season = seasonName;
            
-            Debug.Log("spawn enemy is " + sourceList[_i].res);
+            Debug.Log("spawn enemy is " + sourceList[index].res);
 
-            enemy = PoolManager.Pools["EnemyPool"].Spawn(sourceList[_i].res).gameObject;
+            enemy = PoolManager.Pools["EnemyPool"].Spawn(sourceList[index].res).gameObject;
 
             // The material must be looked up before GetEnemySource, which passes matName to Init.
             GetEnemyMaterial();
