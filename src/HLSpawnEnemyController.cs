@@ -33,7 +33,7 @@ public class HLSpawnEnemyController : HLSingleton<HLSpawnEnemyController>
         /// <summary>
         /// The weighList is stored by reference, not copied, so it stays the dungeon data's list.
         /// </summary>
-        public SpawnEnemyData(float interval, int count, int round, List<int> weighList,int weigh, int cRound, float nt, float lt)
+        public SpawnEnemyData(float interval, int count, int round, List<int> weighList,int weigh, int cRound, float nextTime, float elapsed)
         {
             spawnInterval = interval;
             spawnCount = count;
@@ -41,8 +41,8 @@ public class HLSpawnEnemyController : HLSingleton<HLSpawnEnemyController>
             enemyWeighList = weighList;
             allWeigh = weigh;
             curRound = cRound;
-            nextSpawnTime = nt;
-            lifeTime = lt;
+            nextSpawnTime = nextTime;
+            lifeTime = elapsed;
         }
     }
 
@@ -68,12 +68,12 @@ public class HLSpawnEnemyController : HLSingleton<HLSpawnEnemyController>
     private void Awake()
     {
         Dungeon.DungeonData curData = Singleton<CutSceneManager>.Instance.GetCurDungeonData;
-        int dayWeigh = SetAllWeigh(curData.dayEnemyPrefabWeightList);
-        int nightWeigh = SetAllWeigh(curData.nightEnemyPrefabWeightList);
+        int dayWeigh = GetAllWeigh(curData.dayEnemyPrefabWeightList);
+        int nightWeigh = GetAllWeigh(curData.nightEnemyPrefabWeightList);
         enemyList = curData.EnemyPrefabList;
         enemyLv = curData.Level;
         season = curData.season;
-        gameStartSpawnData = new SpawnEnemyData(0, curData.StartEnemyLimit, 1, curData.StartEnemyWeigh, SetAllWeigh(curData.StartEnemyWeigh), 0, 0, 0);
+        gameStartSpawnData = new SpawnEnemyData(0, curData.StartEnemyLimit, 1, curData.StartEnemyWeigh, GetAllWeigh(curData.StartEnemyWeigh), 0, 0, 0);
 
         daySpawnData = new SpawnEnemyData(curData.daySpawnInterval, curData.daySpawnCount,
             curData.daySpawnRound, curData.dayEnemyPrefabWeightList, dayWeigh, 0, curData.daySpawnInterval, 0);
@@ -83,16 +83,16 @@ public class HLSpawnEnemyController : HLSingleton<HLSpawnEnemyController>
 
     public void InitAllGrassList()
     {
-        List<Transform> mountList = HLSingleton<HLMapController>.Instance.allGrounds;
+        List<Transform> grounds = HLSingleton<HLMapController>.Instance.allGrounds;
         //筛选草地方块
-        for (int i = 0; i < mountList.Count; i++)
+        for (int i = 0; i < grounds.Count; i++)
         {
             // Only tiles tagged exactly "GrassBlock" are kept; allGrass is never cleared here, so
             // a second call appends duplicates.
-            if (mountList[i].tag == "GrassBlock")
+            if (grounds[i].tag == "GrassBlock")
             {
 
-                allGrass.Add(mountList[i]);
+                allGrass.Add(grounds[i]);
 
             }
         }
@@ -111,7 +111,7 @@ public class HLSpawnEnemyController : HLSingleton<HLSpawnEnemyController>
     /// <summary>
     /// 计算全部weigh
     /// </summary>
-    private int SetAllWeigh(List<int> list)
+    private int GetAllWeigh(List<int> list)
     {
         int allWeigh = 0;
         for (int i = 0; i < list.Count; i++)
@@ -290,15 +290,14 @@ public class HLSpawnEnemyController : HLSingleton<HLSpawnEnemyController>
     /// The enemy type is rolled after the delay, so the shared enemyId and enemyLevel fields are
     /// read at that moment, not when the round fired.
     /// </summary>
-    private IEnumerator InstanceEnemy(SpawnEnemyData data, Vector3 pos, float t)
+    private IEnumerator InstanceEnemy(SpawnEnemyData data, Vector3 pos, float delay)
     {
-        yield return new WaitForSeconds(t);
+        yield return new WaitForSeconds(delay);
         SetSpawnType(data);
-        GameObject spawn = HLSingleton<HLEnemyDataController>.Instance.InitEnemyData(enemyId, enemyLevel, season);
+        GameObject enemy = HLSingleton<HLEnemyDataController>.Instance.InitEnemyData(enemyId, enemyLevel, season);
         
-        if (spawn != null)
+        if (enemy != null)
         {
-            GameObject enemy = spawn;
             enemy.transform.position = pos;
             HLSingleton<HLSceneController>.Instance.AddObject(enemy, HLSceneController.LayerType.Enemy);
         }
