@@ -422,18 +422,18 @@ public class HLBehaviourAIEnemy : MonoBehaviour {
 	public void AISummon(){
 		// Summoning cancels a pending run away.
 		beganRunAway = false;
-		int rand = HLUtil.Random (MinCount, MaxCount);
-		for (int j = 0; j < rand; j++) {
+		int count = HLUtil.Random (MinCount, MaxCount);
+		for (int j = 0; j < count; j++) {
 			// Weighted pick: weights 3 and 1 give a total of 4, so a roll of 0-2 gives the first
 			// type and 3 gives the second.
-			int list = HLUtil.Random (0, GetAllOverWeigh ());
+			int weigh = HLUtil.Random (0, GetAllOverWeigh ());
 
 
 			for (int i = 0; i < SummonList.Count; i++) {
-				list -= SummonListWeigh [i];
-				if (list < 0) {
-					GameObject temp = HLSingleton<HLPrefabController>.Instance.GetInstance (SummonList [i]);
-					SpawnEnemy (temp);
+				weigh -= SummonListWeigh [i];
+				if (weigh < 0) {
+					GameObject newEnemy = HLSingleton<HLPrefabController>.Instance.GetInstance (SummonList [i]);
+					SpawnEnemy (newEnemy);
 					break;
 				}
 			}
@@ -449,11 +449,11 @@ public class HLBehaviourAIEnemy : MonoBehaviour {
 		}
 
 		objController.Move (destination);
-		float distanceToEnemy = Vector3.Distance (destination, transform.position);
-		float destanceToTarget = Vector3.Distance (RunAwayTarget, transform.position);
+		float distanceToDestination = Vector3.Distance (destination, transform.position);
+		float distanceToTarget = Vector3.Distance (RunAwayTarget, transform.position);
 		// The run ends on arrival or beyond RunAwayDistance from RunAwayTarget. Flags are cleared
 		// here and on objController so the next run picks afresh.
-		if (objController.AgentStop () || destanceToTarget > RunAwayDistance) {
+		if (objController.AgentStop () || distanceToTarget > RunAwayDistance) {
 			isRunAway = false;
 			beganRunAway = false;
 			Stat = HLBehaviousAIEnemyStat.Idle;
@@ -477,7 +477,7 @@ public class HLBehaviourAIEnemy : MonoBehaviour {
 		objController.Rush (rushDestination);
 	}
 
-	public Vector3 SetRushDestination{
+	public Vector3 RushDestination{
 		set{
 			if (rushDestination != value) {
 				rushDestination = value;

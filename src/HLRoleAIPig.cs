@@ -237,7 +237,7 @@ public class HLRoleAIPig : MonoBehaviour
                 behaviourAI.nextState = true;
                 // The offset to the player is scaled by 100 so the rush point lies far past the
                 // player along the same line.
-                behaviourAI.SetRushDestination = ((target.transform.position - transform.position) * 100 + transform.position);
+                behaviourAI.RushDestination = ((target.transform.position - transform.position) * 100 + transform.position);
             }
 
             if (Time.time - curChargeTime > chargeTime)
