@@ -18,11 +18,6 @@ public class HLDetector : HLItem
 
     public GameObject FollowTarget;
 
-	public HLDetector()
-	{
-		
-	}
-
 	private void Awake()
     {
         FollowTarget = HLSingleton<HLGameController>.Instance.LittleGirl;

@@ -708,9 +708,9 @@ public class HLEnemy : HLCreature
     //移动当前怪物位置
     public void EnemyMoveTo(Vector3 destination)
     {
-        Vector3 temp = destination - transform.position;
+        Vector3 offset = destination - transform.position;
         // Moves one unit per second toward the destination, independent of Speed.
-        MoveTo(temp.normalized * Time.deltaTime, true);
+        MoveTo(offset.normalized * Time.deltaTime, true);
     }
 
     public virtual void ChangeInGrassState(int instanceId, bool inGrass)

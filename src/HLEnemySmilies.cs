@@ -13,9 +13,9 @@ public class HLEnemySmilies : MonoBehaviour
 
     void Awake()
     {
-        Transform tirgger = transform.FindChild("Sprite");
-        smilies = tirgger.GetComponent<UISprite>();
-        tirgger.GetComponent<LookAtTarget>().target = Camera.main.transform;
+        Transform sprite = transform.FindChild("Sprite");
+        smilies = sprite.GetComponent<UISprite>();
+        sprite.GetComponent<LookAtTarget>().target = Camera.main.transform;
     }
 
     public void SetSmiliesIcon(int index)

@@ -25,9 +25,9 @@ public class HLStinkyFlower : MonoBehaviour
         AudioExplode = GetComponent<AudioSource>();
         HLSingleton<HLSceneController>.Instance.AddObject(gameObject, HLSceneController.LayerType.GroundEffect);
         curDuration = Time.time;
-        Vector3 targetDir = HLSingleton<HLCameraController>.Instance.transform.position;
-        targetDir.y = 0;
-        transform.LookAt(targetDir);
+        Vector3 cameraPos = HLSingleton<HLCameraController>.Instance.transform.position;
+        cameraPos.y = 0;
+        transform.LookAt(cameraPos);
     }
 
     // Update is called once per frame
@@ -59,10 +59,10 @@ public class HLStinkyFlower : MonoBehaviour
             other.transform.GetComponent<HLEnemy>().isRunAway = true;
             // The enemy must also carry HLBehaviourAIEnemy; the flee target is refreshed on every
             // physics step it stays inside.
-            HLBehaviourAIEnemy originalEnemy = other.transform.GetComponent<HLBehaviourAIEnemy>();
-            originalEnemy.beganRunAway = true;
-            originalEnemy.RunAwayTarget = gameObject.transform.position;
-            originalEnemy.RunAwayDistance = runAwayDistance;
+            HLBehaviourAIEnemy enemyAI = other.transform.GetComponent<HLBehaviourAIEnemy>();
+            enemyAI.beganRunAway = true;
+            enemyAI.RunAwayTarget = gameObject.transform.position;
+            enemyAI.RunAwayDistance = runAwayDistance;
         }
     }
 }
