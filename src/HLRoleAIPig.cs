@@ -38,8 +38,8 @@ public class HLRoleAIPig : MonoBehaviour
     {
         behaviourAI = GetComponent<HLBehaviourAIEnemy>();
 
-        Transform temp = transform.Find("Hint");
-        if (temp) enemyHint = temp.GetComponent<HLEnemyHint>();
+        Transform hint = transform.Find("Hint");
+        if (hint) enemyHint = hint.GetComponent<HLEnemyHint>();
     }
 
     void Start()
@@ -237,7 +237,7 @@ public class HLRoleAIPig : MonoBehaviour
                 behaviourAI.nextState = true;
                 // The offset to the player is scaled by 100 so the rush point lies far past the
                 // player along the same line.
-                behaviourAI.SetRushDestination = ((target.transform.position - transform.position) * 100 + transform.position);
+                behaviourAI.RushDestination = ((target.transform.position - transform.position) * 100 + transform.position);
             }
 
             if (Time.time - curChargeTime > chargeTime)
