@@ -10,7 +10,7 @@ using Period = HLDayNightController.PeriodOfDayType;
 namespace Tests
 {
     /// <summary>
-    /// Day and night in the main level (issue 12): the clock turns the day into night, hands the
+    /// Day and night in the main level: the clock turns the day into night, hands the
     /// level from the girl to BigDaddy and back at dawn, the switch button does the same by hand,
     /// and the girl's replay shadow rewinds her day and walks it again at night. Then the rules
     /// they rest on: the clock stands still while paused.

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 17: what the services (analytics, ads, Game Center) are sent on the main level's way,
+    /// What the services (analytics, ads, Game Center) are sent on the main level's way,
     /// and the debug tools (HLUIDebugSwitch, HLDebug, HLDebugController and GameData's debug
     /// dungeon); then the rules they rest on.
     /// </summary>

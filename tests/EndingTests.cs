@@ -9,7 +9,7 @@ using ElementType = HLMapGenerator.HLMapElementType;
 namespace Tests
 {
     /// <summary>
-    /// The end of a level in prototype0 (issue 16): the win and the saved progress, the level-up
+    /// The end of a level in prototype0: the win and the saved progress, the level-up
     /// skill choice and the way on to the next dungeon, the result screen after a loss, the pause
     /// menu and the in-game item shop; then the skill rules they rest on.
     /// </summary>

@@ -140,7 +140,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// Enemies of the main level (issue 14): the spawner's start burst and rounds, the AI kinds,
+    /// Enemies of the main level: the spawner's start burst and rounds, the AI kinds,
     /// damage both ways, the girl's death and revival; then the rules they rest on.
     /// </summary>
     public class EnemyTests : IDisposable
@@ -185,7 +185,7 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => game.CurSpawnEnemyCount == before + dungeon.daySpawnCount, 4f));
         }
 
-        // ---- The AI kinds (job 30): each kind's own move against the hero ----
+        // ---- The AI kinds: each kind's own move against the hero ----
 
         [Fact]
         public void AChaserChasesTheGirlInItsRadiusWithAnExclamationAndGivesUpWhenSheFlies()
@@ -388,7 +388,7 @@ namespace Tests
             Assert.False(marmot.underGround);
         }
 
-        // ---- Damage both ways (job 31) ----
+        // ---- Damage both ways ----
 
         [Fact]
         public void BigDaddyShootsAnEnemyDeadItShowsTheDamageDropsEnergyAndGoldAndCountsForTheAchievement()
@@ -476,7 +476,7 @@ namespace Tests
             GameHost.Release("UI Root/UILittleGirl/InteractButton");
         }
 
-        // ---- Death and revival (job 32) ----
+        // ---- Death and revival ----
 
         [Fact]
         public void TheGirlKilledIsOfferedARevivalForCoinsRevivesOnceThenTheNextDeathEndsTheGame()

@@ -8,8 +8,8 @@ using ID = HLItemController.HLItemID;
 namespace Tests
 {
     /// <summary>
-    /// Items, power-ups, jars, chests, bags, traps and terrain in the main level (issue 15, jobs
-    /// 33-35): the pickups and their counters, slot items with the first-time tip, using each
+    /// Items, power-ups, jars, chests, bags, traps and terrain in the main level:
+    /// the pickups and their counters, slot items with the first-time tip, using each
     /// slot item (on the hero, or placed for the enemies), jars, chests and the supply bag, the
     /// trap zone; then the rules they rest on.
     /// </summary>

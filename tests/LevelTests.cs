@@ -9,7 +9,7 @@ using ElementType = HLMapGenerator.HLMapElementType;
 namespace Tests
 {
     /// <summary>
-    /// The main level prototype0 (issue 11): level start, the map from the dungeon data, the
+    /// The main level prototype0: level start, the map from the dungeon data, the
     /// girl's walk and flight on stamina, carrying energy into the finish block; then the rules
     /// they rest on.
     /// </summary>

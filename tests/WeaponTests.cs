@@ -9,7 +9,7 @@ using ItemID = HLItemController.HLItemID;
 namespace Tests
 {
     /// <summary>
-    /// BigDaddy's weapons (issue 13, job 28): the fire button, the attack animation's event that
+    /// BigDaddy's weapons: the fire button, the attack animation's event that
     /// fires the gun, bullets that hurt enemies, ammo spent and saved, the ammo HUD, gun pickups,
     /// the swap button, the empty gun thrown away; then the rules they rest on.
     /// </summary>
