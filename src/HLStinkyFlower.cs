@@ -11,7 +11,7 @@ public class HLStinkyFlower : MonoBehaviour
     public float radius = 3;
     public float duration = 5;
     public float runAwayDistance = 6;
-    private float curDuration;
+    private float startTime;
     private SphereCollider sphere;
     private AudioSource AudioExplode;
     private Animator animator;
@@ -24,7 +24,7 @@ public class HLStinkyFlower : MonoBehaviour
         sphere.radius = radius;
         AudioExplode = GetComponent<AudioSource>();
         HLSingleton<HLSceneController>.Instance.AddObject(gameObject, HLSceneController.LayerType.GroundEffect);
-        curDuration = Time.time;
+        startTime = Time.time;
         Vector3 cameraPos = HLSingleton<HLCameraController>.Instance.transform.position;
         cameraPos.y = 0;
         transform.LookAt(cameraPos);
@@ -33,7 +33,7 @@ public class HLStinkyFlower : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Time.time - curDuration > duration)
+        if (Time.time - startTime > duration)
         {
             TimeOut();
         }
