@@ -105,8 +105,8 @@ public class BigDaddy_3 : MonoBehaviour
     /// </summary>
     private IEnumerator MoveBigDaddy(Vector3 dir)
     {
-        bool flag = true;
-        while (flag)
+        bool isMove = true;
+        while (isMove)
         {
             MoveTo(dir.normalized * moveSpeed);
             ModelAnimator.SetBool("Moving", true);
@@ -114,7 +114,7 @@ public class BigDaddy_3 : MonoBehaviour
             temp.y = 0;
             if (temp.magnitude <= 0.1f)
             {
-                flag = false;
+                isMove = false;
                 this.StopCoroutine("MoveBigDaddy");
                 HLSingleton<GameController1>.Instance.CanOperate = true;
                 ModelAnimator.SetBool("Moving", false);

@@ -127,8 +127,8 @@ public class CharLittleGirl_2 : MonoBehaviour
     }
     IEnumerator MoveLitteGirl(Vector3 dir)
     {
-        bool b = true;
-        while (b)
+        bool isMove = true;
+        while (isMove)
         {
             // Not scaled by delta time: each frame moves moveSpeed * Speed, e.g. 0.02 * 3 = 0.06
             // units, so the walk-in speed depends on frame rate (30 fps is set in GameController).
@@ -140,7 +140,7 @@ public class CharLittleGirl_2 : MonoBehaviour
             // her from arriving.
             if (temp.magnitude < 0.1f)
             {
-                b = false;
+                isMove = false;
                 StopCoroutine("MoveLitteGirl");
                 HLSingleton<GameController>.Instance.CanOperate = true;
                 ModelAnimator.SetBool("Moving", false);

@@ -151,8 +151,8 @@ public class CharLittleGirl_3 : MonoBehaviour
     /// </summary>
     IEnumerator MoveLitteGirl(Vector3 dir)
     {
-        bool b = true;
-        while (b)
+        bool isMove = true;
+        while (isMove)
         {
             // The step is per frame, not per second, so the walk-in speed depends on the frame
             // rate (30 fps is requested in GameController1).
@@ -162,7 +162,7 @@ public class CharLittleGirl_3 : MonoBehaviour
             vec.y = 0;
             if (vec.magnitude < 0.1f)
             {
-                b = false;
+                isMove = false;
                 this.StopCoroutine("MoveLitteGirl");
                 HLSingleton<GameController1>.Instance.startTime = true;
                 ModelAnimator.SetBool("Moving", false);
@@ -188,9 +188,9 @@ public class CharLittleGirl_3 : MonoBehaviour
 			return;
 		}
 
-        float num = CrossPlatformInputManager.GetAxis("Horizontal");
-        float num2 = CrossPlatformInputManager.GetAxis("Vertical");
-        MoveTo(num, num2, Time.fixedDeltaTime);
+        float HAxis = CrossPlatformInputManager.GetAxis("Horizontal");
+        float VAxis = CrossPlatformInputManager.GetAxis("Vertical");
+        MoveTo(HAxis, VAxis, Time.fixedDeltaTime);
 	}
 
 	/// <summary>
@@ -214,24 +214,24 @@ public class CharLittleGirl_3 : MonoBehaviour
 		float x = HAxis;
 		float z = VAxis;
 
-        Vector3 temp = Camera.main.transform.eulerAngles;
-        temp.x = 0;
-        temp.z = 0;
+        Vector3 cameraAngle = Camera.main.transform.eulerAngles;
+        cameraAngle.x = 0;
+        cameraAngle.z = 0;
 
-        Vector3 temp2 = new Vector3(x,0,0);
-        temp2 = Quaternion.Euler(temp) * temp2;
+        Vector3 horizontal = new Vector3(x,0,0);
+        horizontal = Quaternion.Euler(cameraAngle) * horizontal;
 
-        Vector3 temp3 = new Vector3(0,0,z);
-        temp3 = Quaternion.Euler(temp) * temp3; 
+        Vector3 vertical = new Vector3(0,0,z);
+        vertical = Quaternion.Euler(cameraAngle) * vertical; 
 
-        x = temp2.x + temp3.x;
-        z = temp2.z + temp3.z;
+        x = horizontal.x + vertical.x;
+        z = horizontal.z + vertical.z;
 
-		Vector3 vector = new Vector3 (x, 0f, z);
+		Vector3 direction = new Vector3 (x, 0f, z);
 		// Normalizing makes diagonal input as fast as straight input, and any nonzero input moves
 		// at full Speed.
-		vector.Normalize ();
-		MoveTo (vector * deltaTime);
+		direction.Normalize ();
+		MoveTo (direction * deltaTime);
 	}
 
 	/// <summary>
@@ -502,13 +502,13 @@ public class CharLittleGirl_3 : MonoBehaviour
 	public void Flying ()
 	{
 		// Eases her height toward flyingHeight and caps it, so she never rises above it.
-		float num = Mathf.Lerp (transform.position.y, flyingHeight,
+		float height = Mathf.Lerp (transform.position.y, flyingHeight,
 									Time.deltaTime * flyingMultiplier);
-		if (num > flyingHeight) {
-			num = flyingHeight;
+		if (height > flyingHeight) {
+			height = flyingHeight;
 		}
 		rigidbody.useGravity = false;
-		transform.position = new Vector3 (transform.position.x, num, transform.position.z);
+		transform.position = new Vector3 (transform.position.x, height, transform.position.z);
 		if (!inFlying) {
 			ModelAnimator.SetBool ("StartFly", true);
 		}
@@ -546,9 +546,9 @@ public class CharLittleGirl_3 : MonoBehaviour
 
 		isInHiding = true;
 		MeshBodyRender.enabled = true;
-		base.GetComponent<Rigidbody> ().isKinematic = true;
-		GameObject gameObject = transform.FindChild ("Model").gameObject;
-		Animator animator = gameObject.GetComponent<Animator> ();
+		GetComponent<Rigidbody> ().isKinematic = true;
+		GameObject model = transform.FindChild ("Model").gameObject;
+		Animator animator = model.GetComponent<Animator> ();
 		animator.SetBool ("InBox", true);
         if (Box != null)
         {
@@ -571,16 +571,16 @@ public class CharLittleGirl_3 : MonoBehaviour
 	{
 
 		isInHiding = false;
-		base.GetComponent<Rigidbody> ().isKinematic = false;
-		GameObject gameObject = transform.FindChild ("Model").gameObject;
-		if (gameObject == null) {
+		GetComponent<Rigidbody> ().isKinematic = false;
+		GameObject model = transform.FindChild ("Model").gameObject;
+		if (model == null) {
 			return;
 		}
-		Animator component = gameObject.GetComponent<Animator> ();
-		if (component == null) {
+		Animator modelAnimator = model.GetComponent<Animator> ();
+		if (modelAnimator == null) {
 			return;
 		}
-		component.SetBool ("InBox", false);
+		modelAnimator.SetBool ("InBox", false);
         if (Box != null)
         {
             Animator boxAnimator = Box.GetComponent<Animator>();
@@ -641,7 +641,7 @@ public class CharLittleGirl_3 : MonoBehaviour
                 return;
             pickUpEnergy.SetActive(false);
             // The pooled sphere gets the tutorial component in place of HLEnergySphere.
-            GameObject energy1 = HLSingleton<HLPrefabController>.Instance.GetInstance(HLPrefabController.HLPrefabType.EnergySphere); ;
+            GameObject energy1 = HLSingleton<HLPrefabController>.Instance.GetInstance(HLPrefabController.HLPrefabType.EnergySphere);
             Destroy(energy1.GetComponent<HLEnergySphere>());
             energy1.AddComponent<EnergySphere_3>();
             energy1.transform.position = FaceTo.transform.position;
