@@ -193,7 +193,7 @@ public class HLCharAnimator : MonoBehaviour {
 	/// 设置动画中断执行函数调用列表, 这些函数可传递参数
 	/// </summary>
 	/// <param name="midActions"></param>
-	public void RegistMidAciton(HLCharAnimationType type, List<Action<object>> midActions, List<object> parameters=null)
+	public void RegistMidAction(HLCharAnimationType type, List<Action<object>> midActions, List<object> parameters=null)
 	{
 		// 中断函数列表为 null
 		if (_MidActionDict == null)

@@ -448,7 +448,7 @@ public class HLCharBigDaddy : HLMainCharacter
 	/// <summary>
 	/// 控制角色动作
 	/// </summary>
-	public override void MousEvent()
+	public override void MouseEvent()
 	{
 		// 大Daddy打BOSS的关卡
 		if (HLSingleton<HLGameController>.Instance.Stage == HLGameController.HLGameStage.BigDaddyNormal)

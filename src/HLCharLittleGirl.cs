@@ -260,7 +260,7 @@ public class HLCharLittleGirl : HLMainCharacter
         }
     }
 
-    public override void MousEvent ()
+    public override void MouseEvent ()
     {
 		if (HLSingleton<HLGameController>.Instance.Stage == HLGameController.HLGameStage.LittleGirlNormal)
         {

@@ -456,7 +456,7 @@ public class HLGameController : HLSingleton<HLGameController>
         }
 
         SkillDataManager.Instance.RecoverBulletTrigger();
-        int goldCount = SkillDataManager.Instance.EnemytDropGoldTrigger();
+        int goldCount = SkillDataManager.Instance.EnemyDropGoldTrigger();
         EnemyDiedSpawnGold(goldCount, enemy.transform.position);
     }
 

@@ -142,7 +142,7 @@ public class HLMainCharacter : HLCreature
         UpdateStatus();
     }
 
-    public virtual void MousEvent()
+    public virtual void MouseEvent()
     {
     }
 
@@ -430,7 +430,7 @@ public class HLMainCharacter : HLCreature
     protected virtual void UseItem(List<System.Action<System.Object>> actions, List<System.Object> parameters)
     {
         this.ModelAnimator.SetTrigger("UseItemTrigger");
-        this.Model.GetComponent<HLCharAnimator>().RegistMidAciton(HLCharAnimator.HLCharAnimationType.UseItem, actions, parameters);
+        this.Model.GetComponent<HLCharAnimator>().RegistMidAction(HLCharAnimator.HLCharAnimationType.UseItem, actions, parameters);
     }
 
     public virtual void DoUseItemBySlot(System.Object slot)
@@ -683,7 +683,7 @@ public class HLMainCharacter : HLCreature
         // A skill can absorb death; the character stays alive with its current HP.
         if (Singleton<SkillDataManager>.Instance.immuneDie)
         {
-            Singleton<SkillDataManager>.Instance.ImmunDieTrigger();
+            Singleton<SkillDataManager>.Instance.ImmuneDieTrigger();
             return;
         }
 

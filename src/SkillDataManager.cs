@@ -179,7 +179,7 @@ public class SkillDataManager : Singleton<SkillDataManager>
         list[45].delg = Skill_46;
         list[46].delg = Skill_47;
         list[47].delg = Skill_48;
-        list[48].delg = Skil_49;
+        list[48].delg = Skill_49;
         list[49].delg = Skill_50;
         list[50].delg = Skill_51;
     }
@@ -448,7 +448,7 @@ public class SkillDataManager : Singleton<SkillDataManager>
     {
         equipAddBullet3 = active;
     }
-    public void Skil_49(bool isActive = true)
+    public void Skill_49(bool isActive = true)
     {
         equipCarryManyStar = isActive;
     }
@@ -481,7 +481,7 @@ public class SkillDataManager : Singleton<SkillDataManager>
     /// <summary>
     /// 免死技能触发
     /// </summary>
-    public void ImmunDieTrigger()
+    public void ImmuneDieTrigger()
     {
         // Clears the flag first so this revive works once until the skill is set again.
         immuneDie = false;
@@ -494,7 +494,7 @@ public class SkillDataManager : Singleton<SkillDataManager>
     /// 敌人死亡掉落金币技能触发
     /// </summary>
     /// <returns></returns>
-    public int EnemytDropGoldTrigger()
+    public int EnemyDropGoldTrigger()
     {
         if (enemyDropGold)
         {
