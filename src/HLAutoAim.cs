@@ -67,15 +67,15 @@ public class HLAutoAim:MonoBehaviour {
 
         // the enemies might not existed when loop
 
-        Dictionary<int, GameObject> removeHash = new Dictionary<int, GameObject>();
+        Dictionary<int, GameObject> liveEnemies = new Dictionary<int, GameObject>();
         // Rebuilds the dictionary without destroyed enemies, so the loops below can read their
         // transforms.
         foreach (KeyValuePair<int, GameObject> KV in enemiesInRange) {
             if (KV.Value != null) {
-                removeHash.Add(KV.Key,KV.Value);
+                liveEnemies.Add(KV.Key,KV.Value);
             }
         }
-        enemiesInRange = removeHash;
+        enemiesInRange = liveEnemies;
 
         //Remove Enemies that are useless
         List<int> removeEnemieslst = new List<int>();

@@ -60,15 +60,15 @@ public class HLAutoAim_3 : MonoBehaviour
         nearestEnemy = null;
         // Rebuilds the map without destroyed entries, since the loop below dereferences every
         // value.
-        Dictionary<int, GameObject> temp = new Dictionary<int, GameObject>();
+        Dictionary<int, GameObject> liveEnemies = new Dictionary<int, GameObject>();
         foreach(KeyValuePair<int, GameObject> item in enemiesInRange)
         {
             if(item.Value != null)
             {
-                temp.Add(item.Key, item.Value);
+                liveEnemies.Add(item.Key, item.Value);
             }
         }
-        enemiesInRange = temp;
+        enemiesInRange = liveEnemies;
 
         // Keys are collected first and removed afterwards, because removing from a Dictionary
         // while enumerating it throws.

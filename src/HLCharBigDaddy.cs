@@ -32,11 +32,11 @@ public class HLCharBigDaddy : HLMainCharacter
         public int id;
         public int bulletCnt;
         public string icon;
-        public SecondWeaponData(int t, int count,string i)
+        public SecondWeaponData(int id, int count,string icon)
         {
-            id = t;
+            this.id = id;
             bulletCnt = count;
-            icon = i;
+            this.icon = icon;
         }
     }
 
@@ -604,11 +604,11 @@ public class HLCharBigDaddy : HLMainCharacter
 	public bool CheckInLightRange(GameObject obj)
 	{
 		float pointlightHeight = Pointlight.transform.position.y;
-		float pointlightLittleAngle = (Mathf.PI / 180) * Pointlight.spotAngle / 2;
+		float pointlightHalfAngle = (Mathf.PI / 180) * Pointlight.spotAngle / 2;
 		// This is the radius of the light cone at y = 0. For example, height 10 and spotAngle 90
 		// give 10 * tan(45°) = 10. The distance is measured in 3D from this object, so a height
 		// difference counts too.
-		float pointlightRadius = pointlightHeight * Mathf.Tan(pointlightLittleAngle);
+		float pointlightRadius = pointlightHeight * Mathf.Tan(pointlightHalfAngle);
 
 		float distance = Vector3.Distance(this.transform.position, obj.transform.position);
 		if(distance <= Mathf.Abs(pointlightRadius))
@@ -619,7 +619,7 @@ public class HLCharBigDaddy : HLMainCharacter
 		return false;
 	}
 
-	public override bool GainWeapon (int t, int value, bool isSpawn)
+	public override bool GainWeapon (int gunId, int value, bool isSpawn)
 	{
 		if (!HLSingleton<HLInputController>.Instance.InputEnabled)
 		{
@@ -634,10 +634,10 @@ public class HLCharBigDaddy : HLMainCharacter
 
 		gainWeaponCD = Time.time;
 
-		// Weapon ids are 1-based, so id t is row t - 1 of the weapon table. value is a fill
-		// percent.
-		string icon = Singleton<TableDataManager>.Instance.GetWeaponData.data[t - 1].icon;
-        int maxCnt = Singleton<TableDataManager>.Instance.GetWeaponData.bulletData[t - 1];
+		// Weapon ids are 1-based, so id gunId is row gunId - 1 of the weapon table. value is a
+		// fill percent.
+		string icon = Singleton<TableDataManager>.Instance.GetWeaponData.data[gunId - 1].icon;
+        int maxCnt = Singleton<TableDataManager>.Instance.GetWeaponData.bulletData[gunId - 1];
         // maxCnt * value / 100 is integer division, so Round only sees a whole number. For
         // example, maxCnt 30 and value 59 give 17, not 18.
         int ammoCount = (int)Mathf.Round(maxCnt * value / 100);
@@ -647,7 +647,7 @@ public class HLCharBigDaddy : HLMainCharacter
 		// remaining ammo, and the pickup becomes the current gun.
 		if (secondWeapon.id == 0)
 		{
-			SetSecondWeapon(t, ammoCount, icon);
+			SetSecondWeapon(gunId, ammoCount, icon);
         }
         else
         {
@@ -658,13 +658,13 @@ public class HLCharBigDaddy : HLMainCharacter
             {
 				spawnId = secondWeapon.id;
                 spawnCount = secondWeapon.bulletCnt;
-				SetSecondWeapon(t, ammoCount, icon);
+				SetSecondWeapon(gunId, ammoCount, icon);
             }
             else
             {
                 spawnId = curWeapon.id;
                 spawnCount = ItemDict[HLItemController.HLItemID.AmmoSphere];
-                SetCurWeapon(t, ammoCount);
+                SetCurWeapon(gunId, ammoCount);
             }
             SpawnWeapon(spawnId, spawnCount);
         }

@@ -477,8 +477,8 @@ public class HLCharLittleGirl : HLMainCharacter
     }
     public override void UseItemBySlot(int slot)
     {
-        HLItemController.HLItemID idx = FindItemBySlot(slot);
-        if (idx == HLItemController.HLItemID.None)
+        HLItemController.HLItemID itemID = FindItemBySlot(slot);
+        if (itemID == HLItemController.HLItemID.None)
             return;
 
         base.UseItemBySlot(slot);

@@ -5,20 +5,20 @@ using UnityEngine;
 /// </summary>
 public class HLCharacterFlyEndEvent : StateMachineBehaviour {
 
-    private HLCharLittleGirl charlit;
+    private HLCharLittleGirl littleGirl;
 
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         // Cached on enter; null for characters without HLCharLittleGirl, which skips the reset
         // below.
-        charlit = animator.transform.parent.GetComponent<HLCharLittleGirl>();
+        littleGirl = animator.transform.parent.GetComponent<HLCharLittleGirl>();
     }
 
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        if (charlit) {
-            charlit.SetFlyWindmillActive(false);
-            charlit.SetWindmillInHandActive(true);
+        if (littleGirl) {
+            littleGirl.SetFlyWindmillActive(false);
+            littleGirl.SetWindmillInHandActive(true);
             animator.transform.parent.GetComponent<HLMainCharacter>().stat = HLMainCharacter.HLMainCharStatus.Normal;
         }
 		animator.SetBool("Flying", false);

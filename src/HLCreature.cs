@@ -603,11 +603,11 @@ public class HLCreature : MonoBehaviour{
             }
             else
             {
-                GameObject fire = (GameObject)Instantiate(iceCube);
-                fire.transform.parent = transform;
-                fire.name = "ice";
-                fire.transform.localPosition = Vector3.zero;
-                fire.transform.eulerAngles = transform.eulerAngles;
+                GameObject cube = (GameObject)Instantiate(iceCube);
+                cube.transform.parent = transform;
+                cube.name = "ice";
+                cube.transform.localPosition = Vector3.zero;
+                cube.transform.eulerAngles = transform.eulerAngles;
             }
         }
         //音楽
@@ -620,20 +620,20 @@ public class HLCreature : MonoBehaviour{
             }
             else
             {
-                GameObject fire = (GameObject)Instantiate(musicObj);
-                fire.transform.parent = transform;
-                fire.name = "music";
-                fire.transform.localPosition = new Vector3(0, 1, 0);
-                fire.transform.eulerAngles = transform.eulerAngles;
+                GameObject notes = (GameObject)Instantiate(musicObj);
+                notes.transform.parent = transform;
+                notes.name = "music";
+                notes.transform.localPosition = new Vector3(0, 1, 0);
+                notes.transform.eulerAngles = transform.eulerAngles;
             }
         }
         //痺れる
         if (effect == HLEffect.Stiffness)
         {
-            Transform fire = transform.FindChild("paralysis");
-            if (fire != null)
+            Transform shock = transform.FindChild("paralysis");
+            if (shock != null)
             {
-                fire.gameObject.SetActive(true);
+                shock.gameObject.SetActive(true);
             }
             else
             {

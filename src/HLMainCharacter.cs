@@ -577,7 +577,7 @@ public class HLMainCharacter : HLCreature
         return false;
     }
 
-    public virtual bool GainWeapon(int t, int val, bool isSpawn)
+    public virtual bool GainWeapon(int gunId, int val, bool isSpawn)
     {
 		return false;
     }
