@@ -56,9 +56,9 @@ public class HLAutoAim_2: MonoBehaviour {
 		{
 			return;
 		}
-		// Evaluates to -0.1, so it is never the distance to beat; the first enemy inside the cone
-		// always sets the starting distance.
-		float nearestDis = 404 - 404 - 0.1f;
+		// Negative, so it is never the distance to beat; the first enemy inside the cone always
+		// sets the starting distance.
+		float nearestDis = -0.1f;
 		nearestEnemy = null;
 		
 		// Rebuilt first because destroyed enemies compare equal to null; the distance check below

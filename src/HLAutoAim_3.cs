@@ -20,7 +20,7 @@ public class HLAutoAim_3 : MonoBehaviour
     {
         parentTransform = this.transform.parent;
         enemiesInRange = new Dictionary<int, GameObject>();
-        sphereCollider = this.GetComponent(typeof(SphereCollider)) as SphereCollider;
+        sphereCollider = this.GetComponent<SphereCollider>();
         // Half-angle of the search cone: the default 360 gives 180, so any direction passes the
         // cone test.
         halfSearchDegree = SearchDegree / 2;

@@ -604,7 +604,7 @@ public class HLCharBigDaddy : HLMainCharacter
 	public bool CheckInLightRange(GameObject obj)
 	{
 		float pointlightHeight = Pointlight.transform.position.y;
-		float pointlightHalfAngle = (Mathf.PI / 180) * Pointlight.spotAngle / 2;
+		float pointlightHalfAngle = Mathf.Deg2Rad * Pointlight.spotAngle / 2;
 		// This is the radius of the light cone at y = 0. For example, height 10 and spotAngle 90
 		// give 10 * tan(45°) = 10. The distance is measured in 3D from this object, so a height
 		// difference counts too.

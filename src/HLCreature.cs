@@ -158,8 +158,6 @@ public class HLCreature : MonoBehaviour{
         scaleTo = transform.localScale;
         
         var config = new HLEffectConfig();
-
-		config = new HLEffectConfig();
 		config.Effect = HLEffect.SpeedUp;
 		config.Type = HLEffectType.Buff;
 		config.Duration = 3;
@@ -348,16 +346,12 @@ public class HLCreature : MonoBehaviour{
 
     protected Vector3 CalculateFaceToTarget(Vector3 targetPos)
     {
-        Vector3 retVec = Vector3.zero;
-
         Vector3 FaceDir = targetPos - transform.position;
 
         Ray ray = new Ray(transform.position, FaceDir);
         // This returns the point one unit from the creature toward targetPos, not the target
         // itself.
-        retVec = ray.GetPoint(1);
-
-        return retVec;
+        return ray.GetPoint(1);
     }
 
     protected virtual void UpdateStatus()
@@ -603,7 +597,7 @@ public class HLCreature : MonoBehaviour{
             }
             else
             {
-                GameObject cube = (GameObject)Instantiate(iceCube);
+                GameObject cube = Instantiate(iceCube);
                 cube.transform.parent = transform;
                 cube.name = "ice";
                 cube.transform.localPosition = Vector3.zero;
@@ -620,7 +614,7 @@ public class HLCreature : MonoBehaviour{
             }
             else
             {
-                GameObject notes = (GameObject)Instantiate(musicObj);
+                GameObject notes = Instantiate(musicObj);
                 notes.transform.parent = transform;
                 notes.name = "music";
                 notes.transform.localPosition = new Vector3(0, 1, 0);
@@ -637,7 +631,7 @@ public class HLCreature : MonoBehaviour{
             }
             else
             {
-                GameObject paralysis = (GameObject)Instantiate(paralysisEffect);
+                GameObject paralysis = Instantiate(paralysisEffect);
                 paralysis.transform.parent = transform;
                 paralysis.name = "paralysis";
                 paralysis.transform.localPosition = new Vector3(0, 0.1f, 0);
@@ -1082,7 +1076,7 @@ public class HLCreature : MonoBehaviour{
         }
         else
         {
-            GameObject thunder = (GameObject)Instantiate(thunderEffect);
+            GameObject thunder = Instantiate(thunderEffect);
             thunder.transform.parent = transform;
             thunder.transform.localPosition = new Vector3(0, 0.1f, 0);
             thunder.name = "ThunderEffect";

@@ -35,7 +35,7 @@ public class HLFXController : MonoBehaviour
 		{
 			// Each play instantiates a new copy under this object; the prefab must carry a
 			// ParticleSystem.
-			var go = Instantiate(_FXDict[name]) as GameObject;
+			var go = Instantiate(_FXDict[name]);
 			go.transform.parent = this.gameObject.transform;
 			go.transform.position = this.gameObject.transform.position;
 			go.GetComponent<ParticleSystem>().Play();

@@ -234,8 +234,8 @@ public class HLMainCharacter : HLCreature
 		Vector3 footprintPos = transform.position;
 		footprintPos.y += 0.1f;
 
-		// Footprints only for the first HLCharType value, and not while flying.
-		if ((int)(Type) == 0 && stat != HLMainCharacter.HLMainCharStatus.Flying)
+		// Footprints only for the girl, and not while flying.
+		if (Type == HLCharType.LittleGirl && stat != HLMainCharacter.HLMainCharStatus.Flying)
 		{
             HLSingleton<HLTrailController>.Instance.SpawnFootPrint(footprintPos, transform.eulerAngles);
 		}
@@ -671,7 +671,7 @@ public class HLMainCharacter : HLCreature
         }
         base.Hurt(damage);
         GameData gameData = Singleton<TableDataManager>.Instance.GetGameData;
-        var Shaking = EZCameraShake.CameraShaker.Instance.ShakeOnce(gameData.magnitude, gameData.roughness, gameData.fadeIn, gameData.fadeOut, gameData.positionInfleunce, gameData.rotationInfleunce);
+        EZCameraShake.CameraShaker.Instance.ShakeOnce(gameData.magnitude, gameData.roughness, gameData.fadeIn, gameData.fadeOut, gameData.positionInfleunce, gameData.rotationInfleunce);
         // Every accepted hit starts InvunerableTime of invulnerability, which blocks further Hurt
         // calls.
         Invunerable(InvunerableTime);

@@ -588,7 +588,7 @@ public class SkillDataManager : Singleton<SkillDataManager>
         // Picks any usable item prefab and drops it on the start block; an empty list has no valid
         // index.
         int index = Random.Range(0, HLSingleton<HLPrefabController>.Instance.useableItems.Count);
-        GameObject go = GameObject.Instantiate(HLSingleton<HLPrefabController>.Instance.useableItems[index]) as GameObject;
+        GameObject go = GameObject.Instantiate(HLSingleton<HLPrefabController>.Instance.useableItems[index]);
         go.transform.position = HLSingleton<HLMapController>.Instance.GameStartBlock.transform.position;
     }
 

@@ -63,7 +63,7 @@ public abstract class WeaponBase : MonoBehaviour {
 
 	/// <summary>
 	/// The gun's values from its table row, read as SniperGun and SubmachineGun read theirs, by the
-	/// added guns' Init after base.Init, with its WeaponType and the Animator's GunIndex
+	/// other guns' Init after base.Init, with its WeaponType and the Animator's GunIndex
 	/// (submachine gun 0, shotgun 1, sniper 2, cannon 3).
 	/// A zero attackFrequency makes the interval infinite, so the gun can never fire. The skill
 	/// bonus is folded into bulletLimit before it is published, so the shared table holds the
