@@ -20,7 +20,7 @@ public class HLAutoAim_3 : MonoBehaviour
     {
         parentTransform = this.transform.parent;
         enemiesInRange = new Dictionary<int, GameObject>();
-        sphereCollider = this.GetComponent(typeof(SphereCollider)) as SphereCollider;
+        sphereCollider = this.GetComponent<SphereCollider>();
         // Half-angle of the search cone: the default 360 gives 180, so any direction passes the
         // cone test.
         halfSearchDegree = SearchDegree / 2;
@@ -60,15 +60,15 @@ public class HLAutoAim_3 : MonoBehaviour
         nearestEnemy = null;
         // Rebuilds the map without destroyed entries, since the loop below dereferences every
         // value.
-        Dictionary<int, GameObject> temp = new Dictionary<int, GameObject>();
+        Dictionary<int, GameObject> liveEnemies = new Dictionary<int, GameObject>();
         foreach(KeyValuePair<int, GameObject> item in enemiesInRange)
         {
             if(item.Value != null)
             {
-                temp.Add(item.Key, item.Value);
+                liveEnemies.Add(item.Key, item.Value);
             }
         }
-        enemiesInRange = temp;
+        enemiesInRange = liveEnemies;
 
         // Keys are collected first and removed afterwards, because removing from a Dictionary
         // while enumerating it throws.

@@ -260,7 +260,7 @@ public class HLCharLittleGirl : HLMainCharacter
         }
     }
 
-    public override void MousEvent ()
+    public override void MouseEvent ()
     {
 		if (HLSingleton<HLGameController>.Instance.Stage == HLGameController.HLGameStage.LittleGirlNormal)
         {
@@ -477,8 +477,8 @@ public class HLCharLittleGirl : HLMainCharacter
     }
     public override void UseItemBySlot(int slot)
     {
-        HLItemController.HLItemID idx = FindItemBySlot(slot);
-        if (idx == HLItemController.HLItemID.None)
+        HLItemController.HLItemID itemID = FindItemBySlot(slot);
+        if (itemID == HLItemController.HLItemID.None)
             return;
 
         base.UseItemBySlot(slot);

@@ -158,8 +158,6 @@ public class HLCreature : MonoBehaviour{
         scaleTo = transform.localScale;
         
         var config = new HLEffectConfig();
-
-		config = new HLEffectConfig();
 		config.Effect = HLEffect.SpeedUp;
 		config.Type = HLEffectType.Buff;
 		config.Duration = 3;
@@ -348,16 +346,12 @@ public class HLCreature : MonoBehaviour{
 
     protected Vector3 CalculateFaceToTarget(Vector3 targetPos)
     {
-        Vector3 retVec = Vector3.zero;
-
         Vector3 FaceDir = targetPos - transform.position;
 
         Ray ray = new Ray(transform.position, FaceDir);
         // This returns the point one unit from the creature toward targetPos, not the target
         // itself.
-        retVec = ray.GetPoint(1);
-
-        return retVec;
+        return ray.GetPoint(1);
     }
 
     protected virtual void UpdateStatus()
@@ -603,11 +597,11 @@ public class HLCreature : MonoBehaviour{
             }
             else
             {
-                GameObject fire = (GameObject)Instantiate(iceCube);
-                fire.transform.parent = transform;
-                fire.name = "ice";
-                fire.transform.localPosition = Vector3.zero;
-                fire.transform.eulerAngles = transform.eulerAngles;
+                GameObject cube = Instantiate(iceCube);
+                cube.transform.parent = transform;
+                cube.name = "ice";
+                cube.transform.localPosition = Vector3.zero;
+                cube.transform.eulerAngles = transform.eulerAngles;
             }
         }
         //音楽
@@ -620,24 +614,24 @@ public class HLCreature : MonoBehaviour{
             }
             else
             {
-                GameObject fire = (GameObject)Instantiate(musicObj);
-                fire.transform.parent = transform;
-                fire.name = "music";
-                fire.transform.localPosition = new Vector3(0, 1, 0);
-                fire.transform.eulerAngles = transform.eulerAngles;
+                GameObject notes = Instantiate(musicObj);
+                notes.transform.parent = transform;
+                notes.name = "music";
+                notes.transform.localPosition = new Vector3(0, 1, 0);
+                notes.transform.eulerAngles = transform.eulerAngles;
             }
         }
         //痺れる
         if (effect == HLEffect.Stiffness)
         {
-            Transform fire = transform.FindChild("paralysis");
-            if (fire != null)
+            Transform shock = transform.FindChild("paralysis");
+            if (shock != null)
             {
-                fire.gameObject.SetActive(true);
+                shock.gameObject.SetActive(true);
             }
             else
             {
-                GameObject paralysis = (GameObject)Instantiate(paralysisEffect);
+                GameObject paralysis = Instantiate(paralysisEffect);
                 paralysis.transform.parent = transform;
                 paralysis.name = "paralysis";
                 paralysis.transform.localPosition = new Vector3(0, 0.1f, 0);
@@ -1082,7 +1076,7 @@ public class HLCreature : MonoBehaviour{
         }
         else
         {
-            GameObject thunder = (GameObject)Instantiate(thunderEffect);
+            GameObject thunder = Instantiate(thunderEffect);
             thunder.transform.parent = transform;
             thunder.transform.localPosition = new Vector3(0, 0.1f, 0);
             thunder.name = "ThunderEffect";

@@ -142,7 +142,7 @@ public class HLMainCharacter : HLCreature
         UpdateStatus();
     }
 
-    public virtual void MousEvent()
+    public virtual void MouseEvent()
     {
     }
 
@@ -234,8 +234,8 @@ public class HLMainCharacter : HLCreature
 		Vector3 footprintPos = transform.position;
 		footprintPos.y += 0.1f;
 
-		// Footprints only for the first HLCharType value, and not while flying.
-		if ((int)(Type) == 0 && stat != HLMainCharacter.HLMainCharStatus.Flying)
+		// Footprints only for the girl, and not while flying.
+		if (Type == HLCharType.LittleGirl && stat != HLMainCharacter.HLMainCharStatus.Flying)
 		{
             HLSingleton<HLTrailController>.Instance.SpawnFootPrint(footprintPos, transform.eulerAngles);
 		}
@@ -430,7 +430,7 @@ public class HLMainCharacter : HLCreature
     protected virtual void UseItem(List<System.Action<System.Object>> actions, List<System.Object> parameters)
     {
         this.ModelAnimator.SetTrigger("UseItemTrigger");
-        this.Model.GetComponent<HLCharAnimator>().RegistMidAciton(HLCharAnimator.HLCharAnimationType.UseItem, actions, parameters);
+        this.Model.GetComponent<HLCharAnimator>().RegistMidAction(HLCharAnimator.HLCharAnimationType.UseItem, actions, parameters);
     }
 
     public virtual void DoUseItemBySlot(System.Object slot)
@@ -577,7 +577,7 @@ public class HLMainCharacter : HLCreature
         return false;
     }
 
-    public virtual bool GainWeapon(int t, int val, bool isSpawn)
+    public virtual bool GainWeapon(int gunId, int val, bool isSpawn)
     {
 		return false;
     }
@@ -671,7 +671,7 @@ public class HLMainCharacter : HLCreature
         }
         base.Hurt(damage);
         GameData gameData = Singleton<TableDataManager>.Instance.GetGameData;
-        var Shaking = EZCameraShake.CameraShaker.Instance.ShakeOnce(gameData.magnitude, gameData.roughness, gameData.fadeIn, gameData.fadeOut, gameData.positionInfleunce, gameData.rotationInfleunce);
+        EZCameraShake.CameraShaker.Instance.ShakeOnce(gameData.magnitude, gameData.roughness, gameData.fadeIn, gameData.fadeOut, gameData.positionInfleunce, gameData.rotationInfleunce);
         // Every accepted hit starts InvunerableTime of invulnerability, which blocks further Hurt
         // calls.
         Invunerable(InvunerableTime);
@@ -683,7 +683,7 @@ public class HLMainCharacter : HLCreature
         // A skill can absorb death; the character stays alive with its current HP.
         if (Singleton<SkillDataManager>.Instance.immuneDie)
         {
-            Singleton<SkillDataManager>.Instance.ImmunDieTrigger();
+            Singleton<SkillDataManager>.Instance.ImmuneDieTrigger();
             return;
         }
 
