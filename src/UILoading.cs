@@ -81,6 +81,5 @@ public class UILoading : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		this.asycnOpration = SceneManager.LoadSceneAsync(sceneName);
 		yield return this.asycnOpration;
-		yield break;
 	}
 }

@@ -53,7 +53,7 @@ public class UILoadingProgress : MonoBehaviour
 
 	private void Start()
 	{
-		UILoading.LoadSceneFinishCallBack = (Action)Delegate.Combine(UILoading.LoadSceneFinishCallBack, new Action(this.LoadSceneFinish));
+		UILoading.LoadSceneFinishCallBack += this.LoadSceneFinish;
 		this.InitProgressNode();
 	}
 
@@ -102,7 +102,6 @@ public class UILoadingProgress : MonoBehaviour
 		}
 		UnityEngine.Object.Destroy(base.transform.parent.parent.gameObject);
 		Resources.UnloadUnusedAssets();
-		yield break;
 	}
 
 	private void InitProgressNode()
@@ -110,17 +109,17 @@ public class UILoadingProgress : MonoBehaviour
 		this.progressNodesList.Add(this.progressNode);
 		for (int i = 0; i < this.progressNodeTotal - 1; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.progressNode);
-			this.progressNodesList.Add(gameObject);
-			gameObject.transform.parent = this.progressNode.transform.parent;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3(this.progressNode.transform.localPosition.x + this.progressNodeInterval * (float)(i + 1), 0f, 0f);
+			GameObject node = UnityEngine.Object.Instantiate<GameObject>(this.progressNode);
+			this.progressNodesList.Add(node);
+			node.transform.parent = this.progressNode.transform.parent;
+			node.transform.localScale = Vector3.one;
+			node.transform.localPosition = new Vector3(this.progressNode.transform.localPosition.x + this.progressNodeInterval * (float)(i + 1), 0f, 0f);
 			if (i % 2 == 0)
 			{
-				gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, 20f, gameObject.transform.localPosition.z);
+				node.transform.localPosition = new Vector3(node.transform.localPosition.x, 20f, node.transform.localPosition.z);
 			}
-			Transform transform = gameObject.transform.FindChild("ProgressSprite");
-			transform.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-5f, 5f));
+			Transform progressSprite = node.transform.FindChild("ProgressSprite");
+			progressSprite.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-5f, 5f));
 		}
 	}
 
@@ -133,18 +132,18 @@ public class UILoadingProgress : MonoBehaviour
 			UILoadingProgress.progressID = curPlayerProgress % this.progressNodeTotal;
 			for (int i = 0; i < this.progressNodesList.Count; i++)
 			{
-				GameObject gameObject = this.progressNodesList[i];
-				this.SetProgressNodeColor(gameObject, this.normal);
+				GameObject node = this.progressNodesList[i];
+				this.SetProgressNodeColor(node, this.normal);
 				if (UILoadingProgress.progressID == 0)
 				{
 					if (i >= this.progressNodesList.Count - 1)
 					{
-						gameObject.transform.FindChild("ProgressStar").gameObject.SetActive(false);
+						node.transform.FindChild("ProgressStar").gameObject.SetActive(false);
 						if (i >= 4)
 						{
-							this.springPanel.target = new Vector3(-gameObject.transform.localPosition.x, this.springPanel.target.y, this.springPanel.target.z);
+							this.springPanel.target = new Vector3(-node.transform.localPosition.x, this.springPanel.target.y, this.springPanel.target.z);
 						}
-						this.curTweenScale = gameObject.transform.FindChild("ProgressHead").GetComponent<TweenScale>();
+						this.curTweenScale = node.transform.FindChild("ProgressHead").GetComponent<TweenScale>();
 						if (UILoadingProgress.previousProgressID == -1)
 						{
 							EventDelegate.Set(this.curTweenScale.onFinished, new EventDelegate.Callback(this.TweenScaleFinish));
@@ -155,62 +154,47 @@ public class UILoadingProgress : MonoBehaviour
 						{
 							this.curTweenScale.gameObject.SetActive(false);
 						}
-						gameObject.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = string.Concat(new object[]
-						{
-							UILoadingProgress.sectionID.ToString(),
-							" - ",
-							this.progressNodesList.Count.ToString()
-						});
+						node.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = UILoadingProgress.sectionID + " - " + this.progressNodesList.Count;
 					}
 					else
 					{
-						Transform transform = gameObject.transform.FindChild("ProgressStar");
-						transform.gameObject.SetActive(true);
-						gameObject.transform.FindChild("ProgressHead").gameObject.SetActive(false);
-						transform.GetComponent<UISprite>().spriteName = "loading_star1";
+						Transform star = node.transform.FindChild("ProgressStar");
+						star.gameObject.SetActive(true);
+						node.transform.FindChild("ProgressHead").gameObject.SetActive(false);
+						star.GetComponent<UISprite>().spriteName = "loading_star1";
 						if (UILoadingProgress.previousProgressID != -1 && i == this.progressNodesList.Count - 2)
 						{
-							TweenScale component = transform.GetComponent<TweenScale>();
-							transform.transform.localScale = component.from;
-							EventDelegate.Set(component.onFinished, new EventDelegate.Callback(this.StarTweenScaleFinish));
-							component.PlayForward();
+							TweenScale starTween = star.GetComponent<TweenScale>();
+							star.localScale = starTween.from;
+							EventDelegate.Set(starTween.onFinished, new EventDelegate.Callback(this.StarTweenScaleFinish));
+							starTween.PlayForward();
 						}
-						gameObject.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = string.Concat(new object[]
-						{
-							UILoadingProgress.sectionID.ToString(),
-							" - ",
-							(i + 1).ToString()
-						});
+						node.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = UILoadingProgress.sectionID + " - " + (i + 1);
 					}
 				}
 				else if (i < UILoadingProgress.progressID - 1)
 				{
-					Transform transform2 = gameObject.transform.FindChild("ProgressStar");
-					transform2.gameObject.SetActive(true);
-					gameObject.transform.FindChild("ProgressHead").gameObject.SetActive(false);
-					transform2.GetComponent<UISprite>().spriteName = "loading_star1";
+					Transform star = node.transform.FindChild("ProgressStar");
+					star.gameObject.SetActive(true);
+					node.transform.FindChild("ProgressHead").gameObject.SetActive(false);
+					star.GetComponent<UISprite>().spriteName = "loading_star1";
 					if (UILoadingProgress.previousProgressID != -1 && i == UILoadingProgress.progressID - 2)
 					{
-						TweenScale component2 = transform2.GetComponent<TweenScale>();
-						transform2.transform.localScale = component2.from;
-						EventDelegate.Set(component2.onFinished, new EventDelegate.Callback(this.StarTweenScaleFinish));
-						component2.PlayForward();
+						TweenScale starTween = star.GetComponent<TweenScale>();
+						star.localScale = starTween.from;
+						EventDelegate.Set(starTween.onFinished, new EventDelegate.Callback(this.StarTweenScaleFinish));
+						starTween.PlayForward();
 					}
-					gameObject.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = string.Concat(new object[]
-					{
-						UILoadingProgress.sectionID.ToString(),
-						" - ",
-						(i + 1).ToString()
-					});
+					node.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = UILoadingProgress.sectionID + " - " + (i + 1);
 				}
 				else if (i == UILoadingProgress.progressID - 1)
 				{
-					gameObject.transform.FindChild("ProgressStar").gameObject.SetActive(false);
+					node.transform.FindChild("ProgressStar").gameObject.SetActive(false);
 					if (i >= 4)
 					{
-						this.springPanel.target = new Vector3(-gameObject.transform.localPosition.x, this.springPanel.target.y, this.springPanel.target.z);
+						this.springPanel.target = new Vector3(-node.transform.localPosition.x, this.springPanel.target.y, this.springPanel.target.z);
 					}
-					this.curTweenScale = gameObject.transform.FindChild("ProgressHead").GetComponent<TweenScale>();
+					this.curTweenScale = node.transform.FindChild("ProgressHead").GetComponent<TweenScale>();
 					if (UILoadingProgress.previousProgressID == -1)
 					{
 						EventDelegate.Set(this.curTweenScale.onFinished, new EventDelegate.Callback(this.TweenScaleFinish));
@@ -220,24 +204,14 @@ public class UILoadingProgress : MonoBehaviour
 					{
 						this.curTweenScale.gameObject.SetActive(false);
 					}
-					gameObject.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = string.Concat(new object[]
-					{
-						UILoadingProgress.sectionID,
-						" - ",
-						UILoadingProgress.progressID
-					});
+					node.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = UILoadingProgress.sectionID + " - " + UILoadingProgress.progressID;
 					Debug.Log("TweenScale start " + Time.time);
 				}
 				else
 				{
-					gameObject.transform.FindChild("ProgressStar").gameObject.SetActive(true);
-					gameObject.transform.FindChild("ProgressHead").gameObject.SetActive(false);
-					gameObject.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = string.Concat(new object[]
-					{
-						UILoadingProgress.sectionID.ToString(),
-						" - ",
-						(i + 1).ToString()
-					});
+					node.transform.FindChild("ProgressStar").gameObject.SetActive(true);
+					node.transform.FindChild("ProgressHead").gameObject.SetActive(false);
+					node.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = UILoadingProgress.sectionID + " - " + (i + 1);
 				}
 			}
 			UILoadingProgress.previousProgressID = curPlayerProgress;
@@ -247,27 +221,27 @@ public class UILoadingProgress : MonoBehaviour
 		{
 			for (int j = 0; j < this.progressNodesList.Count; j++)
 			{
-				GameObject gameObject2 = this.progressNodesList[j];
+				GameObject node = this.progressNodesList[j];
 				if (j < Singleton<GameDataManager>.Instance.AllRookieGuideProgress)
 				{
 					if (j < Singleton<GameDataManager>.Instance.CurRookieGuideProgress - 1)
 					{
-						Transform transform3 = gameObject2.transform.FindChild("ProgressStar");
-						transform3.gameObject.SetActive(true);
-						gameObject2.transform.FindChild("ProgressHead").gameObject.SetActive(false);
-						gameObject2.transform.FindChild("ProgressStar").GetComponent<UISprite>().spriteName = "loading_star1";
+						Transform star = node.transform.FindChild("ProgressStar");
+						star.gameObject.SetActive(true);
+						node.transform.FindChild("ProgressHead").gameObject.SetActive(false);
+						node.transform.FindChild("ProgressStar").GetComponent<UISprite>().spriteName = "loading_star1";
 						if (UILoadingProgress.previousRookieGuideID != -1 && j == Singleton<GameDataManager>.Instance.CurRookieGuideProgress - 2)
 						{
-							TweenScale component3 = transform3.GetComponent<TweenScale>();
-							transform3.transform.localScale = component3.from;
-							EventDelegate.Set(component3.onFinished, new EventDelegate.Callback(this.StarTweenScaleFinish));
-							component3.PlayForward();
+							TweenScale starTween = star.GetComponent<TweenScale>();
+							star.localScale = starTween.from;
+							EventDelegate.Set(starTween.onFinished, new EventDelegate.Callback(this.StarTweenScaleFinish));
+							starTween.PlayForward();
 						}
 					}
 					else if (j == Singleton<GameDataManager>.Instance.CurRookieGuideProgress - 1)
 					{
-						gameObject2.transform.FindChild("ProgressStar").gameObject.SetActive(false);
-						this.curTweenScale = gameObject2.transform.FindChild("ProgressHead").GetComponent<TweenScale>();
+						node.transform.FindChild("ProgressStar").gameObject.SetActive(false);
+						this.curTweenScale = node.transform.FindChild("ProgressHead").GetComponent<TweenScale>();
 						if (UILoadingProgress.previousRookieGuideID == -1)
 						{
 							EventDelegate.Set(this.curTweenScale.onFinished, new EventDelegate.Callback(this.TweenScaleFinish));
@@ -281,14 +255,14 @@ public class UILoadingProgress : MonoBehaviour
 					}
 					else
 					{
-						gameObject2.transform.FindChild("ProgressStar").gameObject.SetActive(true);
-						gameObject2.transform.FindChild("ProgressHead").gameObject.SetActive(false);
+						node.transform.FindChild("ProgressStar").gameObject.SetActive(true);
+						node.transform.FindChild("ProgressHead").gameObject.SetActive(false);
 					}
-					gameObject2.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = "tutorial " + (j + 1).ToString();
+					node.transform.FindChild("ProgressSprite").FindChild("ProgressLabel").GetComponent<UILabel>().text = "tutorial " + (j + 1).ToString();
 				}
 				else
 				{
-					gameObject2.SetActive(false);
+					node.SetActive(false);
 				}
 			}
 			UILoadingProgress.previousRookieGuideID = Singleton<GameDataManager>.Instance.CurRookieGuideProgress;
@@ -297,7 +271,7 @@ public class UILoadingProgress : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		UILoading.LoadSceneFinishCallBack = (Action)Delegate.Remove(UILoading.LoadSceneFinishCallBack, new Action(this.LoadSceneFinish));
+		UILoading.LoadSceneFinishCallBack -= this.LoadSceneFinish;
 		UILoadingProgress.LoadingProgressFinishCallBack = null;
 	}
 
@@ -309,14 +283,7 @@ public class UILoadingProgress : MonoBehaviour
 		{
 			UILoadingProgress.sectionID = Mathf.CeilToInt((float)lastStage / (float)this.progressNodeTotal);
 			this.lastProgressID = (lastStage - 1) % this.progressNodeTotal + 1;
-			this.missedLvLabel.text = string.Concat(new string[]
-			{
-				"[b]",
-				UILoadingProgress.sectionID.ToString(),
-				" - ",
-				this.lastProgressID.ToString(),
-				"[-]"
-			});
+			this.missedLvLabel.text = "[b]" + UILoadingProgress.sectionID + " - " + this.lastProgressID + "[-]";
 			this.missedSprte.SetActive(true);
 		}
 	}
