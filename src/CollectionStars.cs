@@ -62,7 +62,7 @@ public class CollectionStars : MonoBehaviour {
         string leaderBoardID = Singleton<GameCenterManager>.Instance.leaderboardID1;
         // Reports the stored leaderboard value plus all stars collected this session, not just i.
         Singleton<GameCenterManager>.Instance.ReportScore(leaderBoardID, Singleton<GameCenterManager>.Instance.GetLeaderBoardData(leaderBoardID) + collectionStarsNums);
-        HLUIResultScene.curDengeonCollectionStarsNums += i;
+        HLUIResultScene.curDungeonCollectionStarsNums += i;
     }
 
     /// <summary>
@@ -79,7 +79,7 @@ public class CollectionStars : MonoBehaviour {
     void OnDestroy()
     {
         // Clears both per-dungeon counts for the result scene, the gold count included.
-        HLUIResultScene.curDengeonCollectionStarsNums = 0;
+        HLUIResultScene.curDungeonCollectionStarsNums = 0;
         HLUIResultScene.curDungeonCollectionGoldNums = 0;
     }
 

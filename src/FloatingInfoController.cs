@@ -43,7 +43,7 @@ public class FloatingInfoController : HLSingleton<FloatingInfoController>
 	}
 
 	// 显示伤害数字
-	public void ShowDamage(Vector3 pos,  Quaternion rotation, int damage, FloatingInfo.Direction diretion)
+	public void ShowDamage(Vector3 pos,  Quaternion rotation, int damage, FloatingInfo.Direction direction)
 	{
 		Transform floatingInfoTransform = PoolManager.Pools["FloatingInfoPool"].Spawn("FloatingInfo");
 		FloatingInfoData data = new FloatingInfoData();
@@ -51,7 +51,7 @@ public class FloatingInfoController : HLSingleton<FloatingInfoController>
 		data.rotation = rotation;
 		data.floatingInfo = floatingInfoTransform.GetComponent<FloatingInfo>();
 		data.damage = damage;
-		data.direction = diretion;
+		data.direction = direction;
 		// Spawned far off-screen so it stays hidden until its turn in the queue.
 		data.floatingInfo.transform.position = Vector3.right * 10000;
 

@@ -408,7 +408,7 @@ public class HLGameController : HLSingleton<HLGameController>
         }
         GameDataManager.Instance.CurPlayerProgress++;
         GameDataManager.Instance.MaxPlayerProgress = GameDataManager.Instance.CurPlayerProgress;
-        HLSingleton<HLGameUI>.Instance.SetUIAcitve(false, true);
+        HLSingleton<HLGameUI>.Instance.SetUIActive(false, true);
         HLSingleton<HLGameUI>.Instance.UIExp.SetActive(true);
         HLSingleton<HLGameUI>.Instance.UIHeart.SetActive(true);
         curBGM.Stop();
@@ -517,7 +517,7 @@ public class HLGameController : HLSingleton<HLGameController>
         IsGameOver = false;
         isGamePause = false;
         GameDataManager.Instance.PlayerRecoveryCount += 1;
-        HLSingleton<HLGameUI>.Instance.SetUIAcitve(true, false);
+        HLSingleton<HLGameUI>.Instance.SetUIActive(true, false);
         HLSingleton<HLCameraController>.Instance.PlayerRecovery();
         gameUI.SetActive(true);
     }
@@ -573,7 +573,7 @@ public class HLGameController : HLSingleton<HLGameController>
         isGamePause = true;
         curBGM.Stop();
         overAudio.Play();
-        HLSingleton<HLGameUI>.Instance.SetUIAcitve(false, true);
+        HLSingleton<HLGameUI>.Instance.SetUIActive(false, true);
     }
 
     /// <summary>

@@ -218,7 +218,7 @@ public class HLGameUI : HLSingleton<HLGameUI> {
     /// leaves children that were already hidden alone. UICamera children are never hidden. With
     /// isAll false, t is kept visible.
     /// </summary>
-    public void SetUIAcitve(bool active, bool isAll = false, Transform t = null)
+    public void SetUIActive(bool active, bool isAll = false, Transform t = null)
     {
         if (!active)
         {

@@ -21,7 +21,7 @@ public class HLUIAbilityShop : HLSingleton<HLUIAbilityShop> {
     private List<GameObject> slots = new List<GameObject>();
     public Tips tip;
     public UILabel shopName;
-    public UILabel myEquieName;
+    public UILabel myEquipName;
 	// Use this for initialization
 	void Start () {
         UIEventListener.Get(closeBtn).onClick = OnClickCloseBtn;
@@ -39,7 +39,7 @@ public class HLUIAbilityShop : HLSingleton<HLUIAbilityShop> {
     void OnEnable()
     {
         shopName.text = "[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(5) + "[-]";
-        myEquieName.text = "[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(157) + "[-]";
+        myEquipName.text = "[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(157) + "[-]";
         // table is null until Start has run, so the first OnEnable skips the refresh and AddItemUI
         // fills the rows instead.
         if (table != null)

@@ -42,7 +42,7 @@ public class HLUIGainItemTips : MonoBehaviour
         // sessions that share this saved list.
         if (!alreadyUseItem.Contains(itemId)){
             HLSingleton<HLGameController>.Instance.isGamePause = true;
-            SetUIAcitve(false);
+            SetUIActive(false);
             anyKeyNext.gameObject.SetActive(true);
             alreadyUseItem.Add(itemId);
             Singleton<GameDataManager>.Instance.GainItemInfoRead.alreadyUseItem = alreadyUseItem;
@@ -53,7 +53,7 @@ public class HLUIGainItemTips : MonoBehaviour
         }        
     }
 
-    void SetUIAcitve(bool active)
+    void SetUIActive(bool active)
     {
         if (!active)
         {
@@ -104,7 +104,7 @@ public class HLUIGainItemTips : MonoBehaviour
         if (label.enabled && (Time.time - curTime > autoCloseTime))
         {
             HLSingleton<HLGameController>.Instance.isGamePause = false;
-            SetUIAcitve(true);
+            SetUIActive(true);
             anyKeyNext.gameObject.SetActive(false);
             label.enabled = false;
             bg.enabled = false;
@@ -117,7 +117,7 @@ public class HLUIGainItemTips : MonoBehaviour
         if (canClose)
         {
             HLSingleton<HLGameController>.Instance.isGamePause = false;
-            SetUIAcitve(true);
+            SetUIActive(true);
             anyKeyNext.gameObject.SetActive(false);
             label.enabled = false;
             bg.enabled = false;

@@ -49,7 +49,7 @@ public class HLUIItemShop : HLSingleton<HLUIItemShop>
     /// <param name="go">按钮对象</param>
     void OnClickCloseBtn(GameObject go)
     {
-        HLSingleton<HLGameUI>.Instance.SetUIAcitve(true);
+        HLSingleton<HLGameUI>.Instance.SetUIActive(true);
         HLSingleton<HLGameController>.Instance.isGamePause = false;
         HLSingleton<HLGameUI>.Instance.itemShopIsOpen = false;
         gameObject.SetActive(false);

@@ -23,7 +23,7 @@ public class HLUIResultScene : MonoBehaviour {
 	private TweenPosition goldTp;
 
 	public static int curDungeonCollectionGoldNums;
-	public static int curDengeonCollectionStarsNums = 0;
+	public static int curDungeonCollectionStarsNums = 0;
 
 	public Color32 normalColor = new Color32 (255, 255, 255, 255);
 	public Color32 bestColor = new Color32 (255, 255, 255, 255);

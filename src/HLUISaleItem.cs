@@ -8,7 +8,7 @@ public class HLUISaleItem : MonoBehaviour {
 
 	public GameObject price;
 	public UILabel priceLabel;
-	public GameObject alreadBought;
+	public GameObject alreadyBought;
 	public UISprite icon;
 
 	private bool isBought; 
@@ -34,7 +34,7 @@ public class HLUISaleItem : MonoBehaviour {
 		// isBought is per widget and is not reset here, so an entry stays marked bought when
 		// refreshed with new data.
 		price.SetActive (!isBought);
-		alreadBought.SetActive (isBought);
+		alreadyBought.SetActive (isBought);
 	}
 
 	private void OnClicked (GameObject go) {
@@ -53,7 +53,7 @@ public class HLUISaleItem : MonoBehaviour {
 			if (HLSingleton<HLUIItemShop>.Instance.BuyItem ((HLItemController.HLItemID)itemData.itemId, itemData.max_num)) {
 				isBought = true;
 				price.SetActive (!isBought);
-				alreadBought.SetActive (isBought);
+				alreadyBought.SetActive (isBought);
 				Singleton<GameDataManager>.Instance.PlayerCoin -= itemData.price;
 				HLSingleton<HLGameUI>.Instance.UpdateGoldLabel ();
 				TDGAItem.OnPurchase ("ItemNameID:" + itemData.nameID, 1, itemData.price);

@@ -12,8 +12,8 @@ public class HLUISaleWeapon : MonoBehaviour {
 	public GameObject lockObj;
 	public UILabel lockLabel;
 
-	private bool alreadEquipped;
-	private bool alreadBought;
+	private bool alreadyEquipped;
+	private bool alreadyBought;
 
 	public Color32 baseColor  = new Color32 (255, 255, 255, 255);
 	public Color32 normalColor = new Color32 (255, 255, 255, 255);
@@ -44,10 +44,10 @@ public class HLUISaleWeapon : MonoBehaviour {
 			priceLabel.color = baseColor;
 		}
 
-		alreadEquipped = Singleton<ShopDataManager>.Instance.ContainsAlreadyEquipped (itemData.id);
-		alreadBought = Singleton<ShopDataManager>.Instance.ItemInfoRead.boughtEquips.ContainsKey(itemData.id);
-		check.SetActive (alreadEquipped);
-		price.SetActive (!alreadBought); 
+		alreadyEquipped = Singleton<ShopDataManager>.Instance.ContainsAlreadyEquipped (itemData.id);
+		alreadyBought = Singleton<ShopDataManager>.Instance.ItemInfoRead.boughtEquips.ContainsKey(itemData.id);
+		check.SetActive (alreadyEquipped);
+		price.SetActive (!alreadyBought); 
 	}
 	
 	/// <summary>
@@ -56,11 +56,11 @@ public class HLUISaleWeapon : MonoBehaviour {
 	/// </summary>
 	private void OnClicked (GameObject go) {
 		if (!isPressed && endPressTime < 0.5f) {
-			if (alreadEquipped) {
+			if (alreadyEquipped) {
 				return;
 			}
 			
-			if (!alreadBought) {
+			if (!alreadyBought) {
 				if (Singleton<GameDataManager>.Instance.PlayerCoin >= itemData.price) {
 					// Coins are checked here, but the purchase itself happens only in
 					// MessageResult after the player confirms.
@@ -70,9 +70,9 @@ public class HLUISaleWeapon : MonoBehaviour {
 					HLSingleton<ScreenUITip>.Instance.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(146)+"[-]");
 				}
 			} else {
-				if (!alreadEquipped) {
-					alreadEquipped = Singleton<ShopDataManager>.Instance.PutEquipItem (itemData.id);
-					if (alreadEquipped) {
+				if (!alreadyEquipped) {
+					alreadyEquipped = Singleton<ShopDataManager>.Instance.PutEquipItem (itemData.id);
+					if (alreadyEquipped) {
 						TDGAItem.OnUse ("ItemNameID:" + itemData.nameID, 1);
 						string str = string.Format( Singleton<LanguageManager>.Instance.GetLanguageString(151),(Singleton<LanguageManager>.Instance.GetLanguageString(itemData.nameID)));
 						HLSingleton<ScreenUITip>.Instance.Show("[b]" + str + "[-]");
@@ -89,8 +89,8 @@ public class HLUISaleWeapon : MonoBehaviour {
 	/// </summary>
 	private void MessageResult(bool b, Object u, object s) {
 		if (b) {
-			alreadBought = Singleton<ShopDataManager>.Instance.BuyEquipItem (itemData.id);
-			if (alreadBought) {
+			alreadyBought = Singleton<ShopDataManager>.Instance.BuyEquipItem (itemData.id);
+			if (alreadyBought) {
 				TDGAItem.OnPurchase ("ItemNameID:" + itemData.nameID, 1, itemData.price);
 				HLSingleton<ScreenUITip>.Instance.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(153)+"[-]");
 			}

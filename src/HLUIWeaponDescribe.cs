@@ -90,8 +90,8 @@ public class HLUIWeaponDescribe : MonoBehaviour {
 				int bulletCnt=HLSingleton<HLGameController>.Instance.charBigDaddy.ItemDict[HLItemController.HLItemID.AmmoSphere];
 				text.text = bulletCnt.ToString();	
 				// Bar fill is ammo over maximum; for example 15 of 30 gives 0.5.
-				float persent=(float)bulletCnt/(float)curWeapon.tableData.maxBulletCount;
-				slider.fillAmount=persent;
+				float percent=(float)bulletCnt/(float)curWeapon.tableData.maxBulletCount;
+				slider.fillAmount=percent;
 				
 				iconSprite.MakePixelPerfect ();
 			}else if (secWeapon.id != 17 && secWeapon.id != 0) {
@@ -101,8 +101,8 @@ public class HLUIWeaponDescribe : MonoBehaviour {
 
                     int bulletCnt = secWeapon.bulletCnt;
                     text.text = bulletCnt.ToString();
-                    float persent = (float)bulletCnt / (float)data[secWeapon.id - 1].maxBulletCount;
-                    slider.fillAmount = persent;
+                    float percent = (float)bulletCnt / (float)data[secWeapon.id - 1].maxBulletCount;
+                    slider.fillAmount = percent;
 
                     iconSprite.MakePixelPerfect();
                 } else{

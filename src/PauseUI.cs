@@ -239,7 +239,7 @@ public class PauseUI : MonoBehaviour
         popUpWindow.SetActive(true);
         pauseButton.GetComponent<UIButton>().isEnabled = false;
         // Hides the other UI before the pause panel's own parts are shown again below.
-        SetUIAcitve(false);
+        SetUIActive(false);
 
         SetTalkContent();
 
@@ -296,7 +296,7 @@ public class PauseUI : MonoBehaviour
         }
         popUpWindow.SetActive(false);
         pauseButton.GetComponent<UIButton>().isEnabled = true;
-        SetUIAcitve(true);
+        SetUIActive(true);
         pauseButton.SetActive(true);
         itemAndWeaponUI.SetActive(false);
         // timeScale stays 0 until Update sees the 0.2 s delay has passed.
@@ -336,7 +336,7 @@ public class PauseUI : MonoBehaviour
     /// 显示或者隐藏当前UI下其他的UI
     /// </summary>
     /// <param name="active"></param>
-    void SetUIAcitve(bool active)
+    void SetUIActive(bool active)
     {
         // Hides every active sibling under the root except this UI and the UICamera, and remembers
         // them; showing again brings back only those.

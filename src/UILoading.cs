@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 public class UILoading : MonoBehaviour
 {
-	private AsyncOperation asycnOpration;
+	private AsyncOperation asyncOperation;
 
 	public static Action LoadSceneFinishCallBack;
 
@@ -57,11 +57,11 @@ public class UILoading : MonoBehaviour
 	{
 		this.curTime += Time.deltaTime;
 		this.UpdateProcessInfosLabel();
-		if (this.asycnOpration != null)
+		if (this.asyncOperation != null)
 		{
-			if (this.asycnOpration.progress >= 1f && Time.time >= this.loadingSceneNeedTime)
+			if (this.asyncOperation.progress >= 1f && Time.time >= this.loadingSceneNeedTime)
 			{
-				this.asycnOpration = null;
+				this.asyncOperation = null;
 				base.StopCoroutine(this.coroutine);
 				if (UILoading.LoadSceneFinishCallBack != null)
 				{
@@ -69,7 +69,7 @@ public class UILoading : MonoBehaviour
 				}
 				UILoading.LoadSceneFinishCallBack = null;
 			}
-			else if (this.asycnOpration.progress >= 0.9f)
+			else if (this.asyncOperation.progress >= 0.9f)
 			{
 				this.processInfoLabel.text = this.infos[this.progressValue.Count - 1];
 			}
@@ -79,7 +79,7 @@ public class UILoading : MonoBehaviour
 	private IEnumerator LoadScene(string sceneName)
 	{
 		yield return new WaitForEndOfFrame();
-		this.asycnOpration = SceneManager.LoadSceneAsync(sceneName);
-		yield return this.asycnOpration;
+		this.asyncOperation = SceneManager.LoadSceneAsync(sceneName);
+		yield return this.asyncOperation;
 	}
 }

@@ -15,7 +15,7 @@ public class UILoadingProgress : MonoBehaviour
 
 	public SpringPanel springPanel;
 
-	public GameObject missedSprte;
+	public GameObject missedSprite;
 
 	public UILabel missedLvLabel;
 
@@ -48,7 +48,7 @@ public class UILoadingProgress : MonoBehaviour
 		this.progressNodes.SetActive(false);
 		this.spriteBg.SetActive(false);
 		this.spriteLine.SetActive(false);
-		this.missedSprte.GetComponentInChildren<UILabel>().text = Singleton<LanguageManager>.Instance.GetLanguageString(150);
+		this.missedSprite.GetComponentInChildren<UILabel>().text = Singleton<LanguageManager>.Instance.GetLanguageString(150);
 	}
 
 	private void Start()
@@ -284,7 +284,7 @@ public class UILoadingProgress : MonoBehaviour
 			UILoadingProgress.sectionID = Mathf.CeilToInt((float)lastStage / (float)this.progressNodeTotal);
 			this.lastProgressID = (lastStage - 1) % this.progressNodeTotal + 1;
 			this.missedLvLabel.text = "[b]" + UILoadingProgress.sectionID + " - " + this.lastProgressID + "[-]";
-			this.missedSprte.SetActive(true);
+			this.missedSprite.SetActive(true);
 		}
 	}
 

@@ -354,7 +354,7 @@ namespace Host
                 HLUISaleItem item = sale.AddComponent<HLUISaleItem>();
                 item.price = Kit.Obj("Price", sale);
                 item.priceLabel = Kit.Label("Label", item.price);
-                item.alreadBought = Kit.Sprite("AlreadyBought", sale).gameObject;
+                item.alreadyBought = Kit.Sprite("AlreadyBought", sale).gameObject;
                 item.icon = Kit.Sprite("Icon", sale);
                 shop.saleItems.Add(sale);
             }

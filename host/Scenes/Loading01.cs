@@ -31,8 +31,8 @@ namespace Host
             progress.progressNode = ProgressNode(Kit.Obj("Grid", progress.progressNodes));
             // Awake reads the badge's label, so the badge is active in the scene; the stage it names
             // is filled in only when a passed stage lies ahead.
-            progress.missedSprte = Kit.Sprite("Missed", progressObj).gameObject;
-            Kit.Label("Label", progress.missedSprte);
+            progress.missedSprite = Kit.Sprite("Missed", progressObj).gameObject;
+            Kit.Label("Label", progress.missedSprite);
             progress.missedLvLabel = Kit.Label("MissedLv", progressObj);
         }
 

@@ -171,7 +171,7 @@ namespace Host
             shop.closeBtn = Kit.Button("Close", panel);
             shop.playerCoinLabel = Kit.Label("Coin", panel);
             shop.shopName = Kit.Label("ShopName", panel);
-            shop.myEquieName = Kit.Label("MyEquipName", panel);
+            shop.myEquipName = Kit.Label("MyEquipName", panel);
             GameObject tip = Kit.Obj("Tips", panel);
             shop.tip = tip.AddComponent<Tips>();
             UILabel describe = Kit.Label("describeLabel", tip);
