@@ -18,10 +18,10 @@ public class ChangeWeaponBtn : MonoBehaviour {
 
 		UIEventListener listener = UIEventListener.Get (gameObject);
 		// The click switches weapons through BigDaddy on the game controller.
-		listener.onClick = OnPointerDown;
+		listener.onClick = OnClicked;
 	}
 
-	void OnPointerDown(GameObject go) 
+	void OnClicked(GameObject go) 
 	{
 		HLSingleton<HLGameController>.Instance.BigDaddy.GetComponent<HLCharBigDaddy>().ChangeWeapon();
 	}

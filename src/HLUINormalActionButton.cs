@@ -19,7 +19,7 @@ public class HLUINormalActionButton : MonoBehaviour
         _text = transform.FindChild("Text").GetComponent<UILabel>();
         tweenScale = _text.GetComponent<TweenScale>();
         autoAim = HLSingleton<HLGameController>.Instance.MainCharacter.GetComponentInChildren<HLAutoAim>();
-        UIEventListener.Get(gameObject).onPress = OnPointerDown;
+        UIEventListener.Get(gameObject).onPress = OnPointerPress;
         slider = transform.FindChild("ItemDropTips").FindChild("Slider").GetComponent<UISprite>();
         sliderTweenScale = slider.GetComponent<TweenScale>();
         EventDelegate.Set(sliderTweenScale.onFinished, OnSliderTweenScaleFinish);
@@ -140,7 +140,7 @@ public class HLUINormalActionButton : MonoBehaviour
             sliderInScale = false;
         }
     }
-    void OnPointerDown(GameObject go, bool state)
+    void OnPointerPress(GameObject go, bool state)
     {
         // IsAttacked stays true as long as the button is held down.
         HLSingleton<HLGameController>.Instance.MainCharacter.GetComponent<HLMainCharacter>().IsAttacked = state;

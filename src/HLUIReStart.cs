@@ -4,10 +4,10 @@ public class HLUIReStart : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		UIEventListener.Get(this.gameObject).onClick=OnClickStartBtn;
+		UIEventListener.Get(this.gameObject).onClick=OnClickRestartBtn;
 	}
 	
-	void OnClickStartBtn(GameObject go)
+	void OnClickRestartBtn(GameObject go)
 	{
 		// Restarting goes through the cut-scene manager's transition instead of loading a level
 		// here.

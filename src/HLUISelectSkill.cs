@@ -26,9 +26,9 @@ public class HLUISelectSkill : MonoBehaviour {
 		skill2 = transform.Find ("skill2").gameObject;
 		skill3 = transform.Find ("skill3").gameObject;
 		skillBg = transform.Find ("bg").gameObject;
-		UIEventListener.Get(skill1).onClick = OnClickStartBtn1;
-		UIEventListener.Get(skill2).onClick = OnClickStartBtn2;
-		UIEventListener.Get(skill3).onClick = OnClickStartBtn3;
+		UIEventListener.Get(skill1).onClick = OnClickSkill1;
+		UIEventListener.Get(skill2).onClick = OnClickSkill2;
+		UIEventListener.Get(skill3).onClick = OnClickSkill3;
 		GameObject startButton = transform.FindChild ("startButton").gameObject;
 		UIEventListener.Get(startButton.gameObject).onClick = OnClickStartBtn;
 		// With no pending level-ups, only the start button is shown.
@@ -76,7 +76,7 @@ public class HLUISelectSkill : MonoBehaviour {
 	/// Applies the chosen skill and removes it from the pool so it is not offered again. Each pick
 	/// uses one level-up; the screen refills until none remain.
 	/// </summary>
-	private void OnClickStartBtn1 (GameObject go) {
+	private void OnClickSkill1 (GameObject go) {
 		skill_1.delg(true);
 		Singleton<GameDataManager>.Instance.lvupCount --;
 		Singleton<SkillDataManager>.Instance.RemoveGirlSkill(skill_1);
@@ -87,7 +87,7 @@ public class HLUISelectSkill : MonoBehaviour {
 		}		
 	}
 
-	private void OnClickStartBtn2 (GameObject go) {
+	private void OnClickSkill2 (GameObject go) {
 		skill_2.delg(true);
 		Singleton<GameDataManager>.Instance.lvupCount --;
 		Singleton<SkillDataManager>.Instance.RemoveManSkill(skill_2);
@@ -99,7 +99,7 @@ public class HLUISelectSkill : MonoBehaviour {
 
 	}
 
-	private void OnClickStartBtn3 (GameObject go) {
+	private void OnClickSkill3 (GameObject go) {
 		skill_3.delg(true);
 		Singleton<GameDataManager>.Instance.lvupCount --;
 		Singleton<SkillDataManager>.Instance.RemoveCommSkill(skill_3);
