@@ -56,9 +56,9 @@ public class HLUIAbilityShop : HLSingleton<HLUIAbilityShop> {
     {
         this.gameObject.SetActive(false);
 		// Expects a UILogIn on the root transform.
-		UILogIn ul = this.transform.root.GetComponent<UILogIn> ();
-		ul.HideBtns (true, true);
-        ul.UpdateGoldLabel();
+		UILogIn login = this.transform.root.GetComponent<UILogIn> ();
+		login.HideBtns (true, true);
+        login.UpdateGoldLabel();
     }
 
     void AddItemUI()

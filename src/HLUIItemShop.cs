@@ -127,7 +127,7 @@ public class HLUIItemShop : HLSingleton<HLUIItemShop>
         {
             if (dict[item] == HLItemController.HLItemID.None)
             {
-                HLSingleton<HLGameController>.Instance.MainCharacter.GetComponent<HLMainCharacter>().ModifyItemDict(itemId, 1);
+                mainChar.ModifyItemDict(itemId, 1);
                 // Dictionary keys start at 0 and UpdatePlayerSlotUI takes slot numbers from 1,
                 // hence the +1.
                 UpdatePlayerSlotUI(item + 1);

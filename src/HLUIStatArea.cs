@@ -89,15 +89,14 @@ public class HLUIStatArea : MonoBehaviour {
 		GameObject obj = HLSingleton<HLPrefabController>.Instance.GetInstance (HLPrefabController.HLPrefabType.UIHeart);
 		obj.transform.SetParent(gameObject.transform);
 		Vector3 position = Vector3.zero;
-		float tmp = 0;
+		float width = 0;
 		// Each new heart is placed right after the existing ones, at the sum of their widths.
 		foreach (HLUIHeart h in _HeartList) {
-			tmp += h.width;
+			width += h.width;
 		} 
-		position.x = tmp;
+		position.x = width;
 		obj.transform.localPosition = position;
-		Vector3 v3=new Vector3(1,1,1);
-		obj.transform.localScale =v3;
+		obj.transform.localScale = new Vector3(1, 1, 1);
 		HLUIHeart heart = obj.GetComponent<HLUIHeart>();
 		heart._HPPerHeart = _HPPerHeart;
 		_HeartList.Add(heart);

@@ -23,7 +23,7 @@ public class Tips : MonoBehaviour
 		base.transform.position = pos + this.upOffset;
 		this.describeLabel.text = desc;
 		this.describeLabel.MarkAsChanged();
-		this.spritebg.height = (int)((float)this.describeLabel.printedSize.y + this.heightPadding);
+		this.spritebg.height = (int)(this.describeLabel.printedSize.y + this.heightPadding);
 	}
 
 	public void Hide()

@@ -103,12 +103,12 @@ public class UILogIn : MonoBehaviour
 	{
 		if (this.freeCoins != null && this.freeCoins.activeSelf)
 		{
-			string text = HLSingleton<FyberManager>.Instance.GetCDTimeSpanString();
-			if (text == null)
+			string freeText = HLSingleton<FyberManager>.Instance.GetCDTimeSpanString();
+			if (freeText == null)
 			{
-				text = Singleton<LanguageManager>.Instance.GetLanguageString(184);
+				freeText = Singleton<LanguageManager>.Instance.GetLanguageString(184);
 			}
-			this.freeLabel.text = "[b]" + text + "[-]";
+			this.freeLabel.text = "[b]" + freeText + "[-]";
 		}
 	}
 
@@ -121,12 +121,12 @@ public class UILogIn : MonoBehaviour
 	{
 		if (b)
 		{
-			string text = HLSingleton<FyberManager>.Instance.GetCDTimeSpanString();
-			if (text == null)
+			string freeText = HLSingleton<FyberManager>.Instance.GetCDTimeSpanString();
+			if (freeText == null)
 			{
-				text = Singleton<LanguageManager>.Instance.GetLanguageString(184);
+				freeText = Singleton<LanguageManager>.Instance.GetLanguageString(184);
 			}
-			this.freeLabel.text = "[b]" + text + "[-]";
+			this.freeLabel.text = "[b]" + freeText + "[-]";
 		}
 	}
 

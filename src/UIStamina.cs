@@ -18,8 +18,8 @@ public class UIStamina : MonoBehaviour
     void Start()
     {
         _TrackTarget = GameObject.Find("LittleGirl").GetComponent<CharLittleGirl>();
-        GameObject ic = _SliderBg.transform.FindChild("Icon").gameObject;
-        windMill = ic.transform.GetComponent<Image>();
+        GameObject icon = _SliderBg.transform.FindChild("Icon").gameObject;
+        windMill = icon.transform.GetComponent<Image>();
         Hide();
     }
 

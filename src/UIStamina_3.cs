@@ -14,8 +14,8 @@ public class UIStamina_3 : MonoBehaviour {
 	void Start ()
 	{
         _TrackTarget = GameObject.Find("LittleGirl").GetComponent<CharLittleGirl_3>();
-        GameObject obj = _SliderBg.transform.FindChild("Icon").gameObject;
-        windMill = obj.transform.GetComponent<UnityEngine.UI.Image>();
+        GameObject icon = _SliderBg.transform.FindChild("Icon").gameObject;
+        windMill = icon.transform.GetComponent<UnityEngine.UI.Image>();
 
 		Hide();
 
