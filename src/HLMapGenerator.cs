@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using UnityEngine;
 
 public class HLMapGenerator : HLSingleton<HLMapGenerator>
@@ -157,8 +156,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         this.hillMaxSize = curDungeonMapElementData.hillMaxSize;
         // An inverted min/max pair is fixed by raising the maximum, so the random size range never
         // becomes empty.
-        bool flag = this.hillMinSize > this.hillMaxSize;
-        if (flag)
+        if (this.hillMinSize > this.hillMaxSize)
         {
             this.hillMaxSize = this.hillMinSize;
             Debug.LogError("error,hillMinSize>hillMaxSize!");
@@ -166,8 +164,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         this.waterCount = curDungeonMapElementData.waterCount;
         this.waterMinSize = curDungeonMapElementData.waterMinSize;
         this.WaterMaxSize = curDungeonMapElementData.waterMaxSize;
-        flag = (this.waterMinSize > this.WaterMaxSize);
-        if (flag)
+        if (this.waterMinSize > this.WaterMaxSize)
         {
             this.WaterMaxSize = this.waterMinSize;
             Debug.LogError("error,waterMinSize>WaterMaxSize!");
@@ -175,15 +172,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         this.obstacleCount = curDungeonMapElementData.ObstacleCount;
         this.chestMinCount = (int)curDungeonData.chestMinCount;
         this.chestMaxCount = (int)curDungeonData.chestMaxCount;
-        flag = (this.chestMinCount > this.chestMaxCount);
-        if (flag)
+        if (this.chestMinCount > this.chestMaxCount)
         {
             this.chestMaxCount = this.chestMinCount;
             Debug.LogError("error,chestMinCount>chestMaxCount");
         }
         int num = this.MapWidth;
-        flag = (this.MapHeight > num);
-        if (flag)
+        if (this.MapHeight > num)
         {
             num = this.MapHeight;
         }
@@ -191,8 +186,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         this.MinDistanceFromStartToFinish = (float)num * 0.5f;
         // Smaller maps start with fewer walls; this value is also the open-percentage threshold
         // that IsMapValid has to exceed.
-        bool flag2 = this.MapWidth <= 25 && this.MapHeight <= 25;
-        if (flag2)
+        if (this.MapWidth <= 25 && this.MapHeight <= 25)
         {
             this.FillProbability = 35;
         }
@@ -258,8 +252,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 value.Y = j;
                 // About FillProbability percent of cells start as Wall.
                 int num2 = HLUtil.Random(0, 100);
-                bool flag = num2 < this.FillProbability;
-                if (flag)
+                if (num2 < this.FillProbability)
                 {
                     value.Type = HLMapElementType.Wall;
                 }
@@ -338,7 +331,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             int num2 = (num <= this.hillMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
             int num3 = Mathf.CeilToInt((float)num / (float)num2);
             HLMapRange range = new HLMapRange();
-            bool flag = false;
+            bool isValid = false;
             // All hills use the same shuffled order, which is taken before any hill is placed; a
             // later hill re-reads the live types through IsAroundGround, so it cannot overlap an
             // earlier one.
@@ -352,33 +345,30 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 range.MinY = y - 1;
                 range.MaxX = x + num2;
                 range.MaxY = y + num3;
-                flag = this.IsAroundGround(range);
-                bool flag2 = flag;
-                if (flag2)
+                isValid = this.IsAroundGround(range);
+                if (isValid)
                 {
                     break;
                 }
             }
-            Debug.LogWarning("GenerateHills,isValid is " + flag);
+            Debug.LogWarning("GenerateHills,isValid is " + isValid);
             // When no candidate fits, this hill is skipped silently, so fewer than hillCount hills
             // can appear.
-            if (flag)
+            if (isValid)
             {
                 int num4 = 0;
                 for (int j = range.MinX + 1; j < range.MaxX; j++)
                 {
                     for (int k = range.MinY + 1; k < range.MaxY; k++)
                     {
-                        bool flag3 = num4 >= num;
-                        if (flag3)
+                        if (num4 >= num)
                         {
                             break;
                         }
                         this.mapElementArray[j, k].Type = HLMapElementType.Wall;
                         num4++;
                     }
-                    bool flag4 = num4 >= num;
-                    if (flag4)
+                    if (num4 >= num)
                     {
                         break;
                     }
@@ -401,7 +391,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             int num2 = (num <= this.WaterMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
             int num3 = Mathf.CeilToInt((float)num / (float)num2);
             HLMapRange range = new HLMapRange();
-            bool flag = false;
+            bool isValid = false;
             foreach (var hlmapElement in list)
             {
                 int x = hlmapElement.X;
@@ -410,31 +400,28 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 range.MinY = y - 1;
                 range.MaxX = x + num2;
                 range.MaxY = y + num3;
-                flag = this.IsAroundGround(range);
-                bool flag2 = flag;
-                if (flag2)
+                isValid = this.IsAroundGround(range);
+                if (isValid)
                 {
                     break;
                 }
             }
-            Debug.LogWarning("GenerateWaters,isValid is " + flag);
-            if (flag)
+            Debug.LogWarning("GenerateWaters,isValid is " + isValid);
+            if (isValid)
             {
                 int num4 = 0;
                 for (int j = range.MinX + 1; j < range.MaxX; j++)
                 {
                     for (int k = range.MinY + 1; k < range.MaxY; k++)
                     {
-                        bool flag3 = num4 >= num;
-                        if (flag3)
+                        if (num4 >= num)
                         {
                             break;
                         }
                         this.mapElementArray[j, k].Type = HLMapElementType.Water;
                         num4++;
                     }
-                    bool flag4 = num4 >= num;
-                    if (flag4)
+                    if (num4 >= num)
                     {
                         break;
                     }
@@ -449,8 +436,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private void GenerateObstacle()
     {
-        bool flag = this.obstacleCount <= 0;
-        if (!flag)
+        if (this.obstacleCount > 0)
         {
             List<HLMapElement> list = this.Shuffle();
             HLMapRange range = new HLMapRange();
@@ -463,13 +449,11 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 range.MinY = y - 1;
                 range.MaxX = x + 1;
                 range.MaxY = y + 1;
-                bool flag2 = this.IsAroundGround(range);
-                if (flag2)
+                if (this.IsAroundGround(range))
                 {
                     this.mapElementArray[x, y].Type = HLMapElementType.Obstacle;
                     num++;
-                    bool flag3 = num >= this.obstacleCount;
-                    if (flag3)
+                    if (num >= this.obstacleCount)
                     {
                         break;
                     }
@@ -485,21 +469,18 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     {
         for (int i = range.MinX; i < range.MaxX + 1; i++)
         {
-            bool flag = i < 0 || i >= this.MapWidth;
-            if (flag)
+            if (i < 0 || i >= this.MapWidth)
             {
                 return false;
             }
             for (int j = range.MinY; j < range.MaxY + 1; j++)
             {
-                bool flag2 = j < 0 || j >= this.MapHeight;
-                if (flag2)
+                if (j < 0 || j >= this.MapHeight)
                 {
                     return false;
                 }
                 HLMapElementType type = this.mapElementArray[i, j].Type;
-                bool flag3 = type != HLMapElementType.Ground;
-                if (flag3)
+                if (type != HLMapElementType.Ground)
                 {
                     return false;
                 }
@@ -515,11 +496,9 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         List<HLMapElement> list = this.Shuffle();
         for (int i = 0; i < list.Count; i++)
         {
-            bool flag = list[i].Type != HLMapElementType.Ground;
-            if (!flag)
+            if (list[i].Type == HLMapElementType.Ground)
             {
-                bool flag2 = num >= num2;
-                if (flag2)
+                if (num >= num2)
                 {
                     break;
                 }
@@ -544,8 +523,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             for (int j = 0; j < num3; j++)
             {
                 HLMapElement randomElementInArea = this.GetRandomElementInArea(i, HLMapElementType.Ground);
-                bool flag = randomElementInArea.Type == HLMapElementType.None;
-                if (!flag)
+                if (randomElementInArea.Type != HLMapElementType.None)
                 {
                     randomElementInArea.Type = HLMapElementType.Enemy;
                     this.mapElementArray[randomElementInArea.X, randomElementInArea.Y] = randomElementInArea;
@@ -568,11 +546,9 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
 
     private void JudgeIteration()
     {
-        bool flag = this.CurIteration < this.Iteration;
-        if (flag)
+        if (this.CurIteration < this.Iteration)
         {
-            bool flag2 = !this.IsSkipIteration;
-            if (flag2)
+            if (!this.IsSkipIteration)
             {
                 while (this.CurIteration < this.Iteration)
                 {
@@ -589,8 +565,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
 
     private void DoIteration(int expandRange, int expandCount, int bornRange, int bornCount)
     {
-        bool flag = this.CurIteration >= this.Iteration;
-        if (!flag)
+        if (this.CurIteration < this.Iteration)
         {
             // Double buffer: every decision reads the previous generation in mapElementArray, so
             // the order cells are visited does not bias the result.
@@ -633,26 +608,22 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         int fillCountAroundBlock = this.GetFillCountAroundBlock(x, y, expandRange, HLMapElementType.Wall, false);
         int fillCountAroundBlock2 = this.GetFillCountAroundBlock(x, y, bornRange, HLMapElementType.Wall, false);
         HLMapElementType type = hlmapElement.Type;
-        bool flag = hlmapElement.Type == HLMapElementType.Wall;
-        if (flag)
+        if (hlmapElement.Type == HLMapElementType.Wall)
         {
             // With the default expandCount of 5, a wall survives when at least 4 of its 8
             // neighbours are walls.
-            bool flag2 = fillCountAroundBlock < expandCount - 1;
-            if (flag2)
+            if (fillCountAroundBlock < expandCount - 1)
             {
                 type = HLMapElementType.Ground;
             }
         }
         else
         {
-            bool flag3 = hlmapElement.Type == HLMapElementType.Ground;
-            if (flag3)
+            if (hlmapElement.Type == HLMapElementType.Ground)
             {
                 // With defaults, BornRange 2 gives a 5x5 window of 24 neighbours; ground with 2 or
                 // fewer walls there is filled, which breaks up wide open areas.
-                bool flag4 = fillCountAroundBlock >= expandCount || fillCountAroundBlock2 <= bornCount;
-                if (flag4)
+                if (fillCountAroundBlock >= expandCount || fillCountAroundBlock2 <= bornCount)
                 {
                     type = HLMapElementType.Wall;
                 }
@@ -665,24 +636,20 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// Counts cells of type t within a (2*steps+1) square around (x,y); cells outside the map do
     /// not count, so edge cells see fewer neighbours.
     /// </summary>
-    public int GetFillCountAroundBlock(int x, int y, int steps, [Optional, DefaultParameterValue(HLMapElementType.Wall)] HLMapElementType t, bool isIncludeSelf = false)
+    public int GetFillCountAroundBlock(int x, int y, int steps, HLMapElementType t = HLMapElementType.Wall, bool isIncludeSelf = false)
     {
         int num = 0;
         for (int i = x - steps; i < x + steps + 1; i++)
         {
-            bool flag = i < 0 || i >= this.MapWidth;
-            if (!flag)
+            if (i >= 0 && i < this.MapWidth)
             {
                 for (int j = y - steps; j < y + steps + 1; j++)
                 {
-                    bool flag2 = j < 0 || j >= this.MapHeight;
-                    if (!flag2)
+                    if (j >= 0 && j < this.MapHeight)
                     {
-                        bool flag3 = i == x && y == j && !isIncludeSelf;
-                        if (!flag3)
+                        if (i != x || y != j || isIncludeSelf)
                         {
-                            bool flag4 = this.mapElementArray[i, j].Type == t;
-                            if (flag4)
+                            if (this.mapElementArray[i, j].Type == t)
                             {
                                 num++;
                             }
@@ -714,15 +681,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             for (int j = 2; j < this.MapHeight - 2; j++)
             {
-                bool flag = this.mapElementArray[i, j].Type == HLMapElementType.Wall;
-                if (flag)
+                if (this.mapElementArray[i, j].Type == HLMapElementType.Wall)
                 {
                     this.mapElementArray[i, j].Type = HLMapElementType.Ground;
                 }
             }
         }
-        bool debugMode = this.DebugMode;
-        if (debugMode)
+        if (this.DebugMode)
         {
             HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
         }
@@ -738,8 +703,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         // lowest X, then the lowest Y, holding targetType.
         foreach (HLMapElement hlmapElement in this.mapElementArray)
         {
-            bool flag = hlmapElement.Type != targetType;
-            if (!flag)
+            if (hlmapElement.Type == targetType)
             {
                 num = hlmapElement.X;
                 num2 = hlmapElement.Y;
@@ -753,21 +717,18 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             HLMapElement hlmapElement2 = queue.Dequeue();
             // None doubles as "mark only" here, so None can never be used as an actual replacement
             // type.
-            bool flag2 = replaceType != HLMapElementType.None;
-            if (flag2)
+            if (replaceType != HLMapElementType.None)
             {
                 this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].Type = replaceType;
             }
             // CanFill already sets the flag on every enqueued cell; this line matters only for the
             // seed, which is enqueued without going through CanFill.
             this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].FloodFillChecked = true;
-            bool flag3 = this.CanFill(hlmapElement2.X, hlmapElement2.Y + 1, ref this.mapElementArray, targetType);
-            if (flag3)
+            if (this.CanFill(hlmapElement2.X, hlmapElement2.Y + 1, ref this.mapElementArray, targetType))
             {
                 queue.Enqueue(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y + 1]);
             }
-            bool flag4 = this.CanFill(hlmapElement2.X, hlmapElement2.Y - 1, ref this.mapElementArray, targetType);
-            if (flag4)
+            if (this.CanFill(hlmapElement2.X, hlmapElement2.Y - 1, ref this.mapElementArray, targetType))
             {
                 queue.Enqueue(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y - 1]);
             }
@@ -779,13 +740,11 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             while (this.CanFill(i, y, ref this.mapElementArray, targetType))
             {
                 queue.Enqueue(this.mapElementArray[i, y]);
-                bool flag5 = this.CanFill(i, y + 1, ref this.mapElementArray, targetType);
-                if (flag5)
+                if (this.CanFill(i, y + 1, ref this.mapElementArray, targetType))
                 {
                     queue.Enqueue(this.mapElementArray[i, y + 1]);
                 }
-                bool flag6 = this.CanFill(i, y - 1, ref this.mapElementArray, targetType);
-                if (flag6)
+                if (this.CanFill(i, y - 1, ref this.mapElementArray, targetType))
                 {
                     queue.Enqueue(this.mapElementArray[i, y - 1]);
                 }
@@ -795,13 +754,11 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             while (this.CanFill(i, y, ref this.mapElementArray, targetType))
             {
                 queue.Enqueue(this.mapElementArray[i, y]);
-                bool flag7 = this.CanFill(i, y + 1, ref this.mapElementArray, targetType);
-                if (flag7)
+                if (this.CanFill(i, y + 1, ref this.mapElementArray, targetType))
                 {
                     queue.Enqueue(this.mapElementArray[i, y + 1]);
                 }
-                bool flag8 = this.CanFill(i, y - 1, ref this.mapElementArray, targetType);
-                if (flag8)
+                if (this.CanFill(i, y - 1, ref this.mapElementArray, targetType))
                 {
                     queue.Enqueue(this.mapElementArray[i, y - 1]);
                 }
@@ -816,9 +773,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private bool CanFill(int x, int y, ref HLMapElement[,] chkArray, HLMapElementType targetType)
     {
-        bool flag = x < 0 || x > this.MapWidth - 1 || y < 0 || y > this.MapHeight - 1;
         bool result;
-        if (flag)
+        if (x < 0 || x > this.MapWidth - 1 || y < 0 || y > this.MapHeight - 1)
         {
             result = false;
         }
@@ -826,8 +782,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             // Setting the flag here, at acceptance rather than at dequeue, is what stops a cell
             // from being queued twice by two neighbours.
-            bool flag2 = chkArray[x, y].FloodFillChecked || chkArray[x, y].Type != targetType;
-            if (flag2)
+            if (chkArray[x, y].FloodFillChecked || chkArray[x, y].Type != targetType)
             {
                 result = false;
             }
@@ -845,11 +800,9 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         List<HLMapElement> list = new List<HLMapElement>();
         foreach (HLMapElement hlmapElement in this.mapElementArray)
         {
-            bool flag = hlmapElement.Type == HLMapElementType.Wall;
-            if (!flag)
+            if (hlmapElement.Type != HLMapElementType.Wall)
             {
-                bool floodFillChecked = hlmapElement.FloodFillChecked;
-                if (!floodFillChecked)
+                if (!hlmapElement.FloodFillChecked)
                 {
                     HLMapElement item = new HLMapElement(hlmapElement);
                     item.Type = HLMapElementType.Wall;
@@ -857,13 +810,9 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 }
             }
         }
-        using (List<HLMapElement>.Enumerator enumerator = list.GetEnumerator())
+        foreach (HLMapElement item2 in list)
         {
-            while (enumerator.MoveNext())
-            {
-                HLMapElement item2 = enumerator.Current;
-                this.mapElementArray[item2.X, item2.Y] = item2;
-            }
+            this.mapElementArray[item2.X, item2.Y] = item2;
         }
     }
 
@@ -890,11 +839,9 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         }
         foreach (HLMapElement hlmapElement2 in array)
         {
-            bool floodFillChecked = hlmapElement2.FloodFillChecked;
-            if (!floodFillChecked)
+            if (!hlmapElement2.FloodFillChecked)
             {
-                bool flag = hlmapElement2.Type == targetAreaType;
-                if (flag)
+                if (hlmapElement2.Type == targetAreaType)
                 {
                     num = hlmapElement2.X;
                     num2 = hlmapElement2.Y;
@@ -906,16 +853,14 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                         HLMapElement hlmapElement3 = queue.Dequeue();
                         list.Add(hlmapElement3);
                         array[hlmapElement3.X, hlmapElement3.Y].FloodFillChecked = true;
-                        bool flag2 = this.CanFill(hlmapElement3.X, hlmapElement3.Y + 1, ref array, targetAreaType);
-                        if (flag2)
+                        if (this.CanFill(hlmapElement3.X, hlmapElement3.Y + 1, ref array, targetAreaType))
                         {
                             // The queued items are taken from mapElementArray while the checks use
                             // array; only X and Y are used afterwards, so the source does not
                             // affect the result.
                             queue.Enqueue(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y + 1]);
                         }
-                        bool flag3 = this.CanFill(hlmapElement3.X, hlmapElement3.Y - 1, ref array, targetAreaType);
-                        if (flag3)
+                        if (this.CanFill(hlmapElement3.X, hlmapElement3.Y - 1, ref array, targetAreaType))
                         {
                             queue.Enqueue(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y - 1]);
                         }
@@ -924,13 +869,11 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                         while (this.CanFill(i, y, ref array, targetAreaType))
                         {
                             queue.Enqueue(this.mapElementArray[i, y]);
-                            bool flag4 = this.CanFill(i, y + 1, ref array, targetAreaType);
-                            if (flag4)
+                            if (this.CanFill(i, y + 1, ref array, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y + 1]);
                             }
-                            bool flag5 = this.CanFill(i, y - 1, ref array, targetAreaType);
-                            if (flag5)
+                            if (this.CanFill(i, y - 1, ref array, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y - 1]);
                             }
@@ -940,13 +883,11 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                         while (this.CanFill(i, y, ref array, targetAreaType))
                         {
                             queue.Enqueue(this.mapElementArray[i, y]);
-                            bool flag6 = this.CanFill(i, y + 1, ref array, targetAreaType);
-                            if (flag6)
+                            if (this.CanFill(i, y + 1, ref array, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y + 1]);
                             }
-                            bool flag7 = this.CanFill(i, y - 1, ref array, targetAreaType);
-                            if (flag7)
+                            if (this.CanFill(i, y - 1, ref array, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y - 1]);
                             }
@@ -954,20 +895,14 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                         }
                     }
                     // The region size counts the seed plus every cell accepted by CanFill.
-                    bool flag8 = list.Count <= tinyAreaSizeMax && list.Count >= tinyAreaSizeMin;
-                    if (flag8)
+                    if (list.Count <= tinyAreaSizeMax && list.Count >= tinyAreaSizeMin)
                     {
                         num3++;
-                        using (List<HLMapElement>.Enumerator enumerator2 = list.GetEnumerator())
+                        foreach (HLMapElement hlmapElement4 in list)
                         {
-                            while (enumerator2.MoveNext())
-                            {
-                                HLMapElement hlmapElement4 = enumerator2.Current;
-                                array[hlmapElement4.X, hlmapElement4.Y].Type = replaceAreaType;
-                            }
+                            array[hlmapElement4.X, hlmapElement4.Y].Type = replaceAreaType;
                         }
-                        bool flag9 = replaceAreaType == HLMapElementType.Water && num3 >= this.waterCount;
-                        if (flag9)
+                        if (replaceAreaType == HLMapElementType.Water && num3 >= this.waterCount)
                         {
                             break;
                         }
@@ -976,8 +911,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             }
         }
         this.mapElementArray = array;
-        bool debugMode = this.DebugMode;
-        if (debugMode)
+        if (this.DebugMode)
         {
             HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
         }
@@ -990,8 +924,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             // Counts every cell that is neither Wall nor Empty, so after FloodFillTest this is the
             // size of the single connected floor region.
-            bool flag = hlmapElement.Type != HLMapElementType.Wall && hlmapElement.Type != HLMapElementType.Empty;
-            if (flag)
+            if (hlmapElement.Type != HLMapElementType.Wall && hlmapElement.Type != HLMapElementType.Empty)
             {
                 num++;
             }
@@ -1010,15 +943,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     {
         int num = this.MapWidth / this.AreaXCount;
         int num2 = this.MapHeight / this.AreaYCount;
-        bool flag = areaID > this.AreaXCount * this.AreaYCount - 1;
-        if (flag)
+        if (areaID > this.AreaXCount * this.AreaYCount - 1)
         {
             areaID = this.AreaXCount * this.AreaYCount - 1;
         }
         else
         {
-            bool flag2 = areaID < 0;
-            if (flag2)
+            if (areaID < 0)
             {
                 areaID = 0;
             }
@@ -1042,16 +973,14 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             for (int j = mapRangeByArea.MinY; j < mapRangeByArea.MaxY; j++)
             {
-                bool flag = this.mapElementArray[i, j].Type == type;
-                if (flag)
+                if (this.mapElementArray[i, j].Type == type)
                 {
                     list.Add(this.mapElementArray[i, j]);
                 }
             }
         }
         // Type None is the "nothing found" marker that every caller tests for.
-        bool flag2 = list.Count < 1;
-        if (flag2)
+        if (list.Count < 1)
         {
             HLMapElement result = default(HLMapElement);
             result.Type = HLMapElementType.None;
@@ -1077,8 +1006,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         // last area, so the last corner is never offered.
         for (int i = 0; i < this.AreaXCount * this.AreaYCount - 1; i++)
         {
-            bool flag = i % this.AreaXCount < borderWidth || i % this.AreaXCount > this.AreaXCount - 1 - borderWidth || i / this.AreaXCount < borderWidth || i / this.AreaXCount > this.AreaYCount - 1 - borderWidth;
-            if (flag)
+            if (i % this.AreaXCount < borderWidth || i % this.AreaXCount > this.AreaXCount - 1 - borderWidth || i / this.AreaXCount < borderWidth || i / this.AreaXCount > this.AreaYCount - 1 - borderWidth)
             {
                 list.Add(i);
             }
@@ -1093,8 +1021,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         } while (num > 0 && hlmapElement.Type == HLMapElementType.None);
         // It is 0 both when all 50 tries failed and when the 50th try succeeded, so the warning
         // can also appear on success.
-        bool flag2 = num == 0;
-        if (flag2)
+        if (num == 0)
         {
             Debug.LogWarning("Warning: max random retry exceed.");
         }
@@ -1145,14 +1072,12 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             HLMapElement hlmapElement5 = this.mapElementArray[mapInnerBorderElements[i].X, mapInnerBorderElements[i].Y - 1];
             // A cell lying inside a straight stretch of border, either horizontal or vertical, is
             // preferred.
-            bool flag = hlmapElement2.Type == HLMapElementType.InnerBorder && hlmapElement4.Type == HLMapElementType.InnerBorder;
-            if (flag)
+            if (hlmapElement2.Type == HLMapElementType.InnerBorder && hlmapElement4.Type == HLMapElementType.InnerBorder)
             {
                 hlmapElement = mapInnerBorderElements[i];
                 break;
             }
-            bool flag2 = hlmapElement3.Type == HLMapElementType.InnerBorder && hlmapElement5.Type == HLMapElementType.InnerBorder;
-            if (flag2)
+            if (hlmapElement3.Type == HLMapElementType.InnerBorder && hlmapElement5.Type == HLMapElementType.InnerBorder)
             {
                 hlmapElement = mapInnerBorderElements[i];
                 break;
@@ -1171,33 +1096,29 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     {
         HLMapElement result = new HLMapElement();
         HLMapElement mapElementByCoordinates = this.GetMapElementByCoordinates(x - 1, y);
-        bool flag = mapElementByCoordinates.Type == HLMapElementType.Ground;
         HLMapElement result2;
-        if (flag)
+        if (mapElementByCoordinates.Type == HLMapElementType.Ground)
         {
             result2 = mapElementByCoordinates;
         }
         else
         {
             HLMapElement mapElementByCoordinates2 = this.GetMapElementByCoordinates(x, y + 1);
-            bool flag2 = mapElementByCoordinates2.Type == HLMapElementType.Ground;
-            if (flag2)
+            if (mapElementByCoordinates2.Type == HLMapElementType.Ground)
             {
                 result2 = mapElementByCoordinates2;
             }
             else
             {
                 HLMapElement mapElementByCoordinates3 = this.GetMapElementByCoordinates(x + 1, y);
-                bool flag3 = mapElementByCoordinates3.Type == HLMapElementType.Ground;
-                if (flag3)
+                if (mapElementByCoordinates3.Type == HLMapElementType.Ground)
                 {
                     result2 = mapElementByCoordinates3;
                 }
                 else
                 {
                     HLMapElement mapElementByCoordinates4 = this.GetMapElementByCoordinates(x, y - 1);
-                    bool flag4 = mapElementByCoordinates4.Type == HLMapElementType.Ground;
-                    if (flag4)
+                    if (mapElementByCoordinates4.Type == HLMapElementType.Ground)
                     {
                         result2 = mapElementByCoordinates4;
                     }
@@ -1229,11 +1150,9 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 HLMapElement hlmapElement2 = this.mapElementArray[i, j + 1];
                 HLMapElement hlmapElement3 = this.mapElementArray[i + 1, j];
                 HLMapElement hlmapElement4 = this.mapElementArray[i, j - 1];
-                bool flag = hlmapElement.Type == HLMapElementType.Ground || hlmapElement2.Type == HLMapElementType.Ground || hlmapElement3.Type == HLMapElementType.Ground || hlmapElement4.Type == HLMapElementType.Ground || hlmapElement.Type == HLMapElementType.Wall || hlmapElement2.Type == HLMapElementType.Wall || hlmapElement3.Type == HLMapElementType.Wall || hlmapElement4.Type == HLMapElementType.Wall;
-                if (flag)
+                if (hlmapElement.Type == HLMapElementType.Ground || hlmapElement2.Type == HLMapElementType.Ground || hlmapElement3.Type == HLMapElementType.Ground || hlmapElement4.Type == HLMapElementType.Ground || hlmapElement.Type == HLMapElementType.Wall || hlmapElement2.Type == HLMapElementType.Wall || hlmapElement3.Type == HLMapElementType.Wall || hlmapElement4.Type == HLMapElementType.Wall)
                 {
-                    bool flag2 = this.mapElementArray[i, j].Type == HLMapElementType.Empty;
-                    if (flag2)
+                    if (this.mapElementArray[i, j].Type == HLMapElementType.Empty)
                     {
                         list.Add(this.mapElementArray[i, j]);
                         this.mapElementArray[i, j].Type = HLMapElementType.InnerBorder;
@@ -1258,8 +1177,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             HLMapElement hlmapElement = this.mapInnerBorders[i];
             HLMapElement hlmapElement2 = this.mapElementArray[hlmapElement.X - 1, hlmapElement.Y];
-            bool flag = hlmapElement2.Type == HLMapElementType.Empty;
-            if (flag)
+            if (hlmapElement2.Type == HLMapElementType.Empty)
             {
                 // A cell that two inner-border cells both touch is changed and added once only,
                 // because the second look sees Border and not Empty.
@@ -1268,53 +1186,46 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             }
             else
             {
-                bool flag2 = hlmapElement2.Type == HLMapElementType.Ground;
-                if (flag2)
+                if (hlmapElement2.Type == HLMapElementType.Ground)
                 {
                     this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].isInnerGround = true;
                 }
             }
             HLMapElement hlmapElement3 = this.mapElementArray[hlmapElement.X, hlmapElement.Y + 1];
-            bool flag3 = hlmapElement3.Type == HLMapElementType.Empty;
-            if (flag3)
+            if (hlmapElement3.Type == HLMapElementType.Empty)
             {
                 this.mapElementArray[hlmapElement3.X, hlmapElement3.Y].Type = HLMapElementType.Border;
                 this.mapBorders.Add(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y]);
             }
             else
             {
-                bool flag4 = hlmapElement3.Type == HLMapElementType.Ground;
-                if (flag4)
+                if (hlmapElement3.Type == HLMapElementType.Ground)
                 {
                     this.mapElementArray[hlmapElement3.X, hlmapElement3.Y].isInnerGround = true;
                 }
             }
             HLMapElement hlmapElement4 = this.mapElementArray[hlmapElement.X + 1, hlmapElement.Y];
-            bool flag5 = hlmapElement4.Type == HLMapElementType.Empty;
-            if (flag5)
+            if (hlmapElement4.Type == HLMapElementType.Empty)
             {
                 this.mapElementArray[hlmapElement4.X, hlmapElement4.Y].Type = HLMapElementType.Border;
                 this.mapBorders.Add(this.mapElementArray[hlmapElement4.X, hlmapElement4.Y]);
             }
             else
             {
-                bool flag6 = hlmapElement4.Type == HLMapElementType.Ground;
-                if (flag6)
+                if (hlmapElement4.Type == HLMapElementType.Ground)
                 {
                     this.mapElementArray[hlmapElement4.X, hlmapElement4.Y].isInnerGround = true;
                 }
             }
             HLMapElement hlmapElement5 = this.mapElementArray[hlmapElement.X, hlmapElement.Y - 1];
-            bool flag7 = hlmapElement5.Type == HLMapElementType.Empty;
-            if (flag7)
+            if (hlmapElement5.Type == HLMapElementType.Empty)
             {
                 this.mapElementArray[hlmapElement5.X, hlmapElement5.Y].Type = HLMapElementType.Border;
                 this.mapBorders.Add(this.mapElementArray[hlmapElement5.X, hlmapElement5.Y]);
             }
             else
             {
-                bool flag8 = hlmapElement5.Type == HLMapElementType.Ground;
-                if (flag8)
+                if (hlmapElement5.Type == HLMapElementType.Ground)
                 {
                     this.mapElementArray[hlmapElement5.X, hlmapElement5.Y].isInnerGround = true;
                 }
@@ -1332,26 +1243,22 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         foreach (HLMapElement hlmapElement in this.mapBorders)
         {
             HLMapElement mapElementByCoordinates = this.GetMapElementByCoordinates(hlmapElement.X - 1, hlmapElement.Y);
-            bool flag = mapElementByCoordinates.Type == HLMapElementType.Empty && mapElementByCoordinates.Type != HLMapElementType.BorderDecorator;
-            if (flag)
+            if (mapElementByCoordinates.Type == HLMapElementType.Empty && mapElementByCoordinates.Type != HLMapElementType.BorderDecorator)
             {
                 this.mapElementArray[hlmapElement.X - 1, hlmapElement.Y].Type = HLMapElementType.BorderDecorator;
             }
             HLMapElement mapElementByCoordinates2 = this.GetMapElementByCoordinates(hlmapElement.X, hlmapElement.Y + 1);
-            bool flag2 = mapElementByCoordinates2.Type == HLMapElementType.Empty && mapElementByCoordinates2.Type != HLMapElementType.BorderDecorator;
-            if (flag2)
+            if (mapElementByCoordinates2.Type == HLMapElementType.Empty && mapElementByCoordinates2.Type != HLMapElementType.BorderDecorator)
             {
                 this.mapElementArray[hlmapElement.X, hlmapElement.Y + 1].Type = HLMapElementType.BorderDecorator;
             }
             HLMapElement mapElementByCoordinates3 = this.GetMapElementByCoordinates(hlmapElement.X + 1, hlmapElement.Y);
-            bool flag3 = mapElementByCoordinates3.Type == HLMapElementType.Empty && mapElementByCoordinates3.Type != HLMapElementType.BorderDecorator;
-            if (flag3)
+            if (mapElementByCoordinates3.Type == HLMapElementType.Empty && mapElementByCoordinates3.Type != HLMapElementType.BorderDecorator)
             {
                 this.mapElementArray[hlmapElement.X + 1, hlmapElement.Y].Type = HLMapElementType.BorderDecorator;
             }
             HLMapElement mapElementByCoordinates4 = this.GetMapElementByCoordinates(hlmapElement.X, hlmapElement.Y - 1);
-            bool flag4 = mapElementByCoordinates4.Type == HLMapElementType.Empty && mapElementByCoordinates4.Type != HLMapElementType.BorderDecorator;
-            if (flag4)
+            if (mapElementByCoordinates4.Type == HLMapElementType.Empty && mapElementByCoordinates4.Type != HLMapElementType.BorderDecorator)
             {
                 this.mapElementArray[hlmapElement.X, hlmapElement.Y - 1].Type = HLMapElementType.BorderDecorator;
             }
@@ -1374,8 +1281,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         for (int i = 0; i < 4; i++)
         {
             HLMapElement randomElementInArea = this.GetRandomElementInArea(array[i], HLMapElementType.Ground);
-            bool flag = randomElementInArea.Type == HLMapElementType.None;
-            if (!flag)
+            if (randomElementInArea.Type != HLMapElementType.None)
             {
                 Debug.Log(string.Concat(new object[]
                 {
@@ -1404,27 +1310,23 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         int num2 = centerElement.X + width / 2;
         int num3 = centerElement.Y - height / 2;
         int num4 = centerElement.Y + height / 2;
-        bool flag = num < 2;
-        if (flag)
+        if (num < 2)
         {
             num = 2;
             num2 = num + width;
         }
-        bool flag2 = num2 > this.MapWidth - 2;
-        if (flag2)
+        if (num2 > this.MapWidth - 2)
         {
             num2 = this.MapWidth - 2;
             num = num2 - width;
         }
         centerElement.X = (num + num2) / 2;
-        bool flag3 = num3 < 2;
-        if (flag3)
+        if (num3 < 2)
         {
             num3 = 2;
             num4 = num3 + height;
         }
-        bool flag4 = num4 > this.MapHeight - 2;
-        if (flag4)
+        if (num4 > this.MapHeight - 2)
         {
             num4 = this.MapHeight - 2;
             num3 = num4 - height;
@@ -1435,8 +1337,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             for (int j = num3; j < num4; j++)
             {
                 HLMapElement value = this.mapElementArray[i, j];
-                bool flag5 = i == centerElement.X && j == centerElement.Y;
-                if (flag5)
+                if (i == centerElement.X && j == centerElement.Y)
                 {
                     value.Type = type;
                 }
@@ -1460,12 +1361,10 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         int num = HLUtil.Random(0, overallWeight);
         for (int i = 0; i < randomTypeList.Count; i++)
         {
-            bool flag = weightList[i] <= 0;
-            if (!flag)
+            if (weightList[i] > 0)
             {
                 num -= weightList[i];
-                bool flag2 = num < 0;
-                if (flag2)
+                if (num < 0)
                 {
                     return randomTypeList[i];
                 }
@@ -1477,8 +1376,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     private void DoSpawnHotSpot(int areaID, HLMapElementType type)
     {
         HLMapElement randomElementInArea = this.GetRandomElementInArea(areaID, HLMapElementType.Ground);
-        bool flag = randomElementInArea.Type == HLMapElementType.None;
-        if (!flag)
+        if (randomElementInArea.Type != HLMapElementType.None)
         {
             randomElementInArea.Type = type;
             this.mapElementArray[randomElementInArea.X, randomElementInArea.Y] = randomElementInArea;
@@ -1491,9 +1389,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     public HLMapElement GetMapElementByCoordinates(int X, int Y)
     {
-        bool flag = X < 0 || X >= this.MapWidth || Y < 0 || Y >= this.MapHeight;
         HLMapElement result;
-        if (flag)
+        if (X < 0 || X >= this.MapWidth || Y < 0 || Y >= this.MapHeight)
         {
             result = default(HLMapElement);
         }
