@@ -177,13 +177,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             this.chestMaxCount = this.chestMinCount;
             Debug.LogError("error,chestMinCount>chestMaxCount");
         }
-        int num = this.MapWidth;
-        if (this.MapHeight > num)
+        int longerSide = this.MapWidth;
+        if (this.MapHeight > longerSide)
         {
-            num = this.MapHeight;
+            longerSide = this.MapHeight;
         }
         // The larger side is used, so a 30x20 map gives a minimum start-to-finish distance of 15.
-        this.MinDistanceFromStartToFinish = (float)num * 0.5f;
+        this.MinDistanceFromStartToFinish = (float)longerSide * 0.5f;
         // Smaller maps start with fewer walls; this value is also the open-percentage threshold
         // that IsMapValid has to exceed.
         if (this.MapWidth <= 25 && this.MapHeight <= 25)
@@ -207,7 +207,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         DateTime now = DateTime.Now;
         this.DebugMode = false;
         this.IsSkipIteration = false;
-        int num = 0;
+        int tries = 0;
         // Retries until more than FillProbability percent of cells are open, at most 50 times; if
         // all 50 fail, the last map is used anyway.
         do
@@ -215,8 +215,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             this.InitMap();
             this.JudgeIteration();
             this.FloodFillTest();
-            num++;
-        } while (!this.IsMapValid() && num < 50);
+            tries++;
+        } while (!this.IsMapValid() && tries < 50);
         this.SpawnStartAndFinishPoint();
         this.GenerateHills();
         this.GenerateWaters();
@@ -241,18 +241,18 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         // Building a new array on each retry clears every FloodFillChecked and isInnerGround flag
         // from the previous attempt.
         this.mapElementArray = new HLMapElement[this.MapWidth, this.MapHeight];
-        int num = 0;
+        int index = 0;
         for (int i = 0; i < this.MapWidth; i++)
         {
             for (int j = 0; j < this.MapHeight; j++)
             {
                 HLMapElement value = default(HLMapElement);
-                value.index = num;
+                value.index = index;
                 value.X = i;
                 value.Y = j;
                 // About FillProbability percent of cells start as Wall.
-                int num2 = HLUtil.Random(0, 100);
-                if (num2 < this.FillProbability)
+                int roll = HLUtil.Random(0, 100);
+                if (roll < this.FillProbability)
                 {
                     value.Type = HLMapElementType.Wall;
                 }
@@ -261,7 +261,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                     value.Type = HLMapElementType.Ground;
                 }
                 this.mapElementArray[i, j] = value;
-                num++;
+                index++;
             }
         }
         // The outer three rings on every side are forced to Wall, so Shuffle, which reads from
@@ -314,7 +314,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     }
 
     /// <summary>
-    /// Each hill is a block num2 wide, filled column by column until hillSize cells are walls.
+    /// Each hill is a block hillWidth wide, filled column by column until hillSize cells are walls.
     /// Example: size 10 with width 3 gives a height of ceil(10/3)=4, and the last column holds only
     /// 1 cell.
     /// </summary>
@@ -323,13 +323,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         List<HLMapElement> list = this.Shuffle();
         for (int i = 0; i < this.hillCount; i++)
         {
-            int num = HLUtil.Random(this.hillMinSize, this.hillMaxSize + 1);
-            MonoBehaviour.print("hillSize is " + num);
+            int hillSize = HLUtil.Random(this.hillMinSize, this.hillMaxSize + 1);
+            MonoBehaviour.print("hillSize is " + hillSize);
             // A hill no bigger than half the maximum size uses a width of 2 or 3, a larger one a
             // width of 3 or 4, assuming HLUtil.Random leaves out its upper bound as its +1 calls
             // suggest.
-            int num2 = (num <= this.hillMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
-            int num3 = Mathf.CeilToInt((float)num / (float)num2);
+            int hillWidth = (hillSize <= this.hillMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
+            int hillHeight = Mathf.CeilToInt((float)hillSize / (float)hillWidth);
             HLMapRange range = new HLMapRange();
             bool isValid = false;
             // All hills use the same shuffled order, which is taken before any hill is placed; a
@@ -343,8 +343,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 // always surrounded by Ground.
                 range.MinX = x - 1;
                 range.MinY = y - 1;
-                range.MaxX = x + num2;
-                range.MaxY = y + num3;
+                range.MaxX = x + hillWidth;
+                range.MaxY = y + hillHeight;
                 isValid = this.IsAroundGround(range);
                 if (isValid)
                 {
@@ -356,19 +356,19 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             // can appear.
             if (isValid)
             {
-                int num4 = 0;
+                int placed = 0;
                 for (int j = range.MinX + 1; j < range.MaxX; j++)
                 {
                     for (int k = range.MinY + 1; k < range.MaxY; k++)
                     {
-                        if (num4 >= num)
+                        if (placed >= hillSize)
                         {
                             break;
                         }
                         this.mapElementArray[j, k].Type = HLMapElementType.Wall;
-                        num4++;
+                        placed++;
                     }
-                    if (num4 >= num)
+                    if (placed >= hillSize)
                     {
                         break;
                     }
@@ -386,10 +386,10 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         List<HLMapElement> list = this.Shuffle();
         for (int i = 0; i < this.waterCount; i++)
         {
-            int num = HLUtil.Random(this.waterMinSize, this.WaterMaxSize + 1);
-            MonoBehaviour.print("waterSize is " + num);
-            int num2 = (num <= this.WaterMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
-            int num3 = Mathf.CeilToInt((float)num / (float)num2);
+            int waterSize = HLUtil.Random(this.waterMinSize, this.WaterMaxSize + 1);
+            MonoBehaviour.print("waterSize is " + waterSize);
+            int waterWidth = (waterSize <= this.WaterMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
+            int waterHeight = Mathf.CeilToInt((float)waterSize / (float)waterWidth);
             HLMapRange range = new HLMapRange();
             bool isValid = false;
             foreach (var hlmapElement in list)
@@ -398,8 +398,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 int y = hlmapElement.Y;
                 range.MinX = x - 1;
                 range.MinY = y - 1;
-                range.MaxX = x + num2;
-                range.MaxY = y + num3;
+                range.MaxX = x + waterWidth;
+                range.MaxY = y + waterHeight;
                 isValid = this.IsAroundGround(range);
                 if (isValid)
                 {
@@ -409,19 +409,19 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             Debug.LogWarning("GenerateWaters,isValid is " + isValid);
             if (isValid)
             {
-                int num4 = 0;
+                int placed = 0;
                 for (int j = range.MinX + 1; j < range.MaxX; j++)
                 {
                     for (int k = range.MinY + 1; k < range.MaxY; k++)
                     {
-                        if (num4 >= num)
+                        if (placed >= waterSize)
                         {
                             break;
                         }
                         this.mapElementArray[j, k].Type = HLMapElementType.Water;
-                        num4++;
+                        placed++;
                     }
-                    if (num4 >= num)
+                    if (placed >= waterSize)
                     {
                         break;
                     }
@@ -440,7 +440,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             List<HLMapElement> list = this.Shuffle();
             HLMapRange range = new HLMapRange();
-            int num = 0;
+            int placed = 0;
             for (int i = 0; i < list.Count; i++)
             {
                 int x = list[i].X;
@@ -452,8 +452,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 if (this.IsAroundGround(range))
                 {
                     this.mapElementArray[x, y].Type = HLMapElementType.Obstacle;
-                    num++;
-                    if (num >= this.obstacleCount)
+                    placed++;
+                    if (placed >= this.obstacleCount)
                     {
                         break;
                     }
@@ -491,22 +491,22 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
 
     private void SpawnChest()
     {
-        int num = 0;
-        int num2 = HLUtil.Random(this.chestMinCount, this.chestMaxCount + 1);
+        int placed = 0;
+        int chestCount = HLUtil.Random(this.chestMinCount, this.chestMaxCount + 1);
         List<HLMapElement> list = this.Shuffle();
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].Type == HLMapElementType.Ground)
             {
-                if (num >= num2)
+                if (placed >= chestCount)
                 {
                     break;
                 }
                 this.mapElementArray[list[i].X, list[i].Y].Type = HLMapElementType.Chest;
-                num++;
+                placed++;
             }
         }
-        Debug.Log("SpawnChest,nums is " + num);
+        Debug.Log("SpawnChest,nums is " + placed);
     }
 
     /// <summary>
@@ -515,23 +515,23 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private void SpawnEnemy()
     {
-        int num = 0;
-        int num2 = this.AreaXCount * this.AreaYCount;
-        for (int i = 0; i < num2; i++)
+        int count = 0;
+        int areaCount = this.AreaXCount * this.AreaYCount;
+        for (int i = 0; i < areaCount; i++)
         {
-            int num3 = HLUtil.Random(this.MinPlacePerArea, this.MaxPlacePerArea + 1);
-            for (int j = 0; j < num3; j++)
+            int tries = HLUtil.Random(this.MinPlacePerArea, this.MaxPlacePerArea + 1);
+            for (int j = 0; j < tries; j++)
             {
                 HLMapElement randomElementInArea = this.GetRandomElementInArea(i, HLMapElementType.Ground);
                 if (randomElementInArea.Type != HLMapElementType.None)
                 {
                     randomElementInArea.Type = HLMapElementType.Enemy;
                     this.mapElementArray[randomElementInArea.X, randomElementInArea.Y] = randomElementInArea;
-                    num++;
+                    count++;
                 }
             }
         }
-        Debug.Log("SpawnEnemy,count is " + num);
+        Debug.Log("SpawnEnemy,count is " + count);
     }
 
     private void DebugGenerateMap()
@@ -569,12 +569,12 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             // Double buffer: every decision reads the previous generation in mapElementArray, so
             // the order cells are visited does not bias the result.
-            HLMapElement[,] array = new HLMapElement[this.MapWidth, this.MapHeight];
+            HLMapElement[,] nextMap = new HLMapElement[this.MapWidth, this.MapHeight];
             for (int i = 0; i < this.MapWidth; i++)
             {
                 for (int j = 0; j < this.MapHeight; j++)
                 {
-                    array[i, j] = this.mapElementArray[i, j];
+                    nextMap[i, j] = this.mapElementArray[i, j];
                 }
             }
             // The outermost ring is never rewritten and keeps the Wall set by InitMap.
@@ -587,12 +587,12 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                     HLMapElementType type = this.JudgeBlock(this.curJudgeX, this.curJudgeY, expandRange, expandCount, bornRange, bornCount);
                     HLMapElement value = new HLMapElement(this.mapElementArray[this.curJudgeX, this.curJudgeY]);
                     value.Type = type;
-                    array[this.curJudgeX, this.curJudgeY] = value;
+                    nextMap[this.curJudgeX, this.curJudgeY] = value;
                     this.curJudgeY++;
                 }
                 this.curJudgeX++;
             }
-            this.mapElementArray = array;
+            this.mapElementArray = nextMap;
             this.CurIteration++;
         }
     }
@@ -604,26 +604,26 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private HLMapElementType JudgeBlock(int x, int y, int expandRange, int expandCount, int bornRange, int bornCount)
     {
-        HLMapElement hlmapElement = this.mapElementArray[x, y];
-        int fillCountAroundBlock = this.GetFillCountAroundBlock(x, y, expandRange, HLMapElementType.Wall, false);
-        int fillCountAroundBlock2 = this.GetFillCountAroundBlock(x, y, bornRange, HLMapElementType.Wall, false);
-        HLMapElementType type = hlmapElement.Type;
-        if (hlmapElement.Type == HLMapElementType.Wall)
+        HLMapElement element = this.mapElementArray[x, y];
+        int expandWallCount = this.GetFillCountAroundBlock(x, y, expandRange, HLMapElementType.Wall, false);
+        int bornWallCount = this.GetFillCountAroundBlock(x, y, bornRange, HLMapElementType.Wall, false);
+        HLMapElementType type = element.Type;
+        if (element.Type == HLMapElementType.Wall)
         {
             // With the default expandCount of 5, a wall survives when at least 4 of its 8
             // neighbours are walls.
-            if (fillCountAroundBlock < expandCount - 1)
+            if (expandWallCount < expandCount - 1)
             {
                 type = HLMapElementType.Ground;
             }
         }
         else
         {
-            if (hlmapElement.Type == HLMapElementType.Ground)
+            if (element.Type == HLMapElementType.Ground)
             {
                 // With defaults, BornRange 2 gives a 5x5 window of 24 neighbours; ground with 2 or
                 // fewer walls there is filled, which breaks up wide open areas.
-                if (fillCountAroundBlock >= expandCount || fillCountAroundBlock2 <= bornCount)
+                if (expandWallCount >= expandCount || bornWallCount <= bornCount)
                 {
                     type = HLMapElementType.Wall;
                 }
@@ -638,7 +638,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     public int GetFillCountAroundBlock(int x, int y, int steps, HLMapElementType t = HLMapElementType.Wall, bool isIncludeSelf = false)
     {
-        int num = 0;
+        int count = 0;
         for (int i = x - steps; i < x + steps + 1; i++)
         {
             if (i >= 0 && i < this.MapWidth)
@@ -651,14 +651,14 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                         {
                             if (this.mapElementArray[i, j].Type == t)
                             {
-                                num++;
+                                count++;
                             }
                         }
                     }
                 }
             }
         }
-        return num;
+        return count;
     }
 
     private void FloodFillTest()
@@ -697,43 +697,43 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     {
         // If no cell of targetType exists, the seed stays at (0,0) and that cell is still
         // dequeued, marked checked and, when replaceType is not None, overwritten.
-        int num = 0;
-        int num2 = 0;
+        int seedX = 0;
+        int seedY = 0;
         // Iterating a 2D array with foreach walks the last index fastest, so the seed is the
         // lowest X, then the lowest Y, holding targetType.
         foreach (HLMapElement hlmapElement in this.mapElementArray)
         {
             if (hlmapElement.Type == targetType)
             {
-                num = hlmapElement.X;
-                num2 = hlmapElement.Y;
+                seedX = hlmapElement.X;
+                seedY = hlmapElement.Y;
                 break;
             }
         }
         Queue<HLMapElement> queue = new Queue<HLMapElement>();
-        queue.Enqueue(this.mapElementArray[num, num2]);
+        queue.Enqueue(this.mapElementArray[seedX, seedY]);
         while (queue.Count > 0)
         {
-            HLMapElement hlmapElement2 = queue.Dequeue();
+            HLMapElement cur = queue.Dequeue();
             // None doubles as "mark only" here, so None can never be used as an actual replacement
             // type.
             if (replaceType != HLMapElementType.None)
             {
-                this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].Type = replaceType;
+                this.mapElementArray[cur.X, cur.Y].Type = replaceType;
             }
             // CanFill already sets the flag on every enqueued cell; this line matters only for the
             // seed, which is enqueued without going through CanFill.
-            this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].FloodFillChecked = true;
-            if (this.CanFill(hlmapElement2.X, hlmapElement2.Y + 1, ref this.mapElementArray, targetType))
+            this.mapElementArray[cur.X, cur.Y].FloodFillChecked = true;
+            if (this.CanFill(cur.X, cur.Y + 1, ref this.mapElementArray, targetType))
             {
-                queue.Enqueue(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y + 1]);
+                queue.Enqueue(this.mapElementArray[cur.X, cur.Y + 1]);
             }
-            if (this.CanFill(hlmapElement2.X, hlmapElement2.Y - 1, ref this.mapElementArray, targetType))
+            if (this.CanFill(cur.X, cur.Y - 1, ref this.mapElementArray, targetType))
             {
-                queue.Enqueue(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y - 1]);
+                queue.Enqueue(this.mapElementArray[cur.X, cur.Y - 1]);
             }
-            int i = hlmapElement2.X - 1;
-            int y = hlmapElement2.Y;
+            int i = cur.X - 1;
+            int y = cur.Y;
             // Each dequeued cell scans its whole row run left and right and queues the cells above
             // and below along the run; cells enter the queue at most once because CanFill marks
             // them when they are accepted.
@@ -750,7 +750,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 }
                 i--;
             }
-            i = hlmapElement2.X + 1;
+            i = cur.X + 1;
             while (this.CanFill(i, y, ref this.mapElementArray, targetType))
             {
                 queue.Enqueue(this.mapElementArray[i, y]);
@@ -827,67 +827,67 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private void DoReplaceTinyArea(int tinyAreaSizeMin, int tinyAreaSizeMax, HLMapElementType targetAreaType, HLMapElementType replaceAreaType)
     {
-        int num = 0;
-        int num2 = 0;
-        int num3 = 0;
-        HLMapElement[,] array = new HLMapElement[this.MapWidth, this.MapHeight];
+        int seedX = 0;
+        int seedY = 0;
+        int replacedCount = 0;
+        HLMapElement[,] mapCopy = new HLMapElement[this.MapWidth, this.MapHeight];
         foreach (HLMapElement hlmapElement in this.mapElementArray)
         {
             HLMapElement value = new HLMapElement(hlmapElement);
             value.FloodFillChecked = false;
-            array[hlmapElement.X, hlmapElement.Y] = value;
+            mapCopy[hlmapElement.X, hlmapElement.Y] = value;
         }
-        foreach (HLMapElement hlmapElement2 in array)
+        foreach (HLMapElement seed in mapCopy)
         {
-            if (!hlmapElement2.FloodFillChecked)
+            if (!seed.FloodFillChecked)
             {
-                if (hlmapElement2.Type == targetAreaType)
+                if (seed.Type == targetAreaType)
                 {
-                    num = hlmapElement2.X;
-                    num2 = hlmapElement2.Y;
-                    List<HLMapElement> list = new List<HLMapElement>();
+                    seedX = seed.X;
+                    seedY = seed.Y;
+                    List<HLMapElement> region = new List<HLMapElement>();
                     Queue<HLMapElement> queue = new Queue<HLMapElement>();
-                    queue.Enqueue(array[num, num2]);
+                    queue.Enqueue(mapCopy[seedX, seedY]);
                     while (queue.Count > 0)
                     {
-                        HLMapElement hlmapElement3 = queue.Dequeue();
-                        list.Add(hlmapElement3);
-                        array[hlmapElement3.X, hlmapElement3.Y].FloodFillChecked = true;
-                        if (this.CanFill(hlmapElement3.X, hlmapElement3.Y + 1, ref array, targetAreaType))
+                        HLMapElement cur = queue.Dequeue();
+                        region.Add(cur);
+                        mapCopy[cur.X, cur.Y].FloodFillChecked = true;
+                        if (this.CanFill(cur.X, cur.Y + 1, ref mapCopy, targetAreaType))
                         {
                             // The queued items are taken from mapElementArray while the checks use
-                            // array; only X and Y are used afterwards, so the source does not
+                            // mapCopy; only X and Y are used afterwards, so the source does not
                             // affect the result.
-                            queue.Enqueue(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y + 1]);
+                            queue.Enqueue(this.mapElementArray[cur.X, cur.Y + 1]);
                         }
-                        if (this.CanFill(hlmapElement3.X, hlmapElement3.Y - 1, ref array, targetAreaType))
+                        if (this.CanFill(cur.X, cur.Y - 1, ref mapCopy, targetAreaType))
                         {
-                            queue.Enqueue(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y - 1]);
+                            queue.Enqueue(this.mapElementArray[cur.X, cur.Y - 1]);
                         }
-                        int i = hlmapElement3.X - 1;
-                        int y = hlmapElement3.Y;
-                        while (this.CanFill(i, y, ref array, targetAreaType))
+                        int i = cur.X - 1;
+                        int y = cur.Y;
+                        while (this.CanFill(i, y, ref mapCopy, targetAreaType))
                         {
                             queue.Enqueue(this.mapElementArray[i, y]);
-                            if (this.CanFill(i, y + 1, ref array, targetAreaType))
+                            if (this.CanFill(i, y + 1, ref mapCopy, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y + 1]);
                             }
-                            if (this.CanFill(i, y - 1, ref array, targetAreaType))
+                            if (this.CanFill(i, y - 1, ref mapCopy, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y - 1]);
                             }
                             i--;
                         }
-                        i = hlmapElement3.X + 1;
-                        while (this.CanFill(i, y, ref array, targetAreaType))
+                        i = cur.X + 1;
+                        while (this.CanFill(i, y, ref mapCopy, targetAreaType))
                         {
                             queue.Enqueue(this.mapElementArray[i, y]);
-                            if (this.CanFill(i, y + 1, ref array, targetAreaType))
+                            if (this.CanFill(i, y + 1, ref mapCopy, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y + 1]);
                             }
-                            if (this.CanFill(i, y - 1, ref array, targetAreaType))
+                            if (this.CanFill(i, y - 1, ref mapCopy, targetAreaType))
                             {
                                 queue.Enqueue(this.mapElementArray[i, y - 1]);
                             }
@@ -895,14 +895,14 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                         }
                     }
                     // The region size counts the seed plus every cell accepted by CanFill.
-                    if (list.Count <= tinyAreaSizeMax && list.Count >= tinyAreaSizeMin)
+                    if (region.Count <= tinyAreaSizeMax && region.Count >= tinyAreaSizeMin)
                     {
-                        num3++;
-                        foreach (HLMapElement hlmapElement4 in list)
+                        replacedCount++;
+                        foreach (HLMapElement cell in region)
                         {
-                            array[hlmapElement4.X, hlmapElement4.Y].Type = replaceAreaType;
+                            mapCopy[cell.X, cell.Y].Type = replaceAreaType;
                         }
-                        if (replaceAreaType == HLMapElementType.Water && num3 >= this.waterCount)
+                        if (replaceAreaType == HLMapElementType.Water && replacedCount >= this.waterCount)
                         {
                             break;
                         }
@@ -910,7 +910,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 }
             }
         }
-        this.mapElementArray = array;
+        this.mapElementArray = mapCopy;
         if (this.DebugMode)
         {
             HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
@@ -919,20 +919,20 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
 
     private bool IsMapValid()
     {
-        int num = 0;
+        int openCount = 0;
         foreach (HLMapElement hlmapElement in this.mapElementArray)
         {
             // Counts every cell that is neither Wall nor Empty, so after FloodFillTest this is the
             // size of the single connected floor region.
             if (hlmapElement.Type != HLMapElementType.Wall && hlmapElement.Type != HLMapElementType.Empty)
             {
-                num++;
+                openCount++;
             }
         }
         // For a 30x30 map with FillProbability 40 more than 360 open cells are needed, since
         // 361/900*100 is about 40.1.
-        float num2 = (float)num / (float)(this.MapWidth * this.MapHeight) * 100f;
-        return num2 > (float)this.FillProbability;
+        float openPercent = (float)openCount / (float)(this.MapWidth * this.MapHeight) * 100f;
+        return openPercent > (float)this.FillProbability;
     }
 
     /// <summary>
@@ -941,8 +941,8 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private HLMapRange GetMapRangeByArea(int areaID)
     {
-        int num = this.MapWidth / this.AreaXCount;
-        int num2 = this.MapHeight / this.AreaYCount;
+        int areaWidth = this.MapWidth / this.AreaXCount;
+        int areaHeight = this.MapHeight / this.AreaYCount;
         if (areaID > this.AreaXCount * this.AreaYCount - 1)
         {
             areaID = this.AreaXCount * this.AreaYCount - 1;
@@ -955,13 +955,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             }
         }
         HLMapRange result = new HLMapRange();
-        result.MinX = areaID % this.AreaXCount * num;
+        result.MinX = areaID % this.AreaXCount * areaWidth;
         // MaxX and MaxY are inclusive, but GetRandomElementInArea loops with <, so the last row
         // and column of every area are skipped.
-        result.MaxX = result.MinX + num - 1;
+        result.MaxX = result.MinX + areaWidth - 1;
         // Areas are numbered row by row, AreaXCount to a row.
-        result.MinY = areaID / this.AreaXCount * num2;
-        result.MaxY = result.MinY + num2 - 1;
+        result.MinY = areaID / this.AreaXCount * areaHeight;
+        result.MaxY = result.MinY + areaHeight - 1;
         return result;
     }
 
@@ -1011,37 +1011,37 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 list.Add(i);
             }
         }
-        HLMapElement hlmapElement;
-        int num = 50;
+        HLMapElement element;
+        int triesLeft = 50;
         do
         {
             int areaID = list[HLUtil.Random(0, list.Count)];
-            hlmapElement = this.GetRandomElementInArea(areaID, type);
-            num--;
-        } while (num > 0 && hlmapElement.Type == HLMapElementType.None);
+            element = this.GetRandomElementInArea(areaID, type);
+            triesLeft--;
+        } while (triesLeft > 0 && element.Type == HLMapElementType.None);
         // It is 0 both when all 50 tries failed and when the 50th try succeeded, so the warning
         // can also appear on success.
-        if (num == 0)
+        if (triesLeft == 0)
         {
             Debug.LogWarning("Warning: max random retry exceed.");
         }
-        return hlmapElement;
+        return element;
     }
 
     private HLMapElement GetRandomElementInMapCenter(HLMapElementType type)
     {
         // With 5x5 areas this is column 3, row 3, ID 18, one area right of and below the true
         // centre (ID 12).
-        int num = this.AreaXCount / 2 + 1;
-        int num2 = this.AreaYCount / 2 + 1;
-        int areaID = num2 * this.AreaXCount + num;
+        int areaX = this.AreaXCount / 2 + 1;
+        int areaY = this.AreaYCount / 2 + 1;
+        int areaID = areaY * this.AreaXCount + areaX;
         return this.GetRandomElementInArea(areaID, type);
     }
 
     private bool IsElementTooClose(HLMapElement elementA, HLMapElement elementB, float miniumRange)
     {
-        float num = Mathf.Sqrt(Mathf.Pow((float)(elementA.X - elementB.X), 2f) + Mathf.Pow((float)(elementA.Y - elementB.Y), 2f));
-        return num <= miniumRange;
+        float distance = Mathf.Sqrt(Mathf.Pow((float)(elementA.X - elementB.X), 2f) + Mathf.Pow((float)(elementA.Y - elementB.Y), 2f));
+        return distance <= miniumRange;
     }
 
     private void SpawnStartAndFinishPoint()
@@ -1061,29 +1061,29 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         this.mapElementArray[this.elementGameStart.X, this.elementGameStart.Y] = this.elementGameStart;
         // Used as the finish only when no cell in the second half lies between two InnerBorder
         // cells on one axis.
-        HLMapElement hlmapElement = mapInnerBorderElements[UnityEngine.Random.Range(mapInnerBorderElements.Count / 2, mapInnerBorderElements.Count)];
+        HLMapElement finish = mapInnerBorderElements[UnityEngine.Random.Range(mapInnerBorderElements.Count / 2, mapInnerBorderElements.Count)];
         for (int i = mapInnerBorderElements.Count / 2; i < mapInnerBorderElements.Count; i++)
         {
             // The neighbours are read after this method has already changed types, so the
             // InnerBorder test sees the start point as StartPoint.
-            HLMapElement hlmapElement2 = this.mapElementArray[mapInnerBorderElements[i].X - 1, mapInnerBorderElements[i].Y];
-            HLMapElement hlmapElement3 = this.mapElementArray[mapInnerBorderElements[i].X, mapInnerBorderElements[i].Y + 1];
-            HLMapElement hlmapElement4 = this.mapElementArray[mapInnerBorderElements[i].X + 1, mapInnerBorderElements[i].Y];
-            HLMapElement hlmapElement5 = this.mapElementArray[mapInnerBorderElements[i].X, mapInnerBorderElements[i].Y - 1];
+            HLMapElement left = this.mapElementArray[mapInnerBorderElements[i].X - 1, mapInnerBorderElements[i].Y];
+            HLMapElement up = this.mapElementArray[mapInnerBorderElements[i].X, mapInnerBorderElements[i].Y + 1];
+            HLMapElement right = this.mapElementArray[mapInnerBorderElements[i].X + 1, mapInnerBorderElements[i].Y];
+            HLMapElement down = this.mapElementArray[mapInnerBorderElements[i].X, mapInnerBorderElements[i].Y - 1];
             // A cell lying inside a straight stretch of border, either horizontal or vertical, is
             // preferred.
-            if (hlmapElement2.Type == HLMapElementType.InnerBorder && hlmapElement4.Type == HLMapElementType.InnerBorder)
+            if (left.Type == HLMapElementType.InnerBorder && right.Type == HLMapElementType.InnerBorder)
             {
-                hlmapElement = mapInnerBorderElements[i];
+                finish = mapInnerBorderElements[i];
                 break;
             }
-            if (hlmapElement3.Type == HLMapElementType.InnerBorder && hlmapElement5.Type == HLMapElementType.InnerBorder)
+            if (up.Type == HLMapElementType.InnerBorder && down.Type == HLMapElementType.InnerBorder)
             {
-                hlmapElement = mapInnerBorderElements[i];
+                finish = mapInnerBorderElements[i];
                 break;
             }
         }
-        this.ElementFinish = hlmapElement;
+        this.ElementFinish = finish;
         this.ElementFinish.Type = HLMapElementType.FinishPoint;
         this.mapElementArray[this.ElementFinish.X, this.ElementFinish.Y] = this.ElementFinish;
     }
@@ -1095,32 +1095,32 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     private HLMapElement GetSurroundGroundBlock(int x, int y)
     {
         HLMapElement result = new HLMapElement();
-        HLMapElement mapElementByCoordinates = this.GetMapElementByCoordinates(x - 1, y);
+        HLMapElement left = this.GetMapElementByCoordinates(x - 1, y);
         HLMapElement result2;
-        if (mapElementByCoordinates.Type == HLMapElementType.Ground)
+        if (left.Type == HLMapElementType.Ground)
         {
-            result2 = mapElementByCoordinates;
+            result2 = left;
         }
         else
         {
-            HLMapElement mapElementByCoordinates2 = this.GetMapElementByCoordinates(x, y + 1);
-            if (mapElementByCoordinates2.Type == HLMapElementType.Ground)
+            HLMapElement up = this.GetMapElementByCoordinates(x, y + 1);
+            if (up.Type == HLMapElementType.Ground)
             {
-                result2 = mapElementByCoordinates2;
+                result2 = up;
             }
             else
             {
-                HLMapElement mapElementByCoordinates3 = this.GetMapElementByCoordinates(x + 1, y);
-                if (mapElementByCoordinates3.Type == HLMapElementType.Ground)
+                HLMapElement right = this.GetMapElementByCoordinates(x + 1, y);
+                if (right.Type == HLMapElementType.Ground)
                 {
-                    result2 = mapElementByCoordinates3;
+                    result2 = right;
                 }
                 else
                 {
-                    HLMapElement mapElementByCoordinates4 = this.GetMapElementByCoordinates(x, y - 1);
-                    if (mapElementByCoordinates4.Type == HLMapElementType.Ground)
+                    HLMapElement down = this.GetMapElementByCoordinates(x, y - 1);
+                    if (down.Type == HLMapElementType.Ground)
                     {
-                        result2 = mapElementByCoordinates4;
+                        result2 = down;
                     }
                     else
                     {
@@ -1146,11 +1146,11 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             {
                 // The loops start at 1 and stop before the last index, so the four neighbour reads
                 // always stay inside the array.
-                HLMapElement hlmapElement = this.mapElementArray[i - 1, j];
-                HLMapElement hlmapElement2 = this.mapElementArray[i, j + 1];
-                HLMapElement hlmapElement3 = this.mapElementArray[i + 1, j];
-                HLMapElement hlmapElement4 = this.mapElementArray[i, j - 1];
-                if (hlmapElement.Type == HLMapElementType.Ground || hlmapElement2.Type == HLMapElementType.Ground || hlmapElement3.Type == HLMapElementType.Ground || hlmapElement4.Type == HLMapElementType.Ground || hlmapElement.Type == HLMapElementType.Wall || hlmapElement2.Type == HLMapElementType.Wall || hlmapElement3.Type == HLMapElementType.Wall || hlmapElement4.Type == HLMapElementType.Wall)
+                HLMapElement left = this.mapElementArray[i - 1, j];
+                HLMapElement up = this.mapElementArray[i, j + 1];
+                HLMapElement right = this.mapElementArray[i + 1, j];
+                HLMapElement down = this.mapElementArray[i, j - 1];
+                if (left.Type == HLMapElementType.Ground || up.Type == HLMapElementType.Ground || right.Type == HLMapElementType.Ground || down.Type == HLMapElementType.Ground || left.Type == HLMapElementType.Wall || up.Type == HLMapElementType.Wall || right.Type == HLMapElementType.Wall || down.Type == HLMapElementType.Wall)
                 {
                     if (this.mapElementArray[i, j].Type == HLMapElementType.Empty)
                     {
@@ -1175,59 +1175,59 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         int i = 0;
         while (i < this.mapInnerBorders.Count)
         {
-            HLMapElement hlmapElement = this.mapInnerBorders[i];
-            HLMapElement hlmapElement2 = this.mapElementArray[hlmapElement.X - 1, hlmapElement.Y];
-            if (hlmapElement2.Type == HLMapElementType.Empty)
+            HLMapElement innerBorder = this.mapInnerBorders[i];
+            HLMapElement left = this.mapElementArray[innerBorder.X - 1, innerBorder.Y];
+            if (left.Type == HLMapElementType.Empty)
             {
                 // A cell that two inner-border cells both touch is changed and added once only,
                 // because the second look sees Border and not Empty.
-                this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].Type = HLMapElementType.Border;
-                this.mapBorders.Add(this.mapElementArray[hlmapElement2.X, hlmapElement2.Y]);
+                this.mapElementArray[left.X, left.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[left.X, left.Y]);
             }
             else
             {
-                if (hlmapElement2.Type == HLMapElementType.Ground)
+                if (left.Type == HLMapElementType.Ground)
                 {
-                    this.mapElementArray[hlmapElement2.X, hlmapElement2.Y].isInnerGround = true;
+                    this.mapElementArray[left.X, left.Y].isInnerGround = true;
                 }
             }
-            HLMapElement hlmapElement3 = this.mapElementArray[hlmapElement.X, hlmapElement.Y + 1];
-            if (hlmapElement3.Type == HLMapElementType.Empty)
+            HLMapElement up = this.mapElementArray[innerBorder.X, innerBorder.Y + 1];
+            if (up.Type == HLMapElementType.Empty)
             {
-                this.mapElementArray[hlmapElement3.X, hlmapElement3.Y].Type = HLMapElementType.Border;
-                this.mapBorders.Add(this.mapElementArray[hlmapElement3.X, hlmapElement3.Y]);
+                this.mapElementArray[up.X, up.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[up.X, up.Y]);
             }
             else
             {
-                if (hlmapElement3.Type == HLMapElementType.Ground)
+                if (up.Type == HLMapElementType.Ground)
                 {
-                    this.mapElementArray[hlmapElement3.X, hlmapElement3.Y].isInnerGround = true;
+                    this.mapElementArray[up.X, up.Y].isInnerGround = true;
                 }
             }
-            HLMapElement hlmapElement4 = this.mapElementArray[hlmapElement.X + 1, hlmapElement.Y];
-            if (hlmapElement4.Type == HLMapElementType.Empty)
+            HLMapElement right = this.mapElementArray[innerBorder.X + 1, innerBorder.Y];
+            if (right.Type == HLMapElementType.Empty)
             {
-                this.mapElementArray[hlmapElement4.X, hlmapElement4.Y].Type = HLMapElementType.Border;
-                this.mapBorders.Add(this.mapElementArray[hlmapElement4.X, hlmapElement4.Y]);
+                this.mapElementArray[right.X, right.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[right.X, right.Y]);
             }
             else
             {
-                if (hlmapElement4.Type == HLMapElementType.Ground)
+                if (right.Type == HLMapElementType.Ground)
                 {
-                    this.mapElementArray[hlmapElement4.X, hlmapElement4.Y].isInnerGround = true;
+                    this.mapElementArray[right.X, right.Y].isInnerGround = true;
                 }
             }
-            HLMapElement hlmapElement5 = this.mapElementArray[hlmapElement.X, hlmapElement.Y - 1];
-            if (hlmapElement5.Type == HLMapElementType.Empty)
+            HLMapElement down = this.mapElementArray[innerBorder.X, innerBorder.Y - 1];
+            if (down.Type == HLMapElementType.Empty)
             {
-                this.mapElementArray[hlmapElement5.X, hlmapElement5.Y].Type = HLMapElementType.Border;
-                this.mapBorders.Add(this.mapElementArray[hlmapElement5.X, hlmapElement5.Y]);
+                this.mapElementArray[down.X, down.Y].Type = HLMapElementType.Border;
+                this.mapBorders.Add(this.mapElementArray[down.X, down.Y]);
             }
             else
             {
-                if (hlmapElement5.Type == HLMapElementType.Ground)
+                if (down.Type == HLMapElementType.Ground)
                 {
-                    this.mapElementArray[hlmapElement5.X, hlmapElement5.Y].isInnerGround = true;
+                    this.mapElementArray[down.X, down.Y].isInnerGround = true;
                 }
             }
             i++;
@@ -1240,27 +1240,27 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private void GenerateBorderDecorator()
     {
-        foreach (HLMapElement hlmapElement in this.mapBorders)
+        foreach (HLMapElement border in this.mapBorders)
         {
-            HLMapElement mapElementByCoordinates = this.GetMapElementByCoordinates(hlmapElement.X - 1, hlmapElement.Y);
-            if (mapElementByCoordinates.Type == HLMapElementType.Empty && mapElementByCoordinates.Type != HLMapElementType.BorderDecorator)
+            HLMapElement left = this.GetMapElementByCoordinates(border.X - 1, border.Y);
+            if (left.Type == HLMapElementType.Empty && left.Type != HLMapElementType.BorderDecorator)
             {
-                this.mapElementArray[hlmapElement.X - 1, hlmapElement.Y].Type = HLMapElementType.BorderDecorator;
+                this.mapElementArray[border.X - 1, border.Y].Type = HLMapElementType.BorderDecorator;
             }
-            HLMapElement mapElementByCoordinates2 = this.GetMapElementByCoordinates(hlmapElement.X, hlmapElement.Y + 1);
-            if (mapElementByCoordinates2.Type == HLMapElementType.Empty && mapElementByCoordinates2.Type != HLMapElementType.BorderDecorator)
+            HLMapElement up = this.GetMapElementByCoordinates(border.X, border.Y + 1);
+            if (up.Type == HLMapElementType.Empty && up.Type != HLMapElementType.BorderDecorator)
             {
-                this.mapElementArray[hlmapElement.X, hlmapElement.Y + 1].Type = HLMapElementType.BorderDecorator;
+                this.mapElementArray[border.X, border.Y + 1].Type = HLMapElementType.BorderDecorator;
             }
-            HLMapElement mapElementByCoordinates3 = this.GetMapElementByCoordinates(hlmapElement.X + 1, hlmapElement.Y);
-            if (mapElementByCoordinates3.Type == HLMapElementType.Empty && mapElementByCoordinates3.Type != HLMapElementType.BorderDecorator)
+            HLMapElement right = this.GetMapElementByCoordinates(border.X + 1, border.Y);
+            if (right.Type == HLMapElementType.Empty && right.Type != HLMapElementType.BorderDecorator)
             {
-                this.mapElementArray[hlmapElement.X + 1, hlmapElement.Y].Type = HLMapElementType.BorderDecorator;
+                this.mapElementArray[border.X + 1, border.Y].Type = HLMapElementType.BorderDecorator;
             }
-            HLMapElement mapElementByCoordinates4 = this.GetMapElementByCoordinates(hlmapElement.X, hlmapElement.Y - 1);
-            if (mapElementByCoordinates4.Type == HLMapElementType.Empty && mapElementByCoordinates4.Type != HLMapElementType.BorderDecorator)
+            HLMapElement down = this.GetMapElementByCoordinates(border.X, border.Y - 1);
+            if (down.Type == HLMapElementType.Empty && down.Type != HLMapElementType.BorderDecorator)
             {
-                this.mapElementArray[hlmapElement.X, hlmapElement.Y - 1].Type = HLMapElementType.BorderDecorator;
+                this.mapElementArray[border.X, border.Y - 1].Type = HLMapElementType.BorderDecorator;
             }
         }
     }
@@ -1271,7 +1271,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private void SpawnSpawnPoint()
     {
-        int[] array = new int[]
+        int[] areaIDs = new int[]
         {
             this.AreaXCount / 2,
             this.AreaXCount * this.AreaYCount - this.AreaXCount / 2,
@@ -1280,13 +1280,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         };
         for (int i = 0; i < 4; i++)
         {
-            HLMapElement randomElementInArea = this.GetRandomElementInArea(array[i], HLMapElementType.Ground);
+            HLMapElement randomElementInArea = this.GetRandomElementInArea(areaIDs[i], HLMapElementType.Ground);
             if (randomElementInArea.Type != HLMapElementType.None)
             {
                 Debug.Log(string.Concat(new object[]
                 {
                     "SpawnPoint at area:",
-                    array[i],
+                    areaIDs[i],
                     " ",
                     randomElementInArea.X,
                     ",",
@@ -1306,35 +1306,35 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     private HLMapElement TransformBlockAround(HLMapElement centerElement, HLMapElementType toType, int width, int height)
     {
         HLMapElementType type = centerElement.Type;
-        int num = centerElement.X - width / 2;
-        int num2 = centerElement.X + width / 2;
-        int num3 = centerElement.Y - height / 2;
-        int num4 = centerElement.Y + height / 2;
-        if (num < 2)
+        int minX = centerElement.X - width / 2;
+        int maxX = centerElement.X + width / 2;
+        int minY = centerElement.Y - height / 2;
+        int maxY = centerElement.Y + height / 2;
+        if (minX < 2)
         {
-            num = 2;
-            num2 = num + width;
+            minX = 2;
+            maxX = minX + width;
         }
-        if (num2 > this.MapWidth - 2)
+        if (maxX > this.MapWidth - 2)
         {
-            num2 = this.MapWidth - 2;
-            num = num2 - width;
+            maxX = this.MapWidth - 2;
+            minX = maxX - width;
         }
-        centerElement.X = (num + num2) / 2;
-        if (num3 < 2)
+        centerElement.X = (minX + maxX) / 2;
+        if (minY < 2)
         {
-            num3 = 2;
-            num4 = num3 + height;
+            minY = 2;
+            maxY = minY + height;
         }
-        if (num4 > this.MapHeight - 2)
+        if (maxY > this.MapHeight - 2)
         {
-            num4 = this.MapHeight - 2;
-            num3 = num4 - height;
+            maxY = this.MapHeight - 2;
+            minY = maxY - height;
         }
-        centerElement.Y = (num3 + num4) / 2;
-        for (int i = num; i < num2; i++)
+        centerElement.Y = (minY + maxY) / 2;
+        for (int i = minX; i < maxX; i++)
         {
-            for (int j = num3; j < num4; j++)
+            for (int j = minY; j < maxY; j++)
             {
                 HLMapElement value = this.mapElementArray[i, j];
                 if (i == centerElement.X && j == centerElement.Y)
@@ -1358,13 +1358,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private HLMapElementType GetRandomType(List<HLMapElementType> randomTypeList, List<int> weightList, int overallWeight)
     {
-        int num = HLUtil.Random(0, overallWeight);
+        int roll = HLUtil.Random(0, overallWeight);
         for (int i = 0; i < randomTypeList.Count; i++)
         {
             if (weightList[i] > 0)
             {
-                num -= weightList[i];
-                if (num < 0)
+                roll -= weightList[i];
+                if (roll < 0)
                 {
                     return randomTypeList[i];
                 }
