@@ -206,7 +206,7 @@ public class GameController1 : HLSingleton<GameController1> {
         // The enemy appears only after the spawn particle's duration has elapsed.
         yield return new WaitForSeconds(t);
         GameObject spawn = Resources.Load("Prefabs/Monster/" + monsterName) as GameObject;
-        GameObject enemy = (GameObject)GameObject.Instantiate(spawn);
+        GameObject enemy = GameObject.Instantiate(spawn);
         enemy.transform.position = pos;
         // The generic AI components are replaced with their tutorial versions.
         Destroy(enemy.GetComponent<HLRoleAIChaser>());

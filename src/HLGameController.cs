@@ -472,7 +472,7 @@ public class HLGameController : HLSingleton<HLGameController>
             float x = UnityEngine.Random.Range(-1.5f, 1.5f);
             float z = UnityEngine.Random.Range(-1.5f, 1.5f);
             Vector3 tmpPosition = new Vector3(position.x + x, 0f, position.z + z);
-            GameObject tmp = GameObject.Instantiate(HLItemController.Instance.ItemGold) as GameObject;
+            GameObject tmp = GameObject.Instantiate(HLItemController.Instance.ItemGold);
             tmp.transform.position = tmpPosition;
             tmp.transform.localScale = HLItemController.Instance.ItemGold.transform.localScale;
         }

@@ -54,7 +54,6 @@ public class HLPrefabController : HLSingleton<HLPrefabController>
         string filename = _PrefabDict[type];
         // The path is relative to a Resources folder, e.g. file "Drill" loads "Prefabs/Drill". A
         // missing file makes Load return null and Instantiate throw.
-        GameObject prefab = Instantiate(Resources.Load("Prefabs/"+filename, typeof(GameObject)))as GameObject;
-        return prefab;
+        return Instantiate(Resources.Load("Prefabs/"+filename, typeof(GameObject)))as GameObject;
     }
 }

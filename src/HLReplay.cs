@@ -287,7 +287,7 @@ public class HLReplay : HLSingleton<HLReplay>
         LittleGirlShadow.transform.position = CurInverseReplayDataList[0].Pos;
         // Skips entries so the rewind fits in totalNums frames, e.g. 400 samples / 40 = step 10.
         // With fewer samples than frames the step is clamped to 1.
-        step = (int)CurInverseReplayDataList.Count / totalNums;
+        step = CurInverseReplayDataList.Count / totalNums;
         if (step < 1)
             step = 1;
         stat = Status.InversePlaying;
@@ -434,7 +434,7 @@ public class HLReplay : HLSingleton<HLReplay>
     {
         if (data.Type == HLReplayDataType.PlayerMove)
         {
-            LittleGirlShadow.GetComponent<HLCharShadow>().MoveToDestination((Vector3)data.Pos,data.status,data.isInMoving);
+            LittleGirlShadow.GetComponent<HLCharShadow>().MoveToDestination(data.Pos,data.status,data.isInMoving);
         }
         else if (data.Type == HLReplayDataType.PlayerUseItem)
         {

@@ -88,7 +88,7 @@ public class HLReplay_2 : HLSingleton<HLReplay_2>
     public void Awake()
 	{
 		stat = Status.Stop;
-        LittleGirlShadow = (GameObject)GameObject.Instantiate(LittleGirlShadowPrefab);
+        LittleGirlShadow = GameObject.Instantiate(LittleGirlShadowPrefab);
         LittleGirlShadow.SetActive(false);
 	    CreateNewReplay();
 	    mainCamera = Camera.main;
