@@ -144,8 +144,8 @@ public class HLDayNightController : HLSingleton<HLDayNightController>
 
 		if (HLSingleton<HLReplay>.Instance.LittleGirlShadow.activeSelf) {
 			HLCharShadow shadow = HLSingleton<HLReplay>.Instance.LittleGirlShadow.GetComponent<HLCharShadow>();
-			float _g = shadow.lightIntensity*(1 - (_CurTime - _NightEndTime) / _DawnLength);
-			shadow.SetLightIntensity (_g);
+			float intensity = shadow.lightIntensity*(1 - (_CurTime - _NightEndTime) / _DawnLength);
+			shadow.SetLightIntensity (intensity);
 		}
 	}
 
@@ -295,7 +295,7 @@ public class HLDayNightController : HLSingleton<HLDayNightController>
 
 
 	//girl progress
-	private float girlChangeDuration;
+	private float lastFlickerTime;
 	public  bool girlChange = false;
 	public Material[] dayMat;
 	public Material[] nightMat;
@@ -308,8 +308,8 @@ public class HLDayNightController : HLSingleton<HLDayNightController>
 	
 
 	public float delta =0.05f;
-	float b = 0.5f;
-	int cnt;
+	float firstFlickerInterval = 0.5f;
+	int flickerCount;
 
 	Material[] curMt;
 	/// <summary>
@@ -318,19 +318,19 @@ public class HLDayNightController : HLSingleton<HLDayNightController>
 	/// </summary>
 	void GirlChangeMatrial(Material[] m,HLCreature creature){
 		if (!girlChange) {
-			girlChangeDuration = Time.time;
+			lastFlickerTime = Time.time;
 			girlChange = true;
 			creature.ChangeMaterial(m);
 			curMt = m;
-			cnt =0;
+			flickerCount =0;
 		}
 
-		float d = b - cnt*delta;
-		if(d <0.1f)  d = 0.1f;
+		float interval = firstFlickerInterval - flickerCount*delta;
+		if(interval <0.1f)  interval = 0.1f;
 		
-		if (Time.time - girlChangeDuration >= d) {
-			cnt++;
-			girlChangeDuration = Time.time;
+		if (Time.time - lastFlickerTime >= interval) {
+			flickerCount++;
+			lastFlickerTime = Time.time;
 
 			// Chooses the set to show by comparing the current first material with dayMat's first.
 			curMt = (curMt[0] == dayMat[0])?nightMat:dayMat;

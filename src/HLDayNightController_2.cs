@@ -30,7 +30,7 @@ public class HLDayNightController_2 : HLSingleton<HLDayNightController_2>
 	private bool becomeNight = false;
 	public AudioSource dayBGM;
 	public AudioSource nightBGM;
-	private float curTime;
+	private float lastSpawnTime;
 
 	public float spawnEnemyInterval = 5;
 	private float ambientIntensity;
@@ -200,8 +200,8 @@ public class HLDayNightController_2 : HLSingleton<HLDayNightController_2>
 			NightRoutine ();
 			// Spawns at most once every spawnEnemyInterval seconds of real game time while it is
 			// night.
-			if (Time.time - curTime > spawnEnemyInterval) {
-				curTime = Time.time;
+			if (Time.time - lastSpawnTime > spawnEnemyInterval) {
+				lastSpawnTime = Time.time;
 				HLSingleton<GameController>.Instance.SpawnEnemy();
 			}
 

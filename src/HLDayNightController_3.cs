@@ -34,7 +34,7 @@ public class HLDayNightController_3 : HLSingleton<HLDayNightController_3>
     private bool _Paused;
     public float spawnEnemyInterval = 5f;
     private bool becomeNight;
-    private float curTime;
+    private float lastSpawnTime;
     private float ambientIntensity;
 
     public AudioSource dayBGM;
@@ -209,9 +209,9 @@ public class HLDayNightController_3 : HLSingleton<HLDayNightController_3>
                 PlayNightBGM();
             }
             NightRoutine();
-            if (Time.time - curTime > spawnEnemyInterval)
+            if (Time.time - lastSpawnTime > spawnEnemyInterval)
             {
-                curTime = Time.time;
+                lastSpawnTime = Time.time;
                 HLSingleton<GameController1>.Instance.SpawnEnemy();//预生成经灵
             }
         }

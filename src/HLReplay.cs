@@ -75,7 +75,7 @@ public class HLReplay : HLSingleton<HLReplay>
     /// </summary>
     public int inverseReplayNeedTime = 2;
     public float interval = 0.05f;
-    public float curTime;
+    public float lastStepTime;
     public int totalNums = 20;
     public int step = 10;
 
@@ -401,9 +401,9 @@ public class HLReplay : HLSingleton<HLReplay>
         {
             PauseTime += Time.deltaTime;
             // Uses real time, so the rewind speed does not depend on Time.timeScale.
-            if ((Time.realtimeSinceStartup - curTime) >= interval)
+            if ((Time.realtimeSinceStartup - lastStepTime) >= interval)
             {
-                curTime = Time.realtimeSinceStartup;
+                lastStepTime = Time.realtimeSinceStartup;
                 CurInverseReplayDataIndex += step;
                 // Clamping makes sure the last (oldest) sample is always shown before the rewind
                 // ends.

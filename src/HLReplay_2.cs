@@ -81,7 +81,7 @@ public class HLReplay_2 : HLSingleton<HLReplay_2>
     public System.Action StartInverseReplayCallBack;
     public System.Action FinishInverseReplayCallback;
     
-    public float curTime;
+    public float lastStepTime;
 
     SmoothFollow smoothFollow;
 
@@ -301,9 +301,9 @@ public class HLReplay_2 : HLSingleton<HLReplay_2>
         {
             PauseTime += Time.deltaTime;
             // The rewind uses real time, so it still advances when timeScale changes.
-            if (Time.realtimeSinceStartup - curTime >= interval)
+            if (Time.realtimeSinceStartup - lastStepTime >= interval)
             {
-                curTime = Time.realtimeSinceStartup;
+                lastStepTime = Time.realtimeSinceStartup;
                 CurInverseReplayDataIndex += step;
                 if (CurInverseReplayDataIndex >= CurInverseReplayDataList.Count)
                 {

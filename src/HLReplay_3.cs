@@ -77,7 +77,7 @@ public class HLReplay_3 : HLSingleton<HLReplay_3> {
     public Action StartInverseReplayCallBack;
     public Action FinishInverseReplayCallback;
 
-    public float curTime;
+    public float lastStepTime;
 
     private UnityStandardAssets.Utility.SmoothFollow smoothFollow;
 
@@ -313,9 +313,9 @@ public class HLReplay_3 : HLSingleton<HLReplay_3> {
             
             PauseTime += Time.deltaTime;
             // Uses real time so reverse playback runs at the same pace whatever the timeScale.
-            if(Time.realtimeSinceStartup - curTime >= interval)
+            if(Time.realtimeSinceStartup - lastStepTime >= interval)
             {
-                curTime = Time.realtimeSinceStartup;
+                lastStepTime = Time.realtimeSinceStartup;
                 CurInverseReplayDataIndex += step;
                 // Clamps to the last frame so the final step always lands on the oldest recorded
                 // position.

@@ -36,7 +36,7 @@ public class HLSceneController : HLSingleton<HLSceneController>
     public GameObject Golds;
 
     public Material ChestDayMaterial;
-    public Material ChsetNightMaterial;
+    public Material ChestNightMaterial;
 
     public Material energyDayMaterial;
     public Material energyNightMaterial;

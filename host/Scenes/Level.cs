@@ -177,7 +177,7 @@ namespace Host
             controller.energyDayMaterial = new Material(Shader.Find("Standard")) { name = "Energy_Day" };
             controller.energyNightMaterial = new Material(Shader.Find("Standard")) { name = "Energy_Night" };
             controller.ChestDayMaterial = new Material(Shader.Find("Standard")) { name = "Chest_Day" };
-            controller.ChsetNightMaterial = new Material(Shader.Find("Standard")) { name = "Chest_Night" };
+            controller.ChestNightMaterial = new Material(Shader.Find("Standard")) { name = "Chest_Night" };
         }
 
         /// <summary>The PathologicalGames pools and their prefabs, as their inspectors list them.</summary>
