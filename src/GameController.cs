@@ -189,11 +189,11 @@ public class GameController : HLSingleton<GameController>
         // picked, and at least EnemyNum + 1 positions are needed.
         int randomPos = UnityEngine.Random.Range (0, spawnEnemyPos.Count - EnemyNum);
         for(int i = 0; i < EnemyNum; i++) {
-            GameObject ga = Instantiate (Resources.Load ("Particle/guaiwuchusheng", typeof(GameObject))) as GameObject;
+            GameObject spawnEffect = Instantiate (Resources.Load ("Particle/guaiwuchusheng", typeof(GameObject))) as GameObject;
             // The monster appears only after the spawn effect's duration has passed.
-            float wait = ga.GetComponent<ParticleSystem> ().duration;
+            float wait = spawnEffect.GetComponent<ParticleSystem> ().duration;
             Vector3 targetPos = spawnEnemyPos[randomPos + i];
-            ga.transform.position =  targetPos;
+            spawnEffect.transform.position =  targetPos;
             StartCoroutine (InstanceEnemy (targetPos, wait, "Snail01"));
         }
     }

@@ -170,18 +170,18 @@ public class HLCameraController : HLSingleton<HLCameraController>
 
 		   if(hits.Length == 0) return;
 		
-		   Vector3 tranformTarGet = Vector3.zero;
+		   Vector3 groundPoint = Vector3.zero;
 		
 		   foreach(RaycastHit hit in hits){
 			if (hit.transform.CompareTag("GroundCollider"))
 			{
-				 tranformTarGet = hit.point;
+				 groundPoint = hit.point;
 				break;
 			}
 
 		}
-		Vector3 pr = FollowTarget.GetComponent<HLCreature>().Model.transform.position;
-		Vector3 move = pr - tranformTarGet;
+		Vector3 modelPos = FollowTarget.GetComponent<HLCreature>().Model.transform.position;
+		Vector3 move = modelPos - groundPoint;
 		move.y = 0;
 		
 		transform.position = Vector3.Lerp(transform.position, transform.position + move, Time.deltaTime * FollowSpeed);	

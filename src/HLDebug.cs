@@ -41,23 +41,23 @@ public class HLDebug : MonoBehaviour {
     public void SwitchEdgeDetection() {
         // isActiveAndEnabled is also false when the camera object is inactive. Each switch needs
         // the effect component on the main camera.
-        bool bf = Camera.main.GetComponent<EdgeDetection>().isActiveAndEnabled;
-        Camera.main.GetComponent<EdgeDetection>().enabled = !bf;
+        bool wasOn = Camera.main.GetComponent<EdgeDetection>().isActiveAndEnabled;
+        Camera.main.GetComponent<EdgeDetection>().enabled = !wasOn;
     }
 
     public void SwitchTonemapping() {
-        bool bf = Camera.main.GetComponent<Tonemapping>().isActiveAndEnabled;
-        Camera.main.GetComponent<Tonemapping>().enabled = !bf;
+        bool wasOn = Camera.main.GetComponent<Tonemapping>().isActiveAndEnabled;
+        Camera.main.GetComponent<Tonemapping>().enabled = !wasOn;
     }
 
     public void SwitchBlur() {
-        bool bf = Camera.main.GetComponent<VignetteAndChromaticAberration>().isActiveAndEnabled;
-        Camera.main.GetComponent<VignetteAndChromaticAberration>().enabled = !bf;
+        bool wasOn = Camera.main.GetComponent<VignetteAndChromaticAberration>().isActiveAndEnabled;
+        Camera.main.GetComponent<VignetteAndChromaticAberration>().enabled = !wasOn;
     }
 
     public void SwitchBloom() {
-        bool bf = Camera.main.GetComponent<BloomOptimized>().isActiveAndEnabled;
-        Camera.main.GetComponent<BloomOptimized>().enabled = !bf;
+        bool wasOn = Camera.main.GetComponent<BloomOptimized>().isActiveAndEnabled;
+        Camera.main.GetComponent<BloomOptimized>().enabled = !wasOn;
     }
 
     public void LowQuality() {

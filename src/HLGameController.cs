@@ -434,8 +434,8 @@ public class HLGameController : HLSingleton<HLGameController>
         CurSpawnEnemyCount -= 1;
         // _SpawnStarProbability is a percentage: a value of 25 means a roll in 0 to 100 must be
         // below 25, giving about a 25% chance of an energy sphere.
-        float i = HLUtil.Random(0, 100);
-        if(i < _SpawnStarProbability)
+        float roll = HLUtil.Random(0, 100);
+        if(roll < _SpawnStarProbability)
         {
             Vector3 pos = enemy.transform.position;
             // Spheres are placed at a fixed height of 0.45, not at the enemy's height.

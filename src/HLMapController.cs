@@ -76,33 +76,33 @@ public class HLMapController : HLSingleton<HLMapController>
         }
         camInitialPos = Camera.main.transform.position;
 
-        DungeonMapElementData.MapElementData tempMapElemnetData = CutSceneManager.Instance.GetCurDungeonMapElementData;
+        DungeonMapElementData.MapElementData mapElementData = CutSceneManager.Instance.GetCurDungeonMapElementData;
         // Each level's data replaces the Inspector lists only when it has entries. An empty list
         // keeps the Inspector value.
-        if (tempMapElemnetData.GroundPrefabList.Count != 0) { GroundPrefabList = tempMapElemnetData.GroundPrefabList; }
-        if (tempMapElemnetData.GroundPrefabWeightList.Count != 0) { GroundPrefabWeightList = tempMapElemnetData.GroundPrefabWeightList; }
+        if (mapElementData.GroundPrefabList.Count != 0) { GroundPrefabList = mapElementData.GroundPrefabList; }
+        if (mapElementData.GroundPrefabWeightList.Count != 0) { GroundPrefabWeightList = mapElementData.GroundPrefabWeightList; }
 
-        if (tempMapElemnetData.WallPrefabList.Count != 0) { WallPrefabList = tempMapElemnetData.WallPrefabList; }
-        if (tempMapElemnetData.WallPrefabWeightList.Count != 0) { WallPrefabWeightList = tempMapElemnetData.WallPrefabWeightList; }
+        if (mapElementData.WallPrefabList.Count != 0) { WallPrefabList = mapElementData.WallPrefabList; }
+        if (mapElementData.WallPrefabWeightList.Count != 0) { WallPrefabWeightList = mapElementData.WallPrefabWeightList; }
       
-        if (tempMapElemnetData.WallBorderPrefabList.Count != 0) { WallBorderPrefabList = tempMapElemnetData.WallBorderPrefabList; }
-        if (tempMapElemnetData.WallBorderPrefabWeightList.Count != 0) { WallBorderPrefabWeightList = tempMapElemnetData.WallBorderPrefabWeightList; }
+        if (mapElementData.WallBorderPrefabList.Count != 0) { WallBorderPrefabList = mapElementData.WallBorderPrefabList; }
+        if (mapElementData.WallBorderPrefabWeightList.Count != 0) { WallBorderPrefabWeightList = mapElementData.WallBorderPrefabWeightList; }
 
-        Dungeon.DungeonData tempDungeonData = CutSceneManager.Instance.GetCurDungeonData;
-        if (tempDungeonData.EnemyPrefabList.Count != 0) { EnemyPrefabList = tempDungeonData.EnemyPrefabList; }
-        if (tempDungeonData.StartEnemyWeigh.Count != 0) { EnemyPrefabWeightList = tempDungeonData.StartEnemyWeigh; }
+        Dungeon.DungeonData dungeonData = CutSceneManager.Instance.GetCurDungeonData;
+        if (dungeonData.EnemyPrefabList.Count != 0) { EnemyPrefabList = dungeonData.EnemyPrefabList; }
+        if (dungeonData.StartEnemyWeigh.Count != 0) { EnemyPrefabWeightList = dungeonData.StartEnemyWeigh; }
 
-        if (tempMapElemnetData.WaterPrefabList.Count != 0) { WaterPrefabList = tempMapElemnetData.WaterPrefabList; }
-        if (tempMapElemnetData.WaterPrefabWeightList.Count != 0) { WaterPrefabWeightList = tempMapElemnetData.WaterPrefabWeightList; }
+        if (mapElementData.WaterPrefabList.Count != 0) { WaterPrefabList = mapElementData.WaterPrefabList; }
+        if (mapElementData.WaterPrefabWeightList.Count != 0) { WaterPrefabWeightList = mapElementData.WaterPrefabWeightList; }
 
-        if (tempMapElemnetData.ObstaclePrefabList.Count != 0) { ObstaclePrefabList = tempMapElemnetData.ObstaclePrefabList; }
-        if (tempMapElemnetData.ObstacleWeightList.Count != 0) { ObstacleWeightList = tempMapElemnetData.ObstacleWeightList; }
+        if (mapElementData.ObstaclePrefabList.Count != 0) { ObstaclePrefabList = mapElementData.ObstaclePrefabList; }
+        if (mapElementData.ObstacleWeightList.Count != 0) { ObstacleWeightList = mapElementData.ObstacleWeightList; }
 
-        if (tempMapElemnetData.StartPrefab) { StartPrefab = tempMapElemnetData.StartPrefab; }
-        if (tempMapElemnetData.FinishPrefab) { FinishPrefab = tempMapElemnetData.FinishPrefab; }
+        if (mapElementData.StartPrefab) { StartPrefab = mapElementData.StartPrefab; }
+        if (mapElementData.FinishPrefab) { FinishPrefab = mapElementData.FinishPrefab; }
 
-        if (tempMapElemnetData.BorderDecoratorPrefabList.Count != 0) { BorderDecoratorPrefabList = tempMapElemnetData.BorderDecoratorPrefabList; }
-        if (tempMapElemnetData.BorderDecoratorWeightList.Count != 0) { BorderDecoratorWeightList = tempMapElemnetData.BorderDecoratorWeightList; }
+        if (mapElementData.BorderDecoratorPrefabList.Count != 0) { BorderDecoratorPrefabList = mapElementData.BorderDecoratorPrefabList; }
+        if (mapElementData.BorderDecoratorWeightList.Count != 0) { BorderDecoratorWeightList = mapElementData.BorderDecoratorWeightList; }
     }
 	
     // Use this for initialization
@@ -135,9 +135,9 @@ public class HLMapController : HLSingleton<HLMapController>
                 bool isInVision = blockArray[x, y].transform.FindChild("Model").GetComponent<Renderer>().isVisible;
                 if (!isInVision) continue;
 
-                var unreveledTrans = tempBlock.transform.FindChild("Unrevealed");
+                var unrevealed = tempBlock.transform.FindChild("Unrevealed");
 
-                if(unreveledTrans != null && unreveledTrans.GetComponent<Renderer>() != null && unreveledTrans.GetComponent<Renderer>().isVisible)
+                if(unrevealed != null && unrevealed.GetComponent<Renderer>() != null && unrevealed.GetComponent<Renderer>().isVisible)
                 {
                     visionBlock.Add(tempBlock);
                 }
