@@ -71,10 +71,10 @@ public class HLDebug : MonoBehaviour {
     }
 
     public void SpawnTrap() {
-        GameObject obj = Instantiate(TrapTriggerPrefab);
+        GameObject trap = Instantiate(TrapTriggerPrefab);
         Vector3 pos = HLSingleton<HLGameController>.Instance.MainCharacter.transform.position;
         // The trap is placed at ground height 0, under the player.
         pos.y = 0;
-        obj.transform.position = pos;
+        trap.transform.position = pos;
     }
 }

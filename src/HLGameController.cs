@@ -471,10 +471,10 @@ public class HLGameController : HLSingleton<HLGameController>
             // random pos base
             float x = UnityEngine.Random.Range(-1.5f, 1.5f);
             float z = UnityEngine.Random.Range(-1.5f, 1.5f);
-            Vector3 tmpPosition = new Vector3(position.x + x, 0f, position.z + z);
-            GameObject tmp = GameObject.Instantiate(HLItemController.Instance.ItemGold);
-            tmp.transform.position = tmpPosition;
-            tmp.transform.localScale = HLItemController.Instance.ItemGold.transform.localScale;
+            Vector3 goldPosition = new Vector3(position.x + x, 0f, position.z + z);
+            GameObject gold = GameObject.Instantiate(HLItemController.Instance.ItemGold);
+            gold.transform.position = goldPosition;
+            gold.transform.localScale = HLItemController.Instance.ItemGold.transform.localScale;
         }
     }
 

@@ -176,133 +176,133 @@ public class HLMapController : HLSingleton<HLMapController>
             {
                 HLMapGenerator.HLMapElement mapElement = mapData[blockX, blockY];
 
-                GameObject blockPrefab = null;
+                GameObject block = null;
 
                 if (mapElement.Type == HLMapGenerator.HLMapElementType.Ground)
                 {
-                    blockPrefab = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
+                    block = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
 					// These lists hold the transforms of the spawned blocks. CleanMap clears them
 					// with the blocks it removes, so they hold this map's blocks only.
 					if (mapElement.isInnerGround)
-						innerGrounds.Add(blockPrefab.transform);
-					allGrounds.Add(blockPrefab.transform);
+						innerGrounds.Add(block.transform);
+					allGrounds.Add(block.transform);
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Wall)
                 {
-                    blockPrefab = GetPrefabByWeight(WallPrefabList, WallPrefabWeightList, totalWallWeight);
+                    block = GetPrefabByWeight(WallPrefabList, WallPrefabWeightList, totalWallWeight);
                     Vector3 eulerAngle = Vector3.zero;
                     // Walls get a random quarter turn (0, 90, 180 or 270 degrees) so repeated
                     // models look different.
                     eulerAngle.y = 90 * HLUtil.Random(0, 4);
-                    blockPrefab.transform.eulerAngles = eulerAngle;
+                    block.transform.eulerAngles = eulerAngle;
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Water)
                 {
-                    blockPrefab = GetPrefabByWeight(WaterPrefabList, WaterPrefabWeightList, totalWaterWeight);
+                    block = GetPrefabByWeight(WaterPrefabList, WaterPrefabWeightList, totalWaterWeight);
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.StartPoint)
                 {
-                    blockPrefab = Instantiate(StartPrefab);
-                    StartBlock = blockPrefab;
+                    block = Instantiate(StartPrefab);
+                    StartBlock = block;
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.GameStartPoint)
                 {
                     // The game start cell is drawn as ordinary ground but kept in GameStartBlock.
-                    blockPrefab = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
-                    GameStartBlock = blockPrefab;
+                    block = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
+                    GameStartBlock = block;
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Deco)
                 {
                     int totalDecoWeight = GetOverallWeight(DecoPrefabWeightList);
-                    blockPrefab = GetPrefabByWeight(DecoPrefabList, DecoPrefabWeightList, totalDecoWeight);
+                    block = GetPrefabByWeight(DecoPrefabList, DecoPrefabWeightList, totalDecoWeight);
 
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.FinishPoint)
                 {
-                    blockPrefab = Instantiate(FinishPrefab);
-                    FinishBlock = blockPrefab;
+                    block = Instantiate(FinishPrefab);
+                    FinishBlock = block;
                 }                
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Chest)
                 {
-                    blockPrefab = Instantiate(ChestPrefab);
-                    GameObject chestModel = blockPrefab.transform.Find("Model").gameObject;
+                    block = Instantiate(ChestPrefab);
+                    GameObject chestModel = block.transform.Find("Model").gameObject;
                     GameObject chest = chestModel.transform.Find("Chest").gameObject;
                     chestList.Add(chest);
                 }               
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Enemy)
                 {
-                    blockPrefab = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
+                    block = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.None)
                 {
                     Debug.LogError("BlockType: None!");
                     // Cells of type None are logged and drawn as ground so the grid has no holes.
-                    blockPrefab = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
+                    block = GetPrefabByWeight(GroundPrefabList, GroundPrefabWeightList, totalGroundWeight);
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Empty)
                 {
-                    blockPrefab = Instantiate(EmptyPrefab);
+                    block = Instantiate(EmptyPrefab);
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.SpawnPoint)
                 {
-                    blockPrefab = Instantiate(SpawnPointPrefab);
+                    block = Instantiate(SpawnPointPrefab);
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Border)
                 {
-                    blockPrefab = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, GetOverallWeight(WallBorderPrefabWeightList));
-                    var eulerAngle = blockPrefab.transform.eulerAngles;
+                    block = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, GetOverallWeight(WallBorderPrefabWeightList));
+                    var eulerAngle = block.transform.eulerAngles;
                     // Here the turn is added to the prefab's own rotation instead of replacing it.
                     eulerAngle.y += 90 * HLUtil.Random(0, 4);
-                    blockPrefab.transform.eulerAngles = eulerAngle;
+                    block.transform.eulerAngles = eulerAngle;
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.InnerBorder)
                 {
-                    blockPrefab = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, GetOverallWeight(WallBorderPrefabWeightList));
-                    var eulerAngle = blockPrefab.transform.eulerAngles;
+                    block = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, GetOverallWeight(WallBorderPrefabWeightList));
+                    var eulerAngle = block.transform.eulerAngles;
                     eulerAngle.y += 90 * HLUtil.Random(0, 4);
-                    blockPrefab.transform.eulerAngles = eulerAngle;
+                    block.transform.eulerAngles = eulerAngle;
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.BorderDecorator)
                 {
-                    blockPrefab = GetPrefabByWeight(BorderDecoratorPrefabList, BorderDecoratorWeightList, GetOverallWeight(BorderDecoratorWeightList));
-                    var eulerAngle = blockPrefab.transform.eulerAngles;
+                    block = GetPrefabByWeight(BorderDecoratorPrefabList, BorderDecoratorWeightList, GetOverallWeight(BorderDecoratorWeightList));
+                    var eulerAngle = block.transform.eulerAngles;
                     eulerAngle.y += 90 * HLUtil.Random(0, 4);
-                    blockPrefab.transform.eulerAngles = eulerAngle;
+                    block.transform.eulerAngles = eulerAngle;
                 }
                 else if (mapElement.Type == HLMapGenerator.HLMapElementType.Obstacle)
                 {
-                    blockPrefab = GetPrefabByWeight(ObstaclePrefabList, ObstacleWeightList, GetOverallWeight(ObstacleWeightList));
-                    var eulerAngle = blockPrefab.transform.eulerAngles;
+                    block = GetPrefabByWeight(ObstaclePrefabList, ObstacleWeightList, GetOverallWeight(ObstacleWeightList));
+                    var eulerAngle = block.transform.eulerAngles;
                     eulerAngle.y += 90 * HLUtil.Random(0, 4);
-                    blockPrefab.transform.eulerAngles = eulerAngle;
+                    block.transform.eulerAngles = eulerAngle;
                 }
 
                 Vector3 blockPosition = Vector3.zero;
                 blockPosition.x = mapElement.X * WorldScaleRate;
                 blockPosition.z = mapElement.Y * WorldScaleRate;
                 // Cell (X, Y) goes to world (X*scale, 0, Y*scale); the grid's Y becomes world z.
-                blockPrefab.transform.parent = MapLayer.transform;
+                block.transform.parent = MapLayer.transform;
                 if (mapElement.Type == HLMapGenerator.HLMapElementType.BorderDecorator)
                 {
                     // Border decorators are lowered 0.7 world units below the grid plane.
                     blockPosition.y -= 0.7f;
                 }
-                blockPrefab.transform.position = blockPosition;
+                block.transform.position = blockPosition;
                 Vector3 scale = new Vector3(WorldScaleRate, WorldScaleRate, WorldScaleRate);
-                blockPrefab.transform.localScale = scale;
+                block.transform.localScale = scale;
 
-                if(blockPrefab.GetComponent<HLBlock>() != null)
+                if(block.GetComponent<HLBlock>() != null)
                 {
-                    blockPrefab.GetComponent<HLBlock>().X = mapElement.X;
-                    blockPrefab.GetComponent<HLBlock>().Y = mapElement.Y;
-                    blockPrefab.GetComponent<HLBlock>().Type = mapElement.Type;
+                    block.GetComponent<HLBlock>().X = mapElement.X;
+                    block.GetComponent<HLBlock>().Y = mapElement.Y;
+                    block.GetComponent<HLBlock>().Type = mapElement.Type;
                 }
                 else
                 {
                     Debug.LogError("Block " + mapElement.Type + " doesn't have HLBlock script attached!");
                 }
 
-                blockArray[mapElement.X, mapElement.Y] = blockPrefab;
+                blockArray[mapElement.X, mapElement.Y] = block;
             }
         }
 
@@ -441,47 +441,47 @@ public class HLMapController : HLSingleton<HLMapController>
                     continue;
                 }
 
-                GameObject blockPrefab = null;
+                GameObject block = null;
                 // For Wall, the following Empty/Water chain matches nothing, so the wall border
                 // prefab is kept.
                 if (borderBlockType == HLMapGenerator.HLMapElementType.Wall)
                 {
-                    blockPrefab = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, wallBorderOverallWeight);
+                    block = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, wallBorderOverallWeight);
                 }
                 if (borderBlockType == HLMapGenerator.HLMapElementType.Empty)
                 {
-                    blockPrefab = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, wallBorderOverallWeight);
+                    block = GetPrefabByWeight(WallBorderPrefabList, WallBorderPrefabWeightList, wallBorderOverallWeight);
                 }
                 else if (borderBlockType == HLMapGenerator.HLMapElementType.Water)
                 {
-                    blockPrefab = GetPrefabByWeight(WaterBorderPrefabList, WaterBorderPrefabWeightList, waterBorderOverallWeight);
+                    block = GetPrefabByWeight(WaterBorderPrefabList, WaterBorderPrefabWeightList, waterBorderOverallWeight);
                 }
 
                 // Any type without its own border list gets NULLPrefab, so the cell is never left
                 // without a block.
-                if (blockPrefab == null)
+                if (block == null)
                 {
-                    blockPrefab = Instantiate(NULLPrefab);
+                    block = Instantiate(NULLPrefab);
                 }
-                blockPrefab.GetComponent<HLBlock>().X = posX;
-                blockPrefab.GetComponent<HLBlock>().Y = posY;
+                block.GetComponent<HLBlock>().X = posX;
+                block.GetComponent<HLBlock>().Y = posY;
 
-                blockPrefab.transform.parent = MapLayer.transform;
-                blockPrefab.transform.position = borderBlock.transform.position;
+                block.transform.parent = MapLayer.transform;
+                block.transform.position = borderBlock.transform.position;
                 // The new block copies the old block's rotation and then gets an extra random
                 // quarter turn, so turns add up instead of being reset.
-                blockPrefab.transform.rotation = borderBlock.transform.rotation;
+                block.transform.rotation = borderBlock.transform.rotation;
                 
-                var eulerAngle = blockPrefab.transform.eulerAngles;
+                var eulerAngle = block.transform.eulerAngles;
                 eulerAngle.y += 90 * HLUtil.Random(0, 4);
-                blockPrefab.transform.eulerAngles = eulerAngle;
+                block.transform.eulerAngles = eulerAngle;
 
                 var localScale = borderBlock.transform.localScale;
-                blockPrefab.transform.localScale = localScale;
+                block.transform.localScale = localScale;
 
                 // The grid must point at the new block before the old one is destroyed, or later
                 // lookups would reach a destroyed object.
-                blockArray[posX, posY] = blockPrefab;
+                blockArray[posX, posY] = block;
 
                 Destroy(borderBlock);
             }

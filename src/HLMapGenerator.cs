@@ -204,7 +204,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     public void GenerateMap()
     {
-        DateTime now = DateTime.Now;
+        DateTime start = DateTime.Now;
         this.DebugMode = false;
         this.IsSkipIteration = false;
         int tries = 0;
@@ -224,13 +224,13 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         this.GenerateMapBorderElements();
         this.GenerateBorderDecorator();
         this.SpawnEnemy();
-        DateTime now2 = DateTime.Now;
-        TimeSpan timeSpan = now2 - now;
+        DateTime end = DateTime.Now;
+        TimeSpan timeSpan = end - start;
         Debug.Log("生成地图数据花费 " + timeSpan.Milliseconds + " 毫秒");
-        now = DateTime.Now;
+        start = DateTime.Now;
         HLSingleton<HLMapController>.Instance.ShowMap(this.mapElementArray, this.MapWidth, this.MapHeight);
-        now2 = DateTime.Now;
-        timeSpan = now2 - now;
+        end = DateTime.Now;
+        timeSpan = end - start;
         Debug.Log("显示地图花费 " + timeSpan.Milliseconds + " 毫秒");
         HLSingleton<HLSpawnItemController>.Instance.SpawnItem();
     }
@@ -810,9 +810,9 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
                 }
             }
         }
-        foreach (HLMapElement item2 in list)
+        foreach (HLMapElement wall in list)
         {
-            this.mapElementArray[item2.X, item2.Y] = item2;
+            this.mapElementArray[wall.X, wall.Y] = wall;
         }
     }
 
@@ -1094,42 +1094,42 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
     /// </summary>
     private HLMapElement GetSurroundGroundBlock(int x, int y)
     {
-        HLMapElement result = new HLMapElement();
+        HLMapElement none = new HLMapElement();
         HLMapElement left = this.GetMapElementByCoordinates(x - 1, y);
-        HLMapElement result2;
+        HLMapElement result;
         if (left.Type == HLMapElementType.Ground)
         {
-            result2 = left;
+            result = left;
         }
         else
         {
             HLMapElement up = this.GetMapElementByCoordinates(x, y + 1);
             if (up.Type == HLMapElementType.Ground)
             {
-                result2 = up;
+                result = up;
             }
             else
             {
                 HLMapElement right = this.GetMapElementByCoordinates(x + 1, y);
                 if (right.Type == HLMapElementType.Ground)
                 {
-                    result2 = right;
+                    result = right;
                 }
                 else
                 {
                     HLMapElement down = this.GetMapElementByCoordinates(x, y - 1);
                     if (down.Type == HLMapElementType.Ground)
                     {
-                        result2 = down;
+                        result = down;
                     }
                     else
                     {
-                        result2 = result;
+                        result = none;
                     }
                 }
             }
         }
-        return result2;
+        return result;
     }
 
     /// <summary>

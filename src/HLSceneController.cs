@@ -181,12 +181,12 @@ public class HLSceneController : HLSingleton<HLSceneController>
             Transform child = layer.transform.GetChild(i);
             // Each chest needs a "Model" child with a "Chest01_Ani01" renderer, and an HLChest on
             // the root, or this throws.
-            var parent = child.Find("Model").gameObject;
-            var obj = parent.transform.Find("Chest01_Ani01").gameObject;
-            obj.GetComponent<Renderer>().material = mat;
-            if (parent.GetComponent<BoxCollider>() != null)
+            var model = child.Find("Model").gameObject;
+            var chestMesh = model.transform.Find("Chest01_Ani01").gameObject;
+            chestMesh.GetComponent<Renderer>().material = mat;
+            if (model.GetComponent<BoxCollider>() != null)
             {
-                parent.GetComponent<BoxCollider>().enabled = isVisible;
+                model.GetComponent<BoxCollider>().enabled = isVisible;
             }
             child.GetComponent<HLChest>().SetEnergyTipVisible(isVisible);
         }

@@ -144,35 +144,35 @@ public class ScenarioLogic : HLSingleton<ScenarioLogic>
         Debug.Log("play finish");
         // Dialog text ids are indexed by stage and step: stage 1 uses 0, stage 2 uses 1-2, stage 3
         // uses 3-5, so the list needs six entries.
-        List<int> lst = Singleton<TableDataManager>.Instance.GetGameData.greetingCardGuideLanguageIDs;
+        List<int> languageIds = Singleton<TableDataManager>.Instance.GetGameData.greetingCardGuideLanguageIDs;
         if (Singleton<GameDataManager>.Instance.CurRookieGuideProgress == 1)
         {
-            rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(lst[0])  + "[-]", null);
+            rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(languageIds[0])  + "[-]", null);
         }
         else if (Singleton<GameDataManager>.Instance.CurRookieGuideProgress == 2)
         {
             if (progress == 1)
             {
-                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(lst[1]) + "[-]", null);
+                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(languageIds[1]) + "[-]", null);
             }
             else if (progress == 2)
             {
-                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(lst[2]) + "[-]", null);
+                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(languageIds[2]) + "[-]", null);
             }
         }
         else if (Singleton<GameDataManager>.Instance.CurRookieGuideProgress == 3)
         {
             if (progress == 1)
             {
-                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(lst[3]) + "[-]", null);
+                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(languageIds[3]) + "[-]", null);
             }
             else if (progress == 2)
             {
-                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(lst[4]) + "[-]", null);
+                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(languageIds[4]) + "[-]", null);
             }
             else if (progress == 3)
             {
-                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(lst[5]) + "[-]", null);
+                rookieGuideDialog.Show("[b]" + Singleton<LanguageManager>.Instance.GetLanguageString(languageIds[5]) + "[-]", null);
             }
         }
 
