@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 public class CutSceneManager : Singleton<CutSceneManager>
 {
     private Dungeon dungeon;
-    private DungeonMapElementData dungeonData;
+    private DungeonMapElementData dungeonMapElementData;
 
     private bool isDebug = false;
     private int curDungeonID = 1;
@@ -19,7 +19,7 @@ public class CutSceneManager : Singleton<CutSceneManager>
     public void Init()
     {
         dungeon = Singleton<TableDataManager>.Instance.GetDungeon;
-        dungeonData = Singleton<TableDataManager>.Instance.GetDungeonMapElementData;
+        dungeonMapElementData = Singleton<TableDataManager>.Instance.GetDungeonMapElementData;
         isDebug = Singleton<TableDataManager>.Instance.GetGameData.isOpenDebug;
 
         if (isDebug)
@@ -84,9 +84,9 @@ public class CutSceneManager : Singleton<CutSceneManager>
     {
         get
         {
-            if (curDungeonID > 0 && curDungeonID <= dungeonData.mapElementData.Count)
+            if (curDungeonID > 0 && curDungeonID <= dungeonMapElementData.mapElementData.Count)
             {
-                return dungeonData.mapElementData[curDungeonID - 1];
+                return dungeonMapElementData.mapElementData[curDungeonID - 1];
             }
             else return null;
         }

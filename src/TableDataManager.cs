@@ -13,7 +13,7 @@ public class TableDataManager : Singleton<TableDataManager>
     /// Each table is loaded once in Init; the getters return null before Init or if the asset is
     /// missing.
     /// </summary>
-    private DungeonMapElementData dungeonData;
+    private DungeonMapElementData dungeonMapElementData;
     private WeaponData weapon;
     private GameData gameData;
     private EnemyAttributeData enemyAttribute;
@@ -31,7 +31,7 @@ public class TableDataManager : Singleton<TableDataManager>
     public void Init()
     {
         dungeon = Resources.Load<Dungeon>(path + "Dungeon");
-        dungeonData = Resources.Load<DungeonMapElementData>(path + "DungeonMapElementData");
+        dungeonMapElementData = Resources.Load<DungeonMapElementData>(path + "DungeonMapElementData");
         weapon = Resources.Load<WeaponData>(path + "WeaponData");
         // GameData comes from its own config folder, not TableDatas.
         gameData = Resources.Load<GameData>("GameConfig/GameData");
@@ -53,7 +53,7 @@ public class TableDataManager : Singleton<TableDataManager>
 
     public DungeonMapElementData GetDungeonMapElementData
     {
-        get { return dungeonData; }
+        get { return dungeonMapElementData; }
     }
 
     /// <summary>
