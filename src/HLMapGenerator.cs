@@ -324,7 +324,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         for (int i = 0; i < this.hillCount; i++)
         {
             int hillSize = HLUtil.Random(this.hillMinSize, this.hillMaxSize + 1);
-            MonoBehaviour.print("hillSize is " + hillSize);
+            print("hillSize is " + hillSize);
             // A hill no bigger than half the maximum size uses a width of 2 or 3, a larger one a
             // width of 3 or 4, assuming HLUtil.Random leaves out its upper bound as its +1 calls
             // suggest.
@@ -387,7 +387,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         for (int i = 0; i < this.waterCount; i++)
         {
             int waterSize = HLUtil.Random(this.waterMinSize, this.WaterMaxSize + 1);
-            MonoBehaviour.print("waterSize is " + waterSize);
+            print("waterSize is " + waterSize);
             int waterWidth = (waterSize <= this.WaterMaxSize / 2) ? HLUtil.Random(2, 4) : HLUtil.Random(3, 5);
             int waterHeight = Mathf.CeilToInt((float)waterSize / (float)waterWidth);
             HLMapRange range = new HLMapRange();
@@ -984,13 +984,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
         {
             HLMapElement result = default(HLMapElement);
             result.Type = HLMapElementType.None;
-            Debug.LogWarning(string.Concat(new object[]
-            {
-                "GetRandomElementInArea() can't find any specific type of: ",
-                type,
-                " in area: ",
-                areaID
-            }));
+            Debug.LogWarning("GetRandomElementInArea() can't find any specific type of: " + type + " in area: " + areaID);
             return result;
         }
         // When HLUtil.Random leaves out its upper bound, the last candidate is never picked, and
@@ -1283,15 +1277,7 @@ public class HLMapGenerator : HLSingleton<HLMapGenerator>
             HLMapElement randomElementInArea = this.GetRandomElementInArea(areaIDs[i], HLMapElementType.Ground);
             if (randomElementInArea.Type != HLMapElementType.None)
             {
-                Debug.Log(string.Concat(new object[]
-                {
-                    "SpawnPoint at area:",
-                    areaIDs[i],
-                    " ",
-                    randomElementInArea.X,
-                    ",",
-                    randomElementInArea.Y
-                }));
+                Debug.Log("SpawnPoint at area:" + areaIDs[i] + " " + randomElementInArea.X + "," + randomElementInArea.Y);
                 randomElementInArea.Type = HLMapElementType.SpawnPoint;
                 this.mapElementArray[randomElementInArea.X, randomElementInArea.Y] = randomElementInArea;
             }
