@@ -434,8 +434,8 @@ public class HLGameController : HLSingleton<HLGameController>
         CurSpawnEnemyCount -= 1;
         // _SpawnStarProbability is a percentage: a value of 25 means a roll in 0 to 100 must be
         // below 25, giving about a 25% chance of an energy sphere.
-        float i = HLUtil.Random(0, 100);
-        if(i < _SpawnStarProbability)
+        float roll = HLUtil.Random(0, 100);
+        if(roll < _SpawnStarProbability)
         {
             Vector3 pos = enemy.transform.position;
             // Spheres are placed at a fixed height of 0.45, not at the enemy's height.
@@ -471,10 +471,10 @@ public class HLGameController : HLSingleton<HLGameController>
             // random pos base
             float x = UnityEngine.Random.Range(-1.5f, 1.5f);
             float z = UnityEngine.Random.Range(-1.5f, 1.5f);
-            Vector3 tmpPosition = new Vector3(position.x + x, 0f, position.z + z);
-            GameObject tmp = GameObject.Instantiate(HLItemController.Instance.ItemGold) as GameObject;
-            tmp.transform.position = tmpPosition;
-            tmp.transform.localScale = HLItemController.Instance.ItemGold.transform.localScale;
+            Vector3 goldPosition = new Vector3(position.x + x, 0f, position.z + z);
+            GameObject gold = GameObject.Instantiate(HLItemController.Instance.ItemGold);
+            gold.transform.position = goldPosition;
+            gold.transform.localScale = HLItemController.Instance.ItemGold.transform.localScale;
         }
     }
 

@@ -75,7 +75,7 @@ public class HLReplay : HLSingleton<HLReplay>
     /// </summary>
     public int inverseReplayNeedTime = 2;
     public float interval = 0.05f;
-    public float curTime;
+    public float lastStepTime;
     public int totalNums = 20;
     public int step = 10;
 
@@ -287,7 +287,7 @@ public class HLReplay : HLSingleton<HLReplay>
         LittleGirlShadow.transform.position = CurInverseReplayDataList[0].Pos;
         // Skips entries so the rewind fits in totalNums frames, e.g. 400 samples / 40 = step 10.
         // With fewer samples than frames the step is clamped to 1.
-        step = (int)CurInverseReplayDataList.Count / totalNums;
+        step = CurInverseReplayDataList.Count / totalNums;
         if (step < 1)
             step = 1;
         stat = Status.InversePlaying;
@@ -401,9 +401,9 @@ public class HLReplay : HLSingleton<HLReplay>
         {
             PauseTime += Time.deltaTime;
             // Uses real time, so the rewind speed does not depend on Time.timeScale.
-            if ((Time.realtimeSinceStartup - curTime) >= interval)
+            if ((Time.realtimeSinceStartup - lastStepTime) >= interval)
             {
-                curTime = Time.realtimeSinceStartup;
+                lastStepTime = Time.realtimeSinceStartup;
                 CurInverseReplayDataIndex += step;
                 // Clamping makes sure the last (oldest) sample is always shown before the rewind
                 // ends.
@@ -434,7 +434,7 @@ public class HLReplay : HLSingleton<HLReplay>
     {
         if (data.Type == HLReplayDataType.PlayerMove)
         {
-            LittleGirlShadow.GetComponent<HLCharShadow>().MoveToDestination((Vector3)data.Pos,data.status,data.isInMoving);
+            LittleGirlShadow.GetComponent<HLCharShadow>().MoveToDestination(data.Pos,data.status,data.isInMoving);
         }
         else if (data.Type == HLReplayDataType.PlayerUseItem)
         {

@@ -81,14 +81,14 @@ public class HLReplay_2 : HLSingleton<HLReplay_2>
     public System.Action StartInverseReplayCallBack;
     public System.Action FinishInverseReplayCallback;
     
-    public float curTime;
+    public float lastStepTime;
 
     SmoothFollow smoothFollow;
 
     public void Awake()
 	{
 		stat = Status.Stop;
-        LittleGirlShadow = (GameObject)GameObject.Instantiate(LittleGirlShadowPrefab);
+        LittleGirlShadow = GameObject.Instantiate(LittleGirlShadowPrefab);
         LittleGirlShadow.SetActive(false);
 	    CreateNewReplay();
 	    mainCamera = Camera.main;
@@ -301,9 +301,9 @@ public class HLReplay_2 : HLSingleton<HLReplay_2>
         {
             PauseTime += Time.deltaTime;
             // The rewind uses real time, so it still advances when timeScale changes.
-            if (Time.realtimeSinceStartup - curTime >= interval)
+            if (Time.realtimeSinceStartup - lastStepTime >= interval)
             {
-                curTime = Time.realtimeSinceStartup;
+                lastStepTime = Time.realtimeSinceStartup;
                 CurInverseReplayDataIndex += step;
                 if (CurInverseReplayDataIndex >= CurInverseReplayDataList.Count)
                 {
