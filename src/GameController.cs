@@ -39,7 +39,7 @@ public class GameController : HLSingleton<GameController>
     public Transform startBlock;
     public Transform GameStartBlock;
     public UIStamina_2 uiStamina;
-    private AsyncOperation asycnOpration;
+    private AsyncOperation asyncOperation;
     public GameObject UILittleGirl;
     public float curRealTime = 0;
     public bool startTime = false;
@@ -102,8 +102,8 @@ public class GameController : HLSingleton<GameController>
     IEnumerator LoadScene(string sceneName)
     {
         yield return new WaitForEndOfFrame();
-        asycnOpration = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-        yield return asycnOpration;
+        asyncOperation = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+        yield return asyncOperation;
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ public class GameController1 : HLSingleton<GameController1> {
 	public UIStamina_3 uiStamina;
     public bool isGamePause = true;
 
-    private AsyncOperation asycnOpration;
+    private AsyncOperation asyncOperation;
 
     public GameObject UILittleGirl;
 
@@ -134,8 +134,8 @@ public class GameController1 : HLSingleton<GameController1> {
     IEnumerator LoadScene(string sceneName)
     {
         yield return new WaitForEndOfFrame();
-        asycnOpration= SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-        yield return asycnOpration;        
+        asyncOperation= SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+        yield return asyncOperation;        
     }
 	/// <summary>
 	/// Toggles control between the girl and BigDaddy; both branches pause until the switch sequence
